@@ -1,0 +1,9 @@
+namespace EvraRen.Domain.Calibrations
+{
+    public enum CalibrationType
+    {
+        Mono,
+        Stereo,
+        StereoStitched
+    }
+}

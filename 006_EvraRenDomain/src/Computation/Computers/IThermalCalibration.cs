@@ -1,0 +1,7 @@
+namespace EvraRen.Domain.Computation.Computers
+{
+    public interface IThermalCalibration
+    {
+        double MapTemperatureChangeToExtensionPercent(double temperatureChangeCelsius);
+    }
+}

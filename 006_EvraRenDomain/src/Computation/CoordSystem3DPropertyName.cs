@@ -1,0 +1,12 @@
+namespace EvraRen.Domain.Computation
+{
+    public enum CoordSystem3DPropertyName
+    {
+        IsEnabled,
+        IsShown,
+        IsMotionRemovalActive,
+        IsFixed,
+        PointCoordinates,
+        Aoi
+    }
+}

@@ -1,0 +1,11 @@
+namespace EvraRen.Domain.Computation
+{
+    public enum CoordinateSystem2DStatus
+    {
+        Unknown,
+        Default,
+        Scaled,
+        Manual,
+        Calibrated
+    }
+}

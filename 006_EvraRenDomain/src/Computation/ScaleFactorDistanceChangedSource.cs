@@ -1,0 +1,11 @@
+namespace EvraRen.Domain.Computation
+{
+    public enum ScaleFactorDistanceChangedSource
+    {
+        Undefined,
+        ScaleCaliperAddChange,
+        ScaleCaliperNudChange,
+        ScaleCaliperDragChange,
+        CoordinateSystem2DChange
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvraRen.Domain.Repository
+{
+    using System;
+
+    internal interface IFramesProvider
+    {
+        event EventHandler<FramesAddedEventArgs> FramesAdded;
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvraRen.Domain.Repository
+{
+    using DataTypes;
+
+    public interface IUiParametersStorage
+    {
+        CameraUiParameters UiParameters { get; set; }
+    }
+}

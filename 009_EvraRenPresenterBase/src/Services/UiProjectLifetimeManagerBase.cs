@@ -1,0 +1,95 @@
+using System;
+using EvraRen.Domain.Repository;
+using EvraRen.Domain.Workflow;
+using EvraRen.Presenter.Base.Services.UiStates;
+using EvraRen.Utilities;
+
+namespace EvraRen.Presenter.Base.Services
+{
+    public abstract class UiProjectLifetimeManagerBase : SingleDisposeThreadInstanceObject, IUiProjectLifetimeManager, IDomainProjectLifetimeEventListener,IUiProjectLifetimeEventProvider
+    {
+        private readonly UiStateManager _uiStateManager;
+
+        private readonly ProjectUiServices.Factory _projectServicesFactory;
+
+        protected UiProjectLifetimeManagerBase(IMessageReporter messageReporter, UiStateManager uiStateManager, ProjectUiServices.Factory projectServicesFactory) : base(ThreadAccessCheckerMode.UiThread)
+        {
+            MessageReporter = messageReporter ?? throw new ArgumentNullException(nameof(messageReporter));
+            _uiStateManager = uiStateManager ?? throw new ArgumentNullException(nameof(uiStateManager));
+            this._projectServicesFactory = projectServicesFactory ?? throw new ArgumentNullException(nameof(projectServicesFactory));
+        }
+
+        /// <summary>
+        /// Opened services
+        /// </summary>
+        public ProjectUiServices ProjectUiServices
+        { get; private set; }
+
+        protected IMessageReporter MessageReporter { get; }
+
+        public event EventHandler<ProjectLifetimeEventArgs> ProjectOpened;
+
+        public event EventHandler<ProjectLifetimeEventArgs> ProjectClosing;
+
+        void IDomainProjectLifetimeEventListener.OnProjectOpened(ProjectDomainServices projectDomainServices)
+        {
+            // Only one project can be open at a time; the UI services exist exactly while a
+            // project is open.
+            if (ProjectUiServices != null)
+            {
+                throw new InvalidOperationException("Project must be closed first.");
+            }
+
+            this.ProjectUiServices = this._projectServicesFactory.Create(projectDomainServices);
+            _uiStateManager.PropagateDomainProjectOpened(projectDomainServices);
+            this.OnProjectOpened();
+        }
+
+        void IDomainProjectLifetimeEventListener.OnProjectClosing(ProjectDomainServices projectDomainServices)
+        {
+            if (ProjectUiServices == null)
+            {
+                throw new InvalidOperationException("Project must be opened first.");
+            }
+
+            // Listeners get ProjectClosing while the services are still alive, then the UI state
+            // manager is told, and only then are the services disposed.
+            this.OnProjectClosing();
+
+            // This sends "Project closing" to the UiState manager before we dispose ProjectUiServices.
+            _uiStateManager.PropagateDomainProjectClosing(projectDomainServices);
+
+            ProjectUiServices?.Dispose();
+            ProjectUiServices = null;
+        }
+
+        private void OnProjectOpened()
+        {
+            ProjectOpened?.Invoke(this, new ProjectLifetimeEventArgs(this.ProjectUiServices));
+        }
+
+        private void OnProjectClosing()
+        {
+            ProjectClosing?.Invoke(this, new ProjectLifetimeEventArgs(this.ProjectUiServices));
+        }
+
+        protected override void DisposeManagedResources()
+        {
+            // Disposing while a project is open closes it through the derived class.
+            if (ProjectUiServices != null)
+            {
+                AbsoluteCloseProjectIfAny();
+            }
+        }
+
+        /// <summary>
+        /// Closes the project if necessary
+        /// </summary>
+        public abstract void AbsoluteCloseProjectIfAny();
+
+        /// <summary>
+        /// Opens an existing project
+        /// </summary>
+        public abstract bool LoadExistingProject(string path, bool reportSilent = false);
+    }
+}

@@ -1,0 +1,6 @@
+using System.Runtime.CompilerServices;
+
+
+[assembly: InternalsVisibleTo("AutomatedTests.Core")]
+
+namespace EvraRen.Presenter.Windows;

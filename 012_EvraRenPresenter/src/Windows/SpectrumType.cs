@@ -1,0 +1,11 @@
+using EvraRen.Presenter.Base;
+
+namespace EvraRen.Presenter.Windows;
+
+/// <summary>
+/// Kinds of spectrum the FFT tool can show.
+/// </summary>
+public enum SpectrumType
+{
+    SpectralDensity, OctaveBandsSpectrum,
+}

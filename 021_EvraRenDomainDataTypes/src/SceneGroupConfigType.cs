@@ -1,0 +1,14 @@
+namespace EvraRen.Domain.DataTypes
+{
+    public enum SceneGroupConfigType
+    {
+        /// <summary>
+        /// Null is 0, so it is the default value.
+        /// </summary>
+        Null,
+        Mono,
+        Stereo,
+        StitchedMono,
+        StitchedStereo
+    }
+}
