@@ -18,7 +18,7 @@ namespace EvraRen.Utilities{
         private readonly string _description;
         private BlockingCollection<T> _queue;
 
-        public BackgroundThreadQueuingNotifier(string description, int queueMaxLength, FinishedDelegate itemFinishedAction) {
+        public BackgroundThreadQueuingNotifier(string description, int queueMaxLength = int.MaxValue, FinishedDelegate itemFinishedAction = null) {
             // The queue must hold at least one item.
             LegacyContract.Requires<ArgumentOutOfRangeException>(queueMaxLength >= 1);
 

@@ -18,7 +18,7 @@ namespace EvraRen.Utilities
         private readonly SymmetricAlgorithm _algorithm;
         private readonly Stream _fileStream;
 
-        public CryptedBinaryStream(string filePath, bool createNew)
+        public CryptedBinaryStream(string filePath, bool createNew = false)
         {
             _fileStream = new FileStream(filePath, createNew ? FileMode.Create : FileMode.Open);
 

@@ -81,7 +81,12 @@ namespace EvraRen.Utilities{
         protected static NumericRange<T, TNumericOperations>[] MergeIntersections(IEnumerable<NumericRange<T, TNumericOperations>> ranges, T maxUnifyingDistance) {
             var range = ranges.ToArray();
             var comparer = new ProximityComparer(maxUnifyingDistance);
-            var boundaries = new SortedSet<T>(range.SelectMany(r => new[]{r.Min, r.Max}), comparer);
+            // Added one by one: the set's bulk constructor sorts and then drops neighbours, which
+            // with this comparer keeps other bounds than adding them in the ranges' order.
+            var boundaries = new SortedSet<T>(comparer);
+            foreach (var bound in range.SelectMany(r => new[]{r.Min, r.Max})) {
+                boundaries.Add(bound);
+            }
 
             var mergedRanges = new List<NumericRange<T, TNumericOperations>>(boundaries.Count);
             // Null until the first bound is seen, which only opens the first segment.
@@ -173,7 +178,7 @@ namespace EvraRen.Utilities{
             return unifyingUnion != null ? new RangeD(unifyingUnion) : null;
         }
 
-        public static RangeD[] MergeIntersections(IEnumerable<RangeD> ranges, double maxUnifyingDistance) {
+        public static RangeD[] MergeIntersections(IEnumerable<RangeD> ranges, double maxUnifyingDistance = 0) {
             return NumericRange<double, NumericOperationsDouble>.MergeIntersections(ranges, maxUnifyingDistance).Select(range => new RangeD(range)).ToArray();
         }
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using EvraRen.Utilities.FileFormatHelpers;
 using NUnit.Framework;
 
 namespace EvraRen.Utilities.Tests

@@ -1,7 +1,6 @@
 namespace EvraRen.Utilities.Tests
 {
     using NUnit.Framework;
-    using Operations;
     using System;
 
     [TestFixture]

@@ -1,0 +1,41 @@
+// Stand-in for Sobriety.Geometry (the maker's geometry library, not served): a row-major matrix of pixels or numbers.
+namespace Sobriety.Geometry
+{
+    public partial class Matrix<T>
+    {
+        public Matrix(int width, int height)
+        {
+            Width = width;
+            Height = height;
+            Data = new T[width * height];
+        }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        /// <summary>Row after row, Width elements each.</summary>
+        public T[] Data { get; }
+
+        public T this[int x, int y]
+        {
+            get => Data[y * Width + x];
+            set => Data[y * Width + x] = value;
+        }
+    }
+
+    /// <summary>A 24-bit pixel, laid out in the byte order of a Format24bppRgb bitmap.</summary>
+    public partial struct Color
+    {
+        public byte B;
+        public byte G;
+        public byte R;
+
+        public Color(byte r, byte g, byte b)
+        {
+            R = r;
+            G = g;
+            B = b;
+        }
+    }
+}
