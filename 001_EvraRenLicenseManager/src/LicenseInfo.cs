@@ -147,7 +147,7 @@ namespace EvraRen.LicenseManager
 
         #region internal method implementations
 
-        internal bool IsHardwareValid(ComputerHardwareInfo currentHwInfo, string haspIdentifier, string usbKeyIdentifier)
+        internal bool IsHardwareValid(ComputerHardwareInfo currentHwInfo, string haspIdentifier = null, string usbKeyIdentifier = null)
         {
             switch (BoundHwType)
             {
@@ -564,7 +564,7 @@ namespace EvraRen.LicenseManager
         /// Example sizes for two features: 26 bytes for plain V2, 30 with a validity day count, 32
         /// with an expiry date.
         /// </summary>
-        internal byte[] ExportToBinaryData(int? validityTimeDays)
+        internal byte[] ExportToBinaryData(int? validityTimeDays = null)
         {
             if (BoundHwType != LicenseBoundHardwareType.SentinelHaspBound)
                 throw new NotSupportedException("Only licenses for Sentinel HASP are currently supported for binary export.");
