@@ -21,8 +21,8 @@ namespace EvraRen.LicenseManager.Tests
         [TearDown]
         public void TearDown()
         {
-            RegistrationManager.DisposeInstance();
             Directory.Delete(_tempDir, true);
+            RegistrationManager.DisposeInstance();
         }
 
         [Test]
