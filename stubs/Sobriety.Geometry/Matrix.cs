@@ -3,7 +3,8 @@ namespace Sobriety.Geometry
 {
     public partial class Matrix<T>
     {
-        public Matrix(int width, int height)
+        /// <summary>Rows first, as the parts call it: new Matrix(height, width).</summary>
+        public Matrix(int height, int width)
         {
             Width = width;
             Height = height;
