@@ -105,6 +105,32 @@ namespace DigitalImageCorrelation
         : base(native)
         {
         }
+
+        /// <summary>
+        /// Detector of the crack growing from the uncracked point in the initial image along the grow direction,
+        /// with the reference points beside it. Without its trained model it reports no crack.
+        /// </summary>
+        unsafe public static DeepLearningCrackDetector Create(DicImage initialImage, Point2<float> noCrackPoint, Point2<float>[] referencePoints, Point2<float> growDirection, CrackDetectorOptions options)
+        {
+            if (initialImage == null)
+                throw new ArgumentNullException("initialImage");
+            if (referencePoints == null)
+                throw new ArgumentNullException("referencePoints");
+            if (options == null)
+                throw new ArgumentNullException("options");
+            return new DeepLearningCrackDetector(dic.ICrackDetector.CreateDeepLearning(options.StrictGrowDirection));
+        }
+    }
+
+    /// <summary>
+    /// Опции детектора трещин.
+    /// </summary>
+    public class CrackDetectorOptions
+    {
+        /// <summary>
+        /// The crack grows only along the given direction.
+        /// </summary>
+        public bool StrictGrowDirection { get; set; }
     }
 
     /// <summary>

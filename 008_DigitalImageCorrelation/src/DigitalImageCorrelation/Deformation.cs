@@ -309,6 +309,16 @@ namespace DigitalImageCorrelation
             this.m_native = instance;
         }
 
+        /// <summary>
+        /// Points in their order (null where a point has no position) and the triangles between them (point indices).
+        /// </summary>
+        unsafe public static OrderedNullablePoints3D Create(Point3<double>?[] points, Vector3<int>[] triangles)
+        {
+            if (points == null)
+                throw new ArgumentNullException("points");
+            return new OrderedNullablePoints3D(std.NativeOrderedPoints.Create(points, triangles));
+        }
+
         unsafe internal std.NativeOrderedPoints* GetNative()
         {
             std.NativeOrderedPoints* native = this.m_native;

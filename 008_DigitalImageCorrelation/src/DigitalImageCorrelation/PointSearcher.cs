@@ -18,11 +18,11 @@ namespace DigitalImageCorrelation
         /// <summary>
         /// Поисковик ближайшего соседа.
         /// </summary>
-        public PointSearcher(IList<Point2<float>> points)
+        unsafe public PointSearcher(IList<Point2<float>> points)
         {
             // The wrapper holds the native searcher, so the searcher lives as long as this object
             // keeps a reference to the wrapper.
-            m_wrapper = Utils.create_PointSearcherWrapper(points);
+            m_wrapper = new PointSearcherWrapper(Utils.create_PointSearcherWrapper(points));
         }
     }
 

@@ -83,6 +83,43 @@ namespace DigitalImageCorrelation
             this.IsFinilized = true;
         }
 
+        /// <summary>
+        /// The strain tensor of the type in the surface; null where the neighbourhood had too few points.
+        /// </summary>
+        unsafe public TensorSurface Compute(TensorType tensorType)
+        {
+            dic.SurfaceDeformation* native = GetNative();
+            if (!native->Valid)
+                return null;
+            dic.StrainTensorSurface t = native->Compute((int)tensorType);
+            return new TensorSurface
+            {
+                E1 = t.E1, E2 = t.E2,
+                DirectionE1 = new Vector3<double>(t.D1X, t.D1Y, t.D1Z),
+                DirectionE2 = new Vector3<double>(t.D2X, t.D2Y, t.D2Z),
+            };
+        }
+
+        /// <summary>
+        /// The strain tensor of the type in scene XYZ, the thickness strain from constant volume; null where the
+        /// neighbourhood had too few points.
+        /// </summary>
+        unsafe public TensorXYZ ComputeInXYZ(TensorType tensorType)
+        {
+            dic.SurfaceDeformation* native = GetNative();
+            if (!native->Valid)
+                return null;
+            dic.StrainTensor3D t = native->ComputeInXYZ((int)tensorType);
+            return new TensorXYZ
+            {
+                Exx = t.Exx, Exy = t.Exy, Exz = t.Exz, Eyy = t.Eyy, Eyz = t.Eyz, Ezz = t.Ezz,
+                E1 = t.E1, E2 = t.E2, E3 = t.E3,
+                DirectionE1 = new Vector3<double>(t.D1X, t.D1Y, t.D1Z),
+                DirectionE2 = new Vector3<double>(t.D2X, t.D2Y, t.D2Z),
+                DirectionE3 = new Vector3<double>(t.D3X, t.D3Y, t.D3Z),
+            };
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {

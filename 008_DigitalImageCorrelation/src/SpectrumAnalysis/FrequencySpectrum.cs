@@ -93,7 +93,7 @@ namespace SpectrumAnalysis
             get
             {
                 // Builds the managed element array from the native spectrum's item buffer.
-                return FrequencySpectrumNaive_API.getCollectionP((std.NativeBuffer*)m_native);
+                return Array.ConvertAll(FrequencySpectrumNaive_API.getCollectionP((std.NativeBuffer*)m_native), item => new FrequencySpectrumElement((SpectrumAnalysis_native.FrequencySpectrumElement*)item));
             }
         }
 

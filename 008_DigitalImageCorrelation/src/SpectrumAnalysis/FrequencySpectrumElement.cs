@@ -93,6 +93,28 @@ namespace SpectrumAnalysis
         }
 
         /// <summary>
+        /// Gets the amplitude.
+        /// </summary>
+        public unsafe double Amplitude
+        {
+            get
+            {
+                return m_native->Amplitude;
+            }
+        }
+
+        /// <summary>
+        /// Gets the phase in radians.
+        /// </summary>
+        public unsafe double Phase
+        {
+            get
+            {
+                return m_native->Phase;
+            }
+        }
+
+        /// <summary>
         /// The finalizer path releases the native element but leaves IsDisposed unchanged; only
         /// IsFinilized records it.
         /// </summary>

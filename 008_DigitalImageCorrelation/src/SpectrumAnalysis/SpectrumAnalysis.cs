@@ -35,7 +35,8 @@ namespace SpectrumAnalysis
     public enum ComputationMethod
     {
         Autoregressive,
-        SineWave
+        SineWave,
+        Welch
     }
 
     /// <summary>

@@ -16,5 +16,10 @@ namespace DigitalImageCorrelation.PatternFinding
         public DotsFinder()
         {
         }
+
+        public Point2<float>[] Find(Matrix<byte> image)
+        {
+            return dic.PatternFinder.FindDots(image);
+        }
     }
 }

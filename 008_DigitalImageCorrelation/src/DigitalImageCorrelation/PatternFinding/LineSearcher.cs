@@ -128,5 +128,19 @@ namespace DigitalImageCorrelation.PatternFinding
         public LineDetector()
         {
         }
+
+        /// <summary>
+        /// Finds up to Count lines of the orientation and length nearest the centre; each is located where it
+        /// crosses the scan line through the centre.
+        /// </summary>
+        public Point2<float>[] Detect(Matrix<byte> image, LineDetectorOptions options)
+        {
+            if (image == null)
+                throw new ArgumentNullException("image");
+            if (options == null)
+                throw new ArgumentNullException("options");
+            return dic.PatternFinder.DetectLines(image, options.Orientation == Orientation.Vertical, options.Count,
+                options.MinLineLength, options.MaxLineLength, options.Center);
+        }
     }
 }
