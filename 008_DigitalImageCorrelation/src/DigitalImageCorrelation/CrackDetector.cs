@@ -90,6 +90,11 @@ namespace DigitalImageCorrelation
             // Finalization is suppressed once native memory has been released.
             GC.SuppressFinalize(this);
         }
+
+        ~BaseCrackDetector()
+        {
+            this.Dispose(false);
+        }
     }
 
     /// <summary>
@@ -215,6 +220,11 @@ namespace DigitalImageCorrelation
             // Finalization is no longer needed after an explicit Dispose.
             GC.SuppressFinalize(this);
         }
+
+        ~CrackEstimator()
+        {
+            this.Dispose(false);
+        }
     }
 
     /// <summary>
@@ -296,6 +306,11 @@ namespace DigitalImageCorrelation
             this.Dispose(true);
             // Finalization is suppressed once native memory has been released.
             GC.SuppressFinalize(this);
+        }
+
+        ~CrackAnalyzer()
+        {
+            this.Dispose(false);
         }
     }
 }

@@ -415,5 +415,10 @@ namespace DigitalImageCorrelation
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~OrderedNullablePoints3D()
+        {
+            this.Dispose(false);
+        }
     }
 }

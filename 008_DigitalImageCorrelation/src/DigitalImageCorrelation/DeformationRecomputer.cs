@@ -85,5 +85,10 @@ namespace DigitalImageCorrelation
             // Finalization is suppressed once the native object has been freed.
             GC.SuppressFinalize(this);
         }
+
+        ~DeformationRecomputer()
+        {
+            this.Dispose(false);
+        }
     }
 }

@@ -99,5 +99,10 @@ namespace DigitalImageCorrelation
             GC.SuppressFinalize(this);
             return;
         }
+
+        ~PointSearcherWrapper()
+        {
+            this.Dispose(false);
+        }
     }
 }

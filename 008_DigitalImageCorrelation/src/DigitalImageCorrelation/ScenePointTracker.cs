@@ -92,5 +92,10 @@ namespace DigitalImageCorrelation
             // so finalization is suppressed.
             GC.SuppressFinalize(this);
         }
+
+        ~ScenePointTracker()
+        {
+            this.Dispose(false);
+        }
     }
 }

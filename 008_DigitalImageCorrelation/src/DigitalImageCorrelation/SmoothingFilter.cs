@@ -153,5 +153,10 @@ namespace DigitalImageCorrelation
             // Finalization is suppressed because the native resources are already gone.
             GC.SuppressFinalize(this);
         }
+
+        ~SmoothingFilter()
+        {
+            this.Dispose(false);
+        }
     }
 }

@@ -137,5 +137,10 @@ namespace DigitalImageCorrelation
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~SurfaceDeformation()
+        {
+            this.Dispose(false);
+        }
     }
 }

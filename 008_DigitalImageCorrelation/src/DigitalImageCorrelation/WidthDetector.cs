@@ -103,5 +103,10 @@ namespace DigitalImageCorrelation
             // Finalization is suppressed once native memory has been released.
             GC.SuppressFinalize(this);
         }
+
+        ~WidthDetector()
+        {
+            this.Dispose(false);
+        }
     }
 }

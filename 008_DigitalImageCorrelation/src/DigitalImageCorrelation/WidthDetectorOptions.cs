@@ -176,5 +176,10 @@ namespace DigitalImageCorrelation
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~WidthDetectorOptions()
+        {
+            this.Dispose(false);
+        }
     }
 }

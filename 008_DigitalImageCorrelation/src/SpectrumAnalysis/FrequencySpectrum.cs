@@ -115,5 +115,10 @@ namespace SpectrumAnalysis
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~FrequencySpectrum()
+        {
+            this.Dispose(false);
+        }
     }
 }

@@ -136,5 +136,10 @@ namespace SpectrumAnalysis
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~FrequencySpectrumElement()
+        {
+            this.Dispose(false);
+        }
     }
 }

@@ -113,5 +113,10 @@ namespace SpectrumAnalysis
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~OptionalFrequencySpectrumElement()
+        {
+            this.Dispose(false);
+        }
     }
 }

@@ -127,6 +127,11 @@ namespace SpectrumAnalysis
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~NdftAnalyzer()
+        {
+            this.Dispose(false);
+        }
         #endregion
     }
 }

@@ -56,6 +56,11 @@ namespace SpectrumAnalysis
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
+
+        ~SpectrumAnalyzer()
+        {
+            this.Dispose(false);
+        }
     }
 
     /// <summary>

@@ -89,5 +89,10 @@ namespace DigitalImageCorrelation.PatternFinding
             // Finalization is suppressed once native memory has been released.
             GC.SuppressFinalize(this);
         }
+
+        ~CircleMarkerFinder()
+        {
+            this.Dispose(false);
+        }
     }
 }
