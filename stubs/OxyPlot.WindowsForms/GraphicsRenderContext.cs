@@ -47,63 +47,21 @@ namespace OxyPlot.WindowsForms
             if (points.Count < 2) return;
             _graphics.SmoothingMode = ShouldUseAntiAliasingForLine(edgeRenderingMode, points) ? SmoothingMode.HighQuality : SmoothingMode.None;
             var pts = ToPoints(points);
-            if (fill.IsVisible())
-            {
-                using (var brush = new SolidBrush(ToColor(fill)))
-                {
-                    _graphics.FillPolygon(brush, pts);
-                }
-            }
-
-            if (stroke.IsVisible() && thickness > 0)
-            {
-                using (var pen = CreatePen(stroke, thickness, dashArray, lineJoin))
-                {
-                    _graphics.DrawPolygon(pen, pts);
-                }
-            }
+            FillAndStroke(fill, stroke, thickness, dashArray, lineJoin, brush => _graphics.FillPolygon(brush, pts), pen => _graphics.DrawPolygon(pen, pts));
         }
 
         public override void DrawRectangle(OxyRect rect, OxyColor fill, OxyColor stroke, double thickness, EdgeRenderingMode edgeRenderingMode)
         {
             _graphics.SmoothingMode = ShouldUseAntiAliasingForRect(edgeRenderingMode) ? SmoothingMode.HighQuality : SmoothingMode.None;
-            var r = new RectangleF((float)rect.Left, (float)rect.Top, (float)rect.Width, (float)rect.Height);
-            if (fill.IsVisible())
-            {
-                using (var brush = new SolidBrush(ToColor(fill)))
-                {
-                    _graphics.FillRectangle(brush, r);
-                }
-            }
-
-            if (stroke.IsVisible() && thickness > 0)
-            {
-                using (var pen = CreatePen(stroke, thickness, null, LineJoin.Miter))
-                {
-                    _graphics.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
-                }
-            }
+            var r = ToRectangle(rect);
+            FillAndStroke(fill, stroke, thickness, null, LineJoin.Miter, brush => _graphics.FillRectangle(brush, r), pen => _graphics.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height));
         }
 
         public override void DrawEllipse(OxyRect rect, OxyColor fill, OxyColor stroke, double thickness, EdgeRenderingMode edgeRenderingMode)
         {
             _graphics.SmoothingMode = ShouldUseAntiAliasingForEllipse(edgeRenderingMode) ? SmoothingMode.HighQuality : SmoothingMode.None;
-            var r = new RectangleF((float)rect.Left, (float)rect.Top, (float)rect.Width, (float)rect.Height);
-            if (fill.IsVisible())
-            {
-                using (var brush = new SolidBrush(ToColor(fill)))
-                {
-                    _graphics.FillEllipse(brush, r);
-                }
-            }
-
-            if (stroke.IsVisible() && thickness > 0)
-            {
-                using (var pen = CreatePen(stroke, thickness, null, LineJoin.Miter))
-                {
-                    _graphics.DrawEllipse(pen, r);
-                }
-            }
+            var r = ToRectangle(rect);
+            FillAndStroke(fill, stroke, thickness, null, LineJoin.Miter, brush => _graphics.FillEllipse(brush, r), pen => _graphics.DrawEllipse(pen, r));
         }
 
         public override void DrawText(ScreenPoint p, string text, OxyColor fill, string fontFamily, double fontSize, double fontWeight, double rotate,
@@ -186,8 +144,7 @@ namespace OxyPlot.WindowsForms
         public override void PushClip(OxyRect clippingRectangle)
         {
             _clips.Push(_graphics.Save());
-            _graphics.IntersectClip(new RectangleF((float)clippingRectangle.Left, (float)clippingRectangle.Top,
-                (float)clippingRectangle.Width, (float)clippingRectangle.Height));
+            _graphics.IntersectClip(ToRectangle(clippingRectangle));
         }
 
         public override void PopClip()
@@ -247,6 +204,28 @@ namespace OxyPlot.WindowsForms
         }
 
         internal static Color ToColor(OxyColor c) => Color.FromArgb(c.A, c.R, c.G, c.B);
+
+        private static RectangleF ToRectangle(OxyRect rect) => new RectangleF((float)rect.Left, (float)rect.Top, (float)rect.Width, (float)rect.Height);
+
+        /// <summary>Fills the shape where the fill is visible, then strokes its outline where the stroke is.</summary>
+        private static void FillAndStroke(OxyColor fill, OxyColor stroke, double thickness, double[] dashArray, LineJoin lineJoin, Action<Brush> fillShape, Action<Pen> strokeShape)
+        {
+            if (fill.IsVisible())
+            {
+                using (var brush = new SolidBrush(ToColor(fill)))
+                {
+                    fillShape(brush);
+                }
+            }
+
+            if (stroke.IsVisible() && thickness > 0)
+            {
+                using (var pen = CreatePen(stroke, thickness, dashArray, lineJoin))
+                {
+                    strokeShape(pen);
+                }
+            }
+        }
 
         private static PointF[] ToPoints(IList<ScreenPoint> points) => points.Select(p => new PointF((float)p.X, (float)p.Y)).ToArray();
 
