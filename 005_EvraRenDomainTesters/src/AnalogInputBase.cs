@@ -23,9 +23,9 @@ namespace EvraRen.Domain.Testers
         /// </summary>
         public void TareAll()
         {
-            TareSensor(SensorType.Load);
-            TareSensor(SensorType.Position);
-            TareSensor(SensorType.Extension);
+            TareSensor(SensorType.ForceN);
+            TareSensor(SensorType.PositionMm);
+            TareSensor(SensorType.ExtensionMm);
             TareSensor(SensorType.Sensor3);
             TareSensor(SensorType.Sensor4);
             TareSensor(SensorType.Sensor5);
@@ -42,13 +42,13 @@ namespace EvraRen.Domain.Testers
             OriginalData = ReadAnalogData();
             switch (sensorType)
             {
-                case SensorType.Load:
+                case SensorType.ForceN:
                     TareData.ForceN = OriginalData.ForceN;
                     break;
-                case SensorType.Position:
+                case SensorType.PositionMm:
                     TareData.PositionMm = OriginalData.PositionMm;
                     break;
-                case SensorType.Extension:
+                case SensorType.ExtensionMm:
                     TareData.ExtensionMm = OriginalData.ExtensionMm;
                     break;
                 case SensorType.Sensor3:

@@ -116,9 +116,9 @@ namespace EvraRen.Domain.Testers
 
         public void TareAll()
         {
-            TareSensor(SensorType.Force);
-            TareSensor(SensorType.Position);
-            TareSensor(SensorType.Extension);
+            TareSensor(SensorType.ForceN);
+            TareSensor(SensorType.PositionMm);
+            TareSensor(SensorType.ExtensionMm);
             TareSensor(SensorType.Sensor3);
             TareSensor(SensorType.Sensor4);
             TareSensor(SensorType.Sensor5);
@@ -130,15 +130,15 @@ namespace EvraRen.Domain.Testers
         {
             switch (sensorType)
             {
-                case SensorType.Force:
+                case SensorType.ForceN:
                     // Taring stores the current raw reading as the offset; a null reading stores a
                     // null tare, which later counts as zero.
                     TareData.ForceN = OriginalData.ForceN;
                     return;
-                case SensorType.Position:
+                case SensorType.PositionMm:
                     TareData.PositionMm = OriginalData.PositionMm;
                     return;
-                case SensorType.Extension:
+                case SensorType.ExtensionMm:
                     TareData.ExtensionMm = OriginalData.ExtensionMm;
                     return;
                 case SensorType.Sensor3:

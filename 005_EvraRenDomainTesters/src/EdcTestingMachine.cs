@@ -134,7 +134,7 @@ namespace EvraRen.Domain.Testers
             var initialOffset = 0.0;
             var limitValue = pars.Limit;
             var sensor = (DoPE.SENSOR)(short)pars.SensorType;
-            var mode = pars.Mode;
+            var mode = (DoPE.CHK_MODE)pars.Mode;
             // The basic tare of the sensor is passed as the check offset, and absolute modes
             // subtract it from the limit. Example: a limit of 50 with a tare of 2 gives a limit of
             // 48.
@@ -223,9 +223,9 @@ namespace EvraRen.Domain.Testers
         /// </summary>
         public void TareAll()
         {
-            TareSensor(SensorType.Load);
-            TareSensor(SensorType.Displacement);
-            TareSensor(SensorType.Deformation);
+            TareSensor(SensorType.ForceN);
+            TareSensor(SensorType.PositionMm);
+            TareSensor(SensorType.ExtensionMm);
             TareSensor(SensorType.Sensor3);
             TareSensor(SensorType.Sensor4);
             TareSensor(SensorType.Sensor5);
@@ -285,12 +285,12 @@ namespace EvraRen.Domain.Testers
             var sweepOffset = pars.SweepOffset;
             var superposition = pars.Superposition;
             // An undefined waveform falls back to sinusoidal.
-            WaveForm waveForm = pars.WaveForm == WaveForm.Undefined ? WaveForm.Sinusoidal : pars.WaveForm;
+            WaveForm waveForm = !Enum.IsDefined(typeof(WaveForm), pars.WaveForm) ? WaveForm.Sine : pars.WaveForm;
 
             // Each up and each down count as a cycle on the device, so 5 full cycles are sent as
             // 10.
             IsEdcOk(_edc.Move.DynCycles(
-                waveForm,
+                (DoPE.WAVEFORM)waveForm,
                 false,
                 DoPE.DYN_PEAKCTRL.DYN_PEAKRATE,
                 (DoPE.CTRL)(short)pars.SensorType,
@@ -304,22 +304,22 @@ namespace EvraRen.Domain.Testers
                 pars.CycleCount * 2, // wave cycles for Doli are counting an UP and down as 2 cycles
                 pars.SpeedToStart,
                 pars.Amplitude,
-                sweepFrequency.Mode,
+                (DoPE.SWEEP_MODE)sweepFrequency.Mode,
                 sweepFrequency.End,
                 sweepFrequency.Time,
                 sweepFrequency.Count,
-                sweepOffset.Mode,
+                (DoPE.SWEEP_MODE)sweepOffset.Mode,
                 sweepOffset.End,
                 sweepOffset.Time,
                 sweepOffset.Count,
-                sweepAmplitude.Mode,
+                (DoPE.SWEEP_MODE)sweepAmplitude.Mode,
                 sweepAmplitude.End,
                 sweepAmplitude.Time,
                 sweepAmplitude.Count,
-                superposition.Mode,
+                (DoPE.SUPERPOS_MODE)superposition.Mode,
                 superposition.Frequency,
                 superposition.Amplitude,
-                pars.SoftLoopPars.Mode,
+                (DoPE.SOFTLOOP_MODE)pars.SoftLoopPars.Mode,
                 (DoPE.SENSOR)(short)pars.SoftLoopPars.SensorType,
                 pars.SoftLoopPars.Value1,
                 pars.SoftLoopPars.Value2,
@@ -347,7 +347,7 @@ namespace EvraRen.Domain.Testers
         /// <param name="pars">The parameters for the preload operation.</param>
         public void Preload(TestingMachinePreloadParams pars)
         {
-            var edcLimitmode = pars.LimitMode;
+            var edcLimitmode = (DoPE.LIMITMODE)pars.LimitMode;
             // Moves under position control at the given speed until the destination load is
             // passed, bounded by the limit position in the given limit mode.
             IsEdcOk(_edc.Move.PosExt(DoPE.CTRL.CTRL_POSITION, pars.Speed, edcLimitmode, pars.LimitPosition,

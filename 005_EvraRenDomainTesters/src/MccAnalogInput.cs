@@ -10,7 +10,7 @@ namespace EvraRen.Domain.Testers
     ///     Works like a WCF service: http://msdn.microsoft.com/en-us/library/ms730294.aspx
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
-    public class MccAnalogInput : AnalogInputBase
+    public class MccAnalogInput : AnalogInputBase, ITestingMachine
     {
         /// <summary>
         /// MCC boards are addressed by device number.

@@ -45,7 +45,7 @@ namespace EvraRen.Domain.Testers
         #region Private fields
 
         private ComPortAsciiWrapper _comPort = null;
-        private SensorData _lastSensorData = null;
+        private SensorData _lastSensorData;
         private readonly char[] _tokenDelimiters = new char[] { ' ', '\t' };
 
         #endregion
@@ -162,9 +162,9 @@ namespace EvraRen.Domain.Testers
                 // Order matters here. The cycle must be set up before its soft loop is configured,
                 // and both before "cr" starts it.
                 SendCommand(cycleSetup);
-                // The soft-loop message is still built for mode None, but it is only sent for an
+                // The soft-loop message is still built for mode Off, but it is only sent for an
                 // active mode.
-                if (softLoopParams.Mode != SoftLoopMode.None)
+                if (softLoopParams.Mode != SoftLoopMode.Off)
                 {
                     SendCommand(softLoopSetup);
                 }
@@ -189,7 +189,7 @@ namespace EvraRen.Domain.Testers
             // The current force decides the direction. Below the target, the motor moves up and
             // stops once the force is greater than the target. Above the target, it moves down and
             // stops once the force is less.
-            int mode = upNotDown ? GetMode(SupervisionMode.GreaterThan) : GetMode(SupervisionMode.LessThan);
+            int mode = upNotDown ? GetMode(SupervisionMode.Above) : GetMode(SupervisionMode.Below);
 
             double speed = preloadParams.Speed * GetMotorDirection(upNotDown);
             // "-" leaves both limit sensor names and both limit values empty for a force-only
@@ -201,7 +201,7 @@ namespace EvraRen.Domain.Testers
 
             // For any mode other than FORCE, the position sensor also stops the move at
             // LimitPosition.
-            if (preloadParams.LimitMode != PreloadLimitMode.FORCE)
+            if (preloadParams.LimitMode != PreloadLimitMode.NotActive)
             {
                 secondaryLimit = "0";
                 secondaryLimitSensorName = PosSensorName;
@@ -234,8 +234,8 @@ namespace EvraRen.Domain.Testers
         public void TareAll()
         {
             // Sensors offset must be equal to zero!
-            TareSensor(SensorType.Load);
-            TareSensor(SensorType.Position);
+            TareSensor(SensorType.ForceN);
+            TareSensor(SensorType.PositionMm);
         }
 
         public void TareSensor(SensorType sensorType)
@@ -739,13 +739,13 @@ namespace EvraRen.Domain.Testers
         {
             switch (senType)
             {
-                case SensorType.Load:
+                case SensorType.ForceN:
                     return LoadSensorName;
-                case SensorType.Position:
+                case SensorType.PositionMm:
                     return PosSensorName;
-                case SensorType.DigitalInput1:
+                case SensorType.Sensor3:
                     return DIn1;
-                case SensorType.DigitalInput2:
+                case SensorType.Sensor4:
                     return DIn2;
                 default:
                     string msg = Properties.TestersStrings.sobriECU + " " + Properties.TestersStrings.notSupportedSensorType;
@@ -759,9 +759,9 @@ namespace EvraRen.Domain.Testers
         {
             switch (senType)
             {
-                case DInSensorType.DIn1:
+                case DInSensorType.In1:
                     return DIn1;
-                case DInSensorType.DIn2:
+                case DInSensorType.In2:
                     return DIn2;
                 default:
                     string msg = Properties.TestersStrings.sobriECU + " " + Properties.TestersStrings.notSupportedDInSenType;
@@ -775,14 +775,9 @@ namespace EvraRen.Domain.Testers
         {
             switch (softLoopMode)
             {
-                case SoftLoopMode.None:
+                case SoftLoopMode.Off:
                     {
                         return 0;
-                    }
-
-                case SoftLoopMode.AmplitudeAdjustmentByDirectMap:
-                    {
-                        return 1;
                     }
 
                 default:
@@ -799,22 +794,22 @@ namespace EvraRen.Domain.Testers
         {
             switch (mode)
             {
-                case SupervisionMode.GreaterThan:
+                case SupervisionMode.Above:
                     {
                         return 3;
                     }
 
-                case SupervisionMode.LessThan:
+                case SupervisionMode.Below:
                     {
                         return 4;
                     }
 
-                case SupervisionMode.GreaterThanMax:
+                case SupervisionMode.PercentMax:
                     {
                         return 6;
                     }
 
-                case SupervisionMode.LessThanMin:
+                case SupervisionMode.PercentMin:
                     {
                         return 5;
                     }

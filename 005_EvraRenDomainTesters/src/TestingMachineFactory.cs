@@ -67,7 +67,7 @@ namespace EvraRen.Domain.Testers
             Console.WriteLine("Creating SobriECU testing machine.");
 
             var ecuTestingMachine = new SobriEcuTestRig(pars, samplingRateHz);
-            CreateTestingMachineServiceHost<IControllableTestingMachine>(ServiceAddresses.SobriEcuServiceAddress, ecuTestingMachine);
+            CreateTestingMachineServiceHost<IControllableTestingMachine>(ServiceAddresses.TalraraEcuServiceAddress, ecuTestingMachine);
         }
 
         public void CreateDigitalInput(InputOutputHelper.ComDataParameters pars, DigitalInputFormat format)

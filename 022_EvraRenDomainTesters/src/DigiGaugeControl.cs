@@ -10,7 +10,7 @@ namespace EvraRen.Domain.Testers
     /// Drives the DigiGauge output device through the base class's packet commands; every command
     /// here except calibration first checks that the device is open.
     /// </summary>
-    public class DigiGaugeControl : TalraraInputOutputLib
+    public class DigiGaugeControl : SobriInputOutputLib
     {
         public const byte ChannelCount = 4;
 

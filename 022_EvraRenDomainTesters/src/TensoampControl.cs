@@ -145,7 +145,7 @@ namespace EvraRen.Domain.Testers
 			var data = new List<byte>
 			{
 				Convert.ToByte(channelIndex),
-				(byte)GaugeType.AnalogInput 
+				(byte)TensoampInputType.AnalogInput 
 			};
 			data.AddRange(new byte[6]);
 
@@ -162,7 +162,7 @@ namespace EvraRen.Domain.Testers
 			var data = new List<byte>
 			{
 				Convert.ToByte(channelIndex),
-				(byte)GaugeType.StrainGaugeMicroVoltPerVolt,
+				(byte)TensoampInputType.BridgeAmplifier,
 				(byte)setup.ExcitationSource,
 				(byte)setup.BridgeConfiguration,
 			};
