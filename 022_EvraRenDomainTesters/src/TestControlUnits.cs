@@ -115,6 +115,10 @@ namespace EvraRen.Domain.Testers
 	}
 	
 	[System.Runtime.Serialization.DataContract]
+	[System.Runtime.Serialization.KnownType(typeof(CustomSpecimen))]
+	[System.Runtime.Serialization.KnownType(typeof(RectangularSpecimen))]
+	[System.Runtime.Serialization.KnownType(typeof(CircularSpecimen))]
+	[System.Runtime.Serialization.KnownType(typeof(TubeSpecimen))]
 	public abstract class SpecimenBase : Utilities.MemberwiseEqualityAndClonableObject
 	{
 		/// <summary>
