@@ -33,7 +33,7 @@ namespace EvraRen.Domain.Testers
         private Edc _edc;
         /// <summary>
         /// Written by the DoPE data callback and read by the display timer and GetLastSensorData;
-        /// it is null until the first data message arrives.
+        /// its values are null until the first data message arrives.
         /// </summary>
         private SensorData _lastSensorData;
         private PeriodicThreadTimer _refreshDisplayTimer;
@@ -528,7 +528,7 @@ namespace EvraRen.Domain.Testers
         /// </summary>
         private void UpdateRmcDisplay()
         {
-            // A null sample, before the first data message, makes the HasValue reads below throw.
+            // Before the first data message the sample holds no values, and zeros are shown.
             var dataToDisplay = _lastSensorData;
 
             // trim digits for the distance for 1/100th of a [mm]

@@ -41,13 +41,9 @@ namespace MccDaq
 
         public MccBoard(int boardNum)
         {
-            BoardNum = boardNum;
-            BoardConfig = new BoardConfig();
         }
 
-        public int BoardNum { get; }
-
-        public BoardConfig BoardConfig { get; }
+        public BoardConfig BoardConfig { get; } = new BoardConfig();
 
         public ErrorInfo AIn(int channel, Range range, out ushort dataValue)
         {
