@@ -12,11 +12,10 @@ using EvraRen.Domain.Cameras.Properties;
 using ManagedCameraLib;
 using Flir.Atlas.Image;
 using Basler.Pylon;
-using Flir.Atlas.Live.GigE;
 using tc.cam.net;
 using uEye;
 using tc.cam.platinum.net;
-using Xenics.Xeneth;
+using Camera = Basler.Pylon.Camera;
 
 namespace EvraRen.Domain.Cameras
 {

@@ -4,7 +4,6 @@ using Flir.Atlas.Live.Device;
 using log4net;
 using log4net.Config;
 using System;
-using Utilities;
 using DALSA.SaperaLT.SapClassBasic;
 using uEye;
 using Basler.Pylon;

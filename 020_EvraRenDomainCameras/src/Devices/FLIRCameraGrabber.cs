@@ -2,7 +2,6 @@ using System;
 using EvraRen.Utilities;
 using log4net;
 using tc.cam.net;
-using tc.reduce.net;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.Cameras.Devices
