@@ -16,7 +16,7 @@ namespace EvraRen.Domain.Cameras
         /// <summary>
         /// Immutable after construction. The clone methods return new instances.
         /// </summary>
-        public CameraFrameInfo(int frameId, System.DateTime dateTime, double computerClockTimeSeconds, double? cameraInternalTimeSeconds)
+        public CameraFrameInfo(int frameId, System.DateTime dateTime, double computerClockTimeSeconds, double? cameraInternalTimeSeconds = null)
         {
             FrameId = frameId;
             DateTime = dateTime;

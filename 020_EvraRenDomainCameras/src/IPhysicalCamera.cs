@@ -4,7 +4,7 @@ namespace EvraRen.Domain.Cameras {
 	/// <summary>
 	/// The low-level lifecycle of one device: open before starting, and stop before closing.
 	/// </summary>
-	internal interface IPhysicalCamera {
+	internal interface IPhysicalCamera : IPropertyCameraWithAoi {
 		bool ContinueCameraRequests { get; }
 		bool IsConnected { get; }
 		bool IsOpen { get; }

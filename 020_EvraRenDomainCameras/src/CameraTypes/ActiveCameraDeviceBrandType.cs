@@ -66,5 +66,6 @@ namespace EvraRen.Domain.Cameras.CameraTypes {
 		TeledyneFLIR = 1 << 24,
 		[LocalizedDescription("atlasFLIR")]
 		AtlasFLIR = 1 << 25,
+		All = (1 << 26) - 1,
 	}
 }

@@ -1,12 +1,13 @@
 using System;
 using Newtonsoft.Json;
+using EvraRen.Utilities;
 
 namespace EvraRen.Domain.Cameras.CameraTypes
 {
     /// <summary>
     /// Base for all camera devices lists.
     /// </summary>
-    public abstract class CameraDevicesBase
+    public abstract class CameraDevicesBase : MemberwiseEqualityAndClonableObject
     {
         #region Construction / Destruction
 
@@ -37,6 +38,14 @@ namespace EvraRen.Domain.Cameras.CameraTypes
             {
                 Types &= ~type;
             }
+        }
+
+        /// <summary>
+        /// Deactivates every device type of this list.
+        /// </summary>
+        public void DisableAllCameras()
+        {
+            Types = ActiveCameraDeviceBrandType.None;
         }
         #endregion
 

@@ -28,6 +28,7 @@ namespace EvraRen.Domain.Cameras.CameraTypes
             PhantomCameraParameters = new PhantomCameraParameters();
             ChronosCameraParameters = new ChronosCameraParameters();
             CameraDisplayParameters = new CameraDisplayParameters();
+            CameraFakeParameters = new CameraFakeParameters();
             // One is the documented minimum for the buffer size, but the setter does not enforce
             // it, so smaller values can still arrive.
             CameraFrameInputBufferSize = 1;
@@ -142,6 +143,12 @@ namespace EvraRen.Domain.Cameras.CameraTypes
         LocalizedDescription("cameraDisplayParametersDesc"),
         TypeConverter(typeof(ExpandableObjectConverter))]
         public CameraDisplayParameters CameraDisplayParameters { get; set; }
+
+        /// <summary>
+        /// Gets or sets the parameters of the fake cameras.
+        /// </summary>
+        [Browsable(false)]
+        public CameraFakeParameters CameraFakeParameters { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether Time Stamp provided by the driver should be corrected by the system.

@@ -8,6 +8,7 @@ using Flir.Atlas.Live.Device;
 using Flir.Atlas.Live.Discovery;
 using Flir.Atlas.Live.ImageSource;
 using log4net;
+using EvraRen._Domain.Aravis.FLIR_Atlas;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;

@@ -7,6 +7,7 @@ using log4net;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.Cameras.Extensions;
 using EvraRen.Utilities;
+using DomainTools = EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.Cameras.Devices
 {

@@ -42,7 +42,7 @@ namespace EvraRen.Domain.Cameras.Devices
 
         public void StopGrabLoop()
         {
-            InterruptJob(interruptReadingThread: true);
+            InterruptJob(waitToFinish: true);
         }
 
         protected override void DoRunnerJob()

@@ -31,7 +31,7 @@ namespace EvraRen.Domain.Cameras.Devices
         }
 
         public override CameraTypes.DeviceCameraInfo DeviceCameraInfo => new CameraTypes.DeviceCameraInfo(CameraTypes.ActiveCameraDeviceBrandType.MicroEpsilon,
-            _serialNumber.ToString(), isColor: true, "TIM Connect", isUsingBandwidthSharing: false, minFps: 0.0M) 
+            _serialNumber.ToString(), available: true, "TIM Connect", isNullCamera: false, fps: 0.0M) 
             { ThermalCameraInfo = new CameraTypes.ThermalCameraInfo() };
 
         public override CameraSupportedFeature SupportedFeaturesWhenOpen => SupportedFeatures;
@@ -258,10 +258,10 @@ namespace EvraRen.Domain.Cameras.Devices
 
             var frameResult = (IPC2.FrameMetadata2)Marshal.PtrToStructure(metadata, typeof(IPC2.FrameMetadata2));
 
-            CameraFrameInfo frameInfo = new CameraFrameInfo(frameNumber: (int)frameResult.Counter,
+            CameraFrameInfo frameInfo = new CameraFrameInfo(frameId: (int)frameResult.Counter,
                                                             computerTime,
                                                             frameTimestampPerfCounter,
-                                                            cameraTimestampSeconds: frameResult.Timestamp * 1E-7);
+                                                            cameraInternalTimeSeconds: frameResult.Timestamp * 1E-7);
 
             if (IPC2.GetFrameConfig(IpcIndex, out int width, out int height, out int pixelSize) != StatusOk)
             {
@@ -280,7 +280,7 @@ namespace EvraRen.Domain.Cameras.Devices
 
             double tMin = _shownTemperatures.Min;
             double tMax = _shownTemperatures.Max;
-            using (var frame = CameraFrameData.CreateCountedRef(width, height, is16Bit: false))
+            using (var frame = CameraFrameData.CreateCountedRef(width, height, withRgb: false))
             {
                 var frameData = frame.Value.Data;
                 for (int i = 0; i < width * height; ++i)

@@ -3,6 +3,7 @@ using System.Reflection;
 using DALSA.SaperaLT.SapClassBasic;
 using log4net;
 using EvraRen.Domain.Cameras.CameraTypes;
+using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.Cameras.Devices
@@ -159,7 +160,7 @@ namespace EvraRen.Domain.Cameras.Devices
 				secsUntilArrival,
 				timestampSecs);
 
-			using (CountedRef<CameraFrameData> singleFrame = CameraFrameData.CreateCountedRef(Aoi.Width, Aoi.Height, noDataFilling: false))
+			using (CountedRef<CameraFrameData> singleFrame = CameraFrameData.CreateCountedRef(Aoi.Width, Aoi.Height, withRgb: false))
 			{
 				IntPtr srcPtr;
 				Buffer.GetAddress(out srcPtr);

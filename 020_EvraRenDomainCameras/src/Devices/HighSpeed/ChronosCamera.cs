@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Utilities;
+using DomainTools = EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 {
@@ -165,7 +166,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                     int width = bmp.Width;
                     int height = bmp.Height;
 
-                    var result = CameraFrameData.CreateCountedRef(width, height, hasImageData: true);
+                    var result = CameraFrameData.CreateCountedRef(width, height, withRgb: true);
 
                     var bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), 
                                         System.Drawing.Imaging.ImageLockMode.ReadOnly, bmp.PixelFormat);

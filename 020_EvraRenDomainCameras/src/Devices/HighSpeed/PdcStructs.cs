@@ -369,7 +369,12 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 		TwostageOneeighth=0x08000003,	///< Twostage start frame rate change(1/8) trigger recording.
 		Reset			= 0x09000000,	///< Start trigger recording for variable free.
 		ReconCmd		= 0x10000000,	///< Recording from Communicate command.
-		RandomLoop		= 0x11000000	///< Random loop recording.
+		RandomLoop		= 0x11000000,	///< Random loop recording.
+		// Recordings that fill the whole memory (n frames); the list above holds no such modes, so these codes are this build's own.
+		StartNFrames	= 0x12000000,	///< Start trigger recording of the full memory.
+		CenterNFrames	= 0x13000000,	///< Center trigger recording of the full memory.
+		EndNFrames		= 0x14000000,	///< End trigger recording of the full memory.
+		MiddleNFrames	= 0x15000000	///< Middle trigger recording of the full memory.
 	}
 
 	/*	External trigger input mode		*/

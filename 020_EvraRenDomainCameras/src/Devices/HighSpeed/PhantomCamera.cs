@@ -1,6 +1,8 @@
 using log4net;
 using EvraRen.Domain.Cameras.CameraTypes;
+using EvraRen.Domain.Cameras.Extensions;
 using EvraRen.Utilities;
+using DomainTools = EvraRen.Utilities.DomainTools;
 using PhSharp;
 using System;
 using System.Drawing;

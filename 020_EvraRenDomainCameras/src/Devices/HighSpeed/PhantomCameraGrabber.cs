@@ -1,4 +1,5 @@
 using log4net;
+using EvraRen.Domain.Cameras.Extensions;
 using EvraRen.Utilities;
 using PhSharp;
 using System;

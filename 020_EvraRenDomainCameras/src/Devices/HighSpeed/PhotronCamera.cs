@@ -158,7 +158,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
                 // When PDC_GetStatus fails with one of the logged errors, status holds whatever
                 // the call wrote, so the result is not a reliable playback check.
-                return status == (uint)PdcStatus.PDC_STATUS_PLAYBACK;
+                return status == (uint)PdcStatus.Playback;
             }
         }
 
@@ -759,23 +759,23 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             if (preTriggerLength == 0)
             {
                 //start trigger
-                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.PDC_TRG_INI_nFRAME : PdcTriggerMode.PDC_TRG_INI;
+                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.StartNFrames : PdcTriggerMode.Start;
             }
             else if (preTriggerLength == (sequenceLength / 2))
             {
                 //center trigger
-                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.PDC_TRG_CEN_nFRAME : PdcTriggerMode.PDC_TRG_CEN;
+                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.CenterNFrames : PdcTriggerMode.Center;
             }
             else if (preTriggerLength == sequenceLength)
             {
                 //end trigger
-                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.PDC_TRG_END_nFRAME : PdcTriggerMode.PDC_TRG_INI;
+                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.EndNFrames : PdcTriggerMode.Start;
                 postTriggerLength++;
             }
             else
             {
                 //middle trigger
-                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.PDC_TRG_MID_nFRAME : PdcTriggerMode.PDC_TRG_INI;
+                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.MiddleNFrames : PdcTriggerMode.Start;
             }
 
             //Camera status check
@@ -804,7 +804,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                     throw new PhotronCameraException("PDC_GetStatus failed!", error);
 
                 //if status is Recording  or Recording Ready then leave the loop
-                if (status == (uint)PdcStatus.PDC_STATUS_RECORDING || status == (uint)PdcStatus.PDC_STATUS_READY)
+                if (status == (uint)PdcStatus.Rec || status == (uint)PdcStatus.Recready)
                     break;
                 Thread.Sleep(10);
             }
@@ -816,7 +816,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             thread.Start();
             // A start trigger over the full memory needs no endless mode, because recording begins
             // on the trigger.
-            if (triggerMode == PdcTriggerMode.PDC_TRG_INI_nFRAME)
+            if (triggerMode == PdcTriggerMode.StartNFrames)
                 return;
 
 
@@ -830,7 +830,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 if (PhotronSdk.PDC_GetStatus(_cameraInfo.DeviceNo, out status, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                     throw new PhotronCameraException("PDC_GetStatus failed!", error);
-                if (status == (uint)PdcStatus.PDC_STATUS_ENDLESS || status == (uint)PdcStatus.PDC_STATUS_RECORDING)
+                if (status == (uint)PdcStatus.Endless || status == (uint)PdcStatus.Rec)
                     break;
                 Thread.Sleep(10);
             }
@@ -876,7 +876,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 if (PhotronSdk.PDC_GetStatus(_cameraInfo.DeviceNo, out status, out error) == (uint)PdcReturnCode.PDC_FAILED && ValidError(error))
                     throw new PhotronCameraException("PDC_GetStatus failed!", error);
 
-                if (status == (uint)PdcStatus.PDC_STATUS_RECORDING)
+                if (status == (uint)PdcStatus.Rec)
                     _isDownloading = true;
 
                 if (_isDownloading)
@@ -912,8 +912,8 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
             // Stored frames can only be read in playback, so the status is forced there, retrying
             // while no error code is given.
-            if (status != (uint)PdcStatus.PDC_STATUS_PLAYBACK)
-                while (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.PDC_STATUS_PLAYBACK, out error) != (uint)PdcReturnCode.PDC_SUCCESS)
+            if (status != (uint)PdcStatus.Playback)
+                while (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.Playback, out error) != (uint)PdcReturnCode.PDC_SUCCESS)
                 {
                     if (!ValidError(error))
                         continue;
@@ -956,7 +956,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             // exits.
             _abortThread = true;
             uint error;
-            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.PDC_STATUS_LIVE, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
+            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.Live, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                 throw new PhotronCameraException("PDC_SetStatus failed!", error);
         }
 
@@ -964,7 +964,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             uint error;
             //The data of camera memory are processed in playback status.
-            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.PDC_STATUS_PLAYBACK, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
+            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.Playback, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                 throw new PhotronCameraException("PDC_SetStatus failed!", error);
 
             //only getting one variable
@@ -994,7 +994,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 return;
 
             uint error;
-            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.PDC_STATUS_LIVE, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
+            if (PhotronSdk.PDC_SetStatus(_cameraInfo.DeviceNo, (uint)PdcStatus.Live, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                 throw new PhotronCameraException("PDC_SetStatus failed!", error);
         }
 
