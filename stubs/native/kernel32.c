@@ -1,6 +1,7 @@
 /* Stand-in for the Windows kernel32.dll functions that the project calls and that stop a job under Mono.
    Built as libkernel32.so into the output folder; the project's own DllImport("kernel32.dll") stays. */
 #include <stdint.h>
+#include <time.h>
 
 static uint32_t execution_state = 0x80000000u; /* ES_CONTINUOUS */
 
@@ -10,4 +11,20 @@ uint32_t SetThreadExecutionState(uint32_t flags)
     uint32_t previous = execution_state;
     execution_state = flags;
     return previous;
+}
+
+/* The performance counter: CLOCK_MONOTONIC in nanoseconds, so the frequency is 10^9 per second. */
+
+int32_t QueryPerformanceFrequency(int64_t *frequency)
+{
+    *frequency = 1000000000LL;
+    return 1;
+}
+
+int32_t QueryPerformanceCounter(int64_t *count)
+{
+    struct timespec now;
+    clock_gettime(CLOCK_MONOTONIC, &now);
+    *count = (int64_t)now.tv_sec * 1000000000LL + now.tv_nsec;
+    return 1;
 }
