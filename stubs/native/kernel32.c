@@ -14,7 +14,6 @@ uint32_t SetThreadExecutionState(uint32_t flags)
 }
 
 /* The performance counter: CLOCK_MONOTONIC in nanoseconds, so the frequency is 10^9 per second. */
-
 int32_t QueryPerformanceFrequency(int64_t *frequency)
 {
     *frequency = 1000000000LL;
