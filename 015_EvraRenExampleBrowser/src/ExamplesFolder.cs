@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using EvraRen.Utilities;
 
 namespace EvraRen.ExampleBrowser
@@ -45,13 +46,14 @@ namespace EvraRen.ExampleBrowser
         private static bool IsProjectFile(string fileName, int majorVersion)
         {
             // Ordinal suffix test on "mpr" with no dot, so any name ending in those letters
-            // passes; majorVersion does not affect the result.
+            // passes; of those, only the files of this major version ("Go_v7.mpr") are kept.
             var fileHasMPRExtension = fileName.EndsWith("mpr");
 
             if (!fileHasMPRExtension)
                 return false;
 
-            return true;
+            var versionMarker = string.Format(RemoteExampleBrowser.ProjectFileVersionFormat, majorVersion);
+            return Path.GetFileNameWithoutExtension(fileName).EndsWith(versionMarker);
         }
     }
 }

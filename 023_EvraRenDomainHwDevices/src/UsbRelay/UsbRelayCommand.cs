@@ -3,12 +3,6 @@ using System.Collections.Generic;
 namespace EvraRen.Domain.HwDevices.UsbRelay
 {
 
-    internal interface IUsbRelayCommand
-    {
-        byte[] GetRawData();
-        bool CompareSignature(UsbParserResult result);
-    }
-
     /// <summary>
     /// Builds a frame of the form PRE FRM lenHi lenLo CMDADR cmd cmd [data] checksum SUF.
     /// </summary>

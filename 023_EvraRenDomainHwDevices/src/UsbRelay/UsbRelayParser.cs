@@ -70,7 +70,7 @@ namespace EvraRen.Domain.HwDevices.UsbRelay
             {
                 UsbRelayAck ack = (UsbRelayAck)sData[UsbRelayMessageFormat.ResponseAckIdx];
                 var cmd = (UsbRelayCommand)sData[UsbRelayMessageFormat.ResponseSigIdx];
-                if (ack == UsbRelayAck.ACK)
+                if (ack == UsbRelayAck.Ok)
                 {
                     // Response data first index
                     int responseIdx = UsbRelayMessageFormat.ResponseDataIdx;
