@@ -206,7 +206,7 @@ namespace EvraRen.UI.Charts
         {
             // Scatter hides both the normal and the broken line and shows only square markers.
             // Other types restore automatic styles.
-            if (type == SeriesType.Scatter) {
+            if (type == SeriesType.Point) {
                 lineSeries.LineStyle = LineStyle.None;
                 lineSeries.BrokenLineStyle = LineStyle.None;
                 lineSeries.MarkerType = MarkerType.Square;

@@ -38,6 +38,7 @@ namespace EvraRen.Domain.DataTypes
         /// therefore RightCauchyGreen.
         /// </summary>
         [EnumMember] [LocalizedDescription(ResourceType.DataTypes, "tensorTypeNone")]
-        None
+        None,
+        [EnumMember] NoDeformation,
     }
 }

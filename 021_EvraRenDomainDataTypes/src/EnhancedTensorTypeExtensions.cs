@@ -16,7 +16,7 @@ namespace EvraRen.Domain.DataTypes
         {
             // Only these three tensor types count as deformations; any other value, including one
             // added to the enum later, returns false until it is listed here.
-            return tensorType == EnhancedTensorType.Total
+            return tensorType == EnhancedTensorType.RightCauchyGreen
                    || tensorType == EnhancedTensorType.LeftCauchyGreen
                    || tensorType == EnhancedTensorType.Finger;
         }

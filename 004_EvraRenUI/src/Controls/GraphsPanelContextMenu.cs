@@ -272,7 +272,7 @@ namespace EvraRen.UI.Controls
 
             // In XValueRange mode the regression is bounded by both MinValue and MaxValue. In any
             // other mode only MinValue is passed, and MaxValue is never read.
-            if (annotation.Mode == LinearRegressionComputationalMode.XValueRange)
+            if (annotation.Mode == LinearRegressionComputationalMode.DataRange)
             {
                 // MaxValue is converted here, and only in this mode, so its value is never used
                 // outside range mode.
@@ -289,7 +289,7 @@ namespace EvraRen.UI.Controls
         {
             var min = annotation.MinValue;
 
-            if (annotation.Mode == LinearRegressionComputationalMode.XValueRange)
+            if (annotation.Mode == LinearRegressionComputationalMode.DataRange)
             {
                 // Range handling is the same as for the regression line, so both annotations read
                 // MinValue and MaxValue under the same rule.

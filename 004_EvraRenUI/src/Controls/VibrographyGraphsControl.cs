@@ -189,7 +189,7 @@ namespace EvraRen.UI.Controls {
             quantityDescription = quantityDescription.TrimStart('[').TrimEnd(']');
 
             // Apply parentheses if requested and not dimensionless the source unit.
-            if (!parentheses || physicalUnit == GraphPhysicalUnit.Dimensionless) {
+            if (!parentheses || physicalUnit == GraphPhysicalUnit.NonDimensional) {
                 return quantityDescription;
             }
 

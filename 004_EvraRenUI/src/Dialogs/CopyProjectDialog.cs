@@ -134,8 +134,8 @@ namespace EvraRen.UI.Dialogs
                 // IsCalibrationProject, which GetNewProjectInfo passes on for the None case.
                 if (_reuseNoneBtn.Checked || _reuseNoneCalibrationBtn.Checked) return CopyProjectFrames.None;
                 if (_reuseAllBtn.Checked) return CopyProjectFrames.All;
-                if (_reuseEveryNth.Checked) return CopyProjectFrames.FrameReuseNth;
-                if (_reuseFirstN.Checked) return CopyProjectFrames.FrameReuseFirstN;
+                if (_reuseEveryNth.Checked) return CopyProjectFrames.EveryNth;
+                if (_reuseFirstN.Checked) return CopyProjectFrames.FirstNOfEachBatch;
                 // Reached only if no reuse button is checked. The designer checks _reuseAllBtn at
                 // start, so the group always has a selection.
                 throw new InvalidOperationException("");
@@ -250,13 +250,13 @@ namespace EvraRen.UI.Dialogs
                         _reuseAllBtn.Checked = true;
                     }
                     break;
-                case CopyProjectFrames.FrameReuseNth:
+                case CopyProjectFrames.EveryNth:
                     if (_reuseEveryNth.Enabled)
                     {
                         _reuseEveryNth.Checked = true;
                     }
                     break;
-                case CopyProjectFrames.FrameReuseFirstN:
+                case CopyProjectFrames.FirstNOfEachBatch:
                     if (_reuseFirstN.Enabled)
                     {
                         _reuseFirstN.Checked = true;
@@ -304,10 +304,10 @@ namespace EvraRen.UI.Dialogs
                 case CopyProjectFrames.All:
                     selectedProject = _presenter.Value.CopyProjectFromSelected(newProject, CopyImages, CopyComputedData, CopyNotes);
                     break;
-                case CopyProjectFrames.FrameReuseNth:
+                case CopyProjectFrames.EveryNth:
                     selectedProject = _presenter.Value.CopyProjectFromEveryNth(newProject, SelectedN, CopyImages, CopyComputedData, CopyNotes);
                     break;
-                case CopyProjectFrames.FrameReuseFirstN:
+                case CopyProjectFrames.FirstNOfEachBatch:
                     selectedProject = _presenter.Value.CopyProjectFromFirstNOfEachBatch(newProject, SelectedN, CopyImages, CopyComputedData, CopyNotes);
                     break;
                 default:
@@ -322,8 +322,8 @@ namespace EvraRen.UI.Dialogs
         #region UI Events
         private void UpdateControlsEnabled()
         {
-            _nNum.Enabled = SelectedMethod == CopyProjectFrames.FrameReuseNth
-                            || SelectedMethod == CopyProjectFrames.FrameReuseFirstN;
+            _nNum.Enabled = SelectedMethod == CopyProjectFrames.EveryNth
+                            || SelectedMethod == CopyProjectFrames.FirstNOfEachBatch;
             
             // If the target folder differs from the source project's folder, copying images cannot
             // be turned off. ForceCopyImagesIfNecessary also forces the box checked. This method

@@ -393,19 +393,19 @@ namespace EvraRen.UI.Dialogs
                     double offset = (v - zeroFrequencyAmplitude.Value) * m + zeroFrequencyAmplitude.Value;
                     switch (_valueType)
                     {
-                        case GraphDataValueType.DisplacementX:
+                        case GraphDataValueType.DisplacementInX:
                         case GraphDataValueType.VelocityX:
                         case GraphDataValueType.AccelerationX:
                         case GraphDataValueType.StrainX:
                             displacedPositions[i] = new PointF3D((float)(position.X + offset), position.Y, position.Z);
                             break;
-                        case GraphDataValueType.DisplacementY:
+                        case GraphDataValueType.DisplacementInY:
                         case GraphDataValueType.VelocityY:
                         case GraphDataValueType.AccelerationY:
                         case GraphDataValueType.StrainY:
                             displacedPositions[i] = new PointF3D(position.X, (float)(position.Y + offset), position.Z);
                             break;
-                        case GraphDataValueType.DisplacementZ:
+                        case GraphDataValueType.DisplacementInZ:
                         case GraphDataValueType.VelocityZ:
                         case GraphDataValueType.AccelerationZ:
                         case GraphDataValueType.StrainZ:
@@ -428,19 +428,19 @@ namespace EvraRen.UI.Dialogs
             _axesOverlay.XLabelMultiplier = _axesOverlay.YLabelMultiplier = _axesOverlay.ZLabelMultiplier = 1;
             switch (_valueType)
             {
-                case GraphDataValueType.DisplacementX:
+                case GraphDataValueType.DisplacementInX:
                 case GraphDataValueType.VelocityX:
                 case GraphDataValueType.AccelerationX:
                 case GraphDataValueType.StrainX:
                     _axesOverlay.XLabelMultiplier = (float)_multiplierNum.Value;
                     break;
-                case GraphDataValueType.DisplacementY:
+                case GraphDataValueType.DisplacementInY:
                 case GraphDataValueType.VelocityY:
                 case GraphDataValueType.AccelerationY:
                 case GraphDataValueType.StrainY:
                     _axesOverlay.YLabelMultiplier = (float)_multiplierNum.Value;
                     break;
-                case GraphDataValueType.DisplacementZ:
+                case GraphDataValueType.DisplacementInZ:
                 case GraphDataValueType.VelocityZ:
                 case GraphDataValueType.AccelerationZ:
                 case GraphDataValueType.StrainZ:

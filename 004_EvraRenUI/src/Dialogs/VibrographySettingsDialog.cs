@@ -126,7 +126,7 @@ namespace EvraRen.UI.Dialogs
         {
             switch (method)
             {
-                case VibrographyComputationMethod.Fft:
+                case VibrographyComputationMethod.SingleSpectrum:
                 {
                     // Step and window size are only disabled, so the values they hold are still
                     // read back.
@@ -134,7 +134,7 @@ namespace EvraRen.UI.Dialogs
                     _windowSizeNum.Enabled = false;
                     break;
                 }
-                case VibrographyComputationMethod.Moving:
+                case VibrographyComputationMethod.WelchsMethod:
                 {
                     _dataStepNum.Enabled = true;
                     _windowSizeNum.Enabled = true;

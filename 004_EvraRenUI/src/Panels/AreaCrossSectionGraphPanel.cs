@@ -36,7 +36,7 @@ namespace EvraRen.UI.Panels
                 return;
             }
 
-            Chart.SetAxisTitles(GraphData.GraphPhysicalUnit.Area.GetDescription(), string.Empty);
+            Chart.SetAxisTitles(GraphData.GraphPhysicalUnit.MillimeterSquared.GetDescription(), string.Empty);
             Chart.EnableInteractivity(true);
 
             // Link is read when the event fires. Setting DataSource or SelectedIndex in

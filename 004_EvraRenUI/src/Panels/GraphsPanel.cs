@@ -30,7 +30,7 @@ namespace EvraRen.UI.Panels
         /// </summary>
         private const bool ShowMarkersInRealtime = false;
         private const int LineThickessInRealtime = 1;
-        private const SeriesType SeriesTypeInRealtime = SeriesType.OpenGLLineSeries;
+        private const SeriesType SeriesTypeInRealtime = SeriesType.Line;
 
         private readonly GraphsPanelContextMenu _aggregatedContextMenu;
         /// <summary>

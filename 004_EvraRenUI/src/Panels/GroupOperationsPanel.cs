@@ -61,9 +61,9 @@ namespace EvraRen.UI.Panels
 
             _groupProbesAverage.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.GroupAllPointProbesAsAverage());
 
-            _groupProbesFullfield.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.GroupAllPointProbesAsArea(PrimitiveType.FullfieldMarker));
+            _groupProbesFullfield.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.GroupAllPointProbesAsArea(PrimitiveType.GridArea));
 
-            _groupProbesPiv.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.GroupAllPointProbesAsArea(PrimitiveType.PivMarker));
+            _groupProbesPiv.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.GroupAllPointProbesAsArea(PrimitiveType.PivField));
 
             _detectMarkers.Click += (s, e) => Link.RunEventHandler(() =>
             {

@@ -77,8 +77,8 @@ namespace EvraRen.UI.Panels
             _recomputeData.InitializeContextMenuStrip(_recomputeContextMenu);
             // These tags are the only link between menu items and run modes.
             // RunTest_SelectedItemChanged and SetLiveTestParameters both cast them back.
-            _runAndNotAppend.Tag = LiveTestRunMode.RunAndNotAppendNewRun;
-            _runInSnapMode.Tag = LiveTestRunMode.SnapMode;
+            _runAndNotAppend.Tag = LiveTestRunMode.RunAndNotAppend;
+            _runInSnapMode.Tag = LiveTestRunMode.RunInSnapMode;
             _runWithTimer.Tag = LiveTestRunMode.RunWithTimer;
             _runWithoutRecording.Tag = LiveTestRunMode.RunWithoutRecording;
             // Nothing to do with tag of recompute all projects
@@ -312,13 +312,13 @@ namespace EvraRen.UI.Panels
                 // _visibleProperties.
                 switch (pars.RunMode)
                 {
-                    case LiveTestRunMode.RunAndNotAppendNewRun:
+                    case LiveTestRunMode.RunAndNotAppend:
                         _visibleProperties = RunProperties.CustomCheckBoxes
                                              | RunProperties.SavingInterval
                                              | RunProperties.InitializeOnly;
                         break;
 
-                    case LiveTestRunMode.SnapMode:
+                    case LiveTestRunMode.RunInSnapMode:
                         _visibleProperties = RunProperties.CustomCheckBoxes
                                              | RunProperties.BatchSize
                                              | RunProperties.SnapFrames;

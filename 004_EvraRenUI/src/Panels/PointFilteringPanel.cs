@@ -83,7 +83,7 @@ namespace EvraRen.UI.Panels
             var filterType = (FilterType) _filterTypeCmb.SelectedItem;
             // The time window only matters for real filtering, so the field is disabled for None
             // and AllPoints.
-            bool isFilteringEnabled = filterType != FilterType.None && filterType != FilterType.AllPoints;
+            bool isFilteringEnabled = filterType != FilterType.Disabled && filterType != FilterType.AllPoints;
             _windowSizeNum.Enabled = isFilteringEnabled;
         }
 

@@ -93,27 +93,27 @@ namespace EvraRen.UI.Panels
 			// button that matches none yields None.
 			if (chb.Name == _pointProbe.Name.ToString())
 			{
-				return PrimitiveType.Point;
+				return PrimitiveType.PointProbe;
 			}
 			else if (chb.Name == _rigidPlaneProbe.Name.ToString())
 			{
-				return PrimitiveType.RigidPlane;
+				return PrimitiveType.RigidPlaneProbe;
 			}
 			else if (chb.Name == _thermalProbe.Name.ToString()) 
             {
-                return PrimitiveType.Thermometer;
+                return PrimitiveType.ThermalProbe;
 			}
 			else if (chb.Name == _lineProbe.Name.ToString())
 			{
-				return PrimitiveType.Line;
+				return PrimitiveType.LineProbe;
 			}
 			else if (chb.Name == _chainProbe.Name.ToString())
 			{
-				return PrimitiveType.Chain;
+				return PrimitiveType.ChainProbe;
 			}
 			else if (chb.Name == _polylineProbe.Name.ToString())
 			{
-				return PrimitiveType.Polyline;
+				return PrimitiveType.PolylineProbe;
 			}
 			else if (chb.Name == _forceGauge.Name.ToString()) 
             {
@@ -139,15 +139,15 @@ namespace EvraRen.UI.Panels
             {
                 // Include and exclude areas both give AreaSelection; callers tell them apart by
                 // the button itself.
-                return PrimitiveType.AreaSelection;
+                return PrimitiveType.GridArea;
 			}
 			else if (chb.Name == _excludeArea.Name.ToString()) 
             {
-                return PrimitiveType.AreaSelection;
+                return PrimitiveType.GridArea;
 			}
 			else if (chb.Name == _pivField.Name.ToString()) 
             {
-                return PrimitiveType.PIVField;
+                return PrimitiveType.PivField;
 			}
 			else if (chb.Name == _crackProbe.Name.ToString()) 
             {
@@ -169,11 +169,11 @@ namespace EvraRen.UI.Panels
             {
                 // Include and exclude thermal areas both give ThermalAreaSelection; callers tell
                 // them apart by the button itself.
-                return PrimitiveType.ThermalAreaSelection;
+                return PrimitiveType.ThermalGridArea;
 			}
 			else if (chb.Name == _excludeThermalArea.Name.ToString()) 
             {
-                return PrimitiveType.ThermalAreaSelection;
+                return PrimitiveType.ThermalGridArea;
 			} else {
 				return PrimitiveType.None;
 			}

@@ -340,7 +340,7 @@ namespace EvraRen.UI.Windows
                 StoreRange(i);
         }
 
-        private bool IsSequenceLengthInMs => _currentLengthUnit == SequenceLengthUnit.ms;
+        private bool IsSequenceLengthInMs => _currentLengthUnit == SequenceLengthUnit.Milliseconds;
 
         private readonly OpenGLCanvas2DProps.Overlays.ImageOverlay _imageOverlay;
         private RangeI[] _frameRanges;

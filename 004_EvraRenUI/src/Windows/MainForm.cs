@@ -1337,7 +1337,7 @@ namespace EvraRen.UI.Windows
 				{
 					// The time-slice mark is checked only after the wizard closes, because
 					// SourceType is read from the parameters object the wizard was given.
-					if (parameters.SourceType == AreaExportSourceType.ContinuousMarkSection &&
+					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
 						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
@@ -1375,7 +1375,7 @@ namespace EvraRen.UI.Windows
 			{
 				if (wizard.ShowDialog() == DialogResult.OK)
 				{
-					if (parameters.SourceType == AreaExportSourceType.ContinuousMarkSection &&
+					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
 						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
@@ -1412,7 +1412,7 @@ namespace EvraRen.UI.Windows
 			{
 				if (wizard.ShowDialog() == DialogResult.OK)
 				{
-					if (parameters.SourceType == AreaExportSourceType.ContinuousMarkSection &&
+					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
 						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
@@ -1518,7 +1518,7 @@ namespace EvraRen.UI.Windows
 			{
 				if (wizard.ShowDialog() == DialogResult.OK)
 				{
-					if (parameters.SourceType == AreaExportSourceType.ContinuousMarkSection &&
+					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
 						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);

@@ -32,11 +32,11 @@ static class DataTypesExtensions {
                 gft = GridFinderType.CheckerboardInverse;
                 break;
 
-            case CalibrationGridType.DotGridStandard:
+            case CalibrationGridType.CircleGrid:
                 gft = GridFinderType.UnconnectedPointsGrid;
                 break;
 
-            case CalibrationGridType.Checkerboard:
+            case CalibrationGridType.Chessboard:
                 gft = GridFinderType.Checkerboard;
                 break;
 
@@ -53,15 +53,15 @@ static class DataTypesExtensions {
         GridFindingMethod gfm;
 
         switch(method) {
-            case CalibrationGridDetectionMethod.Optimal:
+            case CalibrationGridDetectionMethod.AccurateComplex:
             // Optimal and Standard both map to SmartCorrect, and Fast and Fastest both map to
             // Fast. The finder offers only these two methods.
-            case CalibrationGridDetectionMethod.Standard:
+            case CalibrationGridDetectionMethod.AccurateSimple:
                 gfm = GridFindingMethod.SmartCorrect;
                 break;
 
-            case CalibrationGridDetectionMethod.Fast:
-            case CalibrationGridDetectionMethod.Fastest:
+            case CalibrationGridDetectionMethod.FastComplex:
+            case CalibrationGridDetectionMethod.FastSimple:
                 gfm = GridFindingMethod.Fast;
                 break;
 

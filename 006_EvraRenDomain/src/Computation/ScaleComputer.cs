@@ -19,7 +19,7 @@ namespace EvraRen.Domain.Computation
         /// </summary>
         public static RangeF GetMinScaleLengthMono(IPxToMmPointConverter pcs, GraphDataValueType selectedDataType)
         {
-            if (GraphDataValueType.Unknown == selectedDataType)
+            if (GraphDataValueType.None == selectedDataType)
             {
                 // Unknown types get a default range and never touch the settings.
                 return new RangeF();
@@ -37,7 +37,7 @@ namespace EvraRen.Domain.Computation
 
         public static RangeF GetMinScaleLengthStereo(GraphDataValueType selectedDataType)
         {
-            if (GraphDataValueType.Unknown == selectedDataType)
+            if (GraphDataValueType.None == selectedDataType)
             {
                 return new RangeF();
             }

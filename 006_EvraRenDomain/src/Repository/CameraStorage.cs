@@ -214,7 +214,7 @@ namespace EvraRen.Domain.Repository
         {
             // Only one of the two data sets can have an active primitive; turning one on resets
             // the other. The false argument is passed on to SetActivePrimitiveType.
-            if (name == ReferenceTrackedDataPropertyName.IsProbePairingActive && ReferenceData.IsProbePairingActive
+            if (name == ReferenceTrackedDataPropertyName.ProbePairingActive && ReferenceData.IsProbePairingActive
                 || name == ReferenceTrackedDataPropertyName.ActivePrimitiveType && ReferenceData.ActivePrimitiveType != PrimitiveType.None)
                 ImageMeasuringData.SetActivePrimitiveType(PrimitiveType.None, false);
         }

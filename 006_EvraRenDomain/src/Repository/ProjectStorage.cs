@@ -813,23 +813,23 @@ namespace EvraRen.Domain.Repository
 			PointFilteringParameters parameters = SettingsLocator.Instance.GetSettings<ComputationSettings>().PointFilteringParameters;
 			switch (parameters.FilterType)
 			{
-				case FilterType.None:
+				case FilterType.Disabled:
 					return new PointIdentityFilter();
-				case FilterType.MovingAverage:
+				case FilterType.Averaging:
 					return new RollingPointFilter(parameters.FilteredTimeWindowSize, parameters.FilterOnlyValidSamples,
 						new AveragingValueFilter(), RollingPointFilter.TargetTimeSource.WindowCenter);
 				case FilterType.GaussianSmoothing:
 					return new RollingPointFilter(parameters.FilteredTimeWindowSize, parameters.FilterOnlyValidSamples,
 						new GaussianSmoothingValueFilter(parameters.FilteredTimeWindowSize / 6.0), RollingPointFilter.TargetTimeSource.WindowCenter);
-				case FilterType.BatchAveraging:
+				case FilterType.BatchesAveraging:
 					return new BatchesAveragingFilter(parameters.FilterOnlyValidSamples);
-				case FilterType.PolynomFit1:
+				case FilterType.LinearPolynomialFit:
 					return new RollingPointFilter(parameters.FilteredTimeWindowSize, parameters.FilterOnlyValidSamples,
 						new PolynomFittingValueFilter(1), RollingPointFilter.TargetTimeSource.LastMeasuredTime);
-				case FilterType.PolynomFit2:
+				case FilterType.QuadraticPolynomialFit:
 					return new RollingPointFilter(parameters.FilteredTimeWindowSize, parameters.FilterOnlyValidSamples,
 						new PolynomFittingValueFilter(2), RollingPointFilter.TargetTimeSource.LastMeasuredTime);
-				case FilterType.PolynomFit3:
+				case FilterType.CubicPolynomialFit:
 					return new RollingPointFilter(parameters.FilteredTimeWindowSize, parameters.FilterOnlyValidSamples,
 						new PolynomFittingValueFilter(3), RollingPointFilter.TargetTimeSource.LastMeasuredTime);
 				default:
@@ -919,7 +919,7 @@ namespace EvraRen.Domain.Repository
 
 		private void SceneStorage_ReferencePrimitiveRemoved(object sender, ReferenceTrackedDataChangedEventArgs e)
 		{
-			if (e.Reason == DataChangeReason.PrimitiveRemoved)
+			if (e.Reason == DataChangeReason.Removed)
 			{
 				if (GetReferencePrimitives().All(item => item.Type != e.PrimitiveType))
 				{
@@ -937,7 +937,7 @@ namespace EvraRen.Domain.Repository
 				ReferencePrimitiveBase[] primitives = GetReferencePrimitives();
 				foreach (PrimitiveType type in Enum.GetValues(typeof(PrimitiveType)))
 				{
-					if (type != PrimitiveType.Invalid && primitives.All(item => item.Type != type) &&
+					if (type != PrimitiveType.None && primitives.All(item => item.Type != type) &&
 						ReferencePrimitiveBase.PrimitiveToUniqueIdTypeMap.ContainsKey(type))
 					{
 						ProjectUniqueIdType idType = ReferencePrimitiveBase.PrimitiveToUniqueIdTypeMap[type];
@@ -1120,7 +1120,7 @@ namespace EvraRen.Domain.Repository
 				SceneFilePaths sceneFilePaths = new SceneFilePaths(i, filePaths);
 				switch (groupConfigs[i].Type)
 				{
-					case SceneGroupConfigType.Undefined:
+					case SceneGroupConfigType.Null:
 						// Undefined groups get no storage, so scene indices shift against group
 						// config indices when such a group comes before others.
 						break;

@@ -614,7 +614,7 @@ namespace EvraRen.Domain.Repository
         protected void ReferenceData_DataChanged(object sender, ReferenceTrackedDataChangedEventArgs e)
         {
             // The line found by type and index is assumed to be the primitive that was just added.
-            if (e.Reason == DataChangeReason.PrimitiveAdded
+            if (e.Reason == DataChangeReason.Added
                 && _cameraStorages[0].ReferenceData.FindPrimitiveByTypeIndex(e.PrimitiveType, e.PrimitiveOrPolygonIndex) is IStressableLine stressableLine
                 && TestingProcedureManager.Instance.ActiveProcedure is TestingProcedure activeTestingProcedure)
             {
@@ -623,7 +623,7 @@ namespace EvraRen.Domain.Repository
                 stressableLine.CrossSectionArea = defaultCrossSectionArea;
             }
 
-            if (e.Reason == DataChangeReason.PrimitiveRemoved
+            if (e.Reason == DataChangeReason.Removed
                 || e.Reason == DataChangeReason.LayoutPrimitiveRemoved)
             {
                 // Primitive may have been used for stability area creation, remove old stability area.

@@ -170,8 +170,8 @@ namespace EvraRen.Presenter.Base.Services
                 // otherwise the cast throws.
                 var refData = (ReferenceTrackedData) sceneStorage.CameraStorages[0].ReferenceData;
                 refData.IsProbePairingActive = false;
-                refData.SetActivePrimitiveType(PrimitiveType.NoPrimitive, false);
-                sceneStorage.CameraStorages[0].ImageMeasuringData.SetActivePrimitiveType(PrimitiveType.NoPrimitive, false);
+                refData.SetActivePrimitiveType(PrimitiveType.None, false);
+                sceneStorage.CameraStorages[0].ImageMeasuringData.SetActivePrimitiveType(PrimitiveType.None, false);
             }
         }
 

@@ -804,7 +804,7 @@ namespace EvraRen.Presenter.Panels
             var sceneIndex = Views[0].Id.SceneGroupIndex;
             switch (e.Reason)
             {
-                case DataChangeReason.PrimitiveAdded:
+                case DataChangeReason.Added:
                     _lastChangedPrimitiveType = PrimitiveType.None;
 
                     const string infoKeyPrimitiveAdded = nameof(PresenterStrings.primitiveAddedInfo);
@@ -818,19 +818,19 @@ namespace EvraRen.Presenter.Panels
                         string.Format(logInfoTextPrimitiveAdded, e.PrimitiveType.ToString(), sceneIndex));
                     break;
 
-                case DataChangeReason.ShowningOfAllProbes:
+                case DataChangeReason.AllShown:
                     // For these two reasons the flag passed is the reverse of the reason name, so
                     // any change to either side must keep them paired.
                     Views.ForEach(view => view.SetProbesHidden(true));
 
                     break;
 
-                case DataChangeReason.HidingOfAllProbes:
+                case DataChangeReason.Hidden:
                     Views.ForEach(view => view.SetProbesHidden(false));
 
                     break;
 
-                case DataChangeReason.PrimitiveRemoved:
+                case DataChangeReason.Removed:
                     _lastChangedPrimitiveType = PrimitiveType.None;
 
                     const string infoKeyPrimitiveRemoved = nameof(PresenterStrings.primitiveRemovedInfo);
@@ -841,7 +841,7 @@ namespace EvraRen.Presenter.Panels
                         string.Format(logInfoTextPrimitiveRemoved, e.PrimitiveType.ToString(), sceneIndex));
                     break;
 
-                case DataChangeReason.AllProbesCleared:
+                case DataChangeReason.RemovedEverything:
                     _lastChangedPrimitiveType = PrimitiveType.None;
                     const string infoKeyAllProbesCleared = nameof(PresenterStrings.allProbesClearedInfo);
                     var logInfoTextAllProbesCleared = PresenterStrings.ResourceManager.GetString(infoKeyAllProbesCleared, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty;

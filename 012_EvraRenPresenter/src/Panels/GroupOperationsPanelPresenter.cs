@@ -161,7 +161,7 @@ namespace EvraRen.Presenter.Panels
             // here.
             switch (name)
             {
-                case ReferenceTrackedDataPropertyName.IsProbePairingActive:
+                case ReferenceTrackedDataPropertyName.ProbePairingActive:
                     View.SetPairingActiveInUi(_refDataPx.IsProbePairingActive);
                     break;
             }

@@ -105,15 +105,15 @@ namespace EvraRen.Presenter.Panels
       // SetCorrelationFrameInterval decodes the same scheme, so the two must change together.
       switch (incremental.Mode)
       {
-        case IncrementalCorrelationMode.Disabled:
+        case IncrementalCorrelationMode.Off:
           parameters.IncrementalStep = 0;
           break;
-        case IncrementalCorrelationMode.Enabled:
+        case IncrementalCorrelationMode.Manual:
           // The uint is cast to int, so a count above int.MaxValue would show as negative and read
           // as continuous.
           parameters.IncrementalStep = (int)incremental.ImagesBetweenReferenceImageResets;
           break;
-        case IncrementalCorrelationMode.Continuous:
+        case IncrementalCorrelationMode.Auto:
           parameters.IncrementalStep = -1;
           break;
         default:
@@ -246,16 +246,16 @@ namespace EvraRen.Presenter.Panels
       // is kept and only the mode changes.
       if (value < 0)
       {
-        incremental.Mode = IncrementalCorrelationMode.Continuous;
+        incremental.Mode = IncrementalCorrelationMode.Auto;
       }
       else if (value > 0)
       {
-        incremental.Mode = IncrementalCorrelationMode.Enabled;
+        incremental.Mode = IncrementalCorrelationMode.Manual;
         incremental.ImagesBetweenReferenceImageResets = (uint)value;
       }
       else
       {
-        incremental.Mode = IncrementalCorrelationMode.Disabled;
+        incremental.Mode = IncrementalCorrelationMode.Off;
       }
       SettingsLocator.Instance.CommitChangesInSettings<ComputationSettings>();
     }

@@ -324,7 +324,7 @@ namespace EvraRen.Presenter.Windows {
                     continue;
                 }
                 if (primitiveDataUnit?.SourcePrimitive is ReferencePolygonalArea area &&
-                    primitiveDataUnit.StatisticalSelectorType != GraphDataSelectorType.NoGrouping) {
+                    primitiveDataUnit.StatisticalSelectorType != GraphDataSelectorType.None) {
                     // Area results over many grid points are folded into one combined FftResults
                     // per window so every window contributes exactly one entry to the sweep.
                     subsetResults.Add(new FftResults(fftResults, -1));
@@ -386,7 +386,7 @@ namespace EvraRen.Presenter.Windows {
             // Only area primitives with a statistical grouping go through the per-grid-point
             // fullfield path; every other unit uses its single graph series.
             if (primitiveDataUnit?.SourcePrimitive is ReferencePolygonalArea area &&
-                primitiveDataUnit.StatisticalSelectorType != GraphDataSelectorType.NoGrouping) {
+                primitiveDataUnit.StatisticalSelectorType != GraphDataSelectorType.None) {
                 int sceneStorageId = GetSceneStorageIdFromPrimitiveName(area.Name);
                 ISceneStorage sceneStorage = sceneStorageId >= 0 ? ProjectStorageOrNull.SceneStorages[sceneStorageId] : null;
                 if (sceneStorage == null) {
@@ -437,7 +437,7 @@ namespace EvraRen.Presenter.Windows {
                 // Non-area units, and areas without grouping, carry a single FftResults; grouped
                 // areas carry one per grid point.
                 if (!(primitiveData?.SourcePrimitive is ReferencePolygonalArea area) ||
-                    primitiveData.StatisticalSelectorType == GraphDataSelectorType.NoGrouping) {
+                    primitiveData.StatisticalSelectorType == GraphDataSelectorType.None) {
                     if (_allFftResults == null) {
                         return;
                     }

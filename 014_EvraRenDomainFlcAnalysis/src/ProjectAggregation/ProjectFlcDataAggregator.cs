@@ -190,8 +190,8 @@ namespace EvraRen.Domain.FlcAnalysis.ProjectAggregation
             // Fewer than two known positions gives nothing to interpolate or regress along.
             if (startLinePositions == null || startLinePositions.Count(item => item.HasValue) < 2) return FlcAnalysisResult.NotEnoughPointsInSectionData;
 
-            double?[] majorStrains = gridData.GetValues(path, GraphDataValueType.MajorStrains).ToArray();
-            double?[] minorStrains = gridData.GetValues(path, GraphDataValueType.MinorStrains).ToArray();
+            double?[] majorStrains = gridData.GetValues(path, GraphDataValueType.StrainE1).ToArray();
+            double?[] minorStrains = gridData.GetValues(path, GraphDataValueType.StrainE2).ToArray();
 
             FlcAnalysisResult result = FlcAnalyzer.AnalyzeCrossSection(
                 new FlcCrossSectionData(FlcCrossSectionData.InterpolateMissingPositions(startLinePositions), majorStrains, minorStrains), 

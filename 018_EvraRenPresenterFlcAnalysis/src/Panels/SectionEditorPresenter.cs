@@ -162,7 +162,7 @@ namespace EvraRen.Presenter.FlcAnalysis.Panels
             if (gridArea.DisplayedDataType != GraphDataValueType.EquivalentLaserBeamDiameterXX
                 && gridArea.DisplayedDataType != GraphDataValueType.EquivalentLaserBeamDiameterXY)
             {
-                _referenceData.ResultingGridModifier.CycleDisplayedDataType(PrimitiveType.PolygonalArea,
+                _referenceData.ResultingGridModifier.CycleDisplayedDataType(PrimitiveType.GridArea,
                     GraphDataValueType.EquivalentLaserBeamDiameterXX,
                     GraphDataValueType.EquivalentLaserBeamDiameterXY);
             }

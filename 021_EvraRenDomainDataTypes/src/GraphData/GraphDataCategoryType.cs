@@ -27,6 +27,8 @@ namespace EvraRen.Domain.DataTypes.GraphData
         Absolute = 4,
 
         [EnumMember(Value = "str")] [LocalizedDescription(ResourceType.DataTypes, "strain")]
-        Strain = 8
+        Strain = 8,
+        [EnumMember(Value = "E")] Expressions = 16,
+        [EnumMember(Value = "G")] Generic = 32,
     }
 }

@@ -40,6 +40,16 @@ namespace EvraRen.Domain.DataTypes.GraphData
         [EnumMember] [LocalizedDescription(ResourceType.DataTypes, "standardDeviation")] StandardDeviation = 131072,
 
         [EnumMember] [LocalizedDescription(ResourceType.DataTypes, "standardDeviationInSector")]
-        StandardDeviationInSector = 262144
+        StandardDeviationInSector = 262144,
+        [EnumMember] A1 = 524288,
+        [EnumMember] CustomProbe = 1048576,
+        [EnumMember] FilteredValueWindowed = 2097152,
+        [EnumMember] GridScalar = 4194304,
+        [EnumMember] Measured = 8388608,
+        [EnumMember] StatsGlobal = 16777216,
+        [EnumMember] StatsSubset = 33554432,
+        [EnumMember] StrainPoint = 67108864,
+        [EnumMember] VectorColorMap = 134217728,
+        [EnumMember] VectorGlobal = 268435456,
     }
 }

@@ -103,5 +103,8 @@ namespace EvraRen.Domain.DataTypes.GraphData
 		InverseSecond,
 
 		#endregion Type1004
+		[EnumMember(Value = "A")] Arbitrary,
+		[EnumMember(Value = "G")] G,
+		[EnumMember(Value = "Z")] Z,
 	}
 }

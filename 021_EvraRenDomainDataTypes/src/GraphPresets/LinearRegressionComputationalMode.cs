@@ -17,6 +17,7 @@ namespace EvraRen.Domain.DataTypes.GraphPresets
         DataRange,
 
         [EnumMember]
-        AutomaticWithStartOffset
+        AutomaticWithStartOffset,
+        [EnumMember] Inverse,
     }
 }

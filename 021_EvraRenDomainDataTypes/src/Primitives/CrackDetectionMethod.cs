@@ -18,6 +18,14 @@ namespace EvraRen.Domain.DataTypes.Primitives
         
         [EnumMember]
         [LocalizedDescription(ResourceType.DataTypes, "crackDetectionMethodCt")]
-        CompactTension = 1
+        CompactTension = 1,
+        [EnumMember] Automatic = 2,
+        [EnumMember] ByCustomPointsInMillimeters = 3,
+        [EnumMember] CrackTracking = 4,
+        [EnumMember] CtStrainField = 5,
+        [EnumMember] DcbEdgeDisplacement = 6,
+        [EnumMember] DcbFracture = 7,
+        [EnumMember] FullDicTipDetection = 8,
+        [EnumMember] Linear = 9,
     }
 }

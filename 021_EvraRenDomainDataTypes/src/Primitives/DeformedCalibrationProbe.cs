@@ -21,7 +21,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             _isFixed = refProbe.IsFixed;
             // The && binds tighter than ||, so copied image primitives always take the reference
             // position, while consistently fixed ones take it only when the probe is fixed.
-            if (primitiveCategory == DeformedPrimitiveCategory.CopiedImagePrimitive || primitiveCategory == DeformedPrimitiveCategory.InternallyConsistentlyFixedPrimitive && _isFixed)
+            if (primitiveCategory == DeformedPrimitiveCategory.CopiedImagePrimitive || primitiveCategory == DeformedPrimitiveCategory.EmptyImagePrimitive && _isFixed)
                 Position = refProbe.Position;
         }
 

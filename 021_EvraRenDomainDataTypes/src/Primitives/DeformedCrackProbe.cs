@@ -19,7 +19,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             // Only copied-image and scene-surface primitives start from the reference axis; any
             // other category starts invalid until measured points are written in.
             if (primitiveCategory == DeformedPrimitiveCategory.CopiedImagePrimitive ||
-                primitiveCategory == DeformedPrimitiveCategory.SceneSurfacePrimitive)
+                primitiveCategory == DeformedPrimitiveCategory.EmptyWorldPrimitive)
             {
                 Axis = refProbe.Axis;
             }

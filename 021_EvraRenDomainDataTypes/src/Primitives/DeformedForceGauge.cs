@@ -32,7 +32,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                 case DeformedPrimitiveCategory.CopiedImagePrimitive:
                     this.Line = refGauge.Line;
                     break;
-                case DeformedPrimitiveCategory.BareDeformedPrimitive:
+                case DeformedPrimitiveCategory.EmptyImagePrimitive:
                     // A bare deformed gauge starts with invalid points except where a point is
                     // fixed. A fixed point keeps its reference position, because correlation never
                     // updates it.

@@ -43,7 +43,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                 Line = refProbe.Line;
                 WidthLine = refProbe.WidthLine;
             }
-            else if (primitiveCategory == DeformedPrimitiveCategory.RegularPrimitive)
+            else if (primitiveCategory == DeformedPrimitiveCategory.EmptyImagePrimitive)
             {
                 // A free end point starts as DoublePoint.Invalid, so IsValid stays false until
                 // both points have been measured.

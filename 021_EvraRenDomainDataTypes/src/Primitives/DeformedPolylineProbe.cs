@@ -30,7 +30,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                 return;
             }
 
-            if (primitiveCategory == DeformedPrimitiveCategory.TrackedImagePrimitive)
+            if (primitiveCategory == DeformedPrimitiveCategory.EmptyImagePrimitive)
             {
                 // A tracked probe keeps only its fixed endpoints. The others start as Invalid, so
                 // IsValid is false until UpdateCorrelablePoints supplies tracked positions.

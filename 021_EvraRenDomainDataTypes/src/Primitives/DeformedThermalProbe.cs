@@ -31,7 +31,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             // because they are never updated from the queue. Any other case leaves Position at its
             // default until a queue update sets it.
             if (primitiveCategory == DeformedPrimitiveCategory.CopiedImagePrimitive ||
-                (primitiveCategory == DeformedPrimitiveCategory.AggregatedPrimitive && _isFixed))
+                (primitiveCategory == DeformedPrimitiveCategory.EmptyImagePrimitive && _isFixed))
             {
                 Position = refProbe.Position;
             }

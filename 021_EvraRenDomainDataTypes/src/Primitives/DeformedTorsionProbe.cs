@@ -31,7 +31,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                 Line = refProbe.Line;
                 WidthLine = refProbe.WidthLine;
             }
-            else if (primitiveCategory == DeformedPrimitiveCategory.SceneSurfacePrimitive)
+            else if (primitiveCategory == DeformedPrimitiveCategory.EmptyWorldPrimitive)
             {
                 // A scene-surface primitive starts with an invalid line until points are measured.
                 // Any other category keeps the default line.

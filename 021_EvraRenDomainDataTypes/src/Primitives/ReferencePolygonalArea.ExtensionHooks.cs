@@ -111,7 +111,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
 
 #pragma warning disable CS0612 // Type or member is obsolete
                 // Serialization helper fields only!
-                if (_displayedDataType == GraphDataValueType.NotDefined && _legacySelectedDataId < SelectedValueTypes.Count)
+                if (_displayedDataType == GraphDataValueType.None && _legacySelectedDataId < SelectedValueTypes.Count)
 #pragma warning restore CS0612 // Type or member is obsolete
                 {
                     _displayedDataType = SelectedValueTypes.ElementAt(_legacySelectedDataId);

@@ -775,7 +775,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
         /// <summary>
         /// Gets the description of the currently displayed data type.
         /// </summary>
-        public string DisplayedDataDescription => DisplayedDataType == GraphDataValueType.NotDefined
+        public string DisplayedDataDescription => DisplayedDataType == GraphDataValueType.None
             ? string.Empty
             : $"{DisplayedDataType.GetDescription()} {DisplayedDataType.GetValueQuantityDescription()}";
 

@@ -31,6 +31,9 @@ namespace EvraRen.Domain.DataTypes.Settings
 
         [EnumMember]
         [LocalizedDescription(ResourceType.Settings, "gridTypeAuto")]
-        Auto
+        Auto,
+        [EnumMember(Value = "CI")] CheckerboardInverse,
+        [EnumMember(Value = "SCGI")] SymmetricCirclesGridInverse,
+        [EnumMember(Value = "U")] Unknown,
     }
 }

@@ -13,6 +13,9 @@ namespace EvraRen.Domain.DataTypes.Settings
         FullFieldMeasurementParameters = 3,
         MarkerDetectionParameters = 4,
         PointFilteringParameters = 5,
-        StrainValuesParameters = 6
+        StrainValuesParameters = 6,
+        RoiCorrelationMode = 7,
+        SpatialSettings = 8,
+        TemplateSize = 9,
     }
 }

@@ -36,5 +36,6 @@ namespace EvraRen.Domain.DataTypes.Settings
         [EnumMember]
         [LocalizedDescription(ResourceType.Settings, "filterTypeCubicPolynomialFit")]
         CubicPolynomialFit = 6,
+        [EnumMember] AllPoints = 7,
     }
 }

@@ -19,5 +19,16 @@ namespace EvraRen.Domain.DataTypes.Settings
 
         [EnumMember]
         RunWithoutRecording,
+        [EnumMember] Calibration,
+        [EnumMember] Circular,
+        [EnumMember] ContinueOnLimit,
+        [EnumMember] Continuous,
+        [EnumMember] EmulateOfflineProject,
+        [EnumMember] KeepFirstAndLastFrame,
+        [EnumMember] LiveSamplingOffline,
+        [EnumMember] Opportunistic,
+        [EnumMember] Periodical,
+        [EnumMember] Snapshot,
+        [EnumMember] Streaming,
     }
 }

@@ -44,5 +44,11 @@ namespace EvraRen.Domain.DataTypes.Settings
         [EnumMember]
         [LocalizedDescription(ResourceType.Settings, "detectorTypeMarkedLine")]
         MarkedLine,
+        [EnumMember] EdgeMax,
+        [EnumMember] GrayCodedMarkers,
+        [EnumMember] LineMax,
+        [EnumMember] Lines,
+        [EnumMember] LocalizedEdge,
+        [EnumMember] Point,
     }
 }

@@ -21,6 +21,7 @@ namespace EvraRen.Domain.DataTypes.Settings
 
         [EnumMember]
         [LocalizedDescription(ResourceType.Settings, "polygonInputDiscreteRectangle")]
-        DiscreteRectangle
+        DiscreteRectangle,
+        [EnumMember] MouseGrid,
     }
 }

@@ -11,5 +11,8 @@ namespace EvraRen.Domain.DataTypes.Settings
         RecordedDataPlaybackParameters,
         PostProcessingParameters,
         VibrographyParameters,
+        CoordinateSystemShown,
+        DistortionsMapShown,
+        ScreenFrameScale,
     }
 }

@@ -15,6 +15,9 @@ namespace EvraRen.Domain.DataTypes.Settings
          ExamplesParameters,
          ApplicationParameters,
          RestrictedAccessParameters,
-         ColorSettingsParametersList
+         ColorSettingsParametersList,
+         CurrentConfiguration,
+         EnableMasterAutoAdjust,
+         SystemTimestampCorrectionEnabled,
     }
 }

@@ -26,5 +26,10 @@ namespace EvraRen.Domain.DataTypes.Settings
         [EnumMember]
         [LocalizedDescription(ResourceType.Settings, "computationMethodLocalSurface")]
         LocalSurface,
+        [EnumMember(Value = "NTC")] NoTensorComputation,
+        [EnumMember(Value = "PCO")] PhiComputationOnly,
+        [EnumMember(Value = "POTC")] PhiOmegaThetaComputation,
+        [EnumMember(Value = "PPIS")] PrincipalPlaneInSurface,
+        [EnumMember(Value = "UX")] UsingXyz,
     }
 }

@@ -29,5 +29,13 @@ namespace EvraRen.Domain.DataTypes.TrackedData
         ComplexOperationFinished, // This will override all notifications that would be sent during the ComplexOperation
         Other, // Cases that do not justify a separate value (too complex, allow or require full reeval)
         LengthMMChanged, // Parameter for graph parameters calculation changed
+        BoundingBox,
+        CrossSection,
+        LayoutPrimitiveRemoved,
+        Loaded,
+        PrimitiveSelected,
+        ProbesAdded,
+        StereoCalibration,
+        UseExternalReferenceData,
     }
 }

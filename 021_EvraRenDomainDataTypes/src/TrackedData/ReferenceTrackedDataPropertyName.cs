@@ -8,6 +8,9 @@ namespace EvraRen.Domain.DataTypes.TrackedData
         ProbePairingActive,
         FirstProbeIndexToPair,
         ActivePrimitiveType,
-        EnteringPrimitive
+        EnteringPrimitive,
+        Active,
+        ActivePrimitivePairingState,
+        IsPairingActive,
     }
 }

@@ -13,5 +13,6 @@ namespace EvraRen.Domain.DataTypes.Triggers
 
         [EnumMember]
         Or,
+        [EnumMember] Nop,
     }
 }

@@ -17,6 +17,7 @@ namespace EvraRen.Domain.DataTypes.Triggers
 
         [EnumMember]
         [LocalizedDescription(ResourceType.DataTypes, "savingInterval")]
-        SavingInterval = 1
+        SavingInterval = 1,
+        [EnumMember] DeformGenerator = 2,
     }
 }

@@ -269,7 +269,7 @@ namespace EvraRen.UI.Controls.Overlays
                 // Only the last polygon can still be under construction, and only in freehand
                 // entry for the matching included/excluded mode. The non-short-circuit '&'
                 // evaluates both sides; it gives the same result as '&&' here.
-                coloredPolygon.IsUnfinished = i == polygons.Count - 1 & entryActive && RefDataPx.EnteringPrimitive && InputMethod == PolygonInputMethod.FreeHand;
+                coloredPolygon.IsUnfinished = i == polygons.Count - 1 & entryActive && RefDataPx.EnteringPrimitive && InputMethod == PolygonInputMethod.VertexByVertex;
                 coloredPolygon.HideNodes = hideNodes;
 
                 for (int j = 0; j < polygon.Vertices.Count; j++)
@@ -371,18 +371,18 @@ namespace EvraRen.UI.Controls.Overlays
             {
                 switch (InputMethod)
                 {
-                    case PolygonInputMethod.FreeHand:
+                    case PolygonInputMethod.VertexByVertex:
                         // freehand new polygons initially contain 2 points
                         RefDataPx.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType, px, 2);
                         break;
 
-                    case PolygonInputMethod.Circle:
+                    case PolygonInputMethod.DiscreteCircle:
                         ComputationSettings settings = SettingsLocator.Instance.GetSettings<ComputationSettings>();
                         RefDataPx.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType, px, settings.FullFieldMeasurementParameters.DiscreteCircleVertices);
                         _inputCircleCenter = px;
                         break;
 
-                    case PolygonInputMethod.Rectangle:
+                    case PolygonInputMethod.DiscreteRectangle:
                         RefDataPx.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType, px, 4);
                         _inputRectangleStart = px;
                         break;
@@ -397,21 +397,21 @@ namespace EvraRen.UI.Controls.Overlays
             else
             {
                 // the user stopped adding nodes manually to the polygon (either starts editing another node, moves an existing node or double-clicks)
-                if (InputMethod == PolygonInputMethod.FreeHand && overlay.ColoredPolygons.Last().Nodes.First().HitTest(position)) // user clicked on the first node again - stop editing
+                if (InputMethod == PolygonInputMethod.VertexByVertex && overlay.ColoredPolygons.Last().Nodes.First().HitTest(position)) // user clicked on the first node again - stop editing
                     RefDataPx.EnteringPrimitive = false;
-                else if (InputMethod == PolygonInputMethod.Circle && overlay.ColoredPolygons.Last().Nodes.Last().HitTest(position)) // user clicked on the last node again - the circle is discarded
+                else if (InputMethod == PolygonInputMethod.DiscreteCircle && overlay.ColoredPolygons.Last().Nodes.Last().HitTest(position)) // user clicked on the last node again - the circle is discarded
                 {
                     RefDataPx.PolygonalAreaModifier.RemovePolygonComponentIfAble(PrimitiveType, -1);
                     _inputCircleCenter = DoublePoint.Invalid;
                     RefDataPx.EnteringPrimitive = false;
                 }
-                else if (InputMethod == PolygonInputMethod.Circle)
+                else if (InputMethod == PolygonInputMethod.DiscreteCircle)
                 {
                     // user released the button after he roughly created the circle and it's done
                     _inputCircleCenter = DoublePoint.Invalid;
                     RefDataPx.EnteringPrimitive = false;
                 }
-                else if (InputMethod == PolygonInputMethod.Rectangle)
+                else if (InputMethod == PolygonInputMethod.DiscreteRectangle)
                 {
                     // A click on the start corner means a zero-size rectangle, which is removed.
                     if (overlay.ColoredPolygons.Last().Nodes.First().HitTest(position))
@@ -441,11 +441,11 @@ namespace EvraRen.UI.Controls.Overlays
             // in freehand move last line
             switch (settings.FullFieldMeasurementParameters.PolygonInputMethod)
             {
-                case PolygonInputMethod.FreeHand:
+                case PolygonInputMethod.VertexByVertex:
                     RefDataPx.PolygonalAreaModifier.MoveVertex(PrimitiveType, -1, -1, px);
                     break;
 
-                case PolygonInputMethod.Circle:
+                case PolygonInputMethod.DiscreteCircle:
                     // The vertex count must equal the one used when the polygon was created at
                     // mouse down, because all vertices of the last polygon are replaced.
                     DoublePoint[] vertices = new DoublePoint[settings.FullFieldMeasurementParameters.DiscreteCircleVertices];
@@ -455,7 +455,7 @@ namespace EvraRen.UI.Controls.Overlays
                     RefDataPx.PolygonalAreaModifier.MoveVertices(PrimitiveType, -1, vertices);
                     break;
 
-                case PolygonInputMethod.Rectangle:
+                case PolygonInputMethod.DiscreteRectangle:
                     RefDataPx.PolygonalAreaModifier.MoveVertices(PrimitiveType, -1, CreateRectangleVertices(_inputRectangleStart, px));
                     break;
                 default:
@@ -469,7 +469,7 @@ namespace EvraRen.UI.Controls.Overlays
         private void GlCanvas_MouseUp(object sender, MouseEventArgs e)
         {
             // mouse up not relevant when in freehand mode
-            if (e.Button != MouseButtons.Left || !PrimitiveEntryActive || !RefDataPx.EnteringPrimitive || (InputMethod != PolygonInputMethod.Circle && InputMethod != PolygonInputMethod.Rectangle))
+            if (e.Button != MouseButtons.Left || !PrimitiveEntryActive || !RefDataPx.EnteringPrimitive || (InputMethod != PolygonInputMethod.DiscreteCircle && InputMethod != PolygonInputMethod.DiscreteRectangle))
                 return;
 
             MonoAreaOverlay overlay = RefDataPx.IsHoleEntryActive ? _secondaryAreaOverlay : _primaryAreaOverlay;
@@ -479,13 +479,13 @@ namespace EvraRen.UI.Controls.Overlays
             DoublePoint px = ConvertMmToPxIfNeeded(position);
             // Mouse up on the starting node keeps entry open. The shape can then be finished by a
             // later click in mouse down.
-            if (InputMethod == PolygonInputMethod.Circle && overlay.ColoredPolygons.Last().Nodes.Last().HitTest(position))
+            if (InputMethod == PolygonInputMethod.DiscreteCircle && overlay.ColoredPolygons.Last().Nodes.Last().HitTest(position))
                 return;
-            if (InputMethod == PolygonInputMethod.Rectangle && overlay.ColoredPolygons.Last().Nodes.First().HitTest(position))
+            if (InputMethod == PolygonInputMethod.DiscreteRectangle && overlay.ColoredPolygons.Last().Nodes.First().HitTest(position))
                 return;
             // Only rectangles need their final corner set here; a circle's vertices are already up
             // to date from mouse move.
-            if (InputMethod == PolygonInputMethod.Rectangle)
+            if (InputMethod == PolygonInputMethod.DiscreteRectangle)
                 RefDataPx.PolygonalAreaModifier.MoveVertices(PrimitiveType, -1, CreateRectangleVertices(_inputRectangleStart, px));
             _inputCircleCenter = DoublePoint.Invalid;
             _inputRectangleStart = DoublePoint.Invalid;

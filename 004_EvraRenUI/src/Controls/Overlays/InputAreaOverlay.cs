@@ -20,7 +20,7 @@ namespace EvraRen.UI.Controls.Overlays
     internal sealed class InputAreaOverlay : AggregatedPolygonsOverlayBase
     {
         public InputAreaOverlay(OpenGLCanvas2D glCanvas)
-            : base(glCanvas, PrimitiveType.Area, Color.Blue, Color.Red)
+            : base(glCanvas, PrimitiveType.GridArea, Color.Blue, Color.Red)
         {
         }
 

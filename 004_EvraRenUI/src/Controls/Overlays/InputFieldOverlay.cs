@@ -20,7 +20,7 @@ namespace EvraRen.UI.Controls.Overlays
     internal sealed class InputFieldOverlay : AggregatedPolygonsOverlayBase
     {
         public InputFieldOverlay(OpenGLCanvas2D glCanvas)
-            : base(glCanvas, PrimitiveType.Field, Color.Green, Color.Empty)
+            : base(glCanvas, PrimitiveType.PivField, Color.Green, Color.Empty)
         {
         }
 

@@ -20,7 +20,7 @@ namespace EvraRen.UI.Controls.Overlays
     internal sealed class InputThermalAreaOverlay : AggregatedPolygonsOverlayBase
     {
         public InputThermalAreaOverlay(OpenGLCanvas2D glCanvas)
-            : base(glCanvas, PrimitiveType.AreaThermal, Color.Blue, Color.Red)
+            : base(glCanvas, PrimitiveType.ThermalGridArea, Color.Blue, Color.Red)
         {
         }
 

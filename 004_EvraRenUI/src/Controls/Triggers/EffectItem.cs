@@ -36,7 +36,7 @@ namespace EvraRen.UI.Controls.Triggers
             this._sceneFps = sceneFps;
 
             // Change controls only if the user has selected the fps option.
-            if ((TriggerTargetType) this._targetCmb.SelectedItem != TriggerTargetType.ChangeFPS)
+            if ((TriggerTargetType) this._targetCmb.SelectedItem != TriggerTargetType.Fps)
                 return;
 
             // Reset before lowering Maximum so the current value never exceeds it. For example, 3
@@ -87,12 +87,12 @@ namespace EvraRen.UI.Controls.Triggers
             var target = (TriggerTargetType) this._targetCmb.SelectedItem;
             switch (target)
             {
-                case TriggerTargetType.ChangeFPS:
+                case TriggerTargetType.Fps:
                     this._valueNum.DecimalPlaces = this._fpsDecimals;
                     this._sceneNum.Value = 0;
                     this.UpdateFpsControls();
                     break;
-                case TriggerTargetType.ChangeDataSaveInterval:
+                case TriggerTargetType.SavingInterval:
                     this._valueNum.DecimalPlaces = 0;
                     this._valueNum.Minimum = 1;
                     this._valueNum.Maximum = 999999;

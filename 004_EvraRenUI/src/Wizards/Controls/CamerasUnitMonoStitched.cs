@@ -18,7 +18,7 @@ namespace EvraRen.UI.Wizards.Controls
         {
         }
 
-        public override SceneGroupConfigType Type => SceneGroupConfigType.MonoStitched;
+        public override SceneGroupConfigType Type => SceneGroupConfigType.StitchedMono;
 
         public override IReadOnlyList<string> ValidateCameraUnit()
         {

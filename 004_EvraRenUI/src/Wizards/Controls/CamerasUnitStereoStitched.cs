@@ -18,7 +18,7 @@ namespace EvraRen.UI.Wizards.Controls
         {
         }
 
-        public override SceneGroupConfigType Type => SceneGroupConfigType.StereoStitched;
+        public override SceneGroupConfigType Type => SceneGroupConfigType.StitchedStereo;
 
         public override IReadOnlyList<string> ValidateCameraUnit()
         {

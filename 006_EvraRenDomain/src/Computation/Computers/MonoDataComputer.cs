@@ -290,7 +290,7 @@ namespace EvraRen.Domain.Computation.Computers
             // Each frame starts from fresh realized image data, so no tracked value from the
             // previous frame survives into this one; a null frame therefore leaves the scene fully
             // invalidated rather than stale.
-            _computedImageData = new ImageTrackedData(_referenceInfo, DeformedPrimitiveCategory.Realized);
+            _computedImageData = new ImageTrackedData(_referenceInfo, DeformedPrimitiveCategory.EmptyImagePrimitive);
 
             if (defFrameData[0] is null)
             {
@@ -354,7 +354,7 @@ namespace EvraRen.Domain.Computation.Computers
                     // frame is compared against this one rather than against the original
                     // reference frame.
                     _pivCorrelatorPx?.ChangeReferenceFrame(defFrameData);
-                    _computedImageData = new ImageTrackedData(_referenceInfo, DeformedPrimitiveCategory.Realized)
+                    _computedImageData = new ImageTrackedData(_referenceInfo, DeformedPrimitiveCategory.EmptyImagePrimitive)
                     {
                         MotionRemovalMatrix = new PerspectiveTransformMatrix()
                     };

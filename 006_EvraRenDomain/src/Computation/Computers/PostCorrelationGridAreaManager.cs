@@ -36,7 +36,7 @@ namespace EvraRen.Domain.Computation.Computers
 
         private readonly DeformationRecomputer[] _deformationRecomputers;
 
-        private readonly bool _strainInPercents = SettingsLocator.Instance.GetSettings<ComputationSettings>().StrainValuesParameters.StrainDataValueTypes == StrainDataValueTypes.Percent;
+        private readonly bool _strainInPercents = SettingsLocator.Instance.GetSettings<ComputationSettings>().StrainValuesParameters.StrainDataValueTypes == StrainDataValueTypes.Percentage;
 
         private DoubleSphere _lastComputedSphere;
 
@@ -135,7 +135,7 @@ namespace EvraRen.Domain.Computation.Computers
                 var simpleDerivativesComputer = new SimpleDerivativesComputer(
                     sourceValuesArray: this.Values.Get(strainGraphType),
                     targetSpaceGraphType: velocityGraphType,
-                    targetTimeGraphType: GraphDataValueType.Unspecified_,
+                    targetTimeGraphType: GraphDataValueType.None,
                     timestampSeconds: measuredData.ComputationTimestampSeconds,
                     timeBaseForSpaceTarget: false);
 
@@ -154,7 +154,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             // Falls back to the first selected type other than Sphere when the displayed type is
             // unset or no longer computed. Sphere holds no per-point values to display.
-            if (referenceInfo.DisplayedDataType == GraphDataValueType.Unspecified_ || !this.ComputedGraphDataTypes.Contains(referenceInfo.DisplayedDataType))
+            if (referenceInfo.DisplayedDataType == GraphDataValueType.None || !this.ComputedGraphDataTypes.Contains(referenceInfo.DisplayedDataType))
             {
                 referenceInfo.DisplayedDataType = referenceInfo.SelectedValueTypes.FirstOrDefault(item => item != GraphDataValueType.Sphere);
             }
@@ -227,11 +227,11 @@ namespace EvraRen.Domain.Computation.Computers
                 {
                     strainTensors = TensorsComputer.ComputeXyz(recomputer, pts, tensorType);
                 }
-                else if (this._isStereo && parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.UsingSurface)
+                else if (this._isStereo && parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.LocalSurface)
                 {
                     strainTensors = TensorsComputer.ComputeSurface(recomputer, pts, tensorType);
                 }
-                else if (!this._isStereo || parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.UsingXy)
+                else if (!this._isStereo || parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.XyPlane)
                 {
                     strainTensors = TensorsComputer.ComputeXy(recomputer, pts, tensorType);
                 }

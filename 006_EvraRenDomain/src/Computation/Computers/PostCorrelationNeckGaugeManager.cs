@@ -110,15 +110,15 @@ namespace EvraRen.Domain.Computation.Computers
             double result;
             switch (selectionMode)
             {
-                case SectionSelectionMode.Relative:
+                case SectionSelectionMode.RelativeChange:
                     // Relative change, e.g. 9 mm against 10 mm gives -0.1; a zero-length reference
                     // yields infinity or NaN.
                     result = toMinimize / reference - 1;
                     break;
-                case SectionSelectionMode.Absolute:
+                case SectionSelectionMode.AbsoluteLength:
                     result = toMinimize - reference;
                     break;
-                case SectionSelectionMode.DistanceFromReference:
+                case SectionSelectionMode.AbsoluteChange:
                     result = toMinimize;
                     break;
                 default:

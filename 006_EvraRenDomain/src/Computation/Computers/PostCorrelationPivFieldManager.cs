@@ -30,7 +30,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             // Falls back to the first selected type when the displayed type is unset or no longer
             // computed; this may still be NoGraphData if nothing is selected.
-            if (referenceInfo.DisplayedDataType == GraphDataValueType.NoGraphData || !ComputedGraphDataTypes.Contains(referenceInfo.DisplayedDataType))
+            if (referenceInfo.DisplayedDataType == GraphDataValueType.None || !ComputedGraphDataTypes.Contains(referenceInfo.DisplayedDataType))
             {
                 referenceInfo.DisplayedDataType = referenceInfo.SelectedValueTypes.FirstOrDefault();
             }

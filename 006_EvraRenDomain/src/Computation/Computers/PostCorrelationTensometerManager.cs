@@ -36,7 +36,7 @@ namespace EvraRen.Domain.Computation.Computers
                     Averages.Replace(t, 1.0);
                 }
             }
-            else if (tensorType == EnhancedTensorType.Undefined)
+            else if (tensorType == EnhancedTensorType.None)
             {
                 foreach (var t in ComputedGraphDataTypes.Intersect(GraphDataValueTypeExtensions.Strains))
                 {
@@ -61,7 +61,7 @@ namespace EvraRen.Domain.Computation.Computers
             // is used instead of fitting partial data.
             if (ReferencePointsMm.All(p => p.IsValid) && CurrentPositionsMm.All(p=>p.IsValid))
             {
-                if (_tensorType != EnhancedTensorType.Undefined)
+                if (_tensorType != EnhancedTensorType.None)
                 {                    
                     var origPoints = ReferencePointsMm.ToArrayOfPoint3();
                     var dfrPoints = CurrentPositionsMm.ToArrayOfPoint3();
@@ -69,7 +69,7 @@ namespace EvraRen.Domain.Computation.Computers
                     // Stereo data can be fitted in the 3D surface (InSurface3D), in the surface's
                     // principal plane, or projected onto the image plane. Planar data always uses
                     // the image plane.
-                    if (_isStereo && fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.InSurface3D)
+                    if (_isStereo && fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.LocalSurface)
                     {
                         tensor = new TensorXyz(TensorComputation.ComputeInXYZ(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), _tensorType));
                     }
@@ -77,7 +77,7 @@ namespace EvraRen.Domain.Computation.Computers
                     {
                         tensor = new TensorSurface(TensorComputation.Compute(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), _tensorType));
                     }
-                    else if(!_isStereo || fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.ImagePlane)
+                    else if(!_isStereo || fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.XyPlane)
                     {
                         tensor = new TensorXy(TensorComputation.Compute(DeformationComputer.ComputeInXY(origPoints, dfrPoints, deformationParams), _tensorType));
                     }

@@ -124,7 +124,7 @@ namespace EvraRen.Domain.Computation.Computers
             // A new instance replaces the old one rather than updating it, so references taken
             // earlier keep the previous frame's data.
             ComputedSceneData = new RealTrackedData(_referenceInfo,
-                DataTypes.Primitives.DeformedPrimitiveCategory.BatchReference);
+                DataTypes.Primitives.DeformedPrimitiveCategory.EmptyWorldPrimitive);
             ComputedSceneData.UpdateAllPoints(filteredPoints, false);
         }
 
@@ -136,7 +136,7 @@ namespace EvraRen.Domain.Computation.Computers
             // Leaves an empty scene data object instead of null, so ComputedSceneData is usable
             // straight after construction.
             ComputedSceneData = new RealTrackedData(_referenceInfo,
-                DataTypes.Primitives.DeformedPrimitiveCategory.BatchReference);
+                DataTypes.Primitives.DeformedPrimitiveCategory.EmptyWorldPrimitive);
         }
     }
 }

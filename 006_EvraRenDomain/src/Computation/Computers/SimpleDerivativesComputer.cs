@@ -33,7 +33,7 @@ namespace EvraRen.Domain.Computation.Computers
         public SimpleDerivativesComputer(IReadOnlyList<double?> referenceValues, GraphDataValueType velocityGraphType,
             GraphDataValueType accelerationGraphType, double referenceTime, bool keepReferenceValuesAsPrevious)
         {
-            if (velocityGraphType == GraphDataValueType.Undefined)
+            if (velocityGraphType == GraphDataValueType.None)
                 throw new ArgumentOutOfRangeException(nameof(velocityGraphType));
             _keepReferenceValueAsPrevious = keepReferenceValuesAsPrevious;
             _previousValues = referenceValues;
@@ -60,7 +60,7 @@ namespace EvraRen.Domain.Computation.Computers
             // Average over nullable values skips nulls and returns null when all are null.
             averagesTable.Add(VelocityGraphType, currentVelocities.Average());
             // compute acceleration, if requested
-            if (_accelerationGraphType != GraphDataValueType.Undefined)
+            if (_accelerationGraphType != GraphDataValueType.None)
             {
                 // Example: velocities 4.0 then 6.0 over 0.5 time units give acceleration 4.0.
                 double?[] currentAccelerations = currentVelocities.Zip(_previousVelocities, (curr, prev) => 

@@ -56,7 +56,7 @@ namespace EvraRen.Domain.Computation.Computers
             if (measuredData == null)
                 throw new ArgumentNullException("measuredData");
 
-            _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.AllComputed)).ToArray();
+            _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.EmptyImagePrimitive)).ToArray();
             _coordinateSystems = coordinateSystems;
             // Height is cast to int, while Width is used as it is.
             _frameResolutions = refFrames.Select(item => new Size(item.Value.Width, (int)item.Value.Height)).ToArray();
@@ -262,7 +262,7 @@ namespace EvraRen.Domain.Computation.Computers
         private void ReinitializeImageData()
         {
             for (int i = 0; i < _computedImageData.Length; i++)
-                _computedImageData[i] = new ImageTrackedData(_referenceInfos[i], DeformedPrimitiveCategory.InvalidateComputed);
+                _computedImageData[i] = new ImageTrackedData(_referenceInfos[i], DeformedPrimitiveCategory.EmptyImagePrimitive);
         }
 
         private void ComputeCorrelablePoints(IList<CountedRef<CameraFrameData>> defFrames)

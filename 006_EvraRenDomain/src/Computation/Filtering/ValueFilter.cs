@@ -111,7 +111,7 @@ namespace EvraRen.Domain.Computation.Filtering
             {
                 return projectStorage.GetReferenceGraphData(ExternalDataBackstopType.ValueFilters)
                     .GetGraphDataUnitsByIndices(_seriesIndices)
-                    .Select(item => new FilteredGraphDataUnit(Function == GraphDataSelectorType.StdDeviation ? 0 : item.DataValue, item, Name))
+                    .Select(item => new FilteredGraphDataUnit(Function == GraphDataSelectorType.StandardDeviation ? 0 : item.DataValue, item, Name))
                     .ToArray();
             }
 
@@ -182,7 +182,7 @@ namespace EvraRen.Domain.Computation.Filtering
                                 validData.OrderBy(item => item).ElementAt(validData.Length / 2);
                             break;
 
-                        case GraphDataSelectorType.StdDeviation:
+                        case GraphDataSelectorType.StandardDeviation:
                             var avg = validData.Average();
                             if (avg != null)
                             {

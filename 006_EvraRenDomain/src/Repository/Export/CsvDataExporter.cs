@@ -110,15 +110,15 @@ namespace EvraRen.Domain.Repository.Export
             int from, to;
             switch (parameters.SourceType)
             {
-                case AreaExportSourceType.EntireTest:
+                case AreaExportSourceType.EntireRange:
                     from = 0;
                     to = _projectStorage.FrameStorage.Count - 1;
                     break;
-                case AreaExportSourceType.Range:
+                case AreaExportSourceType.SelectedRange:
                     from = _projectStorage.ReferenceFrameIndexOrNegative;
                     to = _projectStorage.EndFrameIndexOrNegative;
                     break;
-                case AreaExportSourceType.TimeSliceMark:
+                case AreaExportSourceType.MarkedSlice:
                     if (_projectStorage.TimeSliceMark == null)
                         throw new InvalidOperationException("Time slice mark is not specified!");
                     // A single marked frame is exported, so from and to are equal.

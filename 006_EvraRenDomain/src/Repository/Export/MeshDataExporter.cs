@@ -152,17 +152,17 @@ namespace EvraRen.Domain.Repository.Export
 
 			switch (sourceType)
 			{
-				case AreaExportSourceType.AllAvailableData:
+				case AreaExportSourceType.EntireRange:
 					from = 0;
 					to = _projectStorage.FrameStorage.Count - 1;
 					break;
-				case AreaExportSourceType.MeasuredDataSegment:
+				case AreaExportSourceType.SelectedRange:
 					// Either index may be negative when unset; the bounds check below rejects
 					// that.
 					from = _projectStorage.ReferenceFrameIndexOrNegative;
 					to = _projectStorage.EndFrameIndexOrNegative;
 					break;
-				case AreaExportSourceType.TimeSliceMark:
+				case AreaExportSourceType.MarkedSlice:
 					if (_projectStorage.TimeSliceMark == null)
 					{
 						throw new InvalidOperationException("Time slice mark is not specified!");

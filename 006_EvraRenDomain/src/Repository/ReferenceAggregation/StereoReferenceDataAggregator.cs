@@ -93,20 +93,20 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
             // The owning camera is the first one whose copy of the primitive is not a decorator;
             // polygonal areas are matched by grid data index instead, because their polygon
             // indexes differ between cameras.
-            if (primitiveType != PrimitiveType.PolygonalArea && primitiveType != PrimitiveType.ThermalPolygonalArea)
+            if (primitiveType != PrimitiveType.GridArea && primitiveType != PrimitiveType.ThermalGridArea)
             {
                 // all other primitives, no change needed over earlier stereo logic
                 actualSender = ReferenceData.First(item => !item.FindPrimitiveByTypeIndex(primitiveType, primitiveOrPolygonIndex).IsDecorator);
             }
-            else if (primitiveType == PrimitiveType.PolygonalArea)
+            else if (primitiveType == PrimitiveType.GridArea)
             {
                 actualSender = ReferenceData.First(item =>
-                    ((ReferencePolygonalArea) item.GetGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.PolygonalArea, primitiveOrPolygonIndex).GridDataIndex);
+                    ((ReferencePolygonalArea) item.GetGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.GridArea, primitiveOrPolygonIndex).GridDataIndex);
             }
-            else if(primitiveType == PrimitiveType.ThermalPolygonalArea)
+            else if(primitiveType == PrimitiveType.ThermalGridArea)
             {
                 actualSender = ReferenceData.First(item =>
-                            ((ReferencePolygonalArea) item.GetThermalGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.ThermalPolygonalArea, primitiveOrPolygonIndex).GridDataIndex);
+                            ((ReferencePolygonalArea) item.GetThermalGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.ThermalGridArea, primitiveOrPolygonIndex).GridDataIndex);
             }
 
             int destinationIndex = ReferenceData.IndexOfFirst(item => item == actualSender);
@@ -121,7 +121,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
 
             switch (primitiveType)
             {
-                case PrimitiveType.Point:
+                case PrimitiveType.PointProbe:
                 case PrimitiveType.RectifiedPointProbe:
                     {
                         ChangePointPrimitive(
@@ -148,8 +148,8 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     }
                     break;
                 case PrimitiveType.Polygon:
-                case PrimitiveType.PolygonalArea:
-                case PrimitiveType.ThermalPolygonalArea:
+                case PrimitiveType.GridArea:
+                case PrimitiveType.ThermalGridArea:
                     {
                         ChangePolygonalArea(
                             actualSender, destination, primitiveType, primitiveOrPolygonIndex, endpointOrPointInGroupOrVertexIndex, destinationIndex, manipulatedInDestinationCamera);
@@ -395,7 +395,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
 
             switch (name)
             {
-                case ReferenceTrackedDataPropertyName.IsProbePairingActive:
+                case ReferenceTrackedDataPropertyName.ProbePairingActive:
                     receiversTemp.ForEach(item => item.IsProbePairingActive = sender.IsProbePairingActive);
                     break;
                 case ReferenceTrackedDataPropertyName.FirstProbeIndexToPair:

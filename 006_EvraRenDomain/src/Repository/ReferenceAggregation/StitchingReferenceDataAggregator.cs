@@ -46,7 +46,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     ChangePointPrimitive(sender, receivers, primitiveType, primitiveOrPolygonIndex);
                     break;
 
-                case PrimitiveType.Line:
+                case PrimitiveType.LineProbe:
                 case PrimitiveType.PolylineProbe:
                 case PrimitiveType.ArcProbe:
                 case PrimitiveType.EllipticArcProbe:
@@ -260,7 +260,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     receivers.ForEach(item => item.IsProbePairingActive = sender.IsProbePairingActive);
                     break;
 
-                case ReferenceTrackedDataPropertyName.FirstProbeToPairIndex:
+                case ReferenceTrackedDataPropertyName.FirstProbeIndexToPair:
                     receivers.ForEach(item => item.FirstProbeIndexToPair = sender.FirstProbeIndexToPair);
                     break;
 

@@ -74,17 +74,17 @@ namespace EvraRen.Domain.Repository.Scenes
 				{
 					refDataPx.GetLineProbes().ForEach((line, id) =>
 					{
-						lineProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.Length).SingleOrDefault()?.DataValue ?? 0.0);
+						lineProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.LengthEuclidean).SingleOrDefault()?.DataValue ?? 0.0);
 					});
 
 					refDataPx.GetPolylineProbes().ForEach((line, id) =>
 					{
-						polylineProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.Length).SingleOrDefault()?.DataValue ?? 0.0);
+						polylineProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.LengthEuclidean).SingleOrDefault()?.DataValue ?? 0.0);
 					});
 
 					refDataPx.GetChainProbes().ForEach((line, id) =>
 					{
-						chainProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.Length).SingleOrDefault()?.DataValue ?? 0.0);
+						chainProbesWidth.Add(id, GetReferenceGraphData().GetPrimitiveGraphDataUnits(line.Name, GraphDataValueType.LengthEuclidean).SingleOrDefault()?.DataValue ?? 0.0);
 					});
 				}
 				catch (Exception)

@@ -251,11 +251,11 @@ namespace EvraRen.Domain.Repository.Scenes
                 leftReference.SetComplexOperationInProgress(true);
                 for (int i = 0; i < customPoints.Names.Length; i++)
                 {
-                    ReferencePrimitiveBase primitive = ReferencePrimitiveBase.Create(PrimitiveType.Point, new[] { customPoints.LeftPointsPx[i] });
+                    ReferencePrimitiveBase primitive = ReferencePrimitiveBase.Create(PrimitiveType.PointProbe, new[] { customPoints.LeftPointsPx[i] });
                     primitive.Name = customPoints.Names[i];
                     leftReference.AddPrimitive(primitive);
-                    int primitiveIndex = leftReference.GetPrimitiveIndexFromName(PrimitiveType.Point, primitive.Name);
-                    rightReference.ChangeProbe(PrimitiveType.Point, primitiveIndex, customPoints.RightPointsPx[i]);
+                    int primitiveIndex = leftReference.GetPrimitiveIndexFromName(PrimitiveType.PointProbe, primitive.Name);
+                    rightReference.ChangeProbe(PrimitiveType.PointProbe, primitiveIndex, customPoints.RightPointsPx[i]);
                 }
                 leftReference.SetComplexOperationInProgress(false);
                 // The custom points are cleared only after they have been copied into the

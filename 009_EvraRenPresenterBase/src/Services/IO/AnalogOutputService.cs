@@ -73,7 +73,7 @@ namespace EvraRen.Presenter.Base.Services.IO
         public override void Stop()
         {
             DisposeAnalogOutputIfAny();
-            ChangeServiceState(ServiceState.Idle, "");
+            ChangeServiceState(ServiceState.Stopped, "");
         }
 
         #endregion //IService implementation
@@ -133,7 +133,7 @@ namespace EvraRen.Presenter.Base.Services.IO
                 //timestamp (to us)
                 var timestampUs = (UInt64)(ProjectStorageOrNull.FrameStorage.GetMeasuredData(e.Index).FrameRelativeTimeSeconds * 1000000d);
                 //check whether value to be sent actually has percentual value
-                var isGraphDataPercentual = gdUnit.PhysicalUnit == GraphPhysicalUnit.pct;
+                var isGraphDataPercentual = gdUnit.PhysicalUnit == GraphPhysicalUnit.Percentage;
                 //send and break the loop if it fails
                 if (!SendData(analogOutputValue, gdUnit.DataValue.Value, isGraphDataPercentual, timestampUs)) return;
             }

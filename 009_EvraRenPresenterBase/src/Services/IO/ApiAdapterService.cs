@@ -86,7 +86,7 @@ namespace EvraRen.Presenter.Base.Services.IO
                 DataCounter = 0;
                 // State stays Idle until the first successful health check, about 10 s later,
                 // switches it to Running.
-                ChangeServiceState(ServiceState.Idle, "");
+                ChangeServiceState(ServiceState.Stopped, "");
             }
             catch (Exception ex)
             {
@@ -104,7 +104,7 @@ namespace EvraRen.Presenter.Base.Services.IO
                 _watch.Stop();
                 Log.Info("API Adapter service stopped.");
                 DataCounter = 0;
-                ChangeServiceState(ServiceState.Idle, "");
+                ChangeServiceState(ServiceState.Stopped, "");
                 // This runs last, so the timer is already stopped when its handler is detached and
                 // it is disposed.
                 ReleaseProcess();

@@ -87,7 +87,7 @@ namespace EvraRen.Presenter.Base.Services.IO
         public override void Stop()
         {
             _apiServer.CloseConnectionIfAny();
-            ChangeServiceState(ServiceState.Idle, "");
+            ChangeServiceState(ServiceState.Stopped, "");
         }
 
         #endregion //IService implementation

@@ -40,7 +40,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 				// Each successful start resets the count of messages sent, so the count covers
 				// only the current connection.
 				DataCounter = 0;
-				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Sending);
+				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Running);
 			} catch (Exception ex) {
 				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Error, ex.Message);
 			}
@@ -48,7 +48,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 
 		public override void Stop() {
 			_communicationChannel.CloseIfAny();
-			ChangeServiceState(Domain.DataTypes.IO.ServiceState.NotRunning);
+			ChangeServiceState(Domain.DataTypes.IO.ServiceState.Stopped);
 		}
 		#endregion
 
@@ -145,7 +145,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 			try {
 				_communicationChannel.SendMessage(message);
 				DataCounter++;
-				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Sending);
+				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Running);
 			} catch (Exception ex) {
 				Stop();
 				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Error, ex.Message);

@@ -258,7 +258,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 			try {
 				_doliOutput.SendValues(values, floatFactor);
 				DataCounter++;
-				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Sending);
+				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Running);
 			} catch (Exception ex) {
 				Stop();
 				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Error, ex.Message);
@@ -281,7 +281,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 				// as the Error state.
 				_ioWrapper.Open((ComDataParameters) ConcreteServiceParameters.ComPortParameters);
 				DataCounter = 0;
-				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Sending);
+				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Running);
 			} catch (Exception ex) {
 				ChangeServiceState(Domain.DataTypes.IO.ServiceState.Error, ex.Message);
 			}
@@ -289,7 +289,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 
 		public override void Stop() {
 			_ioWrapper.CloseIfAny();
-			ChangeServiceState(Domain.DataTypes.IO.ServiceState.NotRunning);
+			ChangeServiceState(Domain.DataTypes.IO.ServiceState.Stopped);
 		}
 		#endregion
 

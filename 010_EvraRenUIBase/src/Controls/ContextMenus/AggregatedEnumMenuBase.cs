@@ -226,7 +226,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                 ContextMenuGraphDataSubmenuType.ThermalData,
                 new[]
                 {
-                GraphDataValueType.Temperature,
+                GraphDataValueType.TemperatureCelsius,
                 GraphDataValueType.MinScaleTemperature,
                 GraphDataValueType.MaxScaleTemperature,
                 GraphDataValueType.TotalHeatEvolution,

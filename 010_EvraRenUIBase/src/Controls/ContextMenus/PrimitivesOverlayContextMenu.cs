@@ -81,7 +81,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
             var licenceMapper = RegistrationManager.Instance.CurrentMapper;
             // Only surface cracks get the detection method box, and only with the crack growth
             // licence; no menu flag controls it.
-            if (primitiveType == PrimitiveType.SurfaceCrack && licenceMapper.GetFeatureBool(LicensedFeature.CrackGrowth))
+            if (primitiveType == PrimitiveType.CrackProbe && licenceMapper.GetFeatureBool(LicensedFeature.CrackGrowth))
             {
                 var methodTypes = (CrackDetectionMethod[])Enum.GetValues(typeof(CrackDetectionMethod));
                 var cmbBox = AddNewLabeledComboBox(ContextMenuValueType.CrackDetectionMethod, false, false);

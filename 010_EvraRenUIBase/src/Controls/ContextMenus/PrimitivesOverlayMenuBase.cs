@@ -359,7 +359,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         }
                         case ContextMenuActionType.WidthEqualized:
                         {
-                            if (_primitiveType != PrimitiveType.NeckGaugeProbe)
+                            if (_primitiveType != PrimitiveType.NeckGauge)
                             {
                                 throw new NotSupportedException(nameof(_primitiveType));
                             }
@@ -390,7 +390,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                                         _primitiveIndex);
                                     break;
                                 }
-                                case PrimitiveType.NeckGaugeProbe:
+                                case PrimitiveType.NeckGauge:
                                 {
                                     _referenceDataPx.NeckGaugeModifier.ToggleWidthLinesIndependent(
                                         _primitiveIndex);
@@ -415,7 +415,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         }
                         case ContextMenuActionType.AnchorPointsEnabled:
                         {
-                            if (_primitiveType != PrimitiveType.NeckGaugeProbe)
+                            if (_primitiveType != PrimitiveType.NeckGauge)
                             {
                                 throw new NotSupportedException(nameof(_primitiveType));
                             }
@@ -517,7 +517,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         }
                         case ContextMenuActionType.Rotate:
                         {
-                            if (_primitiveType != PrimitiveType.NeckGaugeProbe)
+                            if (_primitiveType != PrimitiveType.NeckGauge)
                             {
                                 throw new NotSupportedException(nameof(_primitiveType));
                             }
@@ -550,7 +550,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                             // Global and local colour ranges take no explicit bounds; the default
                             // range value is passed and only the range type matters.
                             _referenceDataPx.ResultingGridModifier.ChangeColorScale(_primitiveType,
-                                DataRangeType.GlobalRange,
+                                DataRangeType.Global,
                                 default);
                             _forceClosure = true;
                             break;
@@ -558,7 +558,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         case ContextMenuActionType.ShowLocalRange:
                         {
                             _referenceDataPx.ResultingGridModifier.ChangeColorScale(_primitiveType,
-                                DataRangeType.LocalRange,
+                                DataRangeType.Local,
                                 default);
                             _forceClosure = true;
                             break;
@@ -633,7 +633,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                                     _referenceDataPx.ChainProbeModifier.SetTotalLength(_primitiveIndex, value.Value);
                                     break;
                                 }
-                                case PrimitiveType.NeckGaugeProbe:
+                                case PrimitiveType.NeckGauge:
                                 {
                                     _referenceDataPx.NeckGaugeModifier.SetLineLength(_primitiveIndex, value.Value);
                                     break;
@@ -758,7 +758,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         }
                         case ContextMenuValueType.CrossSections:
                         {
-                            if (_primitiveType != PrimitiveType.NeckGaugeProbe)
+                            if (_primitiveType != PrimitiveType.NeckGauge)
                             {
                                 throw new NotSupportedException(nameof(_primitiveType));
                             }
@@ -771,7 +771,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                         }
                         case ContextMenuValueType.EnforcedWidth:
                         {
-                            if (_primitiveType != PrimitiveType.NeckGaugeProbe)
+                            if (_primitiveType != PrimitiveType.NeckGauge)
                             {
                                 throw new NotSupportedException(nameof(_primitiveType));
                             }
@@ -892,7 +892,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                                         tensorTypes[comboBox.SelectedIndex];
                                     break;
                                 }
-                                case PrimitiveType.PolygonalArea:
+                                case PrimitiveType.GridArea:
                                 case PrimitiveType.BezierCurve2d:
                                 case PrimitiveType.PlanarCoordinateSystem:
                                 {
@@ -919,7 +919,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                                 var range = new RangeF((float) Math.Min(value.Value, maximum.Value),
                                     (float) maximum.Value);
                                 _referenceDataPx.ResultingGridModifier.ChangeColorScale(_primitiveType,
-                                    DataRangeType.ManualRange, range);
+                                    DataRangeType.Custom, range);
                             }
 
                             break;
@@ -934,7 +934,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                                 // are narrowed to float.
                                 var range = new RangeF((float) minimum.Value, (float) Math.Max(minimum.Value, value.Value));
                                 _referenceDataPx.ResultingGridModifier.ChangeColorScale(_primitiveType,
-                                    DataRangeType.ManualRange, range);
+                                    DataRangeType.Custom, range);
                             }
 
                             break;

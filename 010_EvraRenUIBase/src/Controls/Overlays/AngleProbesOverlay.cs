@@ -24,7 +24,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
         private bool _enteringFirstRay;
 
         public AngleProbesOverlay(OpenGLCanvas2D glCanvas)
-            : base(glCanvas, PrimitiveType.Angle)
+            : base(glCanvas, PrimitiveType.AngleProbe)
         {
             glCanvas.MouseDown += GlCanvas_MouseDown;
             glCanvas.MouseMove += GlCanvas_MouseMove;

@@ -15,7 +15,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
     /// </summary>
     public sealed class CalibrationProbesOverlay : SingleProbesOverlayBase
     {
-        public CalibrationProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.Calibration, Color.Orange)
+        public CalibrationProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.CalibrationProbe, Color.Orange)
         {
         }
 

@@ -29,7 +29,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
         public CoordinateSystem2D? CoordinateSystem { get; set; }
 
         public CaliperLinesOverlay(OpenGLCanvas2D glCanvas)
-            : base(glCanvas, PrimitiveType.Caliper, System.Drawing.Color.SaddleBrown, System.Drawing.Color.SaddleBrown)
+            : base(glCanvas, PrimitiveType.CaliperLine, System.Drawing.Color.SaddleBrown, System.Drawing.Color.SaddleBrown)
         {
         }
 
@@ -74,7 +74,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // Single throws unless exactly one length unit exists for this caliper name.
                     PrimitiveGraphDataUnit lengthMm = GraphDataMm
                                                       .GetPrimitiveGraphDataUnits(caliper.Name,
-                                                                                  GraphDataValueType.Length)
+                                                                                  GraphDataValueType.LengthEuclidean)
                                                       .Single();
 
                     markerLine.MiddleLabel =

@@ -94,7 +94,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             // no value yet, the box shows empty text. SingleOrDefault throws if more than one unit
             // matches.
             contextMenu.GetComboBoxOrNull(ContextMenuValueType.Length)?.Text =
-                GraphDataMm.GetPrimitiveGraphDataUnits(forceGauge.Name, GraphDataValueType.Length)
+                GraphDataMm.GetPrimitiveGraphDataUnits(forceGauge.Name, GraphDataValueType.LengthEuclidean)
                            .SingleOrDefault()?.DataValue?.ToStringInUi() ?? string.Empty;
             // The stiffness and cross-section boxes are dereferenced with "!", so the menu must
             // contain them for this gauge.

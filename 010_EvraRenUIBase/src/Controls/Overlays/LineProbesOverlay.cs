@@ -123,7 +123,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             ToolStripComboBox widthComboBox = menuContextMenu.GetComboBoxOrNull(ContextMenuValueType.Width);
             if (widthComboBox != null)
             {
-                PrimitiveGraphDataUnit widthGraphDataUnit = GraphDataMm.GetPrimitiveGraphDataUnits(probe.Name, GraphDataValueType.LineProbeWidth)
+                PrimitiveGraphDataUnit widthGraphDataUnit = GraphDataMm.GetPrimitiveGraphDataUnits(probe.Name, GraphDataValueType.WidthEuclidean)
                     .SingleOrDefault();
                 widthComboBox.Text = widthGraphDataUnit?.DataValue?.ToStringInUi() ?? string.Empty;
             }

@@ -121,7 +121,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 _markerColor = Color.SaddleBrown;
                 _lineColor = Color.SaddleBrown;
             }
-            if (_currentType == PrimitiveType.ScaleCaliper)
+            if (_currentType == PrimitiveType.ScaleCaliperLine)
             {
                 _markerColor = Color.GreenYellow;
                 _lineColor = Color.GreenYellow;
@@ -154,7 +154,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             {
                 // Caliper end markers get no template, and markers hidden because they are fixed
                 // are skipped.
-                if (PrimitiveType != PrimitiveType.Caliper)
+                if (PrimitiveType != PrimitiveType.CaliperLine)
                 {
                     if (!line.StartMarker.TemplateHidden)
                     {
@@ -207,7 +207,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
         {
             foreach (MarkerLine line in Overlay.Lines)
             {
-                if (PrimitiveType != PrimitiveType.Caliper)
+                if (PrimitiveType != PrimitiveType.CaliperLine)
                 {
                     if (!line.StartMarker.TemplateHidden)
                     {
@@ -259,11 +259,11 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // A new primitive is added when no scale caliper exists yet, for any primitive
                     // that is not a caliper, or when the list is empty. Otherwise an existing
                     // scale caliper at csIdx is replaced instead of a second one being added.
-                    if (csIdx == null && info.Type == PrimitiveType.ScaleCaliper ||
-                        (info.Type != PrimitiveType.ScaleCaliper ||
+                    if (csIdx == null && info.Type == PrimitiveType.ScaleCaliperLine ||
+                        (info.Type != PrimitiveType.ScaleCaliperLine ||
                             RefDataPx.GetPrimitivesCount() == 0))
                     {
-                        if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                        if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                         {
                             if (this as ScaleCaliperLinesOverlay != null)
                             {
@@ -296,7 +296,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     else if (csIdx != null && RefDataPx.ReplacePrimitive(info, csIdx.Value))
                     {
                         RefDataPx.EnteringPrimitive = true;
-                        if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                        if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                         {
                             if (this as ScaleCaliperLinesOverlay != null)
                             {
@@ -315,7 +315,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // While a primitive is being entered, the second click finishes it. The newest
                     // line is the one being drawn.
                     MarkerLine markerLine = Overlay.Lines.LastOrDefault();       // search in lines from last to first
-                    if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                    if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     {
                         if (this as ScaleCaliperLinesOverlay != null)
                         {
@@ -361,7 +361,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 DoublePoint locationPx = ConvertMmToPxIfNeeded(location);
                 if (primitive != null)
                 {
-                    if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                    if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     {
                         SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
                     }
@@ -392,7 +392,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             if (info != null && !info.StartMarker.HitTest(location))
             {
                 // user is not at start point, stop editing
-                if (PrimitiveType == PrimitiveType.ScaleCaliper &&
+                if (PrimitiveType == PrimitiveType.ScaleCaliperLine &&
                     GetScaleFactorDistanceChangeSource() == ScaleFactorDistanceChangedSource.Drag)
                 {
                     PrimitiveGraphDataUnit csDistance = GraphDataMm.GetScaleCaliperGraphDataUnits(
@@ -422,7 +422,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 if (e.Button == MouseButtons.Left && ManipulationEnabled && Control.ModifierKeys == Keys.Shift)
                 {
                     RefDataPx.RemovePrimitive(PrimitiveType, e.LineId);     // delete probe
-                    if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                    if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     { 
                         SetScaleCaliperDistanceMm(0.0);
                         OnScaleCaliperRemoved();
@@ -436,7 +436,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                         ShowUpdatedContextMenu(e.LineId, e.Location);
                     }
 
-                    if (e.Button == MouseButtons.Left && PrimitiveType == PrimitiveType.ScaleCaliper) 
+                    if (e.Button == MouseButtons.Left && PrimitiveType == PrimitiveType.ScaleCaliperLine) 
                     {
                         TrackedDataPxOrMm.GetRenderableScaleCaliperLines();
                     }
@@ -501,7 +501,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // move non-ambivalent parts
                     DoublePoint startMarkerPosition = ConvertMmToPxIfNeeded(e.StartMarkerPosition);
                     DoublePoint endMarkerPosition = ConvertMmToPxIfNeeded(e.EndMarkerPosition);
-                    if (PrimitiveType == PrimitiveType.ScaleCaliper)
+                    if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     {
                         SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
                     }
@@ -522,7 +522,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // The scale change is reported only while a scale caliper still exists.
                     // Afterwards the source is reset to None, so a later move is not mistaken for
                     // this drag.
-                    if (PrimitiveType == PrimitiveType.ScaleCaliper && RefDataPx.GetScaleCaliperLines().FirstOrDefault() != null)
+                    if (PrimitiveType == PrimitiveType.ScaleCaliperLine && RefDataPx.GetScaleCaliperLines().FirstOrDefault() != null)
                     {
                             OnScaleChanged(GetScaleCaliperDistanceMm(), GetOldScaleCaliperDistanceMm(), GetScaleFactorDistanceChangeSource());
 
@@ -751,7 +751,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
                 markerLine.StartMarker.Info = GetStartMarkerInfo(info, line, markerLine.LineSegments.Length, startPointFound);
                 // The scale caliper gets no end-marker info.
-                if (info.Type != PrimitiveType.ScaleCaliper)
+                if (info.Type != PrimitiveType.ScaleCaliperLine)
                 {
                     markerLine.EndMarker.Info = GetEndMarkerInfo(info, line, lengthUnits, endPointFound);
                 }

@@ -291,7 +291,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             var contextMenu = GetOrCreateContextMenu(gaugeRef.SupportedGraphDataValueTypes2D, gaugeRef.SupportedGraphDataValueTypes3D, PrimitivesOverlayContextMenuFlags.HasValueSelection);
 
             var lengthTextBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.Length);
-            if (lengthTextBox != null) { lengthTextBox.Text = GraphDataMm.GetPrimitiveGraphDataUnits(gaugeRef.Name, GraphDataValueType.Length).SingleOrDefault()?.DataValue?.ToStringInUi() ?? string.Empty; }
+            if (lengthTextBox != null) { lengthTextBox.Text = GraphDataMm.GetPrimitiveGraphDataUnits(gaugeRef.Name, GraphDataValueType.LengthEuclidean).SingleOrDefault()?.DataValue?.ToStringInUi() ?? string.Empty; }
 
             var widthTextBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.CrossSections);
             if (widthTextBox != null) { widthTextBox.Text = gaugeRef.WidthLines.Length.ToString(); }

@@ -17,7 +17,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
     /// </summary>
     public sealed class PointProbesOverlay : SingleProbesOverlayBase
     {
-        public PointProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.Probe, Color.LimeGreen)
+        public PointProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.PointProbe, Color.LimeGreen)
         {
         }
 
@@ -72,7 +72,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             var widthComboBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.Width);
             if (Is2D && widthComboBox != null)
             {
-                var gd = GraphDataMm.GetPrimitiveGraphDataUnits(currentProbe.Name, GraphDataValueType.Width).SingleOrDefault();
+                var gd = GraphDataMm.GetPrimitiveGraphDataUnits(currentProbe.Name, GraphDataValueType.WidthEuclidean).SingleOrDefault();
                 // The width box shows the current width in millimetres, or stays empty when no
                 // width value exists.
                 widthComboBox.Text = gd?.DataValue?.ToStringInUi() ?? string.Empty;

@@ -14,7 +14,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
     /// </summary>
     public sealed class RigidPlaneProbesOverlay : SingleProbesOverlayBase
     {
-        public RigidPlaneProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.RigidPlane, Color.RosyBrown)
+        public RigidPlaneProbesOverlay(OpenGLCanvas2D glCanvas) : base(glCanvas, PrimitiveType.RigidPlaneProbe, Color.RosyBrown)
         {
         }
 

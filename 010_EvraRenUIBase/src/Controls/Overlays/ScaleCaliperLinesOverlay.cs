@@ -172,7 +172,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 else
                 {
                     // Fake (2D) tracked data
-                    var scaleCaliperDistance = GraphDataMm.GetScaleCaliperGraphDataUnits(imageCaliperLine.Name, GraphDataValueType.CalipersDistance).Single();
+                    var scaleCaliperDistance = GraphDataMm.GetScaleCaliperGraphDataUnits(imageCaliperLine.Name, GraphDataValueType.LengthEuclidean).Single();
                     // A zero caliper distance ends the whole update, not just this line: later
                     // lines are skipped and UpdateTemplateSize is not reached.
                     if (scaleCaliperDistance.DataValue == 0.0)

@@ -224,8 +224,8 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
             if (Is2D)
             {
-                var sizeGraphData = GraphDataMm.GetPrimitiveGraphDataUnits(info.Name, GraphDataValueType.Length).SingleOrDefault();
-                var widthGraphData = GraphDataMm.GetPrimitiveGraphDataUnits(info.Name, GraphDataValueType.Width).SingleOrDefault();
+                var sizeGraphData = GraphDataMm.GetPrimitiveGraphDataUnits(info.Name, GraphDataValueType.LengthEuclidean).SingleOrDefault();
+                var widthGraphData = GraphDataMm.GetPrimitiveGraphDataUnits(info.Name, GraphDataValueType.WidthEuclidean).SingleOrDefault();
 
                 var length = sizeGraphData?.DataValue;
                 var width = widthGraphData?.DataValue;
@@ -274,12 +274,12 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 {
                     // Shift-click deletes the probe; the calibration probe can never be deleted
                     // this way.
-                    if (Control.ModifierKeys == Keys.Shift && PrimitiveType != PrimitiveType.Calibration)
+                    if (Control.ModifierKeys == Keys.Shift && PrimitiveType != PrimitiveType.CalibrationProbe)
                     {
                         RefDataPx.RemovePrimitive(PrimitiveType, e.MarkerId);
                         return;
                     }
-                    else if (RefDataPx.IsProbePairingActive && PrimitiveType == PrimitiveType.Probe)
+                    else if (RefDataPx.IsProbePairingActive && PrimitiveType == PrimitiveType.PointProbe)
                     {
                         // Pairing takes two clicks: the first stores the index, a second click on
                         // a different probe pairs both and resets the index to -1.

@@ -39,7 +39,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             var idsList = ids.ToList();
             int count = 0;
 
-            if (detectionSettings.AutoPair != AutoPairingType.None)
+            if (detectionSettings.AutoPair != AutoPairingType.Off)
             {
                 var rnd = new Random();
                 while (detected.Count >= 2)
