@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Utilities.Contracts;
 
 namespace EvraRen.Domain.DataTypes.Primitives
@@ -27,6 +28,32 @@ namespace EvraRen.Domain.DataTypes.Primitives
         public IList<ISelectedPoint> Points { get; private set; }
         [DataMember(IsRequired = true)]
         public string Name { get; private set; }
+
+        /// <summary>
+        /// Distance along the path of each point, from the first point that lies on the grid; null
+        /// where a point's grid points are missing or invalid.
+        /// </summary>
+        public List<double?> GetPathPointsPositions(IGridData gridData)
+        {
+            var positions = new List<double?>(Points.Count);
+            DoublePoint? previous = null;
+            double distance = 0;
+            foreach (var point in Points)
+            {
+                var ids = point.AssociatedGridPoints;
+                if (ids.Any(id => id < 0 || id >= gridData.GridPoints.Length || !gridData.GridPoints[id].IsValid))
+                {
+                    positions.Add(null);
+                    continue;
+                }
+                var location = ids.Zip(point.AssociatedGridPointsWeights, (id, weight) => gridData.GridPoints[id] * weight)
+                                  .Aggregate((sum, item) => sum + item);
+                if (previous.HasValue) distance += previous.Value.DistanceTo(location);
+                previous = location;
+                positions.Add(distance);
+            }
+            return positions;
+        }
 
         [OnDeserialized]
         // ReSharper disable once UnusedParameter.Local

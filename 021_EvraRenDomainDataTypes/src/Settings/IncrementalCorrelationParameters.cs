@@ -7,19 +7,6 @@ namespace EvraRen.Domain.DataTypes.Settings
 {
 	using Settings = EvraRen.Domain.DataTypes.Properties.Settings;
 
-	public enum IncrementalCorrelationMode
-	{
-		/// <summary>
-		/// The numbers are fixed because the enum is stored in saved settings, and renumbering
-		/// would change what older files load as.
-		/// </summary>
-		Off = 0,
-
-		Manual = 1,
-
-		Auto = 2
-	}
-
 	[DataContract]
 	public class IncrementalCorrelationParameters : MemberwiseEqualityAndClonableObject
 	{
