@@ -2,11 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.Serialization;
-using EvraRen.Domain.DataTypes.Properties;
 using EvraRen.Utilities;
 
 namespace EvraRen.Domain.DataTypes.GraphData
 {
+    using EvraRen.Domain.DataTypes.Properties;
+
     /// <summary>
     /// Equality and cloning come from the memberwise base, which CullDefaultsAndMerge relies on to
     /// spot untouched defaults.

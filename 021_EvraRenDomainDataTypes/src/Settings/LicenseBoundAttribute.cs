@@ -21,6 +21,14 @@ namespace EvraRen.Domain.DataTypes.Settings
 		private readonly LicensedFeature[] _licensedFeatures;
 
 		/// <summary>
+		/// The private field behind BrowsableAttribute.Browsable: "browsable" in the .NET Framework,
+		/// the property's backing field in Mono.
+		/// </summary>
+		private static readonly FieldInfo BrowsableField =
+			typeof(BrowsableAttribute).GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance) ??
+			typeof(BrowsableAttribute).GetField("<Browsable>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		/// <summary>
 		/// Constructor
 		/// </summary>
 		/// <param name="licensedFeatures">LicensedFeatures to bind to property</param>
@@ -90,11 +98,9 @@ namespace EvraRen.Domain.DataTypes.Settings
 					// BrowsableAttribute.Yes or No instance. Writing to it changes every property
 					// that shares that instance.
 					var browsableAttribute = (BrowsableAttribute)property.Attributes[typeof(BrowsableAttribute)];
-					// BrowsableAttribute has no setter, so its private "browsable" field is
-					// written through reflection. Renaming that framework field would make
-					// GetField return null and this line would throw.
-					browsableAttribute.GetType().GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance)
-						.SetValue(browsableAttribute, licenseBoundAttribute.Browsable);
+					// BrowsableAttribute has no setter, so its private field is written through
+					// reflection.
+					BrowsableField.SetValue(browsableAttribute, licenseBoundAttribute.Browsable);
 				}
 			}
 		}
@@ -123,8 +129,7 @@ namespace EvraRen.Domain.DataTypes.Settings
 			// The same rule applies as in the other overload: the cached attribute instance is
 			// changed in place.
 			var browsableAttribute = (BrowsableAttribute)property.Attributes[typeof(BrowsableAttribute)];
-			browsableAttribute.GetType().GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance)
-				.SetValue(browsableAttribute, GetBrowsable(requiresFullUiAccess, licensedFeatures));
+			BrowsableField.SetValue(browsableAttribute, GetBrowsable(requiresFullUiAccess, licensedFeatures));
 		}
 	}
 }

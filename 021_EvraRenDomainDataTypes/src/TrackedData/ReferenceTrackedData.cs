@@ -721,7 +721,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
                 ForEach(item => NeckGaugeModifier.Reinit(item, false, 0));
             GetShearProbes().
                 ForEach((item, id) => ShearProbeModifier.ChangeFirstBlade(
-                    id, item.FirstBlade.StartPoint, item.FirstBlade.EndPoint, repositionWithFullFieldCoordinates: false));
+                    id, item.FirstBlade.StartPoint, item.FirstBlade.EndPoint, initSecondBlade: false));
         }
 
         #endregion
@@ -881,7 +881,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
         public bool AddPrimitive(ReferencePrimitiveBase primitive)
         {
             // Primitives with the Default unique-id type may exist only once per type.
-            if (primitive.UniqueIdType == DomainTools.ProjectUniqueIdType.Default)
+            if (primitive.UniqueIdType == ProjectUniqueIdType.Default)
             {
                 if (_primitives.Any(item => item.Type == primitive.Type))
                 {
@@ -923,7 +923,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
             }
 
             var positionsMm = LineProbeModifier.RepositionDividersIfNeeded(
-                primitive.Type, primitiveIndex: -1, repositionWithFullFieldCoordinates: false);
+                primitive.Type, primitiveIndex: -1, forceReset: false);
             RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(
                 DataChangeReason.Added, primitive.Type, -1, -1, positionsMm));
 
@@ -1128,7 +1128,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
             }
 
             positionsMm = LineProbeModifier.RepositionDividersIfNeeded(
-                type, probeIndex, repositionWithFullFieldCoordinates: false, positionsMm: positionsMm);
+                type, probeIndex, forceReset: false, positionsMm: positionsMm);
             
             RaiseDataChanged(
                 new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, type, probeIndex, endpointIndex, positionsMm));

@@ -91,7 +91,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             endPointMm = centerMm + offset * 0.5d;
 
             ReferenceData.ChangeProbe(type, lineProbeIndex, _pointConverter.ConvertMmToPx(startPointMm),
-                _pointConverter.ConvertMmToPx(endPointMm), -1, startPointMm, endPointMm);
+                _pointConverter.ConvertMmToPx(endPointMm), -1, new[] { startPointMm, endPointMm });
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             // Both the pixel and the millimetre positions are passed, so the stored data stays
             // consistent in both units.
             ReferenceData.ChangeProbe(type, lineProbeIndex, convertedLineResized.StartPoint,
-                convertedLineResized.EndPoint, -1, resizedLine.StartPoint, resizedLine.EndPoint);
+                convertedLineResized.EndPoint, -1, new[] { resizedLine.StartPoint, resizedLine.EndPoint });
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             DoublePoint shiftedEndLocationMm = pickLocationMm + lineDirectionMm * (1.0 - relativePositionOnLine);
 
             ReferenceData.ChangeProbe(type, lineProbeIndex, _pointConverter.ConvertMmToPx(shiftedStartLocationMm),
-                _pointConverter.ConvertMmToPx(shiftedEndLocationMm), -1, shiftedStartLocationMm, shiftedEndLocationMm);
+                _pointConverter.ConvertMmToPx(shiftedEndLocationMm), -1, new[] { shiftedStartLocationMm, shiftedEndLocationMm });
             return true;
         }
 
@@ -226,7 +226,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         }
 
         internal DoublePoint[] RepositionDividersIfNeeded(PrimitiveType type, int primitiveIndex, bool forceReset,
-            DoublePoint[] positionsMm)
+            DoublePoint[] positionsMm = null)
         {
             // Only chain and polyline probes have their dividers repositioned; any other primitive
             // gets the input positions back unchanged.

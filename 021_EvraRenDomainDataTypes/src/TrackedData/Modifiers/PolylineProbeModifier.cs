@@ -107,7 +107,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         /// writes the pixel divider positions into the probe. It returns null when there is no
         /// converter, because no millimetre values exist then.
         /// </summary>
-        internal DoublePoint[] RepositionDividers(ReferencePolylineProbe polylineProbe, DoublePoint[] positionsMm)
+        internal DoublePoint[] RepositionDividers(ReferencePolylineProbe polylineProbe, DoublePoint[] positionsMm = null)
         {
             if (_pointConverter == null && polylineProbe.IsDecorator) return null;
 

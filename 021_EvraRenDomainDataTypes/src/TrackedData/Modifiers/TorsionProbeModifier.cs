@@ -94,7 +94,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             endPointMm = centerMm + offset * 0.5d;
 
             ReferenceData.ChangeProbe(type, torsionProbeIndex, _pointConverter.ConvertMmToPx(startPointMm),
-                _pointConverter.ConvertMmToPx(endPointMm), -1, startPointMm, endPointMm);
+                _pointConverter.ConvertMmToPx(endPointMm), -1, new[] { startPointMm, endPointMm });
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             // Both the pixel and the millimetre positions are passed, so the stored data stays
             // consistent in both units.
             ReferenceData.ChangeProbe(type, torsionProbeIndex, convertedLineResized.StartPoint,
-                convertedLineResized.EndPoint, -1, resizedLine.StartPoint, resizedLine.EndPoint);
+                convertedLineResized.EndPoint, -1, new[] { resizedLine.StartPoint, resizedLine.EndPoint });
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             DoublePoint shiftedEndLocationMm = pickLocationMm + lineDirectionMm * (1.0 - relativePositionOnLine);
 
             ReferenceData.ChangeProbe(type, torsionProbeIndex, _pointConverter.ConvertMmToPx(shiftedStartLocationMm),
-                _pointConverter.ConvertMmToPx(shiftedEndLocationMm), -1, shiftedStartLocationMm, shiftedEndLocationMm);
+                _pointConverter.ConvertMmToPx(shiftedEndLocationMm), -1, new[] { shiftedStartLocationMm, shiftedEndLocationMm });
 
             return true;
         }
