@@ -153,7 +153,7 @@ namespace EvraRen.Domain.DataTypes
             var result = new LineDetectorOptions();
 
             result.Center = new Point2<float>(this.Center.X, this.Center.Y);
-            result.Orientation = this.Direction;
+            result.Orientation = (Orientation)this.Direction;
             // A negative Count or line length wraps to a very large unsigned value in this cast
             // instead of failing; the setters here do not block negatives for these properties.
             result.Count = (uint)this.Count;
@@ -175,7 +175,7 @@ namespace EvraRen.Domain.DataTypes
             // Copies the base values into the pixel properties only; the mm fields are set
             // separately by the constructor.
             this.Center = new PointF(options.Center.X, options.Center.Y);
-            this.Direction = options.Orientation;
+            this.Direction = (LocalizedOrientation)options.Orientation;
             this.Count = (int)options.Count;
 
             // A base length above int.MaxValue becomes negative in this unchecked cast.

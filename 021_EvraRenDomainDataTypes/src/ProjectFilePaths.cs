@@ -2,7 +2,6 @@ using System.Linq;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.UnitConversion;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -23,7 +23,7 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Options of one correlation.
     /// </summary>
-    public class CorrelationOptions
+    public partial class CorrelationOptions
     {
         public CorrelationOptions()
         {

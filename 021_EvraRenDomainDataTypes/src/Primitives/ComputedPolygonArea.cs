@@ -377,21 +377,21 @@ namespace EvraRen.Domain.DataTypes.Primitives
             {
                 var averageValue = Averages.Get(valueType);
                 result.Add(new PrimitiveGraphDataUnit(averageValue, valueType, refPrimitiveInfo,
-                                                      GraphDataSelectorType.Average, label: null));
+                                                      GraphDataSelectorType.Average, selectorDescriptor: null));
                 if (refInfo.GraphDataSelectorTypes.HasFlag(GraphDataSelectorType.Minimum))
                 {
                     // Statistics cover the whole grid, and RetrieveValue drops nulls and
                     // infinities first.
                     var minimumValue = RetrieveValue(values => values.Min(), valueType, 0, GridPoints.Length);
                     result.Add(new PrimitiveGraphDataUnit(minimumValue, valueType, refPrimitiveInfo,
-                                                          GraphDataSelectorType.Minimum, label: null));
+                                                          GraphDataSelectorType.Minimum, selectorDescriptor: null));
                 }
 
                 if (refInfo.GraphDataSelectorTypes.HasFlag(GraphDataSelectorType.Maximum))
                 {
                     var maximumValue = RetrieveValue(values => values.Max(), valueType, 0, GridPoints.Length);
                     result.Add(new PrimitiveGraphDataUnit(maximumValue, valueType, refPrimitiveInfo,
-                                                          GraphDataSelectorType.Maximum, label: null));
+                                                          GraphDataSelectorType.Maximum, selectorDescriptor: null));
                 }
 
                 if (refInfo.GraphDataSelectorTypes.HasFlag(GraphDataSelectorType.Median))
@@ -400,7 +400,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                     // 3.
                     var medianValue = RetrieveValue(values => values.OrderBy(item => item).ElementAt(values.Length / 2), valueType, 0, GridPoints.Length);
                     result.Add(new PrimitiveGraphDataUnit(medianValue, valueType, refPrimitiveInfo,
-                                                          GraphDataSelectorType.Median, label: null));
+                                                          GraphDataSelectorType.Median, selectorDescriptor: null));
                 }
 
                 if (refInfo.GraphDataSelectorTypes.HasFlag(GraphDataSelectorType.StandardDeviation))
@@ -409,14 +409,14 @@ namespace EvraRen.Domain.DataTypes.Primitives
                     // It is null when no average exists.
                     var standardDeviationValue = averageValue.HasValue ? RetrieveValue(values => Math.Sqrt(values.Average(value => Math.Pow(value - averageValue.Value, 2))), valueType, 0, GridPoints.Length) : default(double?);
                     result.Add(new PrimitiveGraphDataUnit(standardDeviationValue, valueType, refPrimitiveInfo,
-                                                          GraphDataSelectorType.StandardDeviation, label: null));
+                                                          GraphDataSelectorType.StandardDeviation, selectorDescriptor: null));
                 }
 
                 // The reference GridPoints supply the position for each selected point, so each id
                 // must be a valid index into them.
                 result.AddRange(refInfo.SelectedGridPointIds.Select(id =>
                     new PrimitiveGraphDataUnit(RetrieveValue(id, valueType), valueType, refPrimitiveInfo, refInfo.GridPoints[id],
-                                               GraphDataSelectorType.Point, label: id.GenerateLabelFromId())));
+                                               GraphDataSelectorType.Point, selectorDescriptor: id.GenerateLabelFromId())));
 
                 var sectionGraphData = GetSectionGraphData(refInfo, valueType);
                 result.AddRange(sectionGraphData);

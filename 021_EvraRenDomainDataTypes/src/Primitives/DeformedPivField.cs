@@ -4,7 +4,6 @@ namespace EvraRen.Domain.DataTypes.Primitives
     using System.Runtime.Serialization;
 
     using EvraRen.Domain.DataTypes.Geometry;
-    using EvraRen.Domain.DataTypes.TestTypes;
 
     [DataContract(Name = "PF")]
     public sealed class DeformedPivField : ComputedPolygonArea

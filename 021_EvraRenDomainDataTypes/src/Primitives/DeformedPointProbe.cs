@@ -6,9 +6,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
 
     using EvraRen.Domain.DataTypes.Geometry;
     using EvraRen.Domain.DataTypes.GraphData;
-    using EvraRen.Domain.DataTypes.TestTypes;
     using EvraRen.Domain.DataTypes.TrackedData;
-    using EvraRen.Domain.DataTypes.Utilities;
     using System.Linq;
 
     [DataContract(Name = "PP")]

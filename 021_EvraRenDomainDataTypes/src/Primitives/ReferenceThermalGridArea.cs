@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using EvraRen.Domain.DataTypes.AreaHelpers;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.TrackedData;

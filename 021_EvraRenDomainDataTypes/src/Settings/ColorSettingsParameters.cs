@@ -1,5 +1,4 @@
 using EvraRen.Utilities;
-using Sobriety.Geometry.Extensions;
 using System;
 using System.Reflection;
 

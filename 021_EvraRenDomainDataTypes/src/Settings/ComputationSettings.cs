@@ -8,7 +8,6 @@ using EvraRen.Domain.DataTypes.Properties;
 using EvraRen.LicenseManager;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.Extensions;
 using EvraRen.Domain.DataTypes.IO;
 
 namespace EvraRen.Domain.DataTypes.Settings

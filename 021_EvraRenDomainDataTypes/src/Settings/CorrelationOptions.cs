@@ -27,17 +27,17 @@ namespace EvraRen.Domain.DataTypes.Settings
 			TemplateSizeWidth = correlationOptionsDefaults.TemplateSize.Width;
 			TemplateSizeHeight = correlationOptionsDefaults.TemplateSize.Height;
 
-			Interpolation = correlationOptionsDefaults.Interpolation;
-			Parameters = correlationOptionsDefaults.Parameters;
+			Interpolation = (CorrelationInterpolation)correlationOptionsDefaults.Interpolation;
+			Parameters = (CorrelatedParameters)correlationOptionsDefaults.Parameters;
 			ConfidenceInterval = correlationOptionsDefaults.ConfidenceInterval;
 			MaxSquareResidualPerPixel = correlationOptionsDefaults.MaxSquareResidualPerPixel;
 			MaximumInterationCount = correlationOptionsDefaults.MaximumInterationCount;
-			Speed = correlationOptionsDefaults.Speed;
+			Speed = (CorrelationSpeed)correlationOptionsDefaults.Speed;
 			RemoveImageBlur = correlationOptionsDefaults.RemoveImageBlur;
 			// This is the one member not taken from the library defaults. The guard is always None
 			// here until a caller changes it.
 			CorrelationLossGuard = CorrelationLossGuard.None;
-			Method = correlationOptionsDefaults.Method;
+			Method = (CorrelationMethod)correlationOptionsDefaults.Method;
 		}
 
 		[DataMember]
@@ -146,21 +146,21 @@ namespace EvraRen.Domain.DataTypes.Settings
 		/// resets off by passing 0. For example, with Manual mode and 50 images between resets, 50
 		/// is passed.
 		/// </summary>
-		public DigitalImageCorrelation.CorrelationOptions ToDicOptions(IncrementalCorrelationParameters incrementalCorrelationParameters)
+		public DigitalImageCorrelation.CorrelationOptions ToDicOptions(IncrementalCorrelationParameters incrementalCorrelationParameters = null)
 		{		
 			return new DigitalImageCorrelation.CorrelationOptions
 			{
 				TemplateSize = new TemplateSize(TemplateSizeWidth, TemplateSizeHeight),
-				Interpolation = Interpolation,
-				Parameters = Parameters,
+				Interpolation = (DigitalImageCorrelation.SceneTracking.CorrelationInterpolation)Interpolation,
+				Parameters = (DigitalImageCorrelation.SceneTracking.CorrelatedParameters)Parameters,
 				ConfidenceInterval = ConfidenceInterval,
 				MaxSquareResidualPerPixel = MaxSquareResidualPerPixel,
 				MaximumInterationCount = MaximumInterationCount,
-				Speed = Speed,
+				Speed = (DigitalImageCorrelation.SceneTracking.CorrelationSpeed)Speed,
 				RemoveImageBlur = RemoveImageBlur,
 				ImagesBetweenIcrementalResets = incrementalCorrelationParameters?.ToDicImagesBetweenResets() ?? 0,
 				CorrelationLossGuard_ = CorrelationLossGuard,
-				Method = Method
+				Method = (DigitalImageCorrelation.SceneTracking.CorrelationMethod)Method
 			};
 		}
 	}

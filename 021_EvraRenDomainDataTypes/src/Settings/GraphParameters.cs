@@ -4,7 +4,6 @@ using EvraRen.Domain.DataTypes.Properties;
 using EvraRen.LicenseManager;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.Extensions;
 
 namespace EvraRen.Domain.DataTypes.Settings
 {

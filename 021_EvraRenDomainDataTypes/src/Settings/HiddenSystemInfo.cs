@@ -1,6 +1,5 @@
 using EvraRen.Domain.Testers;
 using EvraRen.Utilities;
-using EvraRen.Utilities.Attributes;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.DataTypes.Settings

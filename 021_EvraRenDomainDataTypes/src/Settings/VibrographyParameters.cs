@@ -59,8 +59,8 @@ namespace EvraRen.Domain.DataTypes.Settings
         [LocalizedDescription(ResourceType.Settings, "vibrographyParametersMethodDesc")]
         public VibrographyComputationMethod Method
         {
-            get { return BaseSettings.Method; }
-            set { BaseSettings.Method = value; }
+            get { return (VibrographyComputationMethod)BaseSettings.Method; }
+            set { BaseSettings.Method = (ComputationMethod)value; }
         }
 
         [DataMember]
@@ -68,8 +68,8 @@ namespace EvraRen.Domain.DataTypes.Settings
         [LocalizedDescription(ResourceType.Settings, "vibrographyParametersWindowTypeDesc")]
         public VibrographyWindowFunctionType WindowType
         {
-            get { return BaseSettings.WindowType; }
-            set { BaseSettings.WindowType = value; }
+            get { return (VibrographyWindowFunctionType)BaseSettings.WindowType; }
+            set { BaseSettings.WindowType = (WindowFunctionType)value; }
         }
 
         [DataMember]

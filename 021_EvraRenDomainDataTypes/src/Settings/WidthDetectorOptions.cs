@@ -59,7 +59,7 @@ namespace EvraRen.Domain.DataTypes.Settings
             return new DigitalImageCorrelation.WidthDetectorOptions {
                 UseAnchorPointToGetPerpendicularLocation = UseAnchorPointToGetPerpendicularLocation,
                 PaeSize = PaeSize,
-                Method = DetectionMethod
+                Method = (DigitalImageCorrelation.WidthDetectionMethod)DetectionMethod
             };
         }
 

@@ -31,7 +31,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
         /// <summary>
         /// A primitive is identified by its type together with an index within that type.
         /// </summary>
-        ReferencePrimitiveBase FindPrimitiveByTypeIndex(PrimitiveType type, int primitiveIndex);
+        ReferencePrimitiveBase FindPrimitiveByTypeIndex(PrimitiveType type, int primitiveIndex = -1);
         IReadOnlyList<ReferencePrimitiveBase> FindPrimitivesByType(PrimitiveType type);
 
         PrimitiveType ActivePrimitiveType { get; }

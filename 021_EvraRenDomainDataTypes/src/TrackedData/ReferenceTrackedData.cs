@@ -80,20 +80,20 @@ namespace EvraRen.Domain.DataTypes.TrackedData
             {
                 if (gridArea != null && !gridArea.IsDecorator)
                 {
-                    gridArea.IncludedPolygons.ForEach(item => item.TensorType = legacyTensorType.Value);
+                    gridArea.IncludedPolygons.ForEach(item => item.TensorType = (EnhancedTensorType)legacyTensorType.Value);
                 }
                 foreach (ReferenceStrainGauge gauge in GetStrainGauges())
                 {
                     if (!gauge.IsDecorator)
                     {
-                        gauge.TensorType = legacyTensorType.Value;
+                        gauge.TensorType = (EnhancedTensorType)legacyTensorType.Value;
                     }
                 }
                 foreach (ReferenceSurface surface in GetSurfaces())
                 {
                     if (!surface.IsDecorator)
                     {
-                        surface.Polygon.TensorType = legacyTensorType.Value;
+                        surface.Polygon.TensorType = (EnhancedTensorType)legacyTensorType.Value;
                     }
                 }
             }
@@ -747,7 +747,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData
             return allSameTypePrimitives.IndexOf(primitive);
         }
 
-        public ReferencePrimitiveBase FindPrimitiveByTypeIndex(PrimitiveType type, int primitiveIndex)
+        public ReferencePrimitiveBase FindPrimitiveByTypeIndex(PrimitiveType type, int primitiveIndex = -1)
         {
             var sameTypePrimitives = FindPrimitivesByType(type);
             // These three types are singletons. Single() throws if none exists, because the finder

@@ -37,7 +37,7 @@ public class PolygonalAreaModifier : ReferenceDataModifierBase
         _computationSettings = SettingsLocator.Instance.GetSettings<ComputationSettings>();
         _computationSettings.PropertyChanged += ComputationSettings_PropertyChanged;
         _currentClipTemplateToBoundaries = _computationSettings.FullFieldMeasurementParameters.ClipTemplateToBoundaries;
-        _currentMeshType = _computationSettings.FullFieldMeasurementParameters.MeshType;
+        _currentMeshType = (DIC.MeshType)_computationSettings.FullFieldMeasurementParameters.MeshType;
         _currentMinimumAngleOfBorderTriangles = _computationSettings.FullFieldMeasurementParameters.MinimumAngleOfBorderTriangles;
     }
 
@@ -287,7 +287,7 @@ public class PolygonalAreaModifier : ReferenceDataModifierBase
             // Grid has to be newly computed
             if (includedPolygons.Length == 0)
             {
-                compositeArea.SetGridData(new DoublePoint[0], new S.Vector3<int>[0], indicesPerSector: null);
+                compositeArea.SetGridData(new DoublePoint[0], new S.Vector3<int>[0], sectorLengths: null);
                 compositeArea.SetVectorVisibilityFlags(new bool[0]);
                 return;
             }
@@ -330,7 +330,7 @@ public class PolygonalAreaModifier : ReferenceDataModifierBase
 
                 var gridPoints = DIC.MeshGeneration.GenerateGrid(polys, (uint)gridDensity, _currentClipTemplateToBoundaries, _currentMeshType).Select(pt => new DoublePoint(pt)).ToArray();
                 var triangles = ComputeAndFilterTriangles(gridPoints, polys);
-                compositeArea.SetGridData(gridPoints, triangles, indicesPerSector: null);
+                compositeArea.SetGridData(gridPoints, triangles, sectorLengths: null);
             }
         }
 
@@ -583,7 +583,7 @@ public class PolygonalAreaModifier : ReferenceDataModifierBase
 
         bool newClip = _computationSettings.FullFieldMeasurementParameters.ClipTemplateToBoundaries;
         float newMinAngle = _computationSettings.FullFieldMeasurementParameters.MinimumAngleOfBorderTriangles;
-        var newMeshType = _computationSettings.FullFieldMeasurementParameters.MeshType;
+        var newMeshType = (DIC.MeshType)_computationSettings.FullFieldMeasurementParameters.MeshType;
 
         // Grid points always have to recompute on these changes
         if (_currentClipTemplateToBoundaries == newClip &&

@@ -158,7 +158,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         /// <summary>
         /// Throws rather than returning null, so callers can use the result directly.
         /// </summary>
-        protected T GetPrimitive<T>(PrimitiveType type, int index) where T : class
+        protected T GetPrimitive<T>(PrimitiveType type, int index = -1) where T : class
         {
             var primitive = ReferenceData.FindPrimitiveByTypeIndex(type, index) as T;
             if (primitive == null) throw new NotSupportedException($"The requested primitive could not be found or converted to the specified type! ({type},{index})");
