@@ -121,9 +121,9 @@ namespace EvraRen.Domain.DataTypes
         {
             this.FrameInfo = this.FrameInfo ??
                     new CameraFrameInfo(
-                        index: 0,
-                        computerClockTime: DateTime.MinValue,
-                        syncPulseTimeSeconds: 0,
+                        frameId: 0,
+                        dateTime: DateTime.MinValue,
+                        computerClockTimeSeconds: 0,
                         cameraInternalTimeSeconds: null);
         }
 
@@ -220,15 +220,15 @@ namespace EvraRen.Domain.DataTypes
                 case MeasuredQuantityType.TestingMachineLoadN:
                     // When no sensor data exists yet, a new record is created holding only the
                     // edited value.
-                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.Load, newValue)
+                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.ForceN, newValue)
                                                                                   ?? new SensorData(){ForceN = newValue};
                     break;
                 case MeasuredQuantityType.TestingMachinePositionMm:
-                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.Position, newValue)
+                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.PositionMm, newValue)
                                                                                   ?? new SensorData(){PositionMm = newValue};
                     break;
                 case MeasuredQuantityType.TestingMachineExtensionMm:
-                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.Extension, newValue)
+                    this.TestingMachineSensorData = this.TestingMachineSensorData?.CloneWithChangedValue(SensorType.ExtensionMm, newValue)
                                                                                   ?? new SensorData() { ExtensionMm = newValue };
                     break;
                 case MeasuredQuantityType.TestingMachineSensor3:

@@ -58,12 +58,6 @@ namespace EvraRen.Domain.DataTypes
         /// </summary>
         [EnumMember(Value = "ExcitationFrequencyHz")]
         [LocalizedDescription(ResourceType.DataTypes, "excitationFrequencyHz")]
-        ExcitationFrequencyHz = 4096,
-        [EnumMember(Value = "A")] Amplitude = 8192,
-        [EnumMember(Value = "CF")] CuttingForce = 16384,
-        [EnumMember(Value = "DL")] DieLoad = 32768,
-        [EnumMember(Value = "EF")] EffectiveFreq = 65536,
-        [EnumMember(Value = "EFr")] ExFrequency = 131072,
-        [EnumMember(Value = "P")] Pressure = 262144,
+        ExcitationFrequencyHz = 4096
     }
 }

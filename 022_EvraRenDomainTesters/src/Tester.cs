@@ -99,6 +99,7 @@ namespace EvraRen.Domain.Testers
     
     public enum AnalogOutputDevice
     {
+        NonSpecified = -1,
         Mcc = 0,
         Advantech = 1,
         DigiGauge = 2,
@@ -112,6 +113,9 @@ namespace EvraRen.Domain.Testers
         /// Only members marked EnumMember are serialized by DataContract, so a new input needs this
         /// attribute too.
         /// </summary>
+        [EnumMember]
+        NonSpecified = 0,
+
         [EnumMember]
         [Description("In 1")]
         In1 = 1,

@@ -307,7 +307,7 @@ namespace EvraRen.UI.Panels
             }
 
             if (filteredData.Source.SeriesIdentifier is MeasuredGraphDataSeriesIdentifier measSeries &&
-                measSeries.Type == MeasuredQuantityType.Pressure)
+                measSeries.Type == MeasuredQuantityType.TestingMachineStressMPa)
             {
                 return; // no filtering for pressures
             }

@@ -158,7 +158,7 @@ namespace EvraRen.UI.Panels
 
         public void UpdateAxisTitles(bool dataIsExFreq, GraphDataUnitBase dataUnit)
         {
-            var horizontalAxisTitle = dataIsExFreq ? MeasuredQuantityType.ExFrequency.GetDescription() : UiStrings.subsetSweepTime + " [s]";
+            var horizontalAxisTitle = dataIsExFreq ? MeasuredQuantityType.ExcitationFrequencyHz.GetDescription() : UiStrings.subsetSweepTime + " [s]";
             _chart.SetAxisTitles(horizontalAxisTitle, UiStrings.frequencyStr + " [Hz]");
 
             string unit = dataUnit.PhysicalUnit.GetDescription();

@@ -118,7 +118,7 @@ namespace EvraRen.UI.Panels
         {
             // The x axis is effective frequency when an excitation frequency exists, otherwise
             // subset sweep time in seconds; the y title stays empty.
-            string xTitle = hasExcFreq ? MeasuredQuantityType.EffectiveFreq.GetDescription() :
+            string xTitle = hasExcFreq ? MeasuredQuantityType.ExcitationFrequencyHz.GetDescription() :
                 UiStrings.subsetSweepTime + " [s]";
             _chart.SetAxisTitles(xTitle, String.Empty);
         }

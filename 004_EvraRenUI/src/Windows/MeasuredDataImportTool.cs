@@ -64,7 +64,7 @@ namespace EvraRen.UI.Windows
             _measuredDataChart.Title = UiStrings.measuredValuesGraphTitle;
             _importedDataChart.Title = UiStrings.importedValuesGraphTitle;
 
-            _measuredDataChart.SetAxisTitles(MeasuredQuantityType.Amplitude.GetDescription(), "");
+            _measuredDataChart.SetAxisTitles(MeasuredQuantityType.FrameRelativeTimeSeconds.GetDescription(), "");
             _importedDataChart.SetAxisTitles(UiStrings.indexOfImportedData, "");
 
             _importModeCmb.DataSource = Enum.GetValues(typeof(MeasuredDataImportType));

@@ -75,8 +75,8 @@ namespace EvraRen.UI.Wizards
                 {
 
                     // These two quantity types are never offered in this dialog.
-                    case MeasuredQuantityType.CuttingForce:
-                    case MeasuredQuantityType.DieLoad:
+                    case MeasuredQuantityType.TestingMachineStressMPa:
+                    case MeasuredQuantityType.TestingMachineExtensionPercentage:
                         break; // Don't add to display list
 
                     default:

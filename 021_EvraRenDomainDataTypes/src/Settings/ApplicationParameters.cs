@@ -45,6 +45,8 @@ namespace EvraRen.Domain.DataTypes.Settings
             HashedPassword = PasswordHash.CreateHash(string.Empty);
             FreeDiskSpaceTimeThresholdForWarning = TimeSpan.FromMinutes(2);
             FreeDiskSpaceTimeThresholdForFail = TimeSpan.FromSeconds(10);
+            // Through the setter, as loading does: no limit is stored as the core count.
+            CpuCoreLimit = 0;
         }
 
         [LocalizedDisplayName(ResourceType.Settings, "language")]

@@ -93,6 +93,17 @@ namespace EvraRen.Domain.DataTypes.Settings
         }
 
         /// <summary>
+        /// Applies license-bound visibility to this type and to the type of each of its properties,
+        /// as the presentation and computation settings do.
+        /// </summary>
+        public static void InitializeBrowsableAttributes(bool throwOnMissingBrowsableAttribute)
+        {
+            foreach (Type type in TypeDescriptor.GetProperties(typeof(SystemSettings)).Cast<PropertyDescriptor>()
+                         .Select(property => property.PropertyType).Prepend(typeof(SystemSettings)))
+                LicenseBoundAttribute.AdjustBrowsableAttributesInType(type, throwOnMissingBrowsableAttribute);
+        }
+
+        /// <summary>
         /// Compares current instance with another to see what's been changed. If a change has been registered, the event PropertyChanged occurs indicating what was changed
         /// </summary>
         /// <param name="other">Other instance of this class to compare against for values that could have been changed since the last compare</param>

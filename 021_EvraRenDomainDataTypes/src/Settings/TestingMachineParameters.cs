@@ -96,10 +96,10 @@ namespace EvraRen.Domain.DataTypes.Settings
 
         #region Convenience properties
         /// <summary>
-        /// True only for the TestingMachine type, not for other active machine types.
+        /// True only for the DOLI EDC machine, not for other active machine types.
         /// </summary>
         [Browsable(false)]
-        public bool IsControllableTestingMachineActive => ActiveTestingMachine == TestingMachineType.TestingMachine;
+        public bool IsControllableTestingMachineActive => ActiveTestingMachine == TestingMachineType.DoliEdc;
         #endregion Convenience properties
     }
 }

@@ -1,6 +1,5 @@
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
-using EvraRen.Domain.TesterTypes;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
