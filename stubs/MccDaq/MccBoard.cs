@@ -1,4 +1,4 @@
-// Stand-in for the Measurement Computing Universal Library (MccDaq): the board calls the testers make. No board is
+// Stand-in for the Measurement Computing Universal Library (MccDaq): the board calls the testers and the analog output make. No board is
 // installed here, so every call answers ErrorInfo.ErrorCode.BadBoard.
 namespace MccDaq
 {
@@ -69,6 +69,11 @@ namespace MccDaq
             return NoBoard;
         }
 
+        public ErrorInfo AOut(int channel, Range range, ushort dataValue)
+        {
+            return NoBoard;
+        }
+
         internal static ErrorInfo NoBoardError => NoBoard;
     }
 
@@ -81,6 +86,18 @@ namespace MccDaq
         }
 
         public ErrorInfo GetAdResolution(out int resolution)
+        {
+            resolution = 0;
+            return MccBoard.NoBoardError;
+        }
+
+        public ErrorInfo GetNumDaChans(out int channelCount)
+        {
+            channelCount = 0;
+            return MccBoard.NoBoardError;
+        }
+
+        public ErrorInfo GetDaResolution(out int resolution)
         {
             resolution = 0;
             return MccBoard.NoBoardError;

@@ -6,12 +6,9 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base.Dialogs.Views;
-using EvraRen.Presenter.Base.Panels.Presenters;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
-using EvraRen.Presenter.Base.VideoWorkaround;
-using EvraRen.Presenter.Base.VideoWorkaround.VideoInfo;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Base.Dialogs

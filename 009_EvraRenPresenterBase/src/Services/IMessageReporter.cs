@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using EvraRen.UI.Controls;
 
 namespace EvraRen.Presenter.Base.Services
 {

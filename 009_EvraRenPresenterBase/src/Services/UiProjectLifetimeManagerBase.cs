@@ -41,7 +41,7 @@ namespace EvraRen.Presenter.Base.Services
             }
 
             this.ProjectUiServices = this._projectServicesFactory.Create(projectDomainServices);
-            _uiStateManager.PropagateDomainProjectOpened(projectDomainServices);
+            ((IDomainProjectLifetimeEventListener)_uiStateManager).OnProjectOpened(projectDomainServices);
             this.OnProjectOpened();
         }
 
@@ -57,7 +57,7 @@ namespace EvraRen.Presenter.Base.Services
             this.OnProjectClosing();
 
             // This sends "Project closing" to the UiState manager before we dispose ProjectUiServices.
-            _uiStateManager.PropagateDomainProjectClosing(projectDomainServices);
+            ((IDomainProjectLifetimeEventListener)_uiStateManager).OnProjectClosing(projectDomainServices);
 
             ProjectUiServices?.Dispose();
             ProjectUiServices = null;

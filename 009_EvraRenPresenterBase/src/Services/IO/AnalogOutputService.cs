@@ -7,7 +7,6 @@ using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.Repository;
-using EvraRen.Properties;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Domain.Testers;
 using EvraRen.Domain.Workflow;

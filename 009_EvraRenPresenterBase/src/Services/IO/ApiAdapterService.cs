@@ -8,7 +8,6 @@ using log4net;
 using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
-using EvraRen.Properties;
 using EvraRen.Utilities;
 using EvraRen.Presenter.Base.Management;
 using EvraRen.Presenter.Base.Properties;

@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Net.Sockets;
 using log4net;
 using EvraRenApiSdk;
-using EvraRen.Domain.DataTypes.General;
 using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;

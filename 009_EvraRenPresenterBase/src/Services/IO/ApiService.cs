@@ -5,12 +5,10 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
-using EvraRen.Presenter.Base.Services.MessageReporter;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Presenter.Base.Management;
 using EvraRen.Presenter.Base.Properties;
-using EvraRen.Properties;
 
 namespace EvraRen.Presenter.Base.Services.IO
 {

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Text;
 using System.Text.RegularExpressions;
 using log4net;
-using EvraRen.Domain.DataTypes.General;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Properties;

@@ -6,7 +6,7 @@ using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Utilities.DomainTools;
-using UiTestManager;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 
 namespace EvraRen.Presenter.Base.Services.IO {
 	public class DigitalOutputService : IoServiceBase<DigitalOutputServiceParameters>, IRunnableService {

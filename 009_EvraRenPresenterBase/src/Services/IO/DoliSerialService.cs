@@ -12,7 +12,7 @@ using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using UiTestManager;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 using Convert = System.Convert;
 
 namespace EvraRen.Presenter.Base.Services.IO {

@@ -1,7 +1,6 @@
 using InputOutputHelper;
 using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Presenter.Base.Services.UiStates;
-using EvraRen.UI.Controls;
 
 namespace EvraRen.Presenter.Base.Services.IO
 {

@@ -4,7 +4,6 @@ using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Testers;
-using EvraRen.Presenter.Base.Interfaces;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Utilities;

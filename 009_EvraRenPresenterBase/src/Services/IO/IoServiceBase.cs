@@ -34,7 +34,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 
 		protected ShownFramesManager ShownFramesManagerOrNull => _projectServicesOrNull?.ShownFramesManager;
 
-		protected UiTestManager.UiTestManager TestManagerOrNull => _projectServicesOrNull?.TestManager;
+		protected UiTestManager TestManagerOrNull => _projectServicesOrNull?.TestManager;
 
 		protected TParams ConcreteServiceParameters { get; private set; }
 		#endregion

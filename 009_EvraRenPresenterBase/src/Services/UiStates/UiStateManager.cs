@@ -52,7 +52,7 @@ namespace EvraRen.Presenter.Base.Services.UiStates {
       // Every opened-project state gets the project services before the switch, so the new state's
       // properties can reach TestManager when listeners read them.
       foreach (UiStateForOpenedProject state in GetOpenedProjectStates()) {
-        state.PropagateDomainProjectOpened(services);
+        ((IDomainProjectLifetimeEventListener)state).OnProjectOpened(services);
       }
 
       CurrentState = _dataProcessingReady;
@@ -62,7 +62,7 @@ namespace EvraRen.Presenter.Base.Services.UiStates {
       // Closing is passed on first and the state switched after, so listeners never see a state
       // whose services are already gone.
       foreach (UiStateForOpenedProject state in GetOpenedProjectStates()) {
-        state.PropagateDomainProjectClosing(services);
+        ((IDomainProjectLifetimeEventListener)state).OnProjectClosing(services);
       }
 
       CurrentState = _projectClosed;
