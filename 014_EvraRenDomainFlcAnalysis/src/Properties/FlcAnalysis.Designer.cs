@@ -165,6 +165,15 @@ namespace EvraRen.Domain.FlcAnalysis.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The section path is not defined.
+        /// </summary>
+        internal static string errorSectionPathNotDefined {
+            get {
+                return ResourceManager.GetString("errorSectionPathNotDefined", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Failed to compute crack position..
         /// </summary>
         internal static string resultFailedToComputeCrackPosition {
