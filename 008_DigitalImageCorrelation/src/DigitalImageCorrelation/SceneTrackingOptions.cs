@@ -28,9 +28,44 @@ namespace DigitalImageCorrelation
         public CorrelationOptions()
         {
             TemplateSize = new TemplateSize(21, 21);
+            Interpolation = CorrelationInterpolation.BSpline;
+            Parameters = CorrelatedParameters.FullAffine;
+            ConfidenceInterval = 0.6;
+            MaxSquareResidualPerPixel = 0.05;
+            MaximumInterationCount = 40;
+            Speed = CorrelationSpeed.Fast;
+            Method = CorrelationMethod.Standard;
         }
 
         public TemplateSize TemplateSize { get; set; }
+
+        /// <summary>Sub-pixel interpolation of the grey values.</summary>
+        public CorrelationInterpolation Interpolation { get; set; }
+
+        /// <summary>Parameters of the subset's shape function that the correlation adjusts.</summary>
+        public CorrelatedParameters Parameters { get; set; }
+
+        /// <summary>Least correlation coefficient [0; 1] of a point that is kept.</summary>
+        public double ConfidenceInterval { get; set; }
+
+        /// <summary>Greatest mean square grey residual per pixel of a point that is kept.</summary>
+        public double MaxSquareResidualPerPixel { get; set; }
+
+        /// <summary>Most iterations of the sub-pixel refinement.</summary>
+        public int MaximumInterationCount { get; set; }
+
+        public CorrelationSpeed Speed { get; set; }
+
+        /// <summary>Smooths the images before the correlation.</summary>
+        public bool RemoveImageBlur { get; set; }
+
+        /// <summary>Images between two updates of the reference (0: the first image stays the reference).</summary>
+        public int ImagesBetweenIcrementalResets { get; set; }
+
+        /// <summary>Neighbouring points whose loss makes a point lost too.</summary>
+        public CorrelationLossGuard CorrelationLossGuard_ { get; set; }
+
+        public CorrelationMethod Method { get; set; }
     }
 
     /// <summary>
@@ -48,6 +83,12 @@ namespace DigitalImageCorrelation
         public Point2<int>[][] Included { get; }
 
         public Point2<int>[][] Excluded { get; }
+
+        /// <summary>Tells whether a point lies in the area.</summary>
+        internal Func<double, double, bool> CreateArea()
+        {
+            return dic.IScenePointTracker.CreateArea(Included, Excluded);
+        }
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Опции для поиска ширины трещин.
     /// </summary>
-    public class WidthDetectorOptions : IDisposable
+    public partial class WidthDetectorOptions : IDisposable
     {
         private bool _isDisposed;
         private bool _isFinilized;
