@@ -11,13 +11,38 @@ namespace dic
     /// <summary>One view: image plane to scene plane (z = 0).</summary>
     public sealed class PointMapper2D
     {
-        private readonly double[,] _toScene;
-        private readonly double[,] _toImage;
+        private double[,] _toScene;
+        private double[,] _toImage;
+
+        /// <summary>The calibrated lens whose distortion the mapping removes first; null for none.</summary>
+        private Camera _lens;
 
         private PointMapper2D(double[,] toScene)
         {
             _toScene = toScene;
             _toImage = Dense.Inverse(toScene) ?? throw new ArgumentException("The points give no invertible mapping.");
+        }
+
+        /// <summary>As Create, on the image points freed of the lens distortion.</summary>
+        public static PointMapper2D Create(Point2<float>[] imagePoints, Point2<double>[] scenePoints, Camera lens)
+        {
+            if (lens == null || !lens.HasDistortion)
+                return Create(imagePoints, scenePoints);
+            PointMapper2D mapper = Create(imagePoints?.Select(p =>
+            {
+                Point2<double> u = lens.Undistort(p.X, p.Y);
+                return new Point2<float>((float)u.X, (float)u.Y);
+            }).ToArray(), scenePoints);
+            mapper._lens = lens;
+            return mapper;
+        }
+
+        /// <summary>Moves the scene coordinates by a plane transform (3x3): scene point s becomes transform·s.</summary>
+        public void TransformScene(double[,] transform)
+        {
+            double[,] toScene = Multiply(transform, _toScene);
+            _toImage = Dense.Inverse(toScene) ?? throw new ArgumentException("The transform is not invertible.");
+            _toScene = toScene;
         }
 
         /// <summary>
@@ -48,13 +73,26 @@ namespace dic
 
         public Point2<double> MapToScene(Point2<float> imagePoint)
         {
-            Apply(_toScene, imagePoint.X, imagePoint.Y, out double sx, out double sy);
+            double x = imagePoint.X, y = imagePoint.Y;
+            if (_lens != null)
+            {
+                Point2<double> u = _lens.Undistort(x, y);
+                x = u.X;
+                y = u.Y;
+            }
+            Apply(_toScene, x, y, out double sx, out double sy);
             return new Point2<double>(sx, sy);
         }
 
         public Point2<float> MapToImage(Point2<double> scenePoint)
         {
             Apply(_toImage, scenePoint.X, scenePoint.Y, out double ix, out double iy);
+            if (_lens != null)
+            {
+                Point2<double> d = _lens.Distort(ix, iy);
+                ix = d.X;
+                iy = d.Y;
+            }
             return new Point2<float>((float)ix, (float)iy);
         }
 
@@ -131,16 +169,37 @@ namespace dic
         }
     }
 
-    /// <summary>Several views of one scene plane, each camera with its own view.</summary>
+    /// <summary>
+    /// Several views of one scene, each camera with its own view: either views of one scene plane, or calibrated
+    /// cameras that triangulate the scene point.
+    /// </summary>
     public sealed class PointMapper
     {
         private readonly PointMapper2D[] _views;
+        private readonly Camera[] _cameras;
         private readonly double _maxError;
 
         private PointMapper(PointMapper2D[] views, double maxError)
         {
             _views = views;
             _maxError = maxError;
+        }
+
+        private PointMapper(Camera[] cameras, double maxError)
+        {
+            _cameras = cameras;
+            _maxError = maxError;
+        }
+
+        /// <summary>
+        /// Calibrated cameras in camera order. A scene point is triangulated from two or more cameras, and is
+        /// rejected when it projects farther than maxError pixels from one of its image points (0: no limit).
+        /// </summary>
+        public static PointMapper Create3D(Camera[] cameras, double maxError)
+        {
+            if (cameras == null || cameras.Length == 0 || cameras.Any(c => c == null))
+                throw new ArgumentException("Each camera needs its calibration.", nameof(cameras));
+            return new PointMapper(cameras.Select(c => c.Clone()).ToArray(), maxError);
         }
 
         /// <summary>
@@ -154,10 +213,12 @@ namespace dic
             return new PointMapper((PointMapper2D[])views.Clone(), maxError);
         }
 
-        public int NumberOfCameras => _views.Length;
+        public int NumberOfCameras => _cameras?.Length ?? _views.Length;
 
         public Point3<double>? Reconstruct(Point2<float>?[] imagePoints)
         {
+            if (_cameras != null)
+                return Triangulate(imagePoints);
             var mapped = imagePoints
                 .Select((p, camera) => p.HasValue && camera < _views.Length ? _views[camera].MapToScene(p.Value) : (Point2<double>?)null)
                 .Where(p => p.HasValue)
@@ -173,7 +234,65 @@ namespace dic
 
         public Point2<float> Project(Point3<double> scenePoint, int camera)
         {
+            if (_cameras != null)
+            {
+                Point2<double> p = _cameras[camera].Project(scenePoint.X, scenePoint.Y, scenePoint.Z);
+                return new Point2<float>((float)p.X, (float)p.Y);
+            }
             return _views[camera].MapToImage(new Point2<double>(scenePoint.X, scenePoint.Y));
+        }
+
+        /// <summary>
+        /// Least-squares intersection of the rays of the cameras that see the point (x·(r3·X + t3) = r1·X + t1 on
+        /// the undistorted normalised image plane, likewise for y); null with fewer than two rays.
+        /// </summary>
+        private Point3<double>? Triangulate(Point2<float>?[] imagePoints)
+        {
+            var ata = new double[3, 3];
+            var atb = new double[3];
+            int rays = 0;
+            for (int c = 0; c < _cameras.Length && c < imagePoints.Length; c++)
+            {
+                if (!imagePoints[c].HasValue)
+                    continue;
+                Camera cam = _cameras[c];
+                cam.PixelToNormalised(imagePoints[c].Value.X, imagePoints[c].Value.Y, out double xn, out double yn);
+                double[] r = cam.R, t = cam.T;
+                double[][] rows =
+                {
+                    new[] { xn * r[6] - r[0], xn * r[7] - r[1], xn * r[8] - r[2], t[0] - xn * t[2] },
+                    new[] { yn * r[6] - r[3], yn * r[7] - r[4], yn * r[8] - r[5], t[1] - yn * t[2] },
+                };
+                foreach (double[] row in rows)
+                {
+                    for (int i = 0; i < 3; i++)
+                    {
+                        atb[i] += row[i] * row[3];
+                        for (int j = 0; j < 3; j++)
+                            ata[i, j] += row[i] * row[j];
+                    }
+                }
+                rays++;
+            }
+            if (rays < 2)
+                return null;
+            double[] x = Dense.Solve(ata, atb);
+            if (x == null)
+                return null;
+            var point = new Point3<double>(x[0], x[1], x[2]);
+            if (_maxError > 0)
+            {
+                for (int c = 0; c < _cameras.Length && c < imagePoints.Length; c++)
+                {
+                    if (!imagePoints[c].HasValue)
+                        continue;
+                    Point2<double> p = _cameras[c].Project(x[0], x[1], x[2]);
+                    double dx = p.X - imagePoints[c].Value.X, dy = p.Y - imagePoints[c].Value.Y;
+                    if (Math.Sqrt(dx * dx + dy * dy) > _maxError)
+                        return null;
+                }
+            }
+            return point;
         }
     }
 }

@@ -23,6 +23,11 @@ namespace Sobriety.Geometry
             get => Data[y * Width + x];
             set => Data[y * Width + x] = value;
         }
+
+        /// <summary>The element in the row and column (rows first).</summary>
+        public T Get(int row, int column) => Data[row * Width + column];
+
+        public void Set(int row, int column, T value) => Data[row * Width + column] = value;
     }
 
     /// <summary>A 24-bit pixel, laid out in the byte order of a Format24bppRgb bitmap.</summary>
