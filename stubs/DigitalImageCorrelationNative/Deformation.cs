@@ -47,6 +47,9 @@ namespace dic
         public bool Valid;
         public double F00, F01, F10, F11;
 
+        /// <summary>Centres of the reference and current points: x' = F·(x - reference) + current.</summary>
+        public double ReferenceX, ReferenceY, CurrentX, CurrentY;
+
         /// <summary>The tensor of the given type (numbered as the wrappers' TensorType).</summary>
         public StrainTensor2D Compute(int tensorType)
         {
@@ -435,6 +438,7 @@ namespace dic
                 F01 = b[0, 0] * ai[0, 1] + b[0, 1] * ai[1, 1],
                 F10 = b[1, 0] * ai[0, 0] + b[1, 1] * ai[1, 0],
                 F11 = b[1, 0] * ai[0, 1] + b[1, 1] * ai[1, 1],
+                ReferenceX = rx, ReferenceY = ry, CurrentX = cx, CurrentY = cy,
             };
         }
 

@@ -37,6 +37,9 @@ namespace dic
             return mapper;
         }
 
+        /// <summary>The image to scene transform (3x3), without the lens.</summary>
+        public double[,] ToScene => (double[,])_toScene.Clone();
+
         /// <summary>Moves the scene coordinates by a plane transform (3x3): scene point s becomes transform·s.</summary>
         public void TransformScene(double[,] transform)
         {

@@ -74,6 +74,12 @@ namespace DigitalImageCorrelationNative
             Current = null;
         }
 
+        /// <summary>The next search starts at this position.</summary>
+        public void StartAt(Point2<float> position)
+        {
+            LastKnown = position;
+        }
+
         /// <summary>Finds the subset in the image, starting at its last known position.</summary>
         public bool Track(Matrix<byte> image)
         {

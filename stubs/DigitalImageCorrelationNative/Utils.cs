@@ -38,6 +38,8 @@ public static unsafe class Utils
 
     public static void dispose_DigitalImageCorrelation_WidthDetector_PTR(dic.WidthDetector* native)
     {
+        if (NativeHeap.IsLive(native))
+            native->Release();
     }
 
     public static void delete_DigitalImageCorrelation_WidthDetector_PTR(dic.WidthDetector* native)
@@ -102,6 +104,8 @@ public static unsafe class Utils
 
     public static void delete_DigitalImageCorrelation_CrackAnalyzer_PTR(dic.ICrackAnalyzer* native)
     {
+        if (NativeHeap.IsLive(native))
+            native->Release();
         NativeHeap.Delete(native);
     }
 

@@ -29,7 +29,7 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Cancels running correlation steps; once requested it stays requested.
     /// </summary>
-    public class CancellationToken
+    public class CancellationToken : IDisposable
     {
         private volatile bool _requested;
 
@@ -38,6 +38,11 @@ namespace DigitalImageCorrelation
         public void RequestCancellation()
         {
             _requested = true;
+        }
+
+        /// <summary>The token holds nothing to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }

@@ -11,7 +11,7 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Поисковик ближайшего соседа.
     /// </summary>
-    public class PointSearcher
+    public partial class PointSearcher
     {
         private PointSearcherWrapper m_wrapper;
 

@@ -170,6 +170,12 @@ namespace DigitalImageCorrelation
 
         internal Point3<double>[] Points { get; }
 
+        /// <summary>The dividers, from one end to the other.</summary>
+        public Point3<double>[] GeneratePoints()
+        {
+            return (Point3<double>[])Points.Clone();
+        }
+
         /// <summary>
         /// The line centred on center along the unit direction, with innerDividers dividers between its two ends,
         /// sectionLength apart.

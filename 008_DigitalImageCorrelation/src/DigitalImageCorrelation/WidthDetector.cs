@@ -10,7 +10,7 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Инструмент для поиска ширины трещин.
     /// </summary>
-    public class WidthDetector : IDisposable
+    public partial class WidthDetector : IDisposable
     {
         private bool _isDisposed;
         private bool _isFinilized;

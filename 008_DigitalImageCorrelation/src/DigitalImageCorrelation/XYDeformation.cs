@@ -38,6 +38,18 @@ namespace DigitalImageCorrelation
             _native = native;
         }
 
+        internal dic.XYDeformation Native => _native;
+
+        /// <summary>Where the fitted in-plane deformation carries a reference point.</summary>
+        public static Point2<float> operator *(XYDeformation deformation, Point2<float> point)
+        {
+            dic.XYDeformation d = deformation._native;
+            if (!d.Valid)
+                return new Point2<float>(float.NaN, float.NaN);
+            double x = point.X - d.ReferenceX, y = point.Y - d.ReferenceY;
+            return new Point2<float>((float)(d.F00 * x + d.F01 * y + d.CurrentX), (float)(d.F10 * x + d.F11 * y + d.CurrentY));
+        }
+
         /// <summary>The strain tensor of the type; null where the neighbourhood had too few points.</summary>
         public TensorXY Compute(TensorType tensorType)
         {

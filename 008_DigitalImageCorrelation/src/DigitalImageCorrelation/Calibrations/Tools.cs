@@ -46,6 +46,33 @@ namespace DigitalImageCorrelation.Calibrations
         }
 
         /// <summary>
+        /// Where the camera sees the grid points (image points of the object points, millimetres) when the grid is
+        /// moved by offset along its normal: the grid's pose from the points, its points moved, projected back.
+        /// </summary>
+        public static Point2<double>[] OffsetPoints(Point2<double>[] imagePoints, Point3<double>[] objectPoints, IntrinsicCameraInfo intrinsics, double offset)
+        {
+            if (imagePoints == null) throw new ArgumentNullException(nameof(imagePoints));
+            if (objectPoints == null) throw new ArgumentNullException(nameof(objectPoints));
+            if (intrinsics == null) throw new ArgumentNullException(nameof(intrinsics));
+            dic.Camera camera = intrinsics.ToEngine();
+            var objects = objectPoints.Select(p => new Point3<float>((float)p.X, (float)p.Y, (float)p.Z)).ToArray();
+            if (!SolvePose(camera, objects, imagePoints.Select(p => new Point2<float>((float)p.X, (float)p.Y)).ToArray(), out double[] r, out double[] t, out _))
+                throw new ArgumentException("The points give no pose.");
+            // The grid's normal in its own coordinates: the main plane of the object points.
+            Matrix centred = Matrix.Build.Dense(objects.Length, 3, (i, j) => j == 0 ? objects[i].X : j == 1 ? objects[i].Y : objects[i].Z);
+            Vector<double> centre = centred.ColumnSums() / objects.Length;
+            centred = centred - Matrix.Build.Dense(objects.Length, 3, (i, j) => centre[j]);
+            Vector<double> normal = centred.Svd(true).VT.Row(2);
+            // The normal that points away from the camera (as z = 0 -> z > 0 does for a grid seen from its front).
+            double[] towards = Calibrations.Apply(r, new double[3], normal[0], normal[1], normal[2]);
+            if (towards[2] < 0)
+                normal = -normal;
+            camera.R = r;
+            camera.T = t;
+            return objectPoints.Select(p => camera.Project(p.X + offset * normal[0], p.Y + offset * normal[1], p.Z + offset * normal[2])).ToArray();
+        }
+
+        /// <summary>
         /// Fills the map (one element per pixel, rows first) with how far the lens distortion moves each pixel.
         /// </summary>
         public static void CalcUndistortEuclideanMap(IntrinsicCameraInfo intrinsics, Sobriety.Geometry.Matrix<float> map)
