@@ -195,9 +195,9 @@ namespace dic
                     return nan;
                 Subset s = perCamera[camera];
                 Point2<float> p = s.Current.Value;
-                Point3<double>? at = Single(camera, p.X, p.Y, perCamera.Length);
-                Point3<double>? ax = Single(camera, p.X + s.SigmaX, p.Y, perCamera.Length);
-                Point3<double>? ay = Single(camera, p.X, p.Y + s.SigmaY, perCamera.Length);
+                Point3<double>? at = Moved(perCamera, camera, p.X, p.Y);
+                Point3<double>? ax = Moved(perCamera, camera, p.X + s.SigmaX, p.Y);
+                Point3<double>? ay = Moved(perCamera, camera, p.X, p.Y + s.SigmaY);
                 if (at == null || ax == null || ay == null)
                     return nan;
                 return new Point3<double>(
@@ -220,10 +220,22 @@ namespace dic
             }).ToArray();
         }
 
-        private Point3<double>? Single(int camera, double x, double y, int cameras)
+        /// <summary>
+        /// The scene point with the camera's image point moved: from that camera alone where it maps by itself
+        /// (plane views), else with the other cameras' points as they are (triangulation).
+        /// </summary>
+        private Point3<double>? Moved(Subset[] perCamera, int camera, double x, double y)
         {
-            var points = new Point2<float>?[cameras];
+            var points = new Point2<float>?[perCamera.Length];
             points[camera] = new Point2<float>((float)x, (float)y);
+            Point3<double>? alone = _mapper.Reconstruct(points);
+            if (alone.HasValue)
+                return alone;
+            for (int c = 0; c < perCamera.Length; c++)
+            {
+                if (c != camera)
+                    points[c] = perCamera[c]?.Current;
+            }
             return _mapper.Reconstruct(points);
         }
 
