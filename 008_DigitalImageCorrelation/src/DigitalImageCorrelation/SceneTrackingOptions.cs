@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DigitalImageCorrelation.SceneTracking;
 using Sobriety.Geometry;
 
 namespace DigitalImageCorrelation
@@ -23,14 +24,49 @@ namespace DigitalImageCorrelation
     /// <summary>
     /// Options of one correlation.
     /// </summary>
-    public partial class CorrelationOptions
+    public class CorrelationOptions
     {
         public CorrelationOptions()
         {
             TemplateSize = new TemplateSize(21, 21);
+            Interpolation = CorrelationInterpolation.BSpline;
+            Parameters = CorrelatedParameters.FullAffine;
+            ConfidenceInterval = 0.6;
+            MaxSquareResidualPerPixel = 0.05;
+            MaximumInterationCount = 40;
+            Speed = CorrelationSpeed.Fast;
+            Method = CorrelationMethod.Standard;
         }
 
         public TemplateSize TemplateSize { get; set; }
+
+        /// <summary>Sub-pixel interpolation of the grey values.</summary>
+        public CorrelationInterpolation Interpolation { get; set; }
+
+        /// <summary>Parameters of the subset's shape function that the correlation adjusts.</summary>
+        public CorrelatedParameters Parameters { get; set; }
+
+        /// <summary>Least correlation coefficient [0; 1] of a point that is kept.</summary>
+        public double ConfidenceInterval { get; set; }
+
+        /// <summary>Greatest mean square grey residual per pixel of a point that is kept.</summary>
+        public double MaxSquareResidualPerPixel { get; set; }
+
+        /// <summary>Most iterations of the sub-pixel refinement.</summary>
+        public int MaximumInterationCount { get; set; }
+
+        public CorrelationSpeed Speed { get; set; }
+
+        /// <summary>Smooths the images before the correlation.</summary>
+        public bool RemoveImageBlur { get; set; }
+
+        /// <summary>Images between two updates of the reference (0: the first image stays the reference).</summary>
+        public int ImagesBetweenIcrementalResets { get; set; }
+
+        /// <summary>Neighbouring points whose loss makes a point lost too.</summary>
+        public CorrelationLossGuard CorrelationLossGuard_ { get; set; }
+
+        public CorrelationMethod Method { get; set; }
     }
 
     /// <summary>
@@ -48,6 +84,12 @@ namespace DigitalImageCorrelation
         public Point2<int>[][] Included { get; }
 
         public Point2<int>[][] Excluded { get; }
+
+        /// <summary>Tells whether a point lies in the area.</summary>
+        internal Func<double, double, bool> CreateArea()
+        {
+            return dic.IScenePointTracker.CreateArea(Included, Excluded);
+        }
     }
 
     /// <summary>
@@ -128,6 +170,12 @@ namespace DigitalImageCorrelation
         public uint Dividers => (uint)Points.Length;
 
         internal Point3<double>[] Points { get; }
+
+        /// <summary>The dividers, from one end to the other.</summary>
+        public Point3<double>[] GeneratePoints()
+        {
+            return (Point3<double>[])Points.Clone();
+        }
 
         /// <summary>
         /// The line centred on center along the unit direction, with innerDividers dividers between its two ends,
