@@ -35,7 +35,8 @@ namespace SpectrumAnalysis
     public enum ComputationMethod
     {
         Autoregressive,
-        SineWave
+        SineWave,
+        Welch
     }
 
     /// <summary>
@@ -125,6 +126,11 @@ namespace SpectrumAnalysis
         {
             this.Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        ~NdftAnalyzer()
+        {
+            this.Dispose(false);
         }
         #endregion
     }
