@@ -88,6 +88,10 @@ namespace EvraRen.UI.Controls
                     ChangeClipped(ref biggerValue, increment,
                         (smallerValue == biggerValue ? maxOfSmallerValue : maxValue), true) ;
                     return;
+                case (NumericPairUpDownMode.OddNumbers):
+                    ChangeClipped(ref smallerValue, OddStep(smallerValue, increment), maxOfSmallerValue, true);
+                    ChangeClipped(ref biggerValue, OddStep(biggerValue, increment), maxValue, true);
+                    return;
             }
         }
 
@@ -118,7 +122,20 @@ namespace EvraRen.UI.Controls
                     ChangeClipped(ref smallerValue, decrement,
                         (smallerValue == biggerValue ? minOfBiggerValue : minValue), false);
                     return;
+                case (NumericPairUpDownMode.OddNumbers):
+                    ChangeClipped(ref biggerValue, OddStep(biggerValue, decrement), minOfBiggerValue, false);
+                    ChangeClipped(ref smallerValue, OddStep(smallerValue, decrement), minValue, false);
+                    return;
             }
+        }
+
+        /// <summary>
+        /// Change that takes the value to the step-th odd number beyond it: an odd value moves by
+        /// 2 * step, an even one by one less. Example: step 1 takes 21 to 23 and 20 to 21.
+        /// </summary>
+        private static int OddStep(int value, int step)
+        {
+            return value % 2 != 0 ? 2 * step : 2 * step - 1;
         }
 
         /// <summary>

@@ -19,5 +19,10 @@ namespace EvraRen.UI.Controls
         /// Increment and decrement both values at the same time. Keep the distance.
         /// </summary>
         ModifyBoth,
+        /// <summary>
+        /// Increment and decrement both values, each to the next odd number beyond it, so that an
+        /// even value becomes odd (sizes of correlation templates).
+        /// </summary>
+        OddNumbers,
     }
 }

@@ -150,7 +150,7 @@ namespace EvraRen.UI.Panels
             this._temp.MaximumOfSmallerValue = 9999;
             this._temp.Minimum = -999;
             this._temp.MinimumOfBiggerValue = -999;
-            this._temp.Mode = EvraRen.UI.Controls.NumericPairUpDownMode.BothValues;
+            this._temp.Mode = EvraRen.UI.Controls.NumericPairUpDownMode.ModifyBoth;
             this._temp.Name = "_temp";
             this._temp.ShowSingleWhenEqual = false;
             toolTip.SetToolTip(this._temp, resources.GetString("_temp.ToolTip"));
