@@ -64,7 +64,7 @@ namespace EvraRen.UI.Controls
             int maxValue, int maxOfSmallerValue)
         {
             // Equal values are always moved together, so the pair never swaps order.
-            if (smallerValue == biggerValue)
+            if (smallerValue == biggerValue && mode != NumericPairUpDownMode.OddNumbers)
                 mode = NumericPairUpDownMode.ModifyBoth;
 
             switch (mode)
@@ -99,7 +99,7 @@ namespace EvraRen.UI.Controls
             NumericPairUpDownMode mode, int decrement,
             int minValue, int minOfBiggerValue)
         {
-            if (smallerValue == biggerValue)
+            if (smallerValue == biggerValue && mode != NumericPairUpDownMode.OddNumbers)
                 mode = NumericPairUpDownMode.ModifyBoth;
 
             switch (mode)
