@@ -377,7 +377,7 @@ namespace EvraRen.UI.Windows
         /// whose theme was the default on entry. The list must not be empty, and at most one entry
         /// may be flagged as default, or the LINQ calls below throw.
         /// </summary>
-        public DialogResult Show(List<ColorSettingsParameters> actualSettingsList, out List<ColorSettingsParameters> settingslist)
+        public DialogResult Show(List<ColorSettingsParameters> actualSettingsList, ref List<ColorSettingsParameters> settingslist)
         {
             // While this flag is set, change handlers can tell that the controls are being filled
             // programmatically. Filling the combo boxes, numeric boxes and check boxes raises
