@@ -20,7 +20,7 @@ namespace EvraRen.UI.Controls
         /// </summary>
         public static bool IsInDesignMode()
         {
-            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+            if (System.ComponentModel.LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 return true;
             if (Process.GetCurrentProcess().ProcessName.ToUpper().Equals("DEVENV"))
                 return true;

@@ -853,9 +853,9 @@ namespace EvraRen.UI.Windows
             // 
             // buttons
             // 
-            InitializeButton(this._setDefaultIconButton, "_setDefaultIconButton", "Factory colours", IconChar.Undo);
+            InitializeButton(this._setDefaultIconButton, "_setDefaultIconButton", "Factory colours", IconChar.RotateLeft);
             this._setDefaultIconButton.Click += new System.EventHandler(this._setDefaultIconButton_Click);
-            InitializeButton(this._applyButton, "_applyButton", "Apply", IconChar.Check);
+            InitializeButton(this._applyButton, "_applyButton", "Apply", IconChar.ClipboardCheck);
             this._applyButton.Click += new System.EventHandler(this._applyButton_Click);
             InitializeButton(this._saveButton, "_saveButton", "Save", IconChar.Save);
             this._saveButton.Click += new System.EventHandler(this._saveButton_Click);
