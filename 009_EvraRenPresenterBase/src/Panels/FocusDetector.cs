@@ -11,10 +11,10 @@ namespace EvraRen.Presenter.Base.Panels
 			if (frame?.Data == null) return null;
 
 			// Uses the library's default edge length and gradient thresholds.
-			return EvraRen.DigitalImageCorrelation.BlurMetricComputer.ComputeFocusedPixelsMask(
+			return DigitalImageCorrelation.BlurMetricComputer.ComputeFocusedPixelsMask(
 				frame.AsMatrix(),
-				EvraRen.DigitalImageCorrelation.BlurMetricComputer.DefaultMaxEdgeLength,
-				EvraRen.DigitalImageCorrelation.BlurMetricComputer.DefaultMinEdgeGradient);
+				DigitalImageCorrelation.BlurMetricComputer.DefaultMaxEdgeLength,
+				DigitalImageCorrelation.BlurMetricComputer.DefaultMinEdgeGradient);
 		}
 	}
 }
