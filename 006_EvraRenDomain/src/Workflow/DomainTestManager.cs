@@ -313,4 +313,32 @@ namespace EvraRen.Domain.Workflow
       _processingManager.Dispose();
     }
   }
+
+  public enum DomainTestState
+  {
+    TestStarting,
+
+    TestInitialized,
+
+    TestPaused,
+
+    TestResuming,
+
+    TestStopping,
+
+    TestStopped,
+
+    RecomputeStarting,
+
+    RecomputeStopping,
+
+    RecomputeStopped,
+  }
+
+  public interface IDomainProjectLifetimeEventListener
+  {
+    void OnProjectOpened(ProjectDomainServices services);
+
+    void OnProjectClosing(ProjectDomainServices services);
+  }
 }
