@@ -107,7 +107,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         /// writes the pixel divider positions into the probe. It returns null when there is no
         /// converter, because no millimetre values exist then.
         /// </summary>
-        internal DoublePoint[] RepositionDividers(ReferencePolylineProbe polylineProbe, DoublePoint[] positionsMm)
+        internal DoublePoint[] RepositionDividers(ReferencePolylineProbe polylineProbe, DoublePoint[] positionsMm = null)
         {
             if (_pointConverter == null && polylineProbe.IsDecorator) return null;
 
@@ -158,7 +158,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         /// <summary>
         /// Throws rather than returning null, so callers can use the result directly.
         /// </summary>
-        protected T GetPrimitive<T>(PrimitiveType type, int index) where T : class
+        protected T GetPrimitive<T>(PrimitiveType type, int index = -1) where T : class
         {
             var primitive = ReferenceData.FindPrimitiveByTypeIndex(type, index) as T;
             if (primitive == null) throw new NotSupportedException($"The requested primitive could not be found or converted to the specified type! ({type},{index})");
