@@ -11,6 +11,7 @@ namespace EvraRen.Domain
     using EvraRen.Domain.Misc;
     using EvraRen.Domain.Repository;
     using EvraRen.Domain.Testers;
+    using EvraRen.Domain.Workflow;
     using EvraRen.LicenseManager;
     using EvraRen.Utilities;
 

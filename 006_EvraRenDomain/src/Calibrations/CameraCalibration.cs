@@ -6,6 +6,7 @@ using System.Text;
 using log4net;
 using DigitalImageCorrelation.Calibrations;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using Sobriety.Geometry;
 

@@ -1,6 +1,7 @@
 using System;
 using DigitalImageCorrelation.Calibrations;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Domain.Calibrations {

@@ -3,6 +3,7 @@ using DigitalImageCorrelation.Calibrations;
 using Sobriety.Geometry;
 using EvraRen.Utilities.Contracts;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using DicCalibrations = DigitalImageCorrelation.Calibrations.Calibrations;
 

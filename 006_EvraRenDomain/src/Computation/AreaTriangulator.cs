@@ -3,7 +3,6 @@ using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.Attributes;
 using Sobriety.Geometry;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,8 +3,8 @@ using EvraRen.Domain.Cameras;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.TrackedData;
-using EvraRen.Utilities.Attributes;
 using Sobriety.Geometry;
+using CorrelationOptions = EvraRen.Domain.DataTypes.Settings.CorrelationOptions;
 
 namespace EvraRen.Domain.Misc
 {

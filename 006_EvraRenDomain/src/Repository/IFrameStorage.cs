@@ -5,7 +5,6 @@ namespace EvraRen.Domain.Repository
     using Cameras;
     using Cameras.CameraTypes;
     using DataTypes;
-    using HwDevices.DI;
     using Utilities;
 
     public interface IFrameStorage

@@ -3,7 +3,6 @@ namespace EvraRen.Domain.Repository
     using DataTypes;
     using Cameras;
     using Utilities;
-    using Utilities.IO.Media;
 
     public interface IProjectStorage
     {

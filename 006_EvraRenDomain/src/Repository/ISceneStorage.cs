@@ -13,7 +13,6 @@ namespace EvraRen.Domain.Repository
     using Computation.Computers;
     using System.Collections.Generic;
     using EvraRen.Domain.Cameras;
-    using EvraRen.Domain.DataTypes.RegionsOfInterest;
     using EvraRen.Domain.Computation.Trackers;
     using EvraRen.Domain.DataTypes.Primitives;
 

@@ -7,18 +7,13 @@ namespace EvraRen.Domain.Workflow
     using EvraRen.Domain.Computation.Computers;
     using EvraRen.Domain.DataTypes;
     using EvraRen.Domain.DataTypes.GraphData;
-    using EvraRen.Domain.DataTypes.RegionsOfInterest;
     using EvraRen.Domain.DataTypes.Settings;
     using EvraRen.Domain.DataTypes.TrackedData;
     using EvraRen.Domain.HwDevices;
     using EvraRen.Domain.Repository;
     using EvraRen.Domain.Repository.Import;
     using EvraRen.Domain.Repository.Scenes;
-    using EvraRen.Domain.Tester;
     using EvraRen.Utilities;
-    using EvraRen.Utilities.Helpers;
-    using EvraRen.Utilities.IO;
-    using EvraRen.Utilities.IO.Media;
 
     public interface IDomainProjectManager
     {

@@ -4,7 +4,6 @@ namespace EvraRen.Domain.Workflow
     using DataTypes.Settings;
     using Repository;
     using Repository.Import;
-    using Tester;
 
     internal interface IProjectDomainServicesFactory
     {

@@ -13,6 +13,7 @@ using Sobriety.Geometry;
 using EvraRen.Utilities;
 using EvraRen.Utilities.Contracts;
 using EvraRen.Utilities.DomainTools;
+using CorrelationOptions = DigitalImageCorrelation.CorrelationOptions;
 
 namespace EvraRen.Domain.Computation.Computers
 {

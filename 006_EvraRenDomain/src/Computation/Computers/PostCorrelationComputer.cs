@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using EvraRen.Domain.DataTypes;
-using EvraRen.Domain.DataTypes.Cameras;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.TrackedData;
 

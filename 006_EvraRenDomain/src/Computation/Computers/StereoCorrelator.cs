@@ -9,6 +9,7 @@ using DigitalImageCorrelation;
 using Sobriety.Geometry;
 using EvraRen.Utilities;
 using EvraRen.Domain.Misc;
+using CorrelationOptions = DigitalImageCorrelation.CorrelationOptions;
 
 namespace EvraRen.Domain.Computation.Computers
 {

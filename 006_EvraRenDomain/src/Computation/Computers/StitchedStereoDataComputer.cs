@@ -1,12 +1,10 @@
 using DigitalImageCorrelation.Calibrations;
 using EvraRen.Domain.Cameras;
-using EvraRen.Domain.Computation.Extensions;
 using EvraRen.Domain.Computation.Trackers;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.DataTypes.Settings.Domain;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.Repository;
 using EvraRen.Utilities;

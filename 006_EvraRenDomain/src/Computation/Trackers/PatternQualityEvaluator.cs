@@ -4,7 +4,6 @@ using System.Drawing;
 using DigitalImageCorrelation;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.DataTypes.Geometry;
-using EvraRen.Domain.DataTypes.SetOutReports;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.Misc;
 using EvraRen.Utilities;
