@@ -17,7 +17,7 @@ namespace EvraRen.Domain.Misc
 		public static int? FindOptimalTemplateSize(ReferenceTrackedData referenceData, CameraFrameData currentFrame, CorrelationOptions correlationOptions)
 		{
 			// Points of selected areas are always included.
-			var pointsForCorrelation = referenceData.GetCorrelablePoints(forceSelectedAreaPointsPoints: true);
+			var pointsForCorrelation = referenceData.GetCorrelablePoints(true, false);
 
 			int maxValue = 0;
 			foreach (DoublePoint point in pointsForCorrelation)

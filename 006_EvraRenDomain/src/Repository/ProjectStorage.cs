@@ -714,9 +714,9 @@ namespace EvraRen.Domain.Repository
 				throw new NullReferenceException("CameraSet");
 
 			CameraParameters cameraParams = SettingsLocator.Instance.GetSettings<SystemSettings>().CameraParameters;
-			// The master camera is only changed for the PhantomWithPositiveShutter mode, and only
+			// The master camera is only changed for the MasterSlave mode, and only
 			// in groups that contain the requested master.
-			bool hasNewMaster = camSyncParams.Mode == CameraSyncMode.PhantomWithPositiveShutter;
+			bool hasNewMaster = camSyncParams.Mode == CameraSyncMode.MasterSlave;
 
 			foreach (IPropertyCameras paCameras in CameraSet.PropertyCameras)
 			{
@@ -1005,13 +1005,13 @@ namespace EvraRen.Domain.Repository
 								{
 									info.RequestedFps = paCamera.Fps.Value;
 
-									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.MappedTemperatureRange))
+									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.ShownTemperatures))
 										info.ThermalCameraInfo.ShownTemperatures = thermalCamera.ShownTemperatures;
-									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.Calibration))
+									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.LoadThermalCalibration))
 										info.ThermalCameraInfo.CalibrationFilePath = thermalCamera.UsedCalibrationFilePath;
 									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.AmbientTemperature))
 										info.ThermalCameraInfo.AmbientTemperature = thermalCamera.AmbientTemperature;
-									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.AtmosphereTemperature))
+									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.AirTemperature))
 										info.ThermalCameraInfo.AtmosphereTemperature = thermalCamera.AtmosphereTemperature;
 									if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.Emissivity))
 										info.ThermalCameraInfo.Emissivity = thermalCamera.Emissivity;
@@ -1028,9 +1028,9 @@ namespace EvraRen.Domain.Repository
 							}
 
 							info.RequestedFps = paCameras.Fps.Value;
-							if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.Shutter))
+							if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.ShutterMs))
 								info.ShutterMs = paCameras.ShutterMs.Value;
-							if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.Gain))
+							if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.GainIso))
 								info.GainIso = paCameras.GainIso.Value;
 							if (paCameras.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.AutoShutter))
 								info.AutoShutterEnabled = paCameras.AutoShutterEnabled;

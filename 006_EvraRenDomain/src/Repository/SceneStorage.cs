@@ -342,7 +342,7 @@ namespace EvraRen.Domain.Repository
                 return _placeholderGraphData.Clone(); // cache
 
             var referenceData = CameraStorages[0].ReferenceData;
-            var data = new RealTrackedData(referenceData);
+            var data = new RealTrackedData(referenceData, DeformedPrimitiveCategory.EmptyWorldPrimitive);
             StressComputer.UpdateReference(referenceData, data);
             _placeholderGraphData = new GraphFrameData(referenceData, data);
             return _placeholderGraphData.Clone(); // cache

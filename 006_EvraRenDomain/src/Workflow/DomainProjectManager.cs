@@ -242,7 +242,7 @@ namespace EvraRen.Domain.Workflow
         // against the new project location.
         IReadOnlyList<IReadOnlyList<string>> copyImageFullPaths = frameStorage.GetAllFullFramePaths();
 
-        projectStorage.ChangeFilePaths(projectInfo.ProjectFilePath, keepImageFileRoot: projectInfo.CopyNotes);
+        projectStorage.ChangeFilePaths(projectInfo.ProjectFilePath, copyProjectNotes: projectInfo.CopyNotes);
 
         // first remove unneeded buffered or saved frames
         if (projectInfo.CopyComputedData)

@@ -63,7 +63,7 @@ namespace EvraRen.Domain.Workflow
 
         public void AbortDownload()
         {
-            this.InterruptJob();
+            this.InterruptJob(true);
         }
 
         private void FixMeErrorWindow(string str)
@@ -73,7 +73,7 @@ namespace EvraRen.Domain.Workflow
 
         protected override void DoRunnerJob()
         {
-            ITimestampProvider timestampProvider = new FpsTimestampProvider(this._cameras.Fps.Value);
+            ITimestampProvider timestampProvider = new FpsTimestampProvider((double)this._cameras.Fps.Value);
 
             var cameras = ((HighSpeedCameraGroup)this._cameras)._cameras;
             if (cameras.Any(e => e is ChronosCamera))

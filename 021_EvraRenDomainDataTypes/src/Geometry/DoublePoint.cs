@@ -232,6 +232,20 @@ namespace EvraRen.Domain.DataTypes.Geometry
         }
 
         /// <summary>
+        /// Creates a point with given coordinates (passed as nullable 2D float point, as the engine gives image positions)
+        /// </summary>
+        public DoublePoint(Point2<float>? pt) : this()
+        {
+            // Without a value the point stays invalid, as Invalid.
+            if (pt.HasValue)
+            {
+                IsValid = true;
+                X = pt.Value.X;
+                Y = pt.Value.Y;
+            }
+        }
+
+        /// <summary>
         /// Implicit cast from PointF
         /// </summary>
         /// <param name="point">floating point structure</param>

@@ -57,16 +57,16 @@ namespace EvraRen.Domain.Computation.Computers
             _tempRange = tempRange;
             _thermalCalibration = thermalCalibration;
 
-            _computedImageData = new ImageTrackedData(refInfo);
+            _computedImageData = new ImageTrackedData(refInfo, DeformedPrimitiveCategory.EmptyImagePrimitive);
 
 
             if (refInfo.IsMotionRemovalActive)
             {
-                DoublePoint[] rigidCorrelablePoints = refInfo.GetCorrelablePoints(PrimitiveType.RigidSurface);
+                DoublePoint[] rigidCorrelablePoints = refInfo.GetCorrelablePoints(PrimitiveType.RigidSurface, false);
                 _rigidCorrelatorPx = new MonoSequenceCorrelator(refFrame, rigidCorrelablePoints, detachedParameters?.TemplateSizeInTime);
                 _motionRemover = new MotionRemover(rigidCorrelablePoints);
             }
-            DoublePoint[] correlablePointsPx = refInfo.GetCorrelablePoints(false);
+            DoublePoint[] correlablePointsPx = refInfo.GetCorrelablePoints(false, false);
             _pointCorrelatorPx = new MonoSequenceCorrelator(refFrame, correlablePointsPx, detachedParameters?.TemplateSizeInTime);
 
             _gridCorrelatorPx = InitializeGridCorrelator(refFrame, detachedParameters?.TemplateSizeInTime);
@@ -103,12 +103,12 @@ namespace EvraRen.Domain.Computation.Computers
                 return null;
             }
 
-            DoublePoint[] correlablePointsPx = _referenceInfo.GetCorrelablePoints(PrimitiveType.GridArea);
+            DoublePoint[] correlablePointsPx = _referenceInfo.GetCorrelablePoints(PrimitiveType.GridArea, false);
 
             DoublePoint[][] includedPolygonsOrNull = null;
             DoublePoint[][] excludedPolygonsOrNull = null;
 
-            if (DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ClipTemplateToBoundaries)
+            if (EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ClipTemplateToBoundaries)
             {
                 includedPolygonsOrNull = gridArea.IncludedPolygons.Select(item => item.Vertices.ToArray()).ToArray();
                 excludedPolygonsOrNull = gridArea.ExcludedPolygons.Select(item => item.Vertices.ToArray()).ToArray();
@@ -125,11 +125,11 @@ namespace EvraRen.Domain.Computation.Computers
                 return null;
             }
 
-            DoublePoint[] correlablePointsPx = _referenceInfo.GetCorrelablePoints(PrimitiveType.PivField);
+            DoublePoint[] correlablePointsPx = _referenceInfo.GetCorrelablePoints(PrimitiveType.PivField, false);
 
             DoublePoint[][] includedPolygonsOrNull = null;
 
-            if (DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ClipTemplateToBoundaries)
+            if (EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ClipTemplateToBoundaries)
             {
                 includedPolygonsOrNull = pivField.IncludedPolygons.Select(item => item.Vertices.ToArray()).ToArray();
             }

@@ -102,7 +102,7 @@ namespace EvraRen.Domain.Computation.Computers
             // sized to refPoints, even when empty.
             if (refPoints.Length == 0) return;
 
-            var computationSettings = DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
+            var computationSettings = EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
             _params = computationSettings.CorrelationParameters.GetInTimeDicCorrelationOptions();
             if (customTemplateSize != null)
             {

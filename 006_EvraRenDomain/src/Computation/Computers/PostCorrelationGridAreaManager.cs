@@ -133,11 +133,11 @@ namespace EvraRen.Domain.Computation.Computers
                 var strainGraphType = PostCorrelationHelper.GraphDataValueDependencies[velocityGraphType].Single();
 
                 var simpleDerivativesComputer = new SimpleDerivativesComputer(
-                    sourceValuesArray: this.Values.Get(strainGraphType),
-                    targetSpaceGraphType: velocityGraphType,
-                    targetTimeGraphType: GraphDataValueType.None,
-                    timestampSeconds: measuredData.ComputationTimestampSeconds,
-                    timeBaseForSpaceTarget: false);
+                    referenceValues: this.Values.Get(strainGraphType),
+                    velocityGraphType: velocityGraphType,
+                    accelerationGraphType: GraphDataValueType.None,
+                    referenceTime: measuredData.ComputationTimestampSeconds,
+                    keepReferenceValuesAsPrevious: false);
 
                 this._strainRateComputers.Add(simpleDerivativesComputer);
             }
@@ -225,15 +225,15 @@ namespace EvraRen.Domain.Computation.Computers
                 }
                 else if (this._isStereo && parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.UsingXyz)
                 {
-                    strainTensors = TensorsComputer.ComputeXyz(recomputer, pts, tensorType);
+                    strainTensors = TensorsComputer.ComputeXyz(recomputer, pts, (TensorType)tensorType);
                 }
                 else if (this._isStereo && parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.LocalSurface)
                 {
-                    strainTensors = TensorsComputer.ComputeSurface(recomputer, pts, tensorType);
+                    strainTensors = TensorsComputer.ComputeSurface(recomputer, pts, (TensorType)tensorType);
                 }
                 else if (!this._isStereo || parameters.Tensor3DComputationMethod == Tensor3DComputationMethod.XyPlane)
                 {
-                    strainTensors = TensorsComputer.ComputeXy(recomputer, pts, tensorType);
+                    strainTensors = TensorsComputer.ComputeXy(recomputer, pts, (TensorType)tensorType);
                 }
                 else
                 {

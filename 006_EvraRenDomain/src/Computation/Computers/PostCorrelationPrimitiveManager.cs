@@ -65,7 +65,7 @@ namespace EvraRen.Domain.Computation.Computers
             IReadOnlyList<DoublePoint> referencePointsMm,
             GraphDataValueType[] computedGraphDataTypes,
             IMeasuredData measuredData,
-            bool keepReferencePointsAsPrevious,
+            bool keepReferencePointsAsPrevious = false,
             double? defaultThickness = null)
         {
             if (measuredData == null)
@@ -204,11 +204,11 @@ namespace EvraRen.Domain.Computation.Computers
             // already hold this step's displacement values.
             _derivativesComputer?.RecomputeDerivatives(
                 currentPositions: CurrentPositionsMm,
-                currentTimestamp: measuredData.ComputationTimestampSeconds,
-                graphDataValueTypes: ComputedGraphDataTypes,
-                computedGraphValues: Values,
-                average: Averages,
-                computedGraphValueVectors: Vectors);
+                currentTime: measuredData.ComputationTimestampSeconds,
+                computedGraphTypes: ComputedGraphDataTypes,
+                valuesTable: Values,
+                averagesTable: Averages,
+                vectorsTable: Vectors);
 
             if (ComputedGraphDataTypes.Intersect(GraphDataValueTypeExtensions.PolarDisplacements).Any())
             {

@@ -71,15 +71,15 @@ namespace EvraRen.Domain.Computation.Computers
                     // the image plane.
                     if (_isStereo && fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.LocalSurface)
                     {
-                        tensor = new TensorXyz(TensorComputation.ComputeInXYZ(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), _tensorType));
+                        tensor = new TensorXyz(TensorComputation.ComputeInXYZ(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), (TensorType)_tensorType));
                     }
                     else if (_isStereo && fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.PrincipalPlaneInSurface)
                     {
-                        tensor = new TensorSurface(TensorComputation.Compute(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), _tensorType));
+                        tensor = new TensorSurface(TensorComputation.Compute(DeformationComputer.ComputeInSurface(origPoints, dfrPoints, deformationParams), (TensorType)_tensorType));
                     }
                     else if(!_isStereo || fullfieldMeasurementParameters.Tensor3DComputationMethod == Tensor3DComputationMethod.XyPlane)
                     {
-                        tensor = new TensorXy(TensorComputation.Compute(DeformationComputer.ComputeInXY(origPoints, dfrPoints, deformationParams), _tensorType));
+                        tensor = new TensorXy(TensorComputation.Compute(DeformationComputer.ComputeInXY(origPoints, dfrPoints, deformationParams), (TensorType)_tensorType));
                     }
                     else
                     {

@@ -57,7 +57,7 @@ namespace EvraRen.Domain.Computation.Computers
         {
             // Settings are read again on every call, so calling this picks up changed computation
             // settings.
-            ComputationSettings settings = DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
+            ComputationSettings settings = EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
             _correlationParameters = settings.CorrelationParameters.GetBetweenCamerasDicCorrelationOptions();
             if (customTemplateSize != null)
             {

@@ -85,8 +85,8 @@ namespace EvraRen.Domain.Computation.Computers
             _leftReferenceData = leftReferenceData;
             _rightReferenceData = rightReferenceData;
 
-            _leftComputedImageData = new ImageTrackedData(leftReferenceData);
-            _rightComputedImageData = new ImageTrackedData(rightReferenceData);
+            _leftComputedImageData = new ImageTrackedData(leftReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
+            _rightComputedImageData = new ImageTrackedData(rightReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
 
             // Must run before the correlators are built because it sets MotionRemovalSystem on the
             // computed image data created just above.
@@ -108,15 +108,15 @@ namespace EvraRen.Domain.Computation.Computers
             // The motion-removal system, when present, replaces the configured coordinate system
             // for this conversion and is disposed right after use.
             ReinitializeSceneData(
-                pointsMm: GetPointsMmFromImageData(usedCoordinateSystem: excludableSystem ?? _coordinateSystem3D.Value),
-                computationTime: measuredData.ComputationTimestampSeconds,
+                computedLocationsMm: GetPointsMmFromImageData(usedCoordinateSystem: excludableSystem ?? _coordinateSystem3D.Value),
+                measurementTime: measuredData.ComputationTimestampSeconds,
                 batchFinished: true);
             excludableSystem?.Dispose();
 
-            InitializePostCorrelationComputer(measuredData, true);
+            InitializePostCorrelationComputer(measuredData, true, null);
             // Post-correlation data is initialized before it is updated; the stress update comes
             // last so it sees the new scene data.
-            UpdateComputedPostCorrelationData(imageData: new[] { _leftComputedImageData, _rightComputedImageData });
+            UpdateComputedPostCorrelationData(computedImageData: new[] { _leftComputedImageData, _rightComputedImageData });
             UpdateStressValues(measuredData);
         }
 
@@ -140,16 +140,16 @@ namespace EvraRen.Domain.Computation.Computers
             // correlator fills ComputedImagePoints for both cameras through the point mapper.
             var pointRegions = new[]
             {
-                _leftReferenceData.GetCorrelablePoints(primitiveFiltered: false, returnCategoryAllPrimitives: true),
+                _leftReferenceData.GetCorrelablePoints(false, true),
                 null
             };
 
-            var estimates = _leftReferenceData.GetCorrelationEstimates(primitiveFiltered: false);
-            var correlator = new SequenceCorrelator(initialRegions: pointRegions,
+            var estimates = _leftReferenceData.GetCorrelationEstimates(false);
+            var correlator = new SequenceCorrelator(refPointsPx: pointRegions,
                                                     estimates: estimates,
                                                     refFrameData: new CountedRef<CameraFrameData>[] { leftRefFrame, rightRefFrame },
                                                     pointMapper: pointMapper,
-                                                    externalParams: detachedParameters);
+                                                    detachedParams: detachedParameters);
 
             _leftComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[0]);
             _rightComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[1]);
@@ -174,13 +174,13 @@ namespace EvraRen.Domain.Computation.Computers
 
             var pointRegions = new[]
             {
-                _leftReferenceData.GetCorrelablePoints(primitiveType: PrimitiveType.GridRevolution, returnCategoryAllPrimitives: true),
+                _leftReferenceData.GetCorrelablePoints(PrimitiveType.GridRevolution, true),
                 null
             };
 
             var computationSettings = SettingsLocator.Instance.GetSettings<ComputationSettings>();
 
-            var estimates = _leftReferenceData.GetCorrelationEstimates(primitiveType: PrimitiveType.GridRevolution);
+            var estimates = _leftReferenceData.GetCorrelationEstimates(PrimitiveType.GridRevolution);
             DoublePoint[][][] externalBorders = null;
             DoublePoint[][][] internalBorders = null;   // may be used for holes
 
@@ -197,18 +197,18 @@ namespace EvraRen.Domain.Computation.Computers
                 internalBorders[1] = rightGridArea.ExcludedPolygons.Select((item) => item.Vertices.ToArray()).ToArray();
             }
 
-            var correlator = new SequenceCorrelator(initialRegions: pointRegions,
+            var correlator = new SequenceCorrelator(refPointsPx: pointRegions,
                                                     estimates: estimates,
                                                     refFrameData: new CountedRef<CameraFrameData>[] { leftRefFrame, rightRefFrame },
                                                     pointMapper: pointMapper,
-                                                    externalParams: detachedParameters,
-                                                    connectionsRegions: externalBorders,
-                                                    holesRegions: internalBorders);
+                                                    detachedParams: detachedParameters,
+                                                    includedTemplateBoundaries: externalBorders,
+                                                    excludedTemplateBoundaries: internalBorders);
 
             // Grid points are stored under their own primitive type so they do not overwrite the
             // general correlable points.
-            _leftComputedImageData.UpdateCorrelablePoints(newPoints: correlator.ComputedImagePoints[0], primitiveType: PrimitiveType.GridRevolution);
-            _rightComputedImageData.UpdateCorrelablePoints(newPoints: correlator.ComputedImagePoints[1], primitiveType: PrimitiveType.GridRevolution);
+            _leftComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[0], PrimitiveType.GridRevolution);
+            _rightComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[1], PrimitiveType.GridRevolution);
 
             return correlator;
         }
@@ -231,9 +231,9 @@ namespace EvraRen.Domain.Computation.Computers
             return leftChainProbes.Zip(rightChainProbes, (leftChainProbe, rightChainProbe) =>
             {
                 return new TensileTracker(
-                                    calibration: cameraCalibration,
+                                    stereoCalibration: cameraCalibration,
                                     refFrameData: refFrameData,
-                                    refProbes: new ReferenceChainProbe[]
+                                    chainProbes: new ReferenceChainProbe[]
                                     {
                                         leftChainProbe,
                                         rightChainProbe
@@ -258,8 +258,8 @@ namespace EvraRen.Domain.Computation.Computers
 
         private DoublePoint[] GetPointsMmFromImageData(CoordinateSystem3D usedCoordinateSystem)
         {
-            var pointsLeft = _leftComputedImageData.GetAllPoints(returnCategoriesAllPrimitives: false);
-            var pointsRight = _rightComputedImageData.GetAllPoints(returnCategoriesAllPrimitives: false);
+            var pointsLeft = _leftComputedImageData.GetAllPoints(false);
+            var pointsRight = _rightComputedImageData.GetAllPoints(false);
             // The left and right point lists must be the same length and order for pairwise
             // triangulation; the update order (correlable, grid, chain probe) must be the same for
             // both sides.
@@ -277,8 +277,8 @@ namespace EvraRen.Domain.Computation.Computers
 
             // Fresh image data each frame, so no points from the previous frame survive if the
             // computation ends early.
-            _leftComputedImageData = new ImageTrackedData(_leftReferenceData);
-            _rightComputedImageData = new ImageTrackedData(_rightReferenceData);
+            _leftComputedImageData = new ImageTrackedData(_leftReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
+            _rightComputedImageData = new ImageTrackedData(_rightReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
 
             // A missing frame or an uninitialized correlator invalidates the scene data instead of
             // throwing.
@@ -304,8 +304,8 @@ namespace EvraRen.Domain.Computation.Computers
             ComputeTensileTrackedPoints(defFrameData);
 
             ReinitializeSceneData(
-                pointsMm: GetPointsMmFromImageData(usedCoordinateSystem: excludableSystem ?? _coordinateSystem3D.Value),
-                computationTime: measuredData.ComputationTimestampSeconds,
+                computedLocationsMm: GetPointsMmFromImageData(usedCoordinateSystem: excludableSystem ?? _coordinateSystem3D.Value),
+                measurementTime: measuredData.ComputationTimestampSeconds,
                 batchFinished: batchFinished);
             excludableSystem?.Dispose();
 
@@ -313,7 +313,7 @@ namespace EvraRen.Domain.Computation.Computers
             // written into the rebuilt ComputedSceneData.
             UpdateStandardDeviations();
             RecomputePostCorrelationData(measuredData);
-            UpdateComputedPostCorrelationData(imageData: new[] { _leftComputedImageData, _rightComputedImageData });
+            UpdateComputedPostCorrelationData(computedImageData: new[] { _leftComputedImageData, _rightComputedImageData });
             UpdateStressValues(measuredData);
         }
 
@@ -343,8 +343,8 @@ namespace EvraRen.Domain.Computation.Computers
             if (_gridCorrelator != null)
             {
                 _gridCorrelator.Correlate(defFrameData);
-                _leftComputedImageData.UpdateCorrelablePoints(newPoints: _gridCorrelator.ComputedImagePoints[0], primitiveType: PrimitiveType.GridRevolution);
-                _rightComputedImageData.UpdateCorrelablePoints(newPoints: _gridCorrelator.ComputedImagePoints[1], primitiveType: PrimitiveType.GridRevolution);
+                _leftComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[0], PrimitiveType.GridRevolution);
+                _rightComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[1], PrimitiveType.GridRevolution);
             }
         }
 

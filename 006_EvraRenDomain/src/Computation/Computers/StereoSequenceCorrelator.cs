@@ -17,7 +17,7 @@ using DigitalImageCorrelation.Calibrations;
 
 namespace EvraRen.Domain.Computation.Computers
 {
-    internal class StereoSequenceCorrelator : ICorrelator
+    internal class StereoSequenceCorrelator : ICorrelator, IDisposable
     {
         private readonly ILog _log = LogManager.GetLogger(typeof(StereoSequenceCorrelator));
         private readonly ScenePointTracker _correlator;
@@ -77,7 +77,7 @@ namespace EvraRen.Domain.Computation.Computers
                 .Select(item => item.ToDicTransformation(false))
                 .ToArray();
 
-            var computationSettings = DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
+            var computationSettings = EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
             var param = computationSettings.CorrelationParameters.GetDicSceneTrackingOptions();
 
             var mapper = PointMapper.Create3D(stereoCameraCalibration.Cameras, computationSettings.CorrelationParameters.StereoCorrelationParameters.MaximumAcceptedTriangulationError);

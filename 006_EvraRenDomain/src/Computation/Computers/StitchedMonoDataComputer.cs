@@ -97,7 +97,7 @@ namespace EvraRen.Domain.Computation.Computers
             // null at that point, so this check guards against a second call.
             if (_correlator != null)
                 throw new InvalidOperationException("Already initialized!");
-            var pixelReferences = _referenceInfos.Where((item, id) => _tempRanges[id] == null).Select(item => item.GetCorrelablePoints()).ToArray();
+            var pixelReferences = _referenceInfos.Where((item, id) => _tempRanges[id] == null).Select(item => item.GetCorrelablePoints(false, false)).ToArray();
 
             FilterOutOfFramePoints(pixelReferences, detachedParameters);
 

@@ -41,7 +41,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             // One ImageTrackedData per camera, in refInfos order. The triangulator and every
             // correlator index cameras the same way.
-            _computedImageData = refInfos.Select(item => new ImageTrackedData(item)).ToArray();
+            _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.EmptyImagePrimitive)).ToArray();
             _referenceInfos = refInfos;
             _stereoTriangulator = new StereoTriangulator(cameraCalibration);
 
@@ -55,7 +55,7 @@ namespace EvraRen.Domain.Computation.Computers
             // the trackers get null.
             _tensileTrackers = InitializeTensileTrackers(refFrames, cameraCalibration, detachedParameters == null ? null : (Size?)detachedParameters.GetValueOrDefault().TemplateSizeInTime);
             ReinitializeSceneData(GetPointsMmFromImageData(), measuredData.ComputationTimestampSeconds, true);
-            InitializePostCorrelationComputer(measuredData, true);
+            InitializePostCorrelationComputer(measuredData, true, null);
             UpdateComputedPostCorrelationData(_computedImageData);
             UpdateStressValues(measuredData);
         }
@@ -166,7 +166,7 @@ namespace EvraRen.Domain.Computation.Computers
         {
             for (int i = 0; i < _computedImageData.Length; i++)
             {
-                _computedImageData[i] = new ImageTrackedData(_referenceInfos[i]);
+                _computedImageData[i] = new ImageTrackedData(_referenceInfos[i], DeformedPrimitiveCategory.EmptyImagePrimitive);
             }
         }
 

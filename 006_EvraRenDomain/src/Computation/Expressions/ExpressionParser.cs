@@ -167,12 +167,12 @@ namespace EvraRen.Domain.Computation.Expressions
                     if (queryParameters.Length > argsEvalCount)
                     {
                         string selectorType = queryParameters[argsEvalCount++].Trim();
-                        graphDataUnits = graphDataUnits.Where(groupItem => groupItem.SelectorType == selectorType).ToArray();
+                        graphDataUnits = graphDataUnits.Where(groupItem => ((PrimitiveGraphDataSeriesIdentifier)groupItem.SeriesIdentifier).SelectorType.ToString() == selectorType).ToArray();
                     }
                     if (queryParameters.Length > argsEvalCount)
                     {
                         string selectorDescriptor = queryParameters[argsEvalCount].Trim();
-                        graphDataUnits = graphDataUnits.Where(groupItem => selectorDescriptor == groupItem.SelectorDescriptor).ToArray();
+                        graphDataUnits = graphDataUnits.Where(groupItem => selectorDescriptor == ((PrimitiveGraphDataSeriesIdentifier)groupItem.SeriesIdentifier).SelectorDescriptor).ToArray();
                     }
                     // The selector filters can remove every unit; then the token falls through to
                     // the invalid-token error.

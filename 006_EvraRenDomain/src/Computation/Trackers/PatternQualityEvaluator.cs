@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using DigitalImageCorrelation;
 using EvraRen.Domain.Cameras;
+using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.Misc;

@@ -541,8 +541,8 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
 
                 for (uint i = 0; i < referenceLines.Length; i++)
                 {
-                    originalStartPoints[i] = new DoublePoint(_pointMapper.ProjectPoint(source.ToPoint3(), i));
-                    originalEndPoints[i] = new DoublePoint(_pointMapper.ProjectPoint(end.ToPoint3(), i));
+                    originalStartPoints[i] = new DoublePoint(_pointMapper.ProjectPoint(source.ToPoint3(), (int)i));
+                    originalEndPoints[i] = new DoublePoint(_pointMapper.ProjectPoint(end.ToPoint3(), (int)i));
                 }
             }
 
@@ -556,7 +556,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
             {
                 for (int i = 0; i < ReferenceData.Length; i++)
                 {
-                    ReferenceData[i].ChangeProbe(type, lineProbeIndex, originalStartPoints[i], originalEndPoints[i], -1, source, end);
+                    ReferenceData[i].ChangeProbe(type, lineProbeIndex, originalStartPoints[i], originalEndPoints[i], -1, new[] { source, end });
                 }
             }
         }
@@ -620,8 +620,8 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
 
                 for (uint i = 0; i < referenceProbes.Length; i++)
                 {
-                    originalSources[i] = new DoublePoint(_pointMapper.ProjectPoint(source.ToPoint3(), i));
-                    originalEnds[i] = new DoublePoint(_pointMapper.ProjectPoint(end.ToPoint3(), i));
+                    originalSources[i] = new DoublePoint(_pointMapper.ProjectPoint(source.ToPoint3(), (int)i));
+                    originalEnds[i] = new DoublePoint(_pointMapper.ProjectPoint(end.ToPoint3(), (int)i));
                 }
             }
 
@@ -641,7 +641,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     // Views without a valid line keep default divider positions.
                     if (referenceProbes[j].Line.IsValid)
                     {
-                        originalDividers[j][i] = new DoublePoint(_pointMapper.ProjectPoint(destinationDividerPointMm, j));
+                        originalDividers[j][i] = new DoublePoint(_pointMapper.ProjectPoint(destinationDividerPointMm, (int)j));
                     }
                 }
             }

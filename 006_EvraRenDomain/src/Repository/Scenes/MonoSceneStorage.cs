@@ -244,7 +244,7 @@ namespace EvraRen.Domain.Repository.Scenes
                 }
                 else
                 {
-                    CoordinateSystemPlanes[0].CoordinateSystems[0] = new CoordinateSystem2D(createPositionLockedCoordinateSystem: true);
+                    CoordinateSystemPlanes[0].CoordinateSystems[0] = new CoordinateSystem2D(true) { PositionLocked = true };
                 }
             }
 

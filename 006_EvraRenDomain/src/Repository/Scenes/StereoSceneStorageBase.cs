@@ -180,7 +180,7 @@ namespace EvraRen.Domain.Repository.Scenes
             }
 
             // Just take the first part of the stereo reference data (which are data as deformed points)
-            var singleCamData = imageData.Select(item => new RealTrackedData(item)).ToArray().
+            var singleCamData = imageData.Select(item => new RealTrackedData(item, DeformedPrimitiveCategory.CopiedImagePrimitive)).ToArray().
                 Select(item => item.GetAllPoints().ToArrayOfNullablePoint2F()).ToArray();
 
             // The mapper uses the cameras of the current calibration, so a calibration swap
@@ -206,7 +206,7 @@ namespace EvraRen.Domain.Repository.Scenes
                 pts = pts.Select(pt => ExtensometerCalibration.CorrectPoint(pt)).ToArray();
             }
 
-            dataResult.UpdateAllPoints(pts, updateSecondary: false);
+            dataResult.UpdateAllPoints(pts, false);
             return dataResult;
         }
 

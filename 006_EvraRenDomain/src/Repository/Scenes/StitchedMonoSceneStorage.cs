@@ -87,11 +87,11 @@ namespace EvraRen.Domain.Repository.Scenes
         }
 
         /// <summary>
-        /// Stitched views are not post-processed (the program hides post-processing for them).
+        /// Stitched views are not post-processed (the program hides post-processing for them): no post-processor.
         /// </summary>
         internal override ISceneDataPostProcessor CreateScenePostProcessor(MeasuredData measuredData, IPointFilter pointFilter, int referenceIndex, bool applyMeasurementCalibration)
         {
-            throw new NotSupportedException("Stitched mono scenes are not post-processed.");
+            return null;
         }
 
         public override void Dispose()
@@ -113,9 +113,9 @@ namespace EvraRen.Domain.Repository.Scenes
         /// </summary>
         protected override RealTrackedData ComputeRealData(ReferenceTrackedData[] imageData)
         {
-            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.Marker);
+            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.EmptyWorldPrimitive);
 
-            DoublePoint[][] pointsPx = imageData.Select(item => new RealTrackedData(item, DeformedPrimitiveCategory.Marker).GetAllPoints()).ToArray();
+            DoublePoint[][] pointsPx = imageData.Select(item => new RealTrackedData(item, DeformedPrimitiveCategory.CopiedImagePrimitive).GetAllPoints()).ToArray();
             if (pointsPx[0].Length == 0)
             {
                 return newComputedData;

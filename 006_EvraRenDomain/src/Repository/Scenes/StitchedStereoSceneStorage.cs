@@ -67,11 +67,11 @@ namespace EvraRen.Domain.Repository.Scenes
         }
 
         /// <summary>
-        /// Stitched views are not post-processed.
+        /// Stitched views are not post-processed: no post-processor.
         /// </summary>
         internal override ISceneDataPostProcessor CreateScenePostProcessor(MeasuredData measuredData, IPointFilter pointFilter, int referenceIndex, bool applyMeasurementCalibration)
         {
-            throw new NotSupportedException("Stitched stereo scenes are not post-processed.");
+            return null;
         }
 
         internal override void SetValuesOnDeserialized(ISceneFilePaths filePaths, Rectangle[] aois, int dataCount, int referenceIndex)

@@ -207,6 +207,15 @@ internal partial class FramesRecorder : IDisposable
     }
 
     /// <summary>
+    /// The sync box's time of the frame: its sample time increments summed up to this frame id; null while the box
+    /// has not yet seen every sample up to it.
+    /// </summary>
+    private double? GetSynchronizedTimestampSec(int frameId)
+    {
+        return _virtualTimeStampIntegrator.GetNextValue(frameId, _digitalSyncBox.GetNextRelativeSampleTimeSecIncrement);
+    }
+
+    /// <summary>
     /// Handles frame publisher finishing (raises <see cref="Finished"/>).
     /// </summary>
     private void FramePublisher_Finished(object sender, EventArgs e)

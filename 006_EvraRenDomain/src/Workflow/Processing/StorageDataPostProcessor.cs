@@ -3,6 +3,7 @@ using System.Linq;
 using EvraRen;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Computation.Computers;
+using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.Repository;
 using EvraRen.Utilities;
