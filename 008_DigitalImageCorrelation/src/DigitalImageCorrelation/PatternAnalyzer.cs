@@ -4,55 +4,63 @@ using Sobriety.Geometry;
 namespace DigitalImageCorrelation
 {
     /// <summary>
-    /// Rates how well the speckle pattern under a template can be correlated.
+    /// How well the speckle pattern around a point suits the correlation, from the grey-value gradients in the
+    /// template.
     /// </summary>
     public static class PatternAnalyzer
     {
         /// <summary>
-        /// Ratings from worst to best; Poor and Suspicious are the names the overlays give to Bad and
-        /// Medium.
+        /// Worst to best. The lower half of the scale goes by two names each (Bad or Poor, Medium or Suspicious),
+        /// and so does the step below Perfect (Excellent or WingedButReal).
         /// </summary>
         public enum Quality
         {
-            Bad,
-            Poor = Bad,
-            Medium,
-            Suspicious = Medium,
-            Good,
-            Excellent,
-            Perfect,
-            WingedButReal,
+            Poor = 0,
+            Bad = Poor,
+            Suspicious = 1,
+            Medium = Suspicious,
+            Good = 2,
+            Excellent = 3,
+            WingedButReal = Excellent,
+            Perfect = 4,
         }
 
         /// <summary>
-        /// Mean squared intensity gradient over the template centred on the position (the sum of
-        /// square of subset intensity gradients per pixel): a flat or blurred template gives little
-        /// gradient and correlates badly. Null when the template does not fit in the image.
+        /// Root mean square of the weaker of the two gradient directions (grey levels per pixel) over the template
+        /// centred on the point: a template with little contrast in one direction cannot be placed along it.
         /// </summary>
-        public static Quality? EstimateQuality(DicImage image, Point2<double> position, CorrelationOptions options)
+        public static Quality EstimateQuality(DicImage image, Point2<double> position, CorrelationOptions options)
         {
             if (image == null) throw new ArgumentNullException(nameof(image));
             if (options == null) throw new ArgumentNullException(nameof(options));
-            var pixels = image.Matrix;
-            int halfWidth = options.TemplateSize.Width / 2, halfHeight = options.TemplateSize.Height / 2;
-            int cx = (int)Math.Round(position.X), cy = (int)Math.Round(position.Y);
-            if (cx - halfWidth < 1 || cy - halfHeight < 1 || cx + halfWidth >= pixels.Width - 1 || cy + halfHeight >= pixels.Height - 1)
-                return null;
+            double gradient = WeakerGradient(image.Matrix, position, options.TemplateSize);
+            if (gradient < 2)
+                return Quality.Poor;
+            if (gradient < 5)
+                return Quality.Suspicious;
+            if (gradient < 10)
+                return Quality.Good;
+            if (gradient < 20)
+                return Quality.Excellent;
+            return Quality.Perfect;
+        }
 
-            double sum = 0;
-            for (int y = cy - halfHeight; y <= cy + halfHeight; y++)
+        internal static double WeakerGradient(Matrix<byte> image, Point2<double> position, TemplateSize template)
+        {
+            int x0 = (int)Math.Round(position.X) - template.Width / 2, y0 = (int)Math.Round(position.Y) - template.Height / 2;
+            double gxx = 0, gyy = 0;
+            int count = 0;
+            for (int y = Math.Max(1, y0); y < Math.Min(image.Height - 1, y0 + template.Height); y++)
             {
-                for (int x = cx - halfWidth; x <= cx + halfWidth; x++)
+                for (int x = Math.Max(1, x0); x < Math.Min(image.Width - 1, x0 + template.Width); x++)
                 {
-                    double gx = (pixels[x + 1, y] - pixels[x - 1, y]) / 2.0, gy = (pixels[x, y + 1] - pixels[x, y - 1]) / 2.0;
-                    sum += gx * gx + gy * gy;
+                    double gx = (image[x + 1, y] - image[x - 1, y]) / 2.0, gy = (image[x, y + 1] - image[x, y - 1]) / 2.0;
+                    gxx += gx * gx;
+                    gyy += gy * gy;
+                    count++;
                 }
             }
-            double meanSquaredGradient = sum / ((2 * halfWidth + 1) * (2 * halfHeight + 1));
-            return meanSquaredGradient < 4 ? Quality.Bad
-                : meanSquaredGradient < 25 ? Quality.Medium
-                : meanSquaredGradient < 100 ? Quality.Good
-                : Quality.Perfect;
+            return count == 0 ? 0 : Math.Sqrt(Math.Min(gxx, gyy) / count);
         }
     }
 }
