@@ -5,7 +5,7 @@ namespace SpectrumAnalysis
     /// <summary>
     /// Performs post-processing that is not related directly to specific signal analysis.
     /// </summary>
-    public class PostProcessing : IDisposable
+    public partial class PostProcessing : IDisposable
     {
         /// <summary>
         /// Private constructor: instances cannot be created from outside this class.

@@ -5,7 +5,7 @@ namespace SpectrumAnalysis
     /// <summary>
     /// Performs pre-processing that is not related directly to specific signal analysis.
     /// </summary>
-    public class PreProcessing : IDisposable
+    public partial class PreProcessing : IDisposable
     {
         /// <summary>
         /// Private constructor: instances cannot be created from outside this class.
