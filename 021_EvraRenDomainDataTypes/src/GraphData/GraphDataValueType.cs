@@ -12,9 +12,11 @@ namespace EvraRen.Domain.DataTypes.GraphData
 	public enum GraphDataValueType
 	{
 		/// <summary>
-		/// None has no EnumMember code, so the data contract serializer cannot write it, and no
-		/// description is attached for display lists.
+		/// None is left out where a member holding it does not emit its default value; Mono's
+		/// serializer writes such defaults all the same, which needs its code. No description is
+		/// attached for display lists.
 		/// </summary>
+		[EnumMember(Value = "None")]
 		None = 0,
 
 		[EnumMember(Value = "PX")]
