@@ -3,8 +3,8 @@ using EvraRen.Domain.Cameras;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.TrackedData;
-using EvraRen.Utilities.Attributes;
 using Sobriety.Geometry;
+using CorrelationOptions = EvraRen.Domain.DataTypes.Settings.CorrelationOptions;
 
 namespace EvraRen.Domain.Misc
 {
@@ -17,7 +17,7 @@ namespace EvraRen.Domain.Misc
 		public static int? FindOptimalTemplateSize(ReferenceTrackedData referenceData, CameraFrameData currentFrame, CorrelationOptions correlationOptions)
 		{
 			// Points of selected areas are always included.
-			var pointsForCorrelation = referenceData.GetCorrelablePoints(forceSelectedAreaPointsPoints: true);
+			var pointsForCorrelation = referenceData.GetCorrelablePoints(true, false);
 
 			int maxValue = 0;
 			foreach (DoublePoint point in pointsForCorrelation)
