@@ -143,10 +143,10 @@ namespace EvraRen.Presenter.Base
             //display spinner during test is starting
             switch (e.TestState)
             {
-                // The busy cursor is set for start and restart and restored when Running or Failed
+                // The busy cursor is set for start and restart and restored when TestInitialized or TestStopped
                 // arrives in OnTestStateChanged.
-                case DomainTestState.Starting:
-                case DomainTestState.Restarting:
+                case DomainTestState.TestStarting:
+                case DomainTestState.TestResuming:
                     AppUiServices.ViewFactory.RunOnUiThread(() =>
                     {
                         MasterView.CursorManager.SetTestInProgressCursor();
@@ -159,8 +159,8 @@ namespace EvraRen.Presenter.Base
         {
             switch (e.TestState)
             {
-                case DomainTestState.Running:
-                case DomainTestState.Failed:
+                case DomainTestState.TestInitialized:
+                case DomainTestState.TestStopped:
                     AppUiServices.ViewFactory.RunOnUiThread(() =>
                     {
                         MasterView.CursorManager.RestoreCursor();

@@ -1,4 +1,5 @@
 using System;
+using EvraRen.Domain;
 using EvraRen.Domain.Computation.Expressions;
 using EvraRen.Domain.Computation.Filtering;
 using EvraRen.Domain.Misc;
@@ -63,7 +64,7 @@ namespace EvraRen.Presenter.Base
         private void TestManager_TestStateChanging(object sender, TestStateEventArgs e)
         {
             //clear buffers upon new start of test
-            if (e.TestState == DomainTestState.Starting || e.TestState == DomainTestState.Restarting)
+            if (e.TestState == DomainTestState.TestStarting || e.TestState == DomainTestState.TestResuming)
                 _uiStateManager.ChangeTestState(e.TestState);
         }
 
@@ -74,7 +75,7 @@ namespace EvraRen.Presenter.Base
         private void TestManager_TestStateChanged(object sender, TestStateEventArgs e)
         {
             //for all events except test start and restart
-            if (e.TestState != DomainTestState.Starting && e.TestState != DomainTestState.Restarting)
+            if (e.TestState != DomainTestState.TestStarting && e.TestState != DomainTestState.TestResuming)
                 _uiStateManager.ChangeTestState(e.TestState);
         }
 

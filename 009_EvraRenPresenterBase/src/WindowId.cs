@@ -30,7 +30,7 @@ namespace EvraRen.Presenter.Base
 				NoSceneGroupId,        // Default to no storage pointing.
 				cameraCount: 0,        // Do not care about cameras for this function.
 				isCameraOrSceneThermal: false, // Also something that can be ignored here.
-				projectType: ProjectType.AllProjectsForCommon,    // The most neutral, which means it won't match anything but general windows.
+				projectType: ProjectType.None,    // The most neutral, which means it won't match anything but general windows.
 				sceneType: SceneGroupConfigType.Null,       // anything but not conflict
 				sceneIndex: NoSceneGroupId);       // This must be specified to avoid conflict with windows.
 

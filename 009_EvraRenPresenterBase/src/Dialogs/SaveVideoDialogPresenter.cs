@@ -74,8 +74,8 @@ namespace EvraRen.Presenter.Base.Dialogs
             {
                 throw new InvalidOperationException("Project must be open for seek.");
             }
-            // seekIsFinished false marks this seek as not final.
-            ShownFramesManagerOrNull.SeekToFrame(frameIndex, seekIsFinished: false);
+            // Without bypassing the heartbeat, the seek is shown at the next beat.
+            ShownFramesManagerOrNull.SeekToFrame(frameIndex, bypassHeartbeat: false);
         }
 
         /// <summary>

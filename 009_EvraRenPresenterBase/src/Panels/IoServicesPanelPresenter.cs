@@ -72,7 +72,7 @@ namespace EvraRen.Presenter.Base.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.TestStarted:
+                case DomainTestState.TestInitialized:
                 case DomainTestState.TestStopped:
                     MasterView.EnableUi(true);
                     break;

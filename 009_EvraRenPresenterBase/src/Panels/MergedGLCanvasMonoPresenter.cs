@@ -106,7 +106,7 @@ namespace EvraRen.Presenter.Base.Panels
                 {
                     if (shownFrames.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(Properties.PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(Properties.PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -139,7 +139,7 @@ namespace EvraRen.Presenter.Base.Panels
                 {
                     if (shownFrames.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(Properties.PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(Properties.PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -214,7 +214,7 @@ namespace EvraRen.Presenter.Base.Panels
 
             switch (name)
             {
-                case CoordinateSystem2DPropertyName.Coordinates:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     // Only the first system's coordinates are redrawn, but calibration state
                     // follows whichever system changed.
                     if (index == 0)
@@ -236,7 +236,7 @@ namespace EvraRen.Presenter.Base.Panels
 
                 // Locking redraws the system like a full refresh, then refreshes data the same way
                 // RefreshCoordinateSystems does.
-                case CoordinateSystem2DPropertyName.Locked:
+                case CoordinateSystem2DPropertyName.PositionLocked:
                     bool refLocked = ProjectStorageOrNull.ReferenceDataLocked;
 
                     MasterView.SetCoordinateSystem2D(index, _monoStorage.CoordinateSystemsForSelectedPlane[index], true, false);

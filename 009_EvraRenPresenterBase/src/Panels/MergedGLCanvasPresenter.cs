@@ -184,7 +184,7 @@ namespace EvraRen.Presenter.Base.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.TestStarted:
+                case DomainTestState.TestInitialized:
                 case DomainTestState.TestStopped:
                     MasterView.SetMetrologyToolEnabled(true);
                     MasterView.SetFocusToolEnabled(true);

@@ -50,7 +50,7 @@ namespace EvraRen.Presenter.Base.Services
             {
                 this.MessageReporter.ReportWarning(
                     String.Format(PresenterBaseStrings.failedToLoadProjectStr, projectPath)
-                    + Environment.NewLine + Environment.NewLine + message);
+                    + Environment.NewLine + Environment.NewLine + message, null);
             }
 
             // The invariant-culture text keeps the recorded message readable regardless of the UI

@@ -80,7 +80,7 @@ namespace EvraRen.Presenter.Base.Services
 
             TriggerParameters currentTrigger = this.TriggerStorageOrNull!.Triggers[_currentTriggerIndex];
 
-            var graphData = this.ProjectStorageOrNull!.GetGraphData(e.Index, ExternalDataBackstopType.AsIs);
+            var graphData = this.ProjectStorageOrNull!.GetGraphData(e.Index, ExternalDataBackstopType.None);
             if (!currentTrigger.EvaluateConditions(graphData))
             {
                 return;
@@ -127,9 +127,9 @@ namespace EvraRen.Presenter.Base.Services
         /// </summary>
         private void TestManagerOrNull_TestStateChanging(object sender, Domain.Workflow.TestStateEventArgs e)
         {
-            // Restore runs only on a change to the All state; other transitions leave the changed
+            // Restore runs only on a change to TestStopped; other transitions leave the changed
             // values in place.
-            if (e.TestState != DomainTestState.All)
+            if (e.TestState != DomainTestState.TestStopped)
             {
                 return;
             }
@@ -158,9 +158,9 @@ namespace EvraRen.Presenter.Base.Services
         /// </summary>
         private void TestManagerOrNull_TestStateChanged(object sender, Domain.Workflow.TestStateEventArgs e)
         {
-            // The snapshot is taken on entering the None state, which is also when the first
+            // The snapshot is taken on entering TestStarting, which is also when the first
             // trigger is armed.
-            if (e.TestState != DomainTestState.None)
+            if (e.TestState != DomainTestState.TestStarting)
             {
                 return;
             }

@@ -1,4 +1,5 @@
 using System;
+using EvraRen.Domain;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Services.UiStates;

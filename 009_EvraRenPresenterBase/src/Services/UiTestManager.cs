@@ -10,6 +10,7 @@ using DigitalImageCorrelation;
 using DigitalImageCorrelation.IO;
 using log4net;
 using EvraRen.LicenseManager;
+using EvraRen.Domain;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes;

@@ -1,10 +1,13 @@
+using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings.ExportParameters;
 using EvraRen.Domain.DataTypes.TrackedData;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Utilities;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
@@ -284,6 +287,119 @@ namespace EvraRen.Domain.Repository.Export
             csv.RestoreDecimalSeparator();
         }
 		
+        /// <summary>
+        /// Writes the named area of the first scene that has it: one row per valid grid point and frame with the
+        /// frame info, the point index, the image coordinates of each camera and the scene coordinates as the
+        /// parameters ask, and one column per selected value type. With OneFilePerSlice each frame goes to its own
+        /// file, numbered like "area_0007.csv".
+        /// </summary>
+        public void ExportAreaToCsv(string selectedAreaName, string filePath, AreaDataCsvExportParameters parameters)
+        {
+            if (selectedAreaName == null)
+                throw new ArgumentNullException(nameof(selectedAreaName));
+            if (string.IsNullOrEmpty(filePath))
+                throw new ArgumentNullException(nameof(filePath));
+            if (parameters == null)
+                throw new ArgumentNullException(nameof(parameters));
+
+            int from = parameters.SourceType == AreaExportSourceType.EntireRange ? 0 : _projectStorage.ReferenceFrameIndexOrNegative;
+            int to = parameters.SourceType == AreaExportSourceType.EntireRange ? _projectStorage.FrameStorage.Count - 1 : _projectStorage.EndFrameIndexOrNegative;
+            if (parameters.SourceType == AreaExportSourceType.MarkedSlice)
+                from = to = _projectStorage.TimeSliceMark ?? throw new InvalidOperationException("Time slice mark is not specified!");
+            CommonUtilities.SwapIfGreater(ref from, ref to);
+
+            ISceneStorage scene = _projectStorage.SceneStorages.FirstOrDefault(item =>
+                item.CameraStorages[0].ReferenceData.AllPrimitives.Any(primitive => primitive.Name == selectedAreaName));
+            if (scene == null)
+                return;
+            int areaIndex = scene.CameraStorages[0].ReferenceData.AllPrimitives.ToList().FindIndex(item => item.Name == selectedAreaName);
+            var area = (ReferencePolygonalArea)scene.CameraStorages[0].ReferenceData.AllPrimitives[areaIndex];
+            GraphDataValueType[] valueTypes = area.SelectedValueTypes.ToArray();
+            bool stereo = scene is IStereoStorage;
+
+            var header = new List<string>();
+            if (parameters.IncludeFrameInfo)
+            {
+                header.Add("Frame Index");
+                header.AddRange(_projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders());
+            }
+            header.Add("Point Index");
+            if (parameters.IncludeImageCoordinates)
+                for (int camera = 0; camera < scene.CameraStorages.Count; camera++)
+                    header.AddRange(new[] { $"Image X [px] (Camera {camera})", $"Image Y [px] (Camera {camera})" });
+            if (parameters.IncludeSceneCoordinates)
+                header.AddRange(stereo ? new[] { "X [mm]", "Y [mm]", "Z [mm]" } : new[] { "X [mm]", "Y [mm]" });
+            header.AddRange(valueTypes.Select(valueType => $"{valueType.GetDescription()} [{valueType.GetValueQuantityDescription()}]"));
+
+            var csv = new CsvFormatter();
+            csv.SetFieldSeparator(parameters.FieldSeparator);
+            csv.SetDecimalSeparator(parameters.DecimalSeparator);
+            csv.ApplyDecimalSeparator();
+            string decimalFormat = GetDecimalFormat(parameters.DecimalPlaces);
+
+            CsvStreamExporter csvExporter = null;
+            try
+            {
+                for (int i = from; i <= to; i++)
+                {
+                    if (csvExporter == null || parameters.OneFilePerSlice)
+                    {
+                        csvExporter?.Dispose();
+                        string path = parameters.OneFilePerSlice && from != to
+                            ? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(filePath)),
+                                string.Format("{0}_{1:0000}{2}", Path.GetFileNameWithoutExtension(filePath), i + 1, Path.GetExtension(filePath)))
+                            : filePath;
+                        csvExporter = new CsvStreamExporter(path, csv);
+                        csvExporter.Export(header);
+                    }
+
+                    // A frame without computed data gives no rows.
+                    if (scene.ComputedData[i] == null)
+                        continue;
+                    var sceneArea = (ComputedPolygonArea)scene.ComputedData[i].AllPrimitives[areaIndex];
+                    var imageAreas = scene.CameraStorages.Select(camera => (ComputedPolygonArea)camera.ComputedImageData[i]?.AllPrimitives[areaIndex]).ToArray();
+                    double?[][] values = valueTypes.Select(valueType => sceneArea.Values.Get(valueType)).ToArray();
+
+                    for (int j = 0; j < sceneArea.GridPoints.Length; j++)
+                    {
+                        DoublePoint point = sceneArea.GridPoints[j];
+                        if (!point.IsValid)
+                            continue;
+
+                        var row = new List<string>();
+                        if (parameters.IncludeFrameInfo)
+                        {
+                            row.Add((i + 1).ToString());
+                            row.AddRange(_projectStorage.FrameStorage.GetMeasuredData(i).ExtractCsvValues(decimalFormat));
+                        }
+                        row.Add(j.ToString());
+                        if (parameters.IncludeImageCoordinates)
+                            foreach (ComputedPolygonArea imageArea in imageAreas)
+                            {
+                                DoublePoint imagePoint = imageArea?.GridPoints[j] ?? default;
+                                bool valid = imageArea != null && imagePoint.IsValid;
+                                row.Add(valid ? imagePoint.X.ToString(decimalFormat) : string.Empty);
+                                row.Add(valid ? imagePoint.Y.ToString(decimalFormat) : string.Empty);
+                            }
+                        if (parameters.IncludeSceneCoordinates)
+                        {
+                            row.Add(point.X.ToString(decimalFormat));
+                            row.Add(point.Y.ToString(decimalFormat));
+                            if (stereo)
+                                row.Add(point.Z.ToString(decimalFormat));
+                        }
+                        row.AddRange(values.Select(item => j < item.Length ? item[j]?.ToString(decimalFormat) ?? string.Empty : string.Empty));
+                        csvExporter.Export(row);
+                    }
+                }
+            }
+            finally
+            {
+                csvExporter?.Dispose();
+                csv.RestoreDecimalSeparator();
+            }
+        }
+
         private static bool AreaSectionsHasAnyNonNullPosition(SectionDescriptor section, int from, int to)
         {
             for (int i = from; i <= to; i++)

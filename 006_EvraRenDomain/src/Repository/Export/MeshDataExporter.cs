@@ -140,6 +140,51 @@ namespace EvraRen.Domain.Repository.Export
 		}
 
 		/// <summary>
+		/// Writes the triangle mesh of the named area at the given frame (of the first scene that has the area) to an
+		/// STL file, the points in scene coordinates.
+		/// </summary>
+		public void ExportAreaToStl(string selectedAreaName, int frameIndex, string filePath, AreaDataStlExportParameters parameters)
+		{
+			if (selectedAreaName == null)
+			{
+				throw new ArgumentNullException(nameof(selectedAreaName));
+			}
+			if (string.IsNullOrEmpty(filePath))
+			{
+				throw new ArgumentNullException(nameof(filePath));
+			}
+			if (parameters == null)
+			{
+				throw new ArgumentNullException(nameof(parameters));
+			}
+
+			foreach (ISceneStorage scene in _projectStorage.SceneStorages)
+			{
+				var referenceAreas = scene.CameraStorages[0].ReferenceData.AllPrimitives.ToList();
+				int refPrimIndex = referenceAreas.FindIndex(item => item.Name == selectedAreaName);
+				if (refPrimIndex == -1)
+				{
+					continue;
+				}
+
+				if (scene.ComputedData[frameIndex] == null)
+				{
+					throw new InvalidOperationException("The frame has no computed data.");
+				}
+
+				List<Gen3DVector> vertices = new List<Gen3DVector>();
+				List<uint> triangleIndices = new List<uint>();
+				var computedGridArea = (ComputedPolygonArea)((DeformedTrackedData)scene.ComputedData[frameIndex]).AllPrimitives[refPrimIndex];
+				ExtractTrianglesAndVertices(triangleIndices, vertices, (ReferencePolygonalArea)referenceAreas[refPrimIndex], computedGridArea);
+
+				var stlParser = new StlParser();
+				stlParser.SetTriangleVerticesAndIndices(selectedAreaName, vertices, triangleIndices);
+				stlParser.Write(filePath, parameters.Binary);
+				return;
+			}
+		}
+
+		/// <summary>
 		/// Produces an inclusive frame range ordered so that from &lt;= to, throwing if it falls
 		/// outside the stored frames.
 		/// </summary>

@@ -142,13 +142,13 @@ namespace EvraRen.Presenter.Base.Services.IO
         {
             switch (e.TestState)
             {
-                case DomainTestState.Started:
+                case DomainTestState.TestInitialized:
                     // The device is prepared and finalized only if it implements
                     // IPreparableAndFinalizableOutput; otherwise the cast gives null and nothing
                     // happens.
                     PrepareOutput(_analogOutput as IPreparableAndFinalizableOutput);
                     break;
-                case DomainTestState.Stopped:
+                case DomainTestState.TestStopped:
                     FinalizeOutput(_analogOutput as IPreparableAndFinalizableOutput);
                     break;
             }

@@ -330,13 +330,13 @@ namespace EvraRen.Presenter.Base.Services.IO
 
             _automaticFeedbackEnabled = mode == "AUTO";
             _notifyStop = true;
-            return TestManagerOrNull.StartLiveTest(automaticEnd: true, automaticStart: true);
+            return TestManagerOrNull.StartLiveTest(true, true);
         }
 
         protected override bool OnRecomputeCommand()
         {
             _notifyStop = true;
-            return TestManagerOrNull.StartRecomputation(automaticEnd: true);
+            return TestManagerOrNull.StartRecomputation(true);
         }
 
         protected override bool OnStopCommand()
@@ -346,11 +346,11 @@ namespace EvraRen.Presenter.Base.Services.IO
 
             if (TestManagerOrNull.LiveTestRunning)
             {
-                success = TestManagerOrNull.StopLiveTest(automaticEnd: true, automaticStart: true);
+                success = TestManagerOrNull.StopLiveTest(true, true);
             }
             else if (TestManagerOrNull.RecomputationRunning)
             {
-                success = TestManagerOrNull.StopRecomputation(automaticEnd: true);
+                success = TestManagerOrNull.StopRecomputation(true);
             }
 
             return success;
@@ -368,9 +368,9 @@ namespace EvraRen.Presenter.Base.Services.IO
 
         private double?[] GetData(GraphFrameData data)
         {
-            var values = (GenericServiceValues)DomainTools.SettingsLocator.Instance.GetSettings<HiddenSettings>().IoServiceOutputValuesStorage.GetOutputValues(_serviceId);
+            var values = (GenericServiceValues)SettingsLocator.Instance.GetSettings<HiddenSettings>().IoServiceOutputValuesStorage.GetOutputValues(_serviceId);
 
-            GraphFrameData graphData = data ?? ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExtraOrHighSpeedCamera);
+            GraphFrameData graphData = data ?? ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None);
 
             bool invalidateData = _apiServiceParameters.GetReferenceDataAsInvalid && _lastComputedData == null;
 
@@ -435,12 +435,12 @@ namespace EvraRen.Presenter.Base.Services.IO
                 return false;
             }
 
-            string[] dataIdsToExport = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExtraOrHighSpeedCamera)
+            string[] dataIdsToExport = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None)
                                                            .GetAllEnabledGraphDataUnits()
                                                            .Select(item => item.ToString())
                                                            .ToArray();
-            HiddenSettings settings = DomainTools.SettingsLocator.Instance.GetSettings<HiddenSettings>();
-            return TestManagerOrNull.ExportGraphDataToCsv(path, dataIdsToExport, settings.GraphDataCsvExportParameters, cropEndToRange: true);
+            HiddenSettings settings = SettingsLocator.Instance.GetSettings<HiddenSettings>();
+            return TestManagerOrNull.ExportGraphDataToCsv(path, dataIdsToExport, settings.GraphDataCsvExportParameters, true);
         }
 
         protected override bool OnDetectCommand()
@@ -663,7 +663,7 @@ namespace EvraRen.Presenter.Base.Services.IO
                     for (int j = 0; j < cameraCount; j++)
                     {
                         //shutter
-                        decimal? value = ProjectStorageOrNull.CameraSet?.PropertyCameras.ElementAt(i).Cameras.ElementAt(j).ShutterMs;
+                        decimal? value = ProjectStorageOrNull.CameraSet?.PropertyCameras.ElementAt(i).Cameras.ElementAt(j).ShutterMs.Value;
                         line2.Add($"{value}");
 
                         //liveCamera
@@ -737,7 +737,7 @@ namespace EvraRen.Presenter.Base.Services.IO
                 return;
             }
 
-            _lastComputedData = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.ExtraOrHighSpeedCamera);
+            _lastComputedData = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.None);
             if (_lastKnownData == null)
             {
                 _lastKnownData = _lastComputedData;
@@ -771,13 +771,13 @@ namespace EvraRen.Presenter.Base.Services.IO
 
             switch (e.TestState)
             {
-            case DomainTestState.StoppingLiveTest:
-            case DomainTestState.StoppingRecomputation:
+            case DomainTestState.TestStopping:
+            case DomainTestState.RecomputeStopping:
                 _testOrRecomputeStopping = true;
                 break;
 
-            case DomainTestState.LiveTestFinished:
-            case DomainTestState.RecomputationFinished:
+            case DomainTestState.TestStopped:
+            case DomainTestState.RecomputeStopped:
                 _lastComputedData = null;
                 _lastKnownData = null;
                 _automaticFeedbackEnabled = false;
@@ -825,7 +825,7 @@ namespace EvraRen.Presenter.Base.Services.IO
             {
                 if (ProjectServicesOrNull.ShownFramesManager.FrameIndexOrNegative != ProjectStorageOrNull.ReferenceFrameIndexOrNegative)
                 {
-                    ProjectServicesOrNull.ShownFramesManager.SeekToReference(doRefresh: true);
+                    ProjectServicesOrNull.ShownFramesManager.SeekToReference(true);
                 }
             }
 

@@ -96,7 +96,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 			// Values stored under this service id as another type are skipped without sending
 			// anything.
 			if (genericServiceValues != null) {
-				GraphFrameData row = ProjectStorageOrNull.GetGraphData(e.Index, Domain.Repository.ExternalDataBackstopType.AsIs);
+				GraphFrameData row = ProjectStorageOrNull.GetGraphData(e.Index, Domain.Repository.ExternalDataBackstopType.None);
 				if (genericServiceValues.SendAll) {
 					SendAllValues(row);
 				} else

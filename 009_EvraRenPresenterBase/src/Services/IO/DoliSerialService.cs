@@ -243,7 +243,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 				for (var i = 0; i < values.Length; i++) {
 					string id = values[i].ToString();
 					if (!string.IsNullOrEmpty(id)) {
-						GraphDataUnitBase gdu = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.AsIs).GetEnabledGraphDataUnit(id);
+						GraphDataUnitBase gdu = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.None).GetEnabledGraphDataUnit(id);
 						if (gdu != null) {
 							graphDataUnitArray[i] = gdu.DataValue;
 						}

@@ -156,9 +156,10 @@ namespace EvraRen.Presenter.Base.Services.IO
             TestingMachineType tmType = systemSettings.TestingMachineParameters.ActiveTestingMachine;
             // Only these machine types use the digital-input COM port, so only they reserve its
             // identifier.
-            if (tmType == TestingMachineType.MohrPrsm450 ||
-                tmType == TestingMachineType.UhlikFoa ||
-                tmType == TestingMachineType.UhlikFoaXoa)
+            if (tmType == TestingMachineType.SobriEcu ||
+                tmType == TestingMachineType.TensoampAnalogInput ||
+                tmType == TestingMachineType.TensoampAnalogBridgeInput ||
+                tmType == TestingMachineType.DigitalInput)
             {
                 yield return systemSettings.TestingMachineParameters.DigitalInputComPortParameters;
             }

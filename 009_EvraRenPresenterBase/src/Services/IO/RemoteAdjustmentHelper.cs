@@ -37,7 +37,7 @@ namespace EvraRen.Presenter.Base.Services.IO
         {
             // Registers this instance for project open and close events. The registration is
             // released in DisposeManagedResources.
-            _projectHelper = new(projectProvider, context: this);
+            _projectHelper = new(projectProvider, this);
         }
 
         #endregion
@@ -120,11 +120,11 @@ namespace EvraRen.Presenter.Base.Services.IO
                             // For stereo scenes, line and polyline lengths go through the
                             // aggregator rather than the camera's modifier. This keeps the lengths
                             // consistent across the cameras of the scene.
-                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe_AB, id, value);
+                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe, id, value);
                         });
                         refDataPx.GetPolylineProbes().ForEach((item, id) =>
                         {
-                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe_AB, id, value);
+                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe, id, value);
                         });
                     }
                     else
@@ -143,13 +143,13 @@ namespace EvraRen.Presenter.Base.Services.IO
                         foundIndex = refDataPx.GetLineProbes().IndexOfFirst(probe => probe.Name == probeId);
                         if (foundIndex != -1)
                         {
-                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe_AB, foundIndex, value);
+                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe, foundIndex, value);
                         }
 
                         foundIndex = refDataPx.GetPolylineProbes().IndexOfFirst(probe => probe.Name == probeId);
                         if (foundIndex != -1)
                         {
-                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe_AB, foundIndex, value);
+                            stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe, foundIndex, value);
                         }
                     }
                 }
@@ -193,18 +193,18 @@ namespace EvraRen.Presenter.Base.Services.IO
                         {
                             // A named probe is set with a fixed primitive type per list, while the
                             // "all probes" branch passes item.Type.
-                            refDataPx.LineProbeModifier.SetLength(LineProbe_AB, foundIndex, value);
+                            refDataPx.LineProbeModifier.SetLength(LineProbe, foundIndex, value);
                         }
 
                         foundIndex = refDataPx.GetPolylineProbes().IndexOfFirst(probe => probe.Name == probeId);
                         if (foundIndex != -1)
                         {
-                            refDataPx.LineProbeModifier.SetLength(PolylineProbe_AB, foundIndex, value);
+                            refDataPx.LineProbeModifier.SetLength(PolylineProbe, foundIndex, value);
                         }
                         foundIndex = refDataPx.GetForceGauges().IndexOfFirst(probe => probe.Name == probeId);
                         if (foundIndex != -1)
                         {
-                            refDataPx.LineProbeModifier.SetLength(ForceGauge_CA, foundIndex, value);
+                            refDataPx.LineProbeModifier.SetLength(ForceGauge, foundIndex, value);
                         }
 
                         foundIndex = refDataPx.GetChainProbes().IndexOfFirst(probe => probe.Name == probeId);
@@ -222,9 +222,9 @@ namespace EvraRen.Presenter.Base.Services.IO
                         foundIndex = refDataPx.GetTorsionProbes().IndexOfFirst(probe => probe.Name == probeId);
                         if (foundIndex != -1)
                         {
-                            // A named torsion probe is always set through the TorsionWidthXAL_BAC
+                            // A named torsion probe is always set through the TorsionProbe
                             // type. The "all probes" branch instead uses each probe's own type.
-                            refDataPx.TorsionProbeModifier.SetLength(TorsionWidthXAL_BAC, foundIndex, value);
+                            refDataPx.TorsionProbeModifier.SetLength(TorsionProbe, foundIndex, value);
                         }
                     }
                 }
@@ -279,11 +279,11 @@ namespace EvraRen.Presenter.Base.Services.IO
                             });
                             refDataPx.GetLineProbes().ForEach((item, id) =>
                             {
-                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe_AB, id, value);
+                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe, id, value);
                             });
                             refDataPx.GetPolylineProbes().ForEach((item, id) =>
                             {
-                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe_AB, id, value);
+                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe, id, value);
                             });
                         }
                         else
@@ -299,13 +299,13 @@ namespace EvraRen.Presenter.Base.Services.IO
                             foundIndex = refDataPx.GetLineProbes().IndexOfFirst(probe => probe.Name == probeId);
                             if (foundIndex != -1)
                             {
-                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe_AB, foundIndex, value);
+                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(LineProbe, foundIndex, value);
                             }
 
                             foundIndex = refDataPx.GetPolylineProbes().IndexOfFirst(probe => probe.Name == probeId);
                             if (foundIndex != -1)
                             {
-                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe_AB, foundIndex, value);
+                                stereoSceneStorage.ReferenceDataAggregator.SetIFixableLineProbeLength(PolylineProbe, foundIndex, value);
                             }
                         }
                     }
@@ -342,18 +342,18 @@ namespace EvraRen.Presenter.Base.Services.IO
                             foundIndex = refDataPx.GetLineProbes().IndexOfFirst(probe => probe.Name == probeId);
                             if (foundIndex != -1)
                             {
-                                refDataPx.LineProbeModifier.SetLength(LineProbe_AB, foundIndex, value);
+                                refDataPx.LineProbeModifier.SetLength(LineProbe, foundIndex, value);
                             }
 
                             foundIndex = refDataPx.GetPolylineProbes().IndexOfFirst(probe => probe.Name == probeId);
                             if (foundIndex != -1)
                             {
-                                refDataPx.LineProbeModifier.SetLength(PolylineProbe_AB, foundIndex, value);
+                                refDataPx.LineProbeModifier.SetLength(PolylineProbe, foundIndex, value);
                             }
                             foundIndex = refDataPx.GetForceGauges().IndexOfFirst(probe => probe.Name == probeId);
                             if (foundIndex != -1)
                             {
-                                refDataPx.LineProbeModifier.SetLength(ForceGauge_CA, foundIndex, value);
+                                refDataPx.LineProbeModifier.SetLength(ForceGauge, foundIndex, value);
                             }
 
                             foundIndex = refDataPx.GetChainProbes().IndexOfFirst(probe => probe.Name == probeId);

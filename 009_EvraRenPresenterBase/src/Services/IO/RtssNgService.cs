@@ -61,7 +61,7 @@ namespace EvraRen.Presenter.Base.Services.IO
 
             if (SettingsLocator.Instance.GetSettings<HiddenSettings>().IoServiceOutputValuesStorage.GetOutputValues(Id) is HpVideoServiceValues serviceValues)
             {
-                GraphFrameData data = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.ComputedData);
+                GraphFrameData data = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.None);
                 ProcessValue(data, serviceValues.L, RtssNgValueType.L);
                 ProcessValue(data, serviceValues.Q, RtssNgValueType.Q);
                 ProcessValue(data, serviceValues.A, RtssNgValueType.A);

@@ -85,7 +85,7 @@ namespace EvraRen.Presenter.Base.Services.IO
 
             if (SettingsLocator.Instance.GetSettings<HiddenSettings>().IoServiceOutputValuesStorage.GetOutputValues(Id) is TestingMachineOutputServiceValues serviceValues)
             {
-                GraphFrameData data = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.ComputedData);
+                GraphFrameData data = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.None);
                 foreach (TestingMachineUserValue testingMachineUserValue in serviceValues.GetAllTestingMachineUserValues())
                 {
                     string identifierString = testingMachineUserValue.Value.ToString();

@@ -1,3 +1,4 @@
+using EvraRen.Domain;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.TrackedData;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using EvraRen.Domain;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
 using EvraRen.Utilities;
@@ -92,21 +93,21 @@ namespace EvraRen.Presenter.Base.Services.UiStates {
     /// </summary>
     public void ChangeTestState(DomainTestState testState) {
       switch (testState) {
-        case DomainTestState.StartingLive:
-        case DomainTestState.RunningLive:
+        case DomainTestState.TestStarting:
+        case DomainTestState.TestResuming:
           CurrentState = _testStartingOrRunning;
           break;
-        case DomainTestState.ReadyToStart:
+        case DomainTestState.TestInitialized:
           CurrentState = _testInitializedState;
           break;
-        case DomainTestState.Paused:
+        case DomainTestState.TestPaused:
           CurrentState = _testPaused;
           break;
-        case DomainTestState.RecomputationRunning:
+        case DomainTestState.RecomputeStarting:
           CurrentState = _recomputeStartingOrRunning;
           break;
-        case DomainTestState.FinishedNormally:
-        case DomainTestState.RecomputationFinishedNormally:
+        case DomainTestState.TestStopped:
+        case DomainTestState.RecomputeStopped:
           CurrentState = _dataProcessingReady;
           break;
         default:
