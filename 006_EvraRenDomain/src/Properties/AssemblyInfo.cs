@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("EvraRen.Domain.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.Base.Tests")]
