@@ -2,6 +2,8 @@
    Built as libkernel32.so into the output folder; the project's own DllImport("kernel32.dll") stays. */
 #include <stdint.h>
 #include <time.h>
+#include <stdio.h>
+#include <sys/sysinfo.h>
 
 static uint32_t execution_state = 0x80000000u; /* ES_CONTINUOUS */
 
@@ -25,5 +27,48 @@ int32_t QueryPerformanceCounter(int64_t *count)
     struct timespec now;
     clock_gettime(CLOCK_MONOTONIC, &now);
     *count = (int64_t)now.tv_sec * 1000000000LL + now.tv_nsec;
+    return 1;
+}
+
+/* MEMORYSTATUSEX: physical memory and swap from sysinfo(); the virtual address space is the 128 TiB user space of a
+   64-bit process, of which the process's own size (/proc/self/statm) is in use. */
+typedef struct {
+    uint32_t dwLength;
+    uint32_t dwMemoryLoad;
+    uint64_t ullTotalPhys;
+    uint64_t ullAvailPhys;
+    uint64_t ullTotalPageFile;
+    uint64_t ullAvailPageFile;
+    uint64_t ullTotalVirtual;
+    uint64_t ullAvailVirtual;
+    uint64_t ullAvailExtendedVirtual;
+} MEMORYSTATUSEX;
+
+int32_t GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
+{
+    struct sysinfo info;
+    unsigned long pages = 0;
+    uint64_t used_virtual;
+    FILE *statm;
+
+    if (!status || status->dwLength != sizeof(MEMORYSTATUSEX) || sysinfo(&info) != 0)
+        return 0;
+
+    statm = fopen("/proc/self/statm", "r");
+    if (statm) {
+        if (fscanf(statm, "%lu", &pages) != 1) pages = 0;
+        fclose(statm);
+    }
+    used_virtual = (uint64_t)pages * 4096u;
+
+    status->ullTotalPhys = (uint64_t)info.totalram * info.mem_unit;
+    status->ullAvailPhys = ((uint64_t)info.freeram + info.bufferram) * info.mem_unit;
+    status->ullTotalPageFile = status->ullTotalPhys + (uint64_t)info.totalswap * info.mem_unit;
+    status->ullAvailPageFile = status->ullAvailPhys + (uint64_t)info.freeswap * info.mem_unit;
+    status->ullTotalVirtual = 1ULL << 47;
+    status->ullAvailVirtual = status->ullTotalVirtual - used_virtual;
+    status->ullAvailExtendedVirtual = 0;
+    status->dwMemoryLoad = status->ullTotalPhys
+        ? (uint32_t)(100 - status->ullAvailPhys * 100 / status->ullTotalPhys) : 0;
     return 1;
 }

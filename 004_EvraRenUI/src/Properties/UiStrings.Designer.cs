@@ -1306,5 +1306,59 @@ namespace EvraRen.UI.Properties {
                 return ResourceManager.GetString("yieldStrengthAnalysis", resourceCulture);
             }
         }
+        
+        public static string calibrationGuideTitle {
+            get {
+                return ResourceManager.GetString("calibrationGuideTitle", resourceCulture);
+            }
+        }
+        
+        public static string calibrationGuideHint {
+            get {
+                return ResourceManager.GetString("calibrationGuideHint", resourceCulture);
+            }
+        }
+        
+        public static string selectSeriesTitle {
+            get {
+                return ResourceManager.GetString("selectSeriesTitle", resourceCulture);
+            }
+        }
+        
+        public static string xAxisValues {
+            get {
+                return ResourceManager.GetString("xAxisValues", resourceCulture);
+            }
+        }
+        
+        public static string yAxisValues {
+            get {
+                return ResourceManager.GetString("yAxisValues", resourceCulture);
+            }
+        }
+        
+        public static string loginTitle {
+            get {
+                return ResourceManager.GetString("loginTitle", resourceCulture);
+            }
+        }
+        
+        public static string loginPrompt {
+            get {
+                return ResourceManager.GetString("loginPrompt", resourceCulture);
+            }
+        }
+        
+        public static string okStr {
+            get {
+                return ResourceManager.GetString("okStr", resourceCulture);
+            }
+        }
+        
+        public static string cancelStr {
+            get {
+                return ResourceManager.GetString("cancelStr", resourceCulture);
+            }
+        }
     }
 }

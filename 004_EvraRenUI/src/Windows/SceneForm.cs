@@ -32,6 +32,8 @@ namespace EvraRen.UI.Windows {
         private bool _extensometerCalibrationValid;
 
         protected Lazy<MainScenePresenter> Presenter;
+
+        internal MainScenePresenter ScenePresenter => Presenter.Value;
         private ICursorManager _cursorManager;
 
         protected SceneForm() {
