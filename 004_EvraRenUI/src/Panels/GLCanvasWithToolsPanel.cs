@@ -350,7 +350,7 @@ namespace EvraRen.UI.Panels
 
             switch ( Id.SceneType )
             {
-                case SceneGroupConfigType.MonoPx: // cam storage index can`t be > 0
+                case SceneGroupConfigType.Mono: // cam storage index can`t be > 0
                     // The tools presenter is fetched only for mono scene types. For stereo and
                     // stitched stereo it stays null, which is why later uses check it.
                     _toolsPanelPresenter = factory.GetPresenter<ToolsPresenter>();
@@ -360,18 +360,18 @@ namespace EvraRen.UI.Panels
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<MonoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.Px:
+                case SceneGroupConfigType.Stereo:
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStereoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StereoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.StitchedMonoPx:// cam storage index can`t be > 0
+                case SceneGroupConfigType.StitchedMono:// cam storage index can`t be > 0
                     _toolsPanelPresenter = factory.GetPresenter<ToolsPresenter>();
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStitchedMonoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StitchedMonoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.StitchedPx:
+                case SceneGroupConfigType.StitchedStereo:
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStitchedStereoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StitchedStereoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
@@ -389,7 +389,7 @@ namespace EvraRen.UI.Panels
                 _coordinateSystem3DOverlay.InitCameraStatus( Id.CamStorageIndex == 0 );
 
                 var is2D = Id.SceneType.IsMono();
-                var isWidthSupported = Id.SceneType == SceneGroupConfigType.MonoPx;
+                var isWidthSupported = Id.SceneType == SceneGroupConfigType.Mono;
                 var areConversionsSupported = Id.SceneType.IsMono();
 
                 _resultingAreaOverlay.ReinitCameraStatus( is2D );
@@ -403,7 +403,7 @@ namespace EvraRen.UI.Panels
                 _scaleCaliperLinesOverlay.ReinitCameraStatus( is2D, isWidthSupported, areConversionsSupported );
 
                 // Parallel vision and all types of software stitching do not support direct manipulation of the coordinate systems.
-                var noCoordManipulation = Id.SceneType == SceneGroupConfigType.StitchedMonoPx;
+                var noCoordManipulation = Id.SceneType == SceneGroupConfigType.StitchedMono;
 
                 // The &= only removes manipulation and never grants it, so a lock set earlier is
                 // kept.
@@ -700,7 +700,7 @@ namespace EvraRen.UI.Panels
 
             // The coordinate system button is not offered for stitched stereo scenes or thermal
             // deformation projects.
-            _showCoordSystemBtn.Visible = Id.SceneType != SceneGroupConfigType.StitchedPx &&
+            _showCoordSystemBtn.Visible = Id.SceneType != SceneGroupConfigType.StitchedStereo &&
                                           !isThermalDeformed &&
                                           !isToolsPanelManipulationRestricted;
 

@@ -1360,5 +1360,257 @@ namespace EvraRen.UI.Properties {
                 return ResourceManager.GetString("cancelStr", resourceCulture);
             }
         }
+        
+        public static string sceneStr {
+            get {
+                return ResourceManager.GetString("sceneStr", resourceCulture);
+            }
+        }
+        
+        public static string axisStr {
+            get {
+                return ResourceManager.GetString("axisStr", resourceCulture);
+            }
+        }
+        
+        public static string batchStr {
+            get {
+                return ResourceManager.GetString("batchStr", resourceCulture);
+            }
+        }
+        
+        public static string measuredDisplacementMm {
+            get {
+                return ResourceManager.GetString("measuredDisplacementMm", resourceCulture);
+            }
+        }
+        
+        public static string standardDeviationMm {
+            get {
+                return ResourceManager.GetString("standardDeviationMm", resourceCulture);
+            }
+        }
+        
+        public static string referenceDisplacementMm {
+            get {
+                return ResourceManager.GetString("referenceDisplacementMm", resourceCulture);
+            }
+        }
+        
+        public static string saveCalibration {
+            get {
+                return ResourceManager.GetString("saveCalibration", resourceCulture);
+            }
+        }
+        
+        public static string saveCalibrationToAllProjects {
+            get {
+                return ResourceManager.GetString("saveCalibrationToAllProjects", resourceCulture);
+            }
+        }
+        
+        public static string calibrationFileFilter {
+            get {
+                return ResourceManager.GetString("calibrationFileFilter", resourceCulture);
+            }
+        }
+        
+        public static string temperatureChangeCelsius {
+            get {
+                return ResourceManager.GetString("temperatureChangeCelsius", resourceCulture);
+            }
+        }
+        
+        public static string extensionPercent {
+            get {
+                return ResourceManager.GetString("extensionPercent", resourceCulture);
+            }
+        }
+        
+        public static string addFilter {
+            get {
+                return ResourceManager.GetString("addFilter", resourceCulture);
+            }
+        }
+        
+        public static string editFilter {
+            get {
+                return ResourceManager.GetString("editFilter", resourceCulture);
+            }
+        }
+        
+        public static string addTrigger {
+            get {
+                return ResourceManager.GetString("addTrigger", resourceCulture);
+            }
+        }
+        
+        public static string loopTriggers {
+            get {
+                return ResourceManager.GetString("loopTriggers", resourceCulture);
+            }
+        }
+        
+        public static string procedureName {
+            get {
+                return ResourceManager.GetString("procedureName", resourceCulture);
+            }
+        }
+        
+        public static string testingMachineStr {
+            get {
+                return ResourceManager.GetString("testingMachineStr", resourceCulture);
+            }
+        }
+        
+        public static string forceN {
+            get {
+                return ResourceManager.GetString("forceN", resourceCulture);
+            }
+        }
+        
+        public static string positionMm {
+            get {
+                return ResourceManager.GetString("positionMm", resourceCulture);
+            }
+        }
+        
+        public static string extensionMm {
+            get {
+                return ResourceManager.GetString("extensionMm", resourceCulture);
+            }
+        }
+        
+        public static string cameraStr {
+            get {
+                return ResourceManager.GetString("cameraStr", resourceCulture);
+            }
+        }
+        
+        public static string cameraConfigurationTitle {
+            get {
+                return ResourceManager.GetString("cameraConfigurationTitle", resourceCulture);
+            }
+        }
+        
+        public static string modelStr {
+            get {
+                return ResourceManager.GetString("modelStr", resourceCulture);
+            }
+        }
+        
+        public static string serialNumberStr {
+            get {
+                return ResourceManager.GetString("serialNumberStr", resourceCulture);
+            }
+        }
+        
+        public static string widthPx {
+            get {
+                return ResourceManager.GetString("widthPx", resourceCulture);
+            }
+        }
+        
+        public static string heightPx {
+            get {
+                return ResourceManager.GetString("heightPx", resourceCulture);
+            }
+        }
+        
+        public static string fpsStr {
+            get {
+                return ResourceManager.GetString("fpsStr", resourceCulture);
+            }
+        }
+        
+        public static string editCoordinatesTitle {
+            get {
+                return ResourceManager.GetString("editCoordinatesTitle", resourceCulture);
+            }
+        }
+        
+        public static string pointTagStr {
+            get {
+                return ResourceManager.GetString("pointTagStr", resourceCulture);
+            }
+        }
+        
+        public static string xPx {
+            get {
+                return ResourceManager.GetString("xPx", resourceCulture);
+            }
+        }
+        
+        public static string yPx {
+            get {
+                return ResourceManager.GetString("yPx", resourceCulture);
+            }
+        }
+        
+        public static string xMm {
+            get {
+                return ResourceManager.GetString("xMm", resourceCulture);
+            }
+        }
+        
+        public static string yMm {
+            get {
+                return ResourceManager.GetString("yMm", resourceCulture);
+            }
+        }
+        
+        public static string stereoCalibrationForLargeObjectTitle {
+            get {
+                return ResourceManager.GetString("stereoCalibrationForLargeObjectTitle", resourceCulture);
+            }
+        }
+        
+        public static string loadLeftCalibration {
+            get {
+                return ResourceManager.GetString("loadLeftCalibration", resourceCulture);
+            }
+        }
+        
+        public static string loadRightCalibration {
+            get {
+                return ResourceManager.GetString("loadRightCalibration", resourceCulture);
+            }
+        }
+        
+        public static string addMarkersByClick {
+            get {
+                return ResourceManager.GetString("addMarkersByClick", resourceCulture);
+            }
+        }
+        
+        public static string detectMarkers {
+            get {
+                return ResourceManager.GetString("detectMarkers", resourceCulture);
+            }
+        }
+        
+        public static string detectionSettings {
+            get {
+                return ResourceManager.GetString("detectionSettings", resourceCulture);
+            }
+        }
+        
+        public static string clearMarkers {
+            get {
+                return ResourceManager.GetString("clearMarkers", resourceCulture);
+            }
+        }
+        
+        public static string calibrateAndApply {
+            get {
+                return ResourceManager.GetString("calibrateAndApply", resourceCulture);
+            }
+        }
+        
+        public static string notLoadedStr {
+            get {
+                return ResourceManager.GetString("notLoadedStr", resourceCulture);
+            }
+        }
     }
 }
