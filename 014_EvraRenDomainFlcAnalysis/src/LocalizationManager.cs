@@ -15,7 +15,7 @@ namespace EvraRen.Domain.FlcAnalysis
         {
             // Returns whatever the resource manager gives for the key under the current UI
             // culture; an unknown key is not checked here.
-            return FlcAnalysis.ResourceManager.GetString(key);
+            return Properties.FlcAnalysis.ResourceManager.GetString(key);
         }
     }
 }

@@ -8,6 +8,8 @@ using EvraRen.Domain.DataTypes.Primitives;
 namespace EvraRen.Domain.FlcAnalysis.Repository
 {
     [DataContract]
+    [KnownType(typeof(SelectedPath))]
+    [KnownType(typeof(SelectedPoint))]
     public class FlcStorage : IFlcPathInfo, IPathInfo, IReadOnlyFlcStorage
     {
         #region Private Variables
@@ -18,6 +20,7 @@ namespace EvraRen.Domain.FlcAnalysis.Repository
         [DataMember(Name = "CrackLine", EmitDefaultValue = false)]
         private DoubleLine _crackLine;
 
+        [DataMember(Name = "SelectedPaths", EmitDefaultValue = false)]
         private ISelectedPath[] _selectedPaths;
 
         #endregion
