@@ -12,13 +12,13 @@ namespace EvraRen.Domain.FlcAnalysis.Tests
     {
         /// <summary>
         /// A uniaxial section (minor = -major / 2) every 0.5 mm over 0..24 mm: outside the neck the major strain is
-        /// 1 / (4 + 0.05 (x - 12)^2), which an inverse quadratic fits exactly; a tent-shaped neck of height 0.15
-        /// rises over |x - 12| &lt; 3 mm.
+        /// 1 / (1 / <paramref name="peak"/> + 0.05 (x - 12)^2), which an inverse quadratic fits exactly; a tent-shaped
+        /// neck of height 0.15 rises over |x - 12| &lt; 3 mm. The FLC point is (peak, -peak / 2).
         /// </summary>
-        internal static FlcCrossSectionData MakeNeckedSection(double neckHeight = 0.15)
+        internal static FlcCrossSectionData MakeNeckedSection(double peak = 0.25)
         {
             var positions = Enumerable.Range(0, 49).Select(i => i * 0.5).ToList();
-            var major = positions.Select(x => (double?)(1 / (4 + 0.05 * (x - 12) * (x - 12)) + neckHeight * Math.Max(0, 1 - Math.Abs(x - 12) / 3))).ToList();
+            var major = positions.Select(x => (double?)(1 / (1 / peak + 0.05 * (x - 12) * (x - 12)) + 0.15 * Math.Max(0, 1 - Math.Abs(x - 12) / 3))).ToList();
             var minor = major.Select(e1 => -e1 / 2).ToList();
             return new FlcCrossSectionData(positions, major, minor);
         }

@@ -8,8 +8,6 @@ using EvraRen.Domain.DataTypes.Primitives;
 namespace EvraRen.Domain.FlcAnalysis.Repository
 {
     [DataContract]
-    [KnownType(typeof(SelectedPath))]
-    [KnownType(typeof(SelectedPoint))]
     public class FlcStorage : IFlcPathInfo, IPathInfo, IReadOnlyFlcStorage
     {
         #region Private Variables
