@@ -6,7 +6,7 @@ using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Utilities.DomainTools;
-using UiTestManager;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 
 namespace EvraRen.Presenter.Base.Services.IO {
 	public class DigitalOutputService : IoServiceBase<DigitalOutputServiceParameters>, IRunnableService {
@@ -96,7 +96,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 			// Values stored under this service id as another type are skipped without sending
 			// anything.
 			if (genericServiceValues != null) {
-				GraphFrameData row = ProjectStorageOrNull.GetGraphData(e.Index, Domain.Repository.ExternalDataBackstopType.AsIs);
+				GraphFrameData row = ProjectStorageOrNull.GetGraphData(e.Index, Domain.Repository.ExternalDataBackstopType.None);
 				if (genericServiceValues.SendAll) {
 					SendAllValues(row);
 				} else

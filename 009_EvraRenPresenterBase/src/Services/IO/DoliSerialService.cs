@@ -12,7 +12,7 @@ using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using UiTestManager;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 using Convert = System.Convert;
 
 namespace EvraRen.Presenter.Base.Services.IO {
@@ -243,7 +243,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
 				for (var i = 0; i < values.Length; i++) {
 					string id = values[i].ToString();
 					if (!string.IsNullOrEmpty(id)) {
-						GraphDataUnitBase gdu = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.AsIs).GetEnabledGraphDataUnit(id);
+						GraphDataUnitBase gdu = ProjectStorageOrNull.GetGraphData(e.Index, ExternalDataBackstopType.None).GetEnabledGraphDataUnit(id);
 						if (gdu != null) {
 							graphDataUnitArray[i] = gdu.DataValue;
 						}
