@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using EvraRen.Domain.DataTypes.GraphData;
-using EvraRen.Domain.Exports;
 using EvraRen.UI.Charts;
 using EvraRen.UI.Charts.Annotations;
 using EvraRen.UI.Charts.Common;

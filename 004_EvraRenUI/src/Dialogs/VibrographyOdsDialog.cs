@@ -78,7 +78,7 @@ namespace EvraRen.UI.Dialogs
             ColorScaleParameters cParams = SettingsLocator.Instance.GetSettings<PresentationSettings>().ColorScaleParameters;
             // The mesh overlay and the HUD share one texture, so the legend matches the mesh
             // colours.
-            CountedRef<ManagedTexture> colorScaleTexture =
+            OpenGLCanvasBase.CountedRef<ManagedTexture> colorScaleTexture =
                 OpenGLCanvasHelper.GetColorScaleTexture(
                     CommonUtils.GetSimpleColorScheme(cParams.LevelCount, 0.5, cParams.HueRange, cParams.ReverseColors));
 

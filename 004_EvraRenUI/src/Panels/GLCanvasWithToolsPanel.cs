@@ -1,6 +1,5 @@
 using EvraRen.Utilities;
 using EvraRen.Domain.Computation;
-using EvraRen.Domain.Computation.Distortion;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
@@ -19,7 +18,6 @@ using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Controls.Overlays;
 using EvraRen.UI.Properties;
-using EvraRen.Utilities.Extensions;
 using EvraRen.Utilities.DomainTools;
 using System;
 using System.Collections.Generic;

@@ -479,7 +479,7 @@ namespace EvraRen.UI.Panels
 		{
 			_colorScaleHud.Title = title.ReplaceCanvasUnfriendlyCharacters();
 			_colorScaleHud.Visible = !_hideColorScale && _valuesPresent && _polygonVisibility == PolygonVisibilityType.AreasOnly;
-			_colorScaleHud.RangeType = rangeType;
+			_colorScaleHud.RangeType = (ScaleRangeType)rangeType;
 			// The global range is widened to cover at least the minimum scale length. For example,
 			// a minimum of [-1,1] with a global range of [0,0.2] gives [-1,1].
 			_colorScaleHud.GlobalMin = Math.Min(minResolution.Min, globalRange.Min);
@@ -1049,7 +1049,7 @@ namespace EvraRen.UI.Panels
 		{
 			var customRange = new RangeF(e.MinValue, e.MaxValue);
 			// The hud is not updated here. The new range comes back through the presenter.
-			_presenter.Value.ChangeAreaColorScale(e.RangeType, customRange);
+			_presenter.Value.ChangeAreaColorScale((DataRangeType)e.RangeType, customRange);
 		}
 
 		#endregion Callbacks

@@ -14,7 +14,6 @@ using EvraRen.UI.Base;
 using EvraRen.UI.Base.Properties;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using EvraRen.UI.Panels.Base;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;

@@ -1,3 +1,4 @@
+using FontMercury.Sharp;
 namespace EvraRen.UI.Panels
 {
     partial class ProbesAndMarkers

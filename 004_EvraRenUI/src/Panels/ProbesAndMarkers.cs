@@ -11,8 +11,6 @@ using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Base;
 using EvraRen.UI.Base.Properties;
 using EvraRen.UI.Controls;
-using GroupBox = EvraRen.UI.Controls.GroupBox;
-using TabControl = EvraRen.UI.Controls.TabControl;
 using EvraRen.Domain.DataTypes.Primitives;
 
 namespace EvraRen.UI.Panels

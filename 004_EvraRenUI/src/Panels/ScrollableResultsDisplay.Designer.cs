@@ -10,7 +10,6 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.LicenseManager;
-using EvraRen.LicenseManager.Properties;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels;
 using EvraRen.Presenter.Panels.Views;

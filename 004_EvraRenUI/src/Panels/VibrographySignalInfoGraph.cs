@@ -10,7 +10,6 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Vibrography;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Windows;

@@ -5,7 +5,6 @@ using FontMercury.Sharp;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.DataTypes.SubsystemCounters;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Windows;

@@ -15,7 +15,6 @@ using Sobriety.Geometry;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Settings.ExportParameters;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.DataTypes;

@@ -6,7 +6,6 @@ using EvraRen.UI.Base;
 using EvraRen.UI.Base.Panels;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using Sobriety.Geometry.Types;
 
 namespace EvraRen.UI.Windows
 {

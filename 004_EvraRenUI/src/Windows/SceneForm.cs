@@ -1,5 +1,4 @@
 using FontMercury.Sharp;
-using EvraRen.Domain.ReferenceData;
 using EvraRen.Domain.Repository;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
@@ -13,7 +12,6 @@ using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Panels;
 using EvraRen.UI.Properties;
 using EvraRen.Domain.Computation.Computers;
-using StereoCalibration;
 using System;
 using System.Drawing;
 using System.Linq;

@@ -7,7 +7,6 @@ using EvraRen.UI.Base;
 using EvraRen.UI.Panels;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using Sobriety.Geometry.Types;
 
 namespace EvraRen.UI.Windows
 {

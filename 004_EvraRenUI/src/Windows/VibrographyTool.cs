@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
-using EvraRen.Domain.DataTypes.Platform;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Vibrography;
 using EvraRen.Presenter.Base;

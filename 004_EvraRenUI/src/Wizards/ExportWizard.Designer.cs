@@ -13,7 +13,6 @@ using EvraRen.Domain.DataTypes.Settings.ExportParameters;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using EvraRen.UI.Extensions;
 using EvraRen.UI.Panels;
 using EvraRen.UI.Properties;
 using DigitalImageCorrelation.IO;

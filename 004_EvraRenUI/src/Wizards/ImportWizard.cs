@@ -2,8 +2,6 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using EvraRen.UI.Controls.File_Browsers;
-using EvraRen.UI.Wizards.Base;
 using EvraRen.Utilities;
 using System;
 using System.Windows.Forms;

@@ -142,7 +142,7 @@ namespace EvraRen.UI.Controls.Overlays {
             }
         }
 
-        public void SetColorScale(CountedRef<ManagedTexture> texture) {
+        public void SetColorScale(OpenGLCanvasBase.CountedRef<ManagedTexture> texture) {
             _overlay.ColorScaleTexture = texture;
             if( _circularScaleHud != null) _circularScaleHud.ColorScaleTexture = texture;
             if( _linearScaleHud != null) _linearScaleHud.ColorScaleTexture = texture;

@@ -8,7 +8,6 @@ using EvraRen.Domain.Repository.Import;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Wizards.Views;
 using EvraRen.UI.Base.Properties;
-using EvraRen.UI.Controls.PropertyGrid;
 using EvraRen.UI.Properties;
 
 namespace EvraRen.UI.Wizards.Controls

@@ -8,7 +8,6 @@ using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Properties;
-using LegacyResX = EvraRen.UI.Base.Properties.Resources;
 using UiStrings = EvraRen.UI.Properties.UiStrings;
 
 namespace EvraRen.UI.Wizards.Controls
