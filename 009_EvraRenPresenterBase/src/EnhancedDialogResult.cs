@@ -14,6 +14,7 @@ namespace EvraRen.Presenter.Base
         Yes = 6,
         No = 7,
         YesToAll = 8,
-        Never = 9
+        Never = 9,
+        DuplicateName = 10
     }
 }

@@ -142,7 +142,7 @@ namespace EvraRen.UI.Dialogs
 
       public EnhancedDialogResult ShowModal()
       {
-         return ShowDialog();
+         return (EnhancedDialogResult)ShowDialog();
       }
 
       protected override void Dispose(bool disposing)

@@ -85,7 +85,7 @@ namespace EvraRen.UI.Dialogs
             }
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #endregion
 

@@ -110,7 +110,7 @@ namespace EvraRen.UI.Dialogs
  
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
 
         #region IWindowView Members

@@ -94,7 +94,7 @@ namespace EvraRen.UI.Dialogs
         #region ICopyProjectDialog Members
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public ICursorManager CursorManager

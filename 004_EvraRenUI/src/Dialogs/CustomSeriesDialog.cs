@@ -58,7 +58,7 @@ namespace EvraRen.UI.Dialogs
 
 		public EnhancedDialogResult ShowModal()
 		{
-			return ShowDialog();
+			return (EnhancedDialogResult)ShowDialog();
 		}
 
 		public ICursorManager CursorManager => _cursorManager ?? (_cursorManager = new CursorManager(this));

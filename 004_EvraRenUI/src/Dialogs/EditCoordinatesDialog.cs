@@ -103,7 +103,7 @@ namespace EvraRen.UI.Dialogs
             };
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #endregion
 

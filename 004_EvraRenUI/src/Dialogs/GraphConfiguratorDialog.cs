@@ -220,7 +220,7 @@ namespace EvraRen.UI.Dialogs
         {
             if (IsPresetChanged())
             {
-                EnhancedDialogResult res = EnhancedDialogResult.OK;
+                EnhancedDialogResult res = EnhancedDialogResult.Ok;
                 if (_selectedPreset != null && _selectedPreset.IsReadOnly)
                 {
                     _presenter.Value.MessageReporter.ReportWarning(UiStrings.graphConfiguratorReadOnlyPresetModificationCannotBeSaved);
@@ -231,7 +231,7 @@ namespace EvraRen.UI.Dialogs
                 }
                 // For a read-only preset the warning replaces the question, so res stays OK and
                 // the update call still runs.
-                if (res == EnhancedDialogResult.YES || res == EnhancedDialogResult.OK)
+                if (res == EnhancedDialogResult.Yes || res == EnhancedDialogResult.Ok)
                 {
                     //calling update changes even if the preset is readonly makes sure we wont try to save it
                     _presenter.Value.UpdateAndSaveChangesIfEditable(_selectedPreset, GetEditedPreset());

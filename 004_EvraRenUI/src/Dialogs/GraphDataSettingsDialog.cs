@@ -84,7 +84,7 @@ namespace EvraRen.UI.Dialogs
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public ICursorManager CursorManager

@@ -30,7 +30,7 @@ namespace EvraRen.UI.Dialogs {
         }
         public MarkerDetectionParameters ModalData { get; set; }
         public EnhancedDialogResult ShowModal() {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         private void InitComboboxes() {

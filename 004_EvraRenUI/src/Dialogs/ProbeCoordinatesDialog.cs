@@ -139,7 +139,7 @@ namespace EvraRen.UI.Dialogs
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace EvraRen.UI.Dialogs
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         #endregion

@@ -94,7 +94,7 @@ namespace EvraRen.UI.Dialogs
         {
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #region IWindowView Members
 

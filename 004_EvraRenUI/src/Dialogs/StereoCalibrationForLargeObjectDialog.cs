@@ -155,7 +155,7 @@ namespace EvraRen.UI.Dialogs
             DialogResult = DialogResult.OK;
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #region IView Members
 

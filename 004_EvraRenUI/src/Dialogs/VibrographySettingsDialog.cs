@@ -46,7 +46,7 @@ namespace EvraRen.UI.Dialogs
         /// <returns>Result of the dialog</returns>
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         #endregion

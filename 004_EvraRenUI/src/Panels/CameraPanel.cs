@@ -542,15 +542,15 @@ namespace EvraRen.UI.Panels
             {
                 _startStopCamera.Text = cameraRunning ? (string)UiStrings.liveCameraStopStr : (string)UiStrings.liveCameraRunStr;
                 _startStopCamera.BackColor = cameraRunning ? Color.LightCoral : Color.SkyBlue;
-                _lightOnOff.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Lighting);
-                _shutterValue.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Shutter);
-                _shutterUnit.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Shutter);
+                _lightOnOff.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Lights);
+                _shutterValue.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.ShutterMs);
+                _shutterUnit.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.ShutterMs);
                 _autoShutterChb.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.AutoShutter);
-                _gainISO.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Gain);
+                _gainISO.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.GainIso);
                 _autoGainChb.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.AutoGain);
                 _highSnr.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.HighSnr);
-                _cameraConfiguration.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.CameraOptions);
-                _aoiContextMenu.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Aoi);
+                _cameraConfiguration.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.ConfigurationDialog);
+                _aoiContextMenu.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.AoiPosition);
                 // Without AOI support, selection falls back to the image AOI item.
                 if (!_aoiContextMenu.Enabled)
                 {

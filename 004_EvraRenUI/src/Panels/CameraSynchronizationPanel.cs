@@ -109,7 +109,7 @@ public class CameraSynchronizationPanel : UserControl, ICameraSynchronizationVie
             return new CameraSyncParameters
             {
                 MasterCameraId = masterCameraId,
-                Mode = (CameraSyncMode)(_syncModeCmb.SelectedItem ?? CameraSyncMode.NotUsed)
+                Mode = (CameraSyncMode)(_syncModeCmb.SelectedItem ?? CameraSyncMode.None)
             };
         }
         set
@@ -190,7 +190,7 @@ public class CameraSynchronizationPanel : UserControl, ICameraSynchronizationVie
 
     /// <summary>
     /// While sync is on, mode and master are locked. The master choice applies only to
-    /// OfflineMasterRequested.
+    /// master/slave sync (MasterSlave).
     /// </summary>
     private void EnableUiControls()
     {
@@ -198,7 +198,7 @@ public class CameraSynchronizationPanel : UserControl, ICameraSynchronizationVie
         // The null check must come first, because unboxing a null SelectedItem would throw.
         _masterCameraCmb.Enabled = !_cameraSync.Checked
                                    && _syncModeCmb.SelectedItem != null
-                                   && (CameraSyncMode)_syncModeCmb.SelectedItem == CameraSyncMode.OfflineMasterRequested;
+                                   && (CameraSyncMode)_syncModeCmb.SelectedItem == CameraSyncMode.MasterSlave;
     }
 
     #endregion ////////////////////////////////////

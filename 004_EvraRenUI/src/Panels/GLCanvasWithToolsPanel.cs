@@ -689,7 +689,7 @@ namespace EvraRen.UI.Panels
             SuspendLayout();
 
             var isMono = Id.SceneType.IsMono();
-            var isThermalDeformed = Id.ProjectType == ProjectType.DthermalDig && Id.IsCameraOrSceneThermal;
+            var isThermalDeformed = Id.ProjectType == ProjectType.ThermalCalibration && Id.IsCameraOrSceneThermal;
             // Restricted UI access hides every tool button when the system settings ask for it.
             var isToolsPanelManipulationRestricted = RegistrationManager.Instance.IsUiAccessRestricted &&
                                                      EvraRen.UI.Base.Properties.Settings.Default.SystemParameters.RestrictedAccessParameters.HideCameraToolsPanel;
@@ -697,7 +697,7 @@ namespace EvraRen.UI.Panels
             _showOpticalAxis.Visible = !isToolsPanelManipulationRestricted;
 
             // The coordinate system button is not offered for stitched stereo scenes or thermal
-            // deformation projects.
+            // cameras of thermal calibration projects.
             _showCoordSystemBtn.Visible = Id.SceneType != SceneGroupConfigType.StitchedStereo &&
                                           !isThermalDeformed &&
                                           !isToolsPanelManipulationRestricted;
@@ -1289,14 +1289,14 @@ namespace EvraRen.UI.Panels
 
                                            // A default calibration probe or line is created only
                                            // for the first camera, only in a project, and only
-                                           // while the AOI selection is hidden. Deform projects
+                                           // while the AOI selection is hidden. Extensometer calibration projects
                                            // and thermal cameras get a probe (the last argument
                                            // tells which); all others get a line.
                                            if ( Id.CamStorageIndex == 0 &&
                                                 Id.ProjectType != ProjectType.None &&
                                                 !_aoiOverlay.Visible )
                                            {
-                                               if (Id.ProjectType == ProjectType.Deform)
+                                               if (Id.ProjectType == ProjectType.ExtensometerCalibration)
                                                {
                                                    _calibrationProbesOverlay.InitCalibrationProbeIfNecessary(frame.Width, frame.Height, false);
                                                }

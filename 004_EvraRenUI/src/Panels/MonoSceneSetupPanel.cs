@@ -98,12 +98,12 @@ namespace EvraRen.UI.Panels
 		public void Reinitialize(IPresenterFactory factory)
 		{
 			_presenter = factory.CreatePresenter<MonoSceneSetupPanelPresenter>();
-			// The separator shows only outside embedded results, and only when a calibration or
+			// The separator shows only outside extensometer calibration projects, and only when a calibration or
 			// thermal button can appear below it.
-			_toolStripSeparator.Visible = Id.ProjectType != ProjectType.EmbeddedResults &&
+			_toolStripSeparator.Visible = Id.ProjectType != ProjectType.ExtensometerCalibration &&
 				(_extensometerCalibrationAllowed || Id.IsCameraOrSceneThermal);
 
-			_loadThermalBtn.Visible = Id.ProjectType != ProjectType.EmbeddedResults && Id.IsCameraOrSceneThermal;
+			_loadThermalBtn.Visible = Id.ProjectType != ProjectType.ExtensometerCalibration && Id.IsCameraOrSceneThermal;
 		}
 
 		public void ReleaseResources()
@@ -139,7 +139,7 @@ namespace EvraRen.UI.Panels
 
 			Link?.RunBlocking(() =>
 			                  {
-				                  var visible = Id.ProjectType != ProjectType.EmbeddedResults;
+				                  var visible = Id.ProjectType != ProjectType.ExtensometerCalibration;
 				                  // At most one of load or unload is visible, chosen by whether a
 				                  // calibration is active.
 				                  _loadCalibrationBtn.Visible = visible && _extensometerCalibrationAllowed &&
@@ -181,7 +181,7 @@ namespace EvraRen.UI.Panels
 					CoordinateSystem.ChangeDistanceMm((double)((NumericUpDown)sender).Value, ScaleFactorDistanceChangedSource.ControlKeyUp);
 				else
 					CoordinateSystem.ChangeDistanceMm((double)_distanceNud.Value,
-						ScaleFactorDistanceChangedSource.CoordinateSystemDistanceInputFocusLost);
+						ScaleFactorDistanceChangedSource.CoordinateSystem2DChange);
 
 				// Zero is passed on first, then replaced by 0.001. That assignment re-enters this
 				// handler.
@@ -189,7 +189,7 @@ namespace EvraRen.UI.Panels
 					_distanceNud.Value = 0.001M;
 				// After a reset, the next change takes the focus-lost path unless the source is
 				// set again.
-				CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.NotApplicable;
+				CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.Undefined;
 			}
 		}
 

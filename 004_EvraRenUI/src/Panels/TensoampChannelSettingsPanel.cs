@@ -99,10 +99,10 @@ namespace EvraRen.UI.Panels
         /// </summary>
         private void UpdateBridgeSensitivity()
         {
-            if (SelectedGauge != GaugeType.Semiconductor)
+            if (SelectedGauge != GaugeType.General)
             {
-                // For HighElongation the range is scaled by 10000 before use.
-                var factor = ((GaugeType)_gaugeType.SelectedItem) == GaugeType.HighElongation ? 10000 : 1;
+                // For a percentage gauge the range is scaled by 10000 (1 % = 10000 µε) before use.
+                var factor = ((GaugeType)_gaugeType.SelectedItem) == GaugeType.StrainGaugePercentage ? 10000 : 1;
                 var range = _range.Value * factor;
                 // Example: range 4000 with gauge factor 2 gives 2.5 × 4000 × 2 / 1000 = 20 mV.
                 _bridgeSensitivityMV.SetValueSafely(2.5M * range * _gaugeFactor.Value / 1000);
@@ -116,7 +116,7 @@ namespace EvraRen.UI.Panels
 
         private void OnGaugeTypeChange()
         {
-            bool disableValues = SelectedGauge == GaugeType.Semiconductor;
+            bool disableValues = SelectedGauge == GaugeType.General;
 
             if (disableValues)
             {

@@ -108,8 +108,8 @@ namespace EvraRen.UI.Panels
             // LICENSING
 		    ILicenseMapper license = RegistrationManager.Instance.CurrentMapper;
             // The area cross-section tool appears only when the AdvancedTools licence feature is
-            // present and the project type is DIC. This is re-evaluated on every Reinitialize.
-            _areaSectionBtn.Visible = license.GetFeatureBool(LicensedFeature.AdvancedTools) && Id.ProjectType == ProjectType.DIC;
+            // present and the project is a measurement. This is re-evaluated on every Reinitialize.
+            _areaSectionBtn.Visible = license.GetFeatureBool(LicensedFeature.AdvancedTools) && Id.ProjectType == ProjectType.Measurement;
 
 		}
 
@@ -249,13 +249,13 @@ namespace EvraRen.UI.Panels
 		        // signal source for scale factor change
                 if (LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource != ScaleFactorDistanceChangedSource.ExportController && 
                     LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource != ScaleFactorDistanceChangedSource.LoadScene || 
-                    LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource == ScaleFactorDistanceChangedSource.None)
+                    LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource == ScaleFactorDistanceChangedSource.Undefined)
                 {
                     // Values typed or spun here are tagged as coming from the project UI. A
                     // pending ExportController or LoadScene source is kept, so those loads are not
                     // treated as user edits.
                     LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource =
-                        ScaleFactorDistanceChangedSource.ProjectUI;
+                        ScaleFactorDistanceChangedSource.ScaleCaliperNudChange;
                 }
                 
                 // check distance zero value
@@ -274,7 +274,7 @@ namespace EvraRen.UI.Panels
                         LinesOverlay.OnScaleChanged((double)_distanceNud.Value, LinesOverlay.CoordinateSystem.OldScaleCaliperDistanceMm, LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource);
 
                         LinesOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource =
-                            ScaleFactorDistanceChangedSource.None;
+                            ScaleFactorDistanceChangedSource.Undefined;
                     }
                     
                     RefreshScaleCaliperDetails();

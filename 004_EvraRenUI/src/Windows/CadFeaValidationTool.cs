@@ -121,7 +121,7 @@ namespace EvraRen.UI.Windows
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         private ICursorManager _cursorManager;

@@ -251,7 +251,7 @@ namespace EvraRen.UI.Windows
 
 		public EnhancedDialogResult ShowModal()
 		{
-			return ShowDialog();
+			return (EnhancedDialogResult)ShowDialog();
 		}
 
 		#endregion Implementation of I<Type>View

@@ -715,7 +715,7 @@ namespace EvraRen.UI.Windows
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public void DisplayImage(CountedRef<CameraFrameData> frameRef)

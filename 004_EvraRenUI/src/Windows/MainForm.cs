@@ -493,19 +493,19 @@ namespace EvraRen.UI.Windows
 			#region File menu
 
 			_newRealtimeProjectMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealTimeProject));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeMeasurement));
 			_newExtensometerCalibMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ExtensometerCalibration));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeExtensometerCalibration));
 			_newThermalCalibMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ThermalCalibration));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeThermalCalibration));
 			_newFromExistingImagesMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.Images));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingImages));
 			_newFromVideoMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.Video));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingVideos));
 			_newFromExistingProjectMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ExistingProject));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingProject));
 			_newTestingMachineMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.TestingMachine));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.TestingMachineController));
 
 			_loadProjectMenuItem.Click += (s, e) => LoadExistingProject();
 			
@@ -1767,7 +1767,7 @@ namespace EvraRen.UI.Windows
 					case Keys.N:
 						if (_newProjectMenuItem.Enabled)
 						{
-							CreateNewProject(NewProjectType.RealTimeProject);
+							CreateNewProject(NewProjectType.RealtimeMeasurement);
 						}
 						break;
 					case Keys.O:
@@ -2371,7 +2371,7 @@ namespace EvraRen.UI.Windows
 			resources.ApplyResources(this._cameraSyncPanel, "_cameraSyncPanel");
 			cameraSyncParameters1.MasterCameraId = "";
 			cameraSyncParameters1.Mode =
-				EvraRen.Domain.Cameras.CameraTypes.CameraSyncMode.FreeRun;
+				EvraRen.Domain.Cameras.CameraTypes.CameraSyncMode.None;
 			this._cameraSyncPanel.CameraSyncParameters = cameraSyncParameters1;
 			this._cameraSyncPanel.Id = null;
 			this._cameraSyncPanel.Link = null;

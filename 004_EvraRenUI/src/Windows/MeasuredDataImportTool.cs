@@ -148,7 +148,7 @@ namespace EvraRen.UI.Windows
 
         public EnhancedDialogResult ShowModal()
         {
-            return this.ShowDialog();
+            return (EnhancedDialogResult)this.ShowDialog();
         }
 
         public void SetActiveSeriesIndex(int value)

@@ -40,8 +40,8 @@ namespace EvraRen.UI.Windows
 				factory.CreatePresenter<MonoSceneAoiPresenter, SceneAoiPresenter>();
 
 			_dockContainer.SetAlwaysShowTabs(false);
-			// Shown only for a thermal camera or scene in a Long project.
-			_thermalCalibrationStatus.Visible = Id.IsCameraOrSceneThermal && Id.ProjectType == ProjectType.Long;
+			// Shown only for a thermal camera or scene in a measurement project.
+			_thermalCalibrationStatus.Visible = Id.IsCameraOrSceneThermal && Id.ProjectType == ProjectType.Measurement;
 			base.Reinitialize(factory);
 		}
 
@@ -77,22 +77,22 @@ namespace EvraRen.UI.Windows
 		{
 			Link?.RunBlocking(() =>
 			{
-				// NotApplicable hides the label. No case below matches it, so colour and text keep
+				// Unknown hides the label. No case below matches it, so colour and text keep
 				// their last values.
-				_coordinateSystemStatus.Visible = status != CoordinateSystem2DStatus.NotApplicable;
+				_coordinateSystemStatus.Visible = status != CoordinateSystem2DStatus.Unknown;
 
 				switch (status)
 				{
-					case CoordinateSystem2DStatus.NotCalibratedCalculated:
-					case CoordinateSystem2DStatus.NotCalibratedManual:
+					case CoordinateSystem2DStatus.Default:
+					case CoordinateSystem2DStatus.Scaled:
 						_coordinateSystemStatus.BackColor = System.Drawing.Color.LightCoral;
 						_coordinateSystemStatus.Text = Properties.UiStrings.coordinateSystemNotCalibratedStr;
 						break;
-					case CoordinateSystem2DStatus.CalibratedManual:
+					case CoordinateSystem2DStatus.Manual:
 						_coordinateSystemStatus.BackColor = System.Drawing.Color.DarkOrange;
 						_coordinateSystemStatus.Text = Properties.UiStrings.coordinateSystemManualStr;
 						break;
-					case CoordinateSystem2DStatus.CalibratedCalculated:
+					case CoordinateSystem2DStatus.Calibrated:
 						_coordinateSystemStatus.BackColor = System.Drawing.Color.DarkSeaGreen;
 						_coordinateSystemStatus.Text = Properties.UiStrings.coordinateSystemCalibratedStr;
 						break;

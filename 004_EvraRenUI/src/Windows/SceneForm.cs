@@ -271,12 +271,13 @@ namespace EvraRen.UI.Windows {
         protected override void OnDragEnter(DragEventArgs drgevent) {
             base.OnDragEnter(drgevent);
 
-            // Drops are accepted only for Single projects or while no extensometer calibration is
-            // valid, and never for a thermal stereo scene. A Standard project with a valid
+            // Drops are accepted only for extensometer calibration projects or while no extensometer
+            // calibration is valid, and never for a thermal camera of a thermal calibration project. A
+            // measurement project with a valid
             // extensometer calibration refuses the drop; otherwise the effect is Copy only when
             // file-drop data is offered.
-            if (Id.ProjectType == ProjectType.Single || !_extensometerCalibrationValid) {
-                if (Id.ProjectType != ProjectType.Stereo || !Id.IsCameraOrSceneThermal) {
+            if (Id.ProjectType == ProjectType.ExtensometerCalibration || !_extensometerCalibrationValid) {
+                if (Id.ProjectType != ProjectType.ThermalCalibration || !Id.IsCameraOrSceneThermal) {
                     drgevent.Effect = drgevent.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
                 }
             }
@@ -346,17 +347,17 @@ namespace EvraRen.UI.Windows {
         #endregion
 
         public virtual void Reinitialize(IPresenterFactory factory) {
-            var isThermalScene = Id.ProjectType == ProjectType.Stereo && Id.IsCameraOrSceneThermal;
-            // The extensometer status applies only to non-Single projects that are not thermal
-            // stereo and hold the licence. This narrows the licence-only visibility set in
+            var isThermalScene = Id.ProjectType == ProjectType.ThermalCalibration && Id.IsCameraOrSceneThermal;
+            // The extensometer status applies only outside extensometer calibration projects, not to a
+            // thermal camera of a thermal calibration project, and with the licence. This narrows the licence-only visibility set in
             // SetGuiBasedOnLicense.
-            _extensometerCalibrationApplicable = Id.ProjectType != ProjectType.Single && !isThermalScene &&
+            _extensometerCalibrationApplicable = Id.ProjectType != ProjectType.ExtensometerCalibration && !isThermalScene &&
                                                  RegistrationManager.Instance.CurrentMapper.GetFeatureBool(LicensedFeature.Extensometer);
             _extensometerCalibrationStatus.Visible = _extensometerCalibrationApplicable;
 
-            // Probes and group operations are enabled only for Standard projects. A thermal stereo
-            // scene also disables setup, tools and parameters and hides the status strip.
-            _probesGroup.Enabled = _groupOperationsGroup.Enabled = Id.ProjectType == ProjectType.Standard;
+            // Probes and group operations are enabled only for measurement projects. A thermal camera
+            // of a thermal calibration project also disables setup, tools and parameters and hides the status strip.
+            _probesGroup.Enabled = _groupOperationsGroup.Enabled = Id.ProjectType == ProjectType.Measurement;
             _monoSceneSetupGroup.Enabled = _stereoSceneSetupGroup.Enabled = _toolsGroup.Enabled = _parametersGroup.Enabled = _statusStrip.Visible = !isThermalScene;
             UpdateVisibilityOfPanels();
         }

@@ -58,7 +58,7 @@ namespace EvraRen.UI.Windows
             WindowState = FormWindowState.Maximized;
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #region IView properties
 
@@ -122,11 +122,11 @@ namespace EvraRen.UI.Windows
                 // requested, so they match the new FFT.
                 if (_vibrographyGraphs.IsPowerAndEnergyDataRequested)
                 {
-                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.PowerAndEnergy);
+                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.SpectralDensity);
                 }
                 if (_vibrographyGraphs.IsOctaveAnalysisEnabled)
                 {
-                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.OctaveAnalysis);
+                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.OctaveBandsSpectrum);
                 }
             }
             // This also runs for empty results, so the picker and the ODS button reflect whether
@@ -270,8 +270,8 @@ namespace EvraRen.UI.Windows
             _vibrographyCanvases.RefreshCanvases();
         });
 
-        private void VibrographyGraphs_PowerAndEnergyDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.PowerAndEnergy);
-        private void VibrographyGraphs_OctaveAnalysisDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.OctaveAnalysis);
+        private void VibrographyGraphs_PowerAndEnergyDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.SpectralDensity);
+        private void VibrographyGraphs_OctaveAnalysisDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.OctaveBandsSpectrum);
 
         private void SpectralDataRequested(SpectrumType type) => Link.RunEventHandler(() =>
         {

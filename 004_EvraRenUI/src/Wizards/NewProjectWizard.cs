@@ -120,7 +120,7 @@ namespace EvraRen.UI.Wizards
 
         private void CameraLayoutSelector_CameraLayoutChanged(object sender, EventArgs e)
         {
-            var app = ProjectType == NewProjectType.LiveImageBased || ProjectType == NewProjectType.LiveDic;
+            var app = ProjectType == NewProjectType.RealtimeExtensometerCalibration || ProjectType == NewProjectType.RealtimeMeasurement;
 
             if (app)
             {
@@ -145,9 +145,9 @@ namespace EvraRen.UI.Wizards
                 throw new InvalidOperationException("Wizard must be initialized. Call Initialize() method firstly.");
             }
 
-            bool app = ProjectType == NewProjectType.OfflineCameraBased ||
-                       ProjectType == NewProjectType.OfflineImageBased ||
-                       ProjectType == NewProjectType.OfflineDic;
+            bool app = ProjectType == NewProjectType.FromExistingVideos ||
+                       ProjectType == NewProjectType.FromExistingImages ||
+                       ProjectType == NewProjectType.FromExistingProject;
 
             _cameraLayoutPage.NextPage = app ? _timestampPage : _blockingCamerasPage;
         }
@@ -213,7 +213,7 @@ namespace EvraRen.UI.Wizards
 
         private bool ValidateThermalCalibrationSetup()
         {
-            if (ProjectType != NewProjectType.ThermalCalibration || _availableCameraSetOrNull == null)
+            if (ProjectType != NewProjectType.RealtimeThermalCalibration || _availableCameraSetOrNull == null)
             {
                 return true;
             }
@@ -661,7 +661,7 @@ namespace EvraRen.UI.Wizards
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public void Initialize(IOpenedCameraSet cameraSet, NewProjectType projectType, IHeartBeatProvider beatProvider, IMessageReporter messageReporter)
@@ -680,7 +680,7 @@ namespace EvraRen.UI.Wizards
             _timestampSelector.MessageReporter = messageReporter;
             _cameraLayoutSelector.MessageReporter = messageReporter;
 
-            if (projectType == NewProjectType.TestingMachine)
+            if (projectType == NewProjectType.TestingMachineController)
             {
                 throw new NotSupportedException("NewProjectWizard does not support TestingMachineController project type.");
             }
@@ -738,10 +738,10 @@ namespace EvraRen.UI.Wizards
         {
             get
             {
-                return ProjectType == NewProjectType.LiveImageBased ||
-                       ProjectType == NewProjectType.LiveDic ||
-                       ProjectType == NewProjectType.ThermalCalibration ||
-                       ProjectType == NewProjectType.TestingMachine;
+                return ProjectType == NewProjectType.RealtimeExtensometerCalibration ||
+                       ProjectType == NewProjectType.RealtimeMeasurement ||
+                       ProjectType == NewProjectType.RealtimeThermalCalibration ||
+                       ProjectType == NewProjectType.TestingMachineController;
             }
         }
 

@@ -80,9 +80,9 @@ namespace EvraRen.UI.Wizards.Controls {
         internal void SetProjectType(NewProjectType projectType) {
             // The import panel is shown only for the three import project types. The project type
             // is forwarded in every case.
-            _importCameraPanel.Visible = projectType == NewProjectType.Import2DTo3D || 
-                                         projectType == NewProjectType.ImportStereoTo3D ||
-                                         projectType == NewProjectType.ImportDicToDimETrack;
+            _importCameraPanel.Visible = projectType == NewProjectType.FromExistingImages || 
+                                         projectType == NewProjectType.FromExistingVideos ||
+                                         projectType == NewProjectType.FromExistingProject;
             _importCameraPanel.SetProjectType(projectType);
         }
 

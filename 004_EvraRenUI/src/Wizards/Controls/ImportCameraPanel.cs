@@ -19,7 +19,7 @@ namespace EvraRen.UI.Wizards.Controls
     /// </summary>
     public class ImportCameraPanel : UserControl
     {
-        private NewProjectType _projectType = NewProjectType.ExistingFile;
+        private NewProjectType _projectType = NewProjectType.FromExistingImages;
         private string _inputFiles;
 
         public ImportCameraPanel()
@@ -50,12 +50,12 @@ namespace EvraRen.UI.Wizards.Controls
         {
             this._projectType = projectType;
 
-            var isVideoFile = _projectType == NewProjectType.ExistingVideoFile;
+            var isVideoFile = _projectType == NewProjectType.FromExistingVideos;
 
             _copyImagesChb.Checked = isVideoFile;
             _copyImagesChb.Enabled = !isVideoFile;
 
-            _selectSpecificImagesChb.Visible = _projectType == NewProjectType.ExistingFile;
+            _selectSpecificImagesChb.Visible = _projectType == NewProjectType.FromExistingImages;
         }
 
         private void RegisterUiEvents()
@@ -69,13 +69,13 @@ namespace EvraRen.UI.Wizards.Controls
         /// </summary>
         private void BrowseImportedData_Click(object sender, EventArgs e)
         {
-            if (_projectType == NewProjectType.ExistingFile)
+            if (_projectType == NewProjectType.FromExistingImages)
             {
                 _inputFiles = _selectSpecificImagesChb.Checked ? BrowseImageFiles() : BrowseImageFolder();
             }
-            else if (_projectType == NewProjectType.ExistingVideoFile)
+            else if (_projectType == NewProjectType.FromExistingVideos)
                 _inputFiles = BrowseVideoFile();
-            else if (_projectType == NewProjectType.ExistingProject)
+            else if (_projectType == NewProjectType.FromExistingProject)
                 _inputFiles = BrowseMercuryProject();
             else
                 throw new NotSupportedException("Only project from existing file(s) are supported.");
@@ -139,7 +139,7 @@ namespace EvraRen.UI.Wizards.Controls
         private void AddNewCamera()
         {
             string imageOrVideoPath;
-            if (_projectType == NewProjectType.ExistingFile)
+            if (_projectType == NewProjectType.FromExistingImages)
             {
                 imageOrVideoPath = _inputFiles;
                 // The preview is the first listed path: "a.jpg\r\nb.jpg" gives "a.jpg", and a
@@ -149,12 +149,12 @@ namespace EvraRen.UI.Wizards.Controls
                 NewCameraImported?.Invoke(this, new NewCameraImportedEventArgs(imageOrVideoPath, _inputFiles, false));
                
             }
-            else if (_projectType == NewProjectType.ExistingVideoFile)
+            else if (_projectType == NewProjectType.FromExistingVideos)
             {
                 // A video has no preview image, and its frame count is not known yet.
                 NewCameraImported?.Invoke(this, new NewCameraImportedEventArgs(null, _inputFiles, true));
             }
-            else if (_projectType == NewProjectType.ExistingProject)
+            else if (_projectType == NewProjectType.FromExistingProject)
             {
                 var imagesOfAllCam = GetCameraImagesOfProjectFile();
                 // One camera without images rejects the whole project with a single warning, and
