@@ -7,10 +7,8 @@ using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Dialogs.Views;
-using EvraRen.Presenter.Exceptions;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Help;
 
 namespace EvraRen.Presenter.Dialogs
 {

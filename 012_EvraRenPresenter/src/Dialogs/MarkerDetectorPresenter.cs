@@ -3,7 +3,6 @@ using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Help;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities.DomainTools;
 using Direction = EvraRen.Domain.Computation.Trackers.Direction;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Help;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Presenter.Base;

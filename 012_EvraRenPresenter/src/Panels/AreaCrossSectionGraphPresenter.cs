@@ -8,7 +8,6 @@ using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.UI.Base;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using System.Linq;

@@ -8,7 +8,6 @@ using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Base.Services.Factories;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;

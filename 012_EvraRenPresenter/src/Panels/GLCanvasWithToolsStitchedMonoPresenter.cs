@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using EvraRen.Domain.Application;
 using EvraRen.Domain.Calibrations;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Computation;
@@ -120,7 +119,7 @@ namespace EvraRen.Presenter.Panels
             var coordSystem2D = _stitchedMonoStorage.CoordinateSystemsForSelectedPlane[viewIndex];
             // Compute the distorted principal point and use this as the optical center for rendering.
             if (coordSystem2D.CameraCalibration != null && coordSystem2D.CameraCalibrationActive)
-                optAxis = ((CameraCalibration)coordSystem2D.CameraCalibration).GetOpticalCenterPx(CameraminatorRawSettings.FlipTopBottom);
+                optAxis = ((CameraCalibration)coordSystem2D.CameraCalibration).GetOpticalCenterPx(0);
             else if (SceneCameraOrNull != null)
             {
                 // Use the center of the aoi as the optical axis

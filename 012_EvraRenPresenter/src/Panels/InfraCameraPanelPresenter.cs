@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Presenter.Panels.Views;
-using EvraRen.Presenter.SceneValidators;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;
 

@@ -4,7 +4,6 @@ using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Presenter.Properties;
-using EvraRen.Presenter.SceneValidators;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
 

@@ -11,12 +11,9 @@ using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services.UiStates;
-using EvraRen.Presenter.Panels.Common;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
-using EvraRen.Presenter.SceneValidators;
 using EvraRen.Presenter.Services;
-using EvraRen.UI.Base.Properties;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Panels

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using EvraRen.CameraInterface;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
@@ -13,13 +12,9 @@ using EvraRen.Presenter.Panels.Views;
 using EvraRen.Domain.Computation.Computers;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Testers;
-using EvraRen.Presenter.Waiting;
 using EvraRen.Presenter.Windows;
-using EvraRen.Presenter.Windows.Containers;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
-using EvraRen.Utilities.Computation;
 
 namespace EvraRen.Presenter.Panels
 {

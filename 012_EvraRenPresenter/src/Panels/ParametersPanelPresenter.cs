@@ -2,14 +2,11 @@ using System;
 using System.Drawing;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Base.Views;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Workflow;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 

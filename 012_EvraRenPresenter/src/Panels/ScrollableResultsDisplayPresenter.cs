@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvraRen.Domain.Computation;
-using EvraRen.Domain.DataTypes.DataHandling;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.DataTypes.Settings;
@@ -14,8 +13,6 @@ using EvraRen.Presenter.Base.Services.IO;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Workflow;
-using EvraRen.Presenter.Services.Workflow.FrameSequence;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Panels

@@ -3,7 +3,6 @@ using System.Globalization;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Panels.Views;
@@ -14,7 +13,6 @@ using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using Sobriety.Geometry;
-using EvraRen.Domain.UnifiedResults;
 
 namespace EvraRen.Presenter.Panels
 {

@@ -5,7 +5,6 @@ using EvraRen.Domain.Computation.Computers;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base;
-using EvraRen.Presenter.Base.ContextManager;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;

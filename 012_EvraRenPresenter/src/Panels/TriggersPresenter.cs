@@ -4,12 +4,9 @@ using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Triggers;
-using EvraRen.Presenter.Base.ContextManager;
-using EvraRen.Presenter.Base.ContextManager.Objects;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Workflow;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Panels

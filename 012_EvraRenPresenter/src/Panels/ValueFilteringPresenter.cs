@@ -4,7 +4,6 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base;
-using EvraRen.Presenter.Base.ContextManager;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Services;
 

@@ -617,6 +617,15 @@ namespace EvraRen.Presenter.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Displaying the subset analyses....
+        /// </summary>
+        internal static string displayingSubsetAnalyses {
+            get {
+                return ResourceManager.GetString("displayingSubsetAnalyses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Displaying ARAMIS ODS data is not supported.
         /// </summary>
         internal static string displayOdsWarning {

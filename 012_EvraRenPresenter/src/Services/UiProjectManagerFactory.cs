@@ -1,6 +1,5 @@
 using System;
 using EvraRen.Domain.Workflow;
-using EvraRen.Presenter.Base.ProjectUiServices;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
 

@@ -15,7 +15,6 @@ using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
-using EvraRen.Presenter.Base.Models.Base;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
@@ -23,7 +22,6 @@ using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.Extensions;
 using Sobriety.Geometry;
 
 namespace EvraRen.Presenter.Windows

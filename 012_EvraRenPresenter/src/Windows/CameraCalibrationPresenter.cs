@@ -13,14 +13,12 @@ using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.HwDevices.LaserPointer;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Windows.Views;
-using EvraRen.Utilities.Imaging;
 
 namespace EvraRen.Presenter.Windows
 {

@@ -10,7 +10,6 @@ using EvraRen.Domain.Cameras.Devices;
 using EvraRen.Domain.Cameras.Devices.HighSpeed;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;

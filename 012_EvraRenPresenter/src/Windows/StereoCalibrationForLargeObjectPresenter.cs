@@ -15,7 +15,6 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;

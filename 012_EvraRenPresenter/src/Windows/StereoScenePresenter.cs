@@ -1,10 +1,7 @@
 using System;
 using EvraRen.Domain.Calibrations;
-using EvraRen.Domain.Common;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TestResult;
-using EvraRen.Presenter.Models;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;

@@ -13,7 +13,6 @@ using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.DataTypes.Vibrography;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;

@@ -138,6 +138,25 @@ namespace EvraRen.Presenter.Dialogs.Views
         Bitmap GetNextImage();
     }
 
+    public interface IChangePasswordView : IModalDialog<string>
+    {
+    }
+
+    public interface IScaleFactorCalculationView : IModalDialog<ScaleFactorData>
+    {
+    }
+
+    /// <summary>
+    /// The modal data is the offset of the new plane.
+    /// </summary>
+    public interface ICalibrationAddPlaneView : IModalDialog<double>
+    {
+    }
+
+    public interface ICalibrationParametersView : IModalDialog<CalibrationParameters>
+    {
+    }
+
     public interface IProbeCoordinatesView : IModalDialog
     {
         void AddPointProbes(IReadOnlyList<string> names);

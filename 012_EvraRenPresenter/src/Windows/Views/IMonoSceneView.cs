@@ -1,7 +1,4 @@
 using EvraRen.Domain.Computation;
-using EvraRen.UI.Base;
-using EvraRen.UI.Base.Controls;
-using EvraRen.UI.Base.Docking;
 
 namespace EvraRen.Presenter.Windows.Views;
 

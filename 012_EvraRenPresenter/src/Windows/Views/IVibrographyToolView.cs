@@ -1,6 +1,5 @@
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.DataTypes.UserProfiles;
 using EvraRen.Domain.DataTypes.Vibrography;
 using EvraRen.Presenter.Base;
 

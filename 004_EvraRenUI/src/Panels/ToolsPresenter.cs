@@ -12,7 +12,6 @@ using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.UI.Base.Controls.Overlays;
-using EvraRen.UI.Controls;
 using EvraRen.Utilities;
 using System.Linq;
 using System;
