@@ -617,7 +617,7 @@ namespace EvraRen.Presenter.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Displaying the subset analyses....
+        ///   Looks up a localized string similar to Displaying subset analyses.
         /// </summary>
         internal static string displayingSubsetAnalyses {
             get {
