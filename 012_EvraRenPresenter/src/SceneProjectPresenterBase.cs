@@ -190,29 +190,29 @@ namespace EvraRen.Presenter
         }
 
         /// <summary>
-        /// Starting and Running switch every view to the test cursor. Other states leave the cursor
+        /// Starting a test or a recomputation switches every view to the test cursor. Other states leave the cursor
         /// unchanged.
         /// </summary>
         protected virtual void OnTestStateChanging(object sender, TestStateEventArgs e)
         {
             switch (e.TestState)
             {
-                case DomainTestState.Starting:
-                case DomainTestState.Running:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     this.AppUiServices.ViewFactory.RunOnUiThread(() => { this.Views.ForEach(view => view.CursorManager.SetTestInProgressCursor()); });
                     break;
             }
         }
 
         /// <summary>
-        /// Only Ready and Canceled restore the cursor. Any other final state keeps the test cursor.
+        /// Only an initialized test and a stopped recomputation restore the cursor. Any other state keeps the test cursor.
         /// </summary>
         protected virtual void OnTestStateChanged(object sender, TestStateEventArgs e)
         {
             switch (e.TestState)
             {
-                case DomainTestState.Ready:
-                case DomainTestState.Canceled:
+                case DomainTestState.TestInitialized:
+                case DomainTestState.RecomputeStopped:
                     this.AppUiServices.ViewFactory.RunOnUiThread(() => { this.Views.ForEach(view => view.CursorManager.RestoreCursor()); });
                     break;
             }

@@ -96,10 +96,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Starting:
-                case DomainTestState.Stopping:
-                    // Stopping is also treated as running, so the controls stay locked until the
-                    // Stopped or Error state clears the flag.
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
+                    // A recomputation counts as running too, so the controls stay locked until
+                    // the matching stopped state clears the flag.
                     _isTestRunning = true;
                     UpdateUiControlsIfLiveCameraExists();
                     break;
@@ -112,10 +112,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Stopped:
-                case DomainTestState.Error:
-                    // Error releases the controls the same way Stopped does, so a failed test does
-                    // not leave the panel locked.
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
+                    // The end of a recomputation releases the controls the same way the end of a
+                    // test does.
                     _isTestRunning = false;
                     UpdateUiControlsIfLiveCameraExists();
                     break;

@@ -114,10 +114,10 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanging(sender, e);
 
-            if (e.TestState == DomainTestState.StartingProject)
+            if (e.TestState == DomainTestState.TestStarting)
             {
-                // Controls are blocked while a project starts and are re-enabled on
-                // ProjectStarted.
+                // Controls are blocked while a test starts and runs and are re-enabled when it
+                // has stopped.
                 MasterView.EnableUi(false);
             }
         }
@@ -126,7 +126,7 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanged(sender, e);
 
-            if (e.TestState == DomainTestState.ProjectStarted)
+            if (e.TestState == DomainTestState.TestStopped)
             {
                 MasterView.EnableUi(true);
                 UpdateUiControls();
@@ -187,7 +187,7 @@ namespace EvraRen.Presenter.Panels
                 throw new InvalidOperationException("At least one high speed camera must be present in opened project.");
             }
             // Non-normal project types only get a warning, so the tool is not opened for them.
-            if (ProjectStorageOrNull.ProjectType != Domain.Repository.ProjectType.Normal)
+            if (ProjectStorageOrNull.ProjectType != Domain.Repository.ProjectType.Measurement)
             {
                 MessageReporter.ReportWarning(Properties.PresenterStrings.notAvailableInCalibrationProjectWarning);
                 return;

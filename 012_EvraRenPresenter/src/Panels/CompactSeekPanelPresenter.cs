@@ -44,10 +44,10 @@ namespace EvraRen.Presenter.Panels
             base.OnTestStateChanging(sender, e);
 
             var newState = e.TestState;
-            // The seeker is disabled while the system or project is starting. Refreshes on
-            // SystemStarted and ProjectStarted re-enable it if data exists.
-            if (newState == Domain.Workflow.DomainTestState.StartingSystem
-                || newState == Domain.Workflow.DomainTestState.StartingProject)
+            // The seeker is disabled when a test or recomputation starts. Refreshes when either
+            // has stopped re-enable it if data exists.
+            if (newState == Domain.Workflow.DomainTestState.TestStarting
+                || newState == Domain.Workflow.DomainTestState.RecomputeStarting)
             {
                 View.EnableUi(false);
             }
@@ -58,8 +58,8 @@ namespace EvraRen.Presenter.Panels
             base.OnTestStateChanged(sender, e);
 
             var newState = e.TestState;
-            if (newState == Domain.Workflow.DomainTestState.SystemStarted 
-                || newState == Domain.Workflow.DomainTestState.ProjectStarted)
+            if (newState == Domain.Workflow.DomainTestState.TestStopped 
+                || newState == Domain.Workflow.DomainTestState.RecomputeStopped)
             {
                 RefreshFrameSeeker();
             }

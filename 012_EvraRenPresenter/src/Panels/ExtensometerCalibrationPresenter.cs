@@ -19,7 +19,7 @@ namespace EvraRen.Presenter.Panels
     /// <summary>
     /// Shows, per camera scene, the measured displacement of each test batch next to the reference
     /// displacement the user enters, and builds the scene's extensometer calibration from those
-    /// pairs. Only Testing projects carry calibration data; other project types get a cleared list.
+    /// pairs. Only extensometer calibration projects carry calibration data; other project types get a cleared list.
     /// </summary>
     public class ExtensometerCalibrationPresenter : MasterViewProjectLifetimeAwarePresenter<IExtensometerCalibrationView>
     {
@@ -53,14 +53,14 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanging(sender, e);
 
-            // Calibration displacements exist only for Testing projects, so other project types
+            // Calibration displacements exist only for extensometer calibration projects, so other project types
             // skip everything below.
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             switch (e.TestState)
             {
-                case DomainTestState.Live:
+                case DomainTestState.TestPaused:
                     // The batch that just finished must be in storage before its displacement is
                     // read, or GetMeasuredDisplacementInfo would find it uncomputed and add
                     // nothing.
@@ -69,8 +69,8 @@ namespace EvraRen.Presenter.Panels
                     AddCalibrationDataIfAny(ProjectStorageOrNull.FrameStorage.BatchCount - 1);
                     break;
 
-                case DomainTestState.Repro:
-                case DomainTestState.Review:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                 {
                     // CalibrationDisplacements holds one entry per batch already added, so a Count
                     // below BatchCount means batches were recorded but not yet added. Only the
@@ -93,7 +93,7 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanged(sender, e);
 
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             // Without a calibration list for the selected scene there is nothing to save, so
@@ -103,8 +103,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Repro:
-                case DomainTestState.Review:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     MasterView.EnableCalibrationSaving();
                     break;
             }
@@ -344,7 +344,7 @@ namespace EvraRen.Presenter.Panels
         {
             if (e.EventType == ShownFramesEventType.MeasuredData)
             {
-                if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+                if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                     return;
 
                 if (ProjectStorageOrNull.SceneStorages[_selectedSceneIndex].CalibrationDisplacements == null)
@@ -361,7 +361,7 @@ namespace EvraRen.Presenter.Panels
         private void ProjectStorage_DataSet(object sender, FramesEventArgs e)
         {
             // We accept computed data by batch - we want to know about the whole batch finished.
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             // Outside recomputation, batches are added by OnTestStateChanging instead; this path
@@ -394,7 +394,7 @@ namespace EvraRen.Presenter.Panels
         /// </summary>
         private void RefreshAxisSelectionInUi()
         {
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             ISceneStorage sceneStorage = ProjectStorageOrNull.SceneStorages[_selectedSceneIndex];
@@ -407,7 +407,7 @@ namespace EvraRen.Presenter.Panels
         /// </summary>
         private void RefreshCalibrationDataInUi()
         {
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
             {
                 MasterView.ClearCalibrationData();
                 return;

@@ -169,8 +169,8 @@ namespace EvraRen.Presenter.Panels
             view.SetVectorMultiplier(_presentationSettings.PostProcessingParameters.VectorMultiplier, false);
             view.ShowMeasuringData(camStorage.ImageMeasuringData, SceneStorage.MeasuringGraphData, false);
 
-            // The extensometer calibration indicator exists only for strain-gauge projects.
-            if (ProjectStorage.ProjectType == ProjectType.StrainGauge)
+            // The extensometer calibration indicator exists only for measurement projects.
+            if (ProjectStorage.ProjectType == ProjectType.Measurement)
             {
                 view.SetExtensometerCalibrationActive(SceneStorage.ExtensometerCalibration != null);
             }
@@ -186,10 +186,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Idle:
-                case DomainTestState.PreparingForTestManipulation:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     // Tools, video saving and overlay editing are disabled before the test changes
-                    // state. Stopped and initialised states enable them again through
+                    // state. The stopped states enable them again through
                     // RestoreViewStateAfterTestStopped.
                     foreach (var view in Views)
                     {
@@ -207,8 +207,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Stopped:
-                case DomainTestState.TestStateInitialized:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     foreach (var view in Views)
                     {
                         RestoreViewStateAfterTestStopped(view);
@@ -279,7 +279,7 @@ namespace EvraRen.Presenter.Panels
             // The dialog is owned by the first view's window.
             using (var view = _viewFactory.CreateWindow<ISaveVideoDialogView>(Views[0].Id))
             {
-                if (view.ShowModal() == EnhancedDialogResult.OK)
+                if (view.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     TestManager.SaveVideoSequence(view.ModalData, imageProvider);
                 }
@@ -784,7 +784,7 @@ namespace EvraRen.Presenter.Panels
 
         private void SceneStorage_ExtensometerCalibrationChanged(object sender, EventArgs e)
         {
-            if (ProjectStorage.ProjectType == ProjectType.StrainGauge)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement)
             {
                 Views.ForEach(view => view.SetExtensometerCalibrationActive(SceneStorage.ExtensometerCalibration != null));
             }

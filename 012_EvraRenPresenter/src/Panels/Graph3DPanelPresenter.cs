@@ -114,8 +114,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Open:
-                case DomainTestState.PartialUpdate:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     View.SetVideoSavingEnabled(false);
                     break;
             }
@@ -127,8 +127,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Update:
-                case DomainTestState.Close:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     View.SetVideoSavingEnabled(true);
                     break;
             }
@@ -213,7 +213,7 @@ namespace EvraRen.Presenter.Panels
             // The dialog is disposed whether or not it was confirmed; only OK starts saving.
             using (ISaveVideoDialogView savingDialog = _viewFactory.CreateWindow<ISaveVideoDialogView>(View.Id))
             {
-                if (savingDialog.ShowModal() == EnhancedDialogResult.OK)
+                if (savingDialog.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     TestManager.SaveVideoSequence(savingDialog.ModalData, View);
                 }

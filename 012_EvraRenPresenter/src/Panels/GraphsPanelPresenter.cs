@@ -77,13 +77,13 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Initializing:
-                case DomainTestState.Paused:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     MasterView.InteractivityEnabled = false;
                     break;
 
-                case DomainTestState.Computed:
-                case DomainTestState.Failed:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     lock (_chartHistoryLock)
                     {
                         // Dropping the flags stops further frames from going to the chart history
@@ -108,19 +108,19 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Initializing:
-                case DomainTestState.Paused:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     // The graphs are cleared before the snapshot, so history points added by later
                     // merged frames start from empty charts.
                     MasterView.PrepareGraphsForNewData(_graphManager.Presets);
-                    // The results view's current visibility flags are captured at test start or
-                    // pause, so series hidden then stay out of the chart history for the whole
-                    // test.
+                    // The results view's current visibility flags are captured at test or
+                    // recomputation start, so series hidden then stay out of the chart history for
+                    // the whole run.
                     lock (_chartHistoryLock) _chartHistoryVisibilityFlags = _resultsDisplayView.GetVisibilityFlags();
                     break;
 
-                case DomainTestState.Computed:
-                case DomainTestState.Failed:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     MasterView.InteractivityEnabled = true;
                     break;
             }

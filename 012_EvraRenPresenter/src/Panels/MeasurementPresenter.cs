@@ -72,8 +72,8 @@ namespace EvraRen.Presenter.Panels
 			MasterView.SetPostProcessingVisible(monoStorages.Any() == false);
 
 			// Change the appearance of the frames (due to the calibration mode).
-			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Standard, //artificial target or point cloud calibration 
-			                                  isPointCloudCalibration: ProjectStorageOrNull.ProjectType == ProjectType.PointCloudCalibration);
+			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Measurement, //artificial target or point cloud calibration 
+			                                  snapModeOnly: ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration);
 
 			// Events.
 			ProjectStorageOrNull.DataCleared += ProjectStorage_DataCleared; 
@@ -98,8 +98,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// After a test ends the lock button follows the project's stored lock state.
 					MasterView.SetReferenceFrameLocked(ProjectStorageOrNull.ProjectLocked);
 					break;

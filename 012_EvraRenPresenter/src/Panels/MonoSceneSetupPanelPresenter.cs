@@ -102,9 +102,9 @@ namespace EvraRen.Presenter.Panels
 
         public void DefineCoordinateSystem()
         {
-            // In tension projects an active extensometer calibration blocks redefining the
+            // In measurement projects an active extensometer calibration blocks redefining the
             // coordinate system, and the user must unload it first.
-            if (ProjectStorage.ProjectType == ProjectType.Tension && SceneStorage.ExtensometerCalibration != null)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
                 MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.coordinateSystemStr));
                 return;
@@ -127,7 +127,7 @@ namespace EvraRen.Presenter.Panels
 
         public void DefineCameraCalibration()
         {
-            if (ProjectStorage.ProjectType == ProjectType.Tension && SceneStorage.ExtensometerCalibration != null)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
                 MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
                 return;

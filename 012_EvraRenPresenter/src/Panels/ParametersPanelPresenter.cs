@@ -57,8 +57,8 @@ namespace EvraRen.Presenter.Panels
       base.OnTestStateChanging(sender, e);
       switch (e.TestState)
       {
-        case DomainTestState.LiveTestIdle:
-        case DomainTestState.RecomputationIdle:
+        case DomainTestState.TestStopped:
+        case DomainTestState.RecomputeStopped:
           // Enabling happens in Changing, before the idle state takes effect. Disabling for the
           // running states happens in Changed, after the state is entered.
           View.SetControlsEnabled(true, true);
@@ -71,8 +71,8 @@ namespace EvraRen.Presenter.Panels
       base.OnTestStateChanged(sender, e);
       switch (e.TestState)
       {
-        case DomainTestState.LiveTestRunning:
-        case DomainTestState.RecomputationRunning:
+        case DomainTestState.TestStarting:
+        case DomainTestState.RecomputeStarting:
           // While running, the second flag follows whether the project is locked.
           View.SetControlsEnabled(false, ProjectStorage.ProjectLocked);
           break;

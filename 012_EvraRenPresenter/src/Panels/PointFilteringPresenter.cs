@@ -50,8 +50,8 @@ namespace EvraRen.Presenter.Panels
 			{
 				// Disabled as soon as a run starts, before the state change completes, so settings
 				// cannot change mid-computation.
-				case DomainTestState.LiveRunning:
-				case DomainTestState.RecomputationRunning:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					MasterView.EnableUi(isEnabled: false);
 					break;
 			}
@@ -63,8 +63,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// After a run ends, the UI is re-enabled only if the project is not locked.
 					if (ProjectStorageOrNull.ProjectLocked == false)
 						MasterView.EnableUi(isEnabled: true);

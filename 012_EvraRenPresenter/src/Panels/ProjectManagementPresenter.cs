@@ -45,7 +45,7 @@ namespace EvraRen.Presenter.Panels {
 
         public void CopyProject() {
             using (var dialogView = _viewFactory.CreateWindow<ICopyProjectDialogView>(MasterView.Id)) {
-                if (dialogView.ShowModal() == EnhancedDialogResult.OK) {
+                if (dialogView.ShowModal() == EnhancedDialogResult.Ok) {
                     ProjectManager.CopyProject(dialogView.ModalData);
                 }
             }
@@ -83,14 +83,14 @@ namespace EvraRen.Presenter.Panels {
         }
 
         /// <summary>
-        /// Creating or loading a test locks the panel until the matching Saved or Closed state
+        /// Starting a test or recomputation locks the panel until the matching stopped state
         /// arrives in OnTestStateChanged.
         /// </summary>
         protected override void OnTestStateChanging(object sender, TestStateEventArgs e) {
             base.OnTestStateChanging(sender, e);
             switch (e.TestState) {
-                case DomainTestState.Created:
-                case DomainTestState.Loaded: {
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting: {
                         MasterView.EnableUi(false);
                         UpdateActiveProject();
                         break;
@@ -101,8 +101,8 @@ namespace EvraRen.Presenter.Panels {
         protected override void OnTestStateChanged(object sender, TestStateEventArgs e) {
             base.OnTestStateChanged(sender, e);
             switch (e.TestState) {
-                case DomainTestState.Saved:
-                case DomainTestState.Closed: {
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped: {
                         MasterView.EnableUi(true);
                         UpdateActiveProject();
                         break;

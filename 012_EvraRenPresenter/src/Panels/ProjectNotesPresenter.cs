@@ -66,8 +66,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveRunning:
-				case DomainTestState.RecomputationRunning:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					MasterView.EnableUi(isEnabled: false);
 					break;
 			}
@@ -79,8 +79,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// Unlike point filtering, notes stay editable after a run regardless of the
 					// project lock.
 					MasterView.EnableUi(true);

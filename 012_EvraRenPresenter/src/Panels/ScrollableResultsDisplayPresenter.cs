@@ -92,9 +92,9 @@ namespace EvraRen.Presenter.Panels
             switch (e.TestState)
             {
                 // Buttons are disabled while the test starts up; OnTestStateChanged turns them
-                // back on at LocatingInitialPositions or Ready.
-                case DomainTestState.EstablishingPhysicalContacts:
-                case DomainTestState.SuppressingLoopTriggers:
+                // back on when the test or recomputation has stopped.
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     MasterView.SetButtonsEnabled(false);
                     break;
             }
@@ -106,8 +106,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.LocatingInitialPositions:
-                case DomainTestState.Ready:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     MasterView.SetButtonsEnabled(true);
                     break;
             }

@@ -78,8 +78,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.CompletedLiveTest:
-				case DomainTestState.CompletedComputation:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					RefreshFrameSeeker();
 					break;
 			}
@@ -104,8 +104,8 @@ namespace EvraRen.Presenter.Panels
 
 			InitFrameSeeker();
 			UpdateComputedRange();
-			MasterView.EnableRangeManipulation(ProjectStorageOrNull.ProjectType != ProjectType.Setup && ProjectStorageOrNull.SceneStorages.Count > 0,
-				ProjectStorageOrNull.ProjectType == ProjectType.Test && ProjectStorageOrNull.SceneStorages.Count > 0);
+			MasterView.EnableRangeManipulation(ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration && ProjectStorageOrNull.SceneStorages.Count > 0,
+				ProjectStorageOrNull.ProjectType == ProjectType.Measurement && ProjectStorageOrNull.SceneStorages.Count > 0);
 		}
 
 		protected override void OnProjectClosing()

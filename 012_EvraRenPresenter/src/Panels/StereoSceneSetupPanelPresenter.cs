@@ -71,7 +71,7 @@ namespace EvraRen.Presenter.Panels
 				}
 			}
 
-			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.Setup, SceneStorage.ExtensometerCalibration != null);
+			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.ExtensometerCalibration, SceneStorage.ExtensometerCalibration != null);
 		}
 
 		protected override void OnWindowClose()
@@ -101,7 +101,7 @@ namespace EvraRen.Presenter.Panels
 		public void CalibrateCamera()
 		{
 			//no calibration while extensometer calibration is loaded
-			if (ProjectStorage.ProjectType == ProjectType.Test && SceneStorage.ExtensometerCalibration != null)
+			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
 				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
 				return;
@@ -124,7 +124,7 @@ namespace EvraRen.Presenter.Panels
 		public void CalibrateCameraForLargeObjects()
 		{
 			//no calibration while extensometer calibration is loaded
-			if (ProjectStorage.ProjectType == ProjectType.Test && SceneStorage.ExtensometerCalibration != null)
+			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
 				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
 				return;
@@ -236,7 +236,7 @@ namespace EvraRen.Presenter.Panels
 
 		private void SceneStorage_ExtensometerCalibrationChanged(object sender, EventArgs e)
 		{
-			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.Setup, SceneStorage.ExtensometerCalibration != null);
+			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.ExtensometerCalibration, SceneStorage.ExtensometerCalibration != null);
 		}
 
 		private void StereoSceneStorage_CameraCalibrationChanged(object sender, EventArgs e)

@@ -34,10 +34,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.EstablishingPhysicalContacts:
-                case DomainTestState.SuppressingLoopTriggers:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     // Filter editing is locked while the test starts up and unlocked again at
-                    // LocatingInitialPositions or Ready.
+                    // when the test or recomputation has stopped.
                     MasterView.EnableUi(false);
                     break;
             }
@@ -49,8 +49,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.LocatingInitialPositions:
-                case DomainTestState.Ready:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     MasterView.EnableUi(true);
                     break;
             }

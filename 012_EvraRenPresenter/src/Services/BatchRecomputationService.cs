@@ -180,12 +180,12 @@ namespace EvraRen.Presenter.Services
         }
 
         /// <summary>
-        /// Only a change to Processed during a batch run is checked. The project counts as failed
+        /// Only the stop of a recomputation during a batch run is checked. The project counts as failed
         /// if any of its scenes did not compute successfully.
         /// </summary>
         private void TestManager_OnTestStateChanging(object sender, TestStateEventArgs e)
         {
-            if (!IsTaskRunning || e.TestState != DomainTestState.Processed)
+            if (!IsTaskRunning || e.TestState != DomainTestState.RecomputeStopped)
             {
                 return;
             }

@@ -793,7 +793,7 @@ namespace EvraRen.Presenter.Services
 			{
 				var compSettings = EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
 				win.ModalData = compSettings.CalibrationParameters;
-				if (win.ShowModal() == EnhancedDialogResult.OK)
+				if (win.ShowModal() == EnhancedDialogResult.Ok)
 				{
 					compSettings.CalibrationParameters = win.ModalData;
 					EvraRen.Utilities.DomainTools.SettingsLocator.Instance.CommitChangesInSettings<ComputationSettings>();

@@ -677,7 +677,7 @@ namespace EvraRen.Presenter.Windows
 
             var referenceData = SceneStorage.CameraStorages[0].ReferenceData;
             var hasAnyCscWithUserData = coordinateSystems.Any(item => item.UserDefined);
-            var needToClearRefData = coordinateSystems.Length > 1 && ProjectStorage.ProjectType == ProjectType.Standard && !referenceData.IsEmpty;
+            var needToClearRefData = coordinateSystems.Length > 1 && ProjectStorage.ProjectType == ProjectType.Measurement && !referenceData.IsEmpty;
 
             if (hasAnyCscWithUserData)
             {

@@ -157,8 +157,8 @@ namespace EvraRen.Presenter.Windows
             base.OnTestStateChanging(sender, e);
 
             var ts = e.TestState;
-            if (ts == DomainTestState.Stopped
-                || ts == DomainTestState.Testing)
+            if (ts == DomainTestState.RecomputeStarting
+                || ts == DomainTestState.TestStarting)
             {
                 View.HideUi();
             }
@@ -620,7 +620,7 @@ namespace EvraRen.Presenter.Windows
             {
                 widgetView.PopulateCoordinateData(keypoints);
                 
-                if (widgetView.ShowModal() == EnhancedDialogResult.OK)
+                if (widgetView.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     var modifiedData = widgetView.GetCoordinateData();
                     // Edited points are marked as reference again, so the plane offset has to be
@@ -743,9 +743,9 @@ namespace EvraRen.Presenter.Windows
             //apply the new systems
             ReferenceTrackedData refData = SceneStorage.CameraStorages[0].ReferenceData;
             var systemSettings = SettingsLocator.Instance.GetSettings<SystemSettings>();
-            //shown only for more than 1 camera, for scene projects, and for reference data which is not empty
+            //shown only for more than 1 camera, for measurement projects, and for reference data which is not empty
             if (this._coordinateSystemPlanes[0].CoordinateSystems.Length > 1
-                && ProjectStorage.ProjectType == ProjectType.Scene && !refData.IsEmpty)
+                && ProjectStorage.ProjectType == ProjectType.Measurement && !refData.IsEmpty)
             {
                 var clearQuestionResult = MessageReporter.ShowYesNoDialogIfNecessary(
                     PresenterStrings.clearExistingProbesQuestion,
@@ -843,10 +843,10 @@ namespace EvraRen.Presenter.Windows
         {
             //apply the new systems
             ReferenceTrackedData refData = SceneStorage.CameraStorages[0].ReferenceData;
-            //shown only for more than 1 camera, for scene projects, and for reference data which is not empty
+            //shown only for more than 1 camera, for measurement projects, and for reference data which is not empty
             if (this._coordinateSystemPlanes.Count > 0
                 && this._coordinateSystemPlanes[0].CoordinateSystems.Length > 1
-                && ProjectStorage.ProjectType == ProjectType.Scene
+                && ProjectStorage.ProjectType == ProjectType.Measurement
                 && !refData.IsEmpty)
             {
                 var answer = MessageReporter.AskYesNoQuestion(PresenterStrings.clearExistingProbesQuestion);
@@ -879,7 +879,7 @@ namespace EvraRen.Presenter.Windows
             using (var view = AppUiServices.ViewFactory.CreateWindow<ICalibrationAddPlaneView>(View.Id))
             {
                 view.ModalData = 0;
-                if (view.ShowModal() == EnhancedDialogResult.OK)
+                if (view.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     var newPlaneOffset = view.ModalData;
                     var planeAlreadyExists = false;

@@ -172,8 +172,8 @@ namespace EvraRen.Presenter.Windows
 
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveTestPreparing:
-				case DomainTestState.RecomputationPreparing:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					// Calibration projects switch the main view to their dedicated panel before
 					// the test starts.
 					if (ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration)
@@ -186,7 +186,7 @@ namespace EvraRen.Presenter.Windows
 					}
 					break;
 
-				case DomainTestState.LiveTestStopping:
+				case DomainTestState.TestStopped:
 					MessageReporter.HideProgressBar();
 
 					HiddenSettings settings = SettingsLocator.Instance.GetSettings<HiddenSettings>();
@@ -238,7 +238,7 @@ namespace EvraRen.Presenter.Windows
 					MessageReporter.ReportInfoSilent(PresenterBaseStrings.stoppedTestInfo, reportMessage);
 					break;
 
-				case DomainTestState.RecomputationStopping:
+				case DomainTestState.RecomputeStopped:
 					MessageReporter.HideProgressBar();
 
 					// Recomputation keeps the data if any single storage succeeded; it is cleared
@@ -276,8 +276,8 @@ namespace EvraRen.Presenter.Windows
 			base.OnTestStateChanged(sender, e);
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveTestPreparing:
-				case DomainTestState.RecomputationPreparing:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					// The project is saved before a live test or recomputation starts, unless
 					// auto-saving is turned off in the debugging settings.
 					if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
@@ -287,19 +287,19 @@ namespace EvraRen.Presenter.Windows
 					MasterView.ShowTestRunning(true);
 					break;
 
-				case DomainTestState.LiveTestRunning:
+				case DomainTestState.TestInitialized:
 					MasterView.ShowTestRunning(true);
 					break;
 
 				// After recomputation the sync controls are refreshed, since their availability
 				// depends on project state.
-				case DomainTestState.RecomputationStopping:
+				case DomainTestState.RecomputeStopped:
 					UpdateSynchronizationControls(false);
 					MasterView.ShowTestRunning(false);
 					break;
 
-				case DomainTestState.LiveTestStopping:
-				case DomainTestState.LiveTestCanceled:
+				case DomainTestState.TestStopped:
+				case DomainTestState.TestStopping:
 					MasterView.ShowTestRunning(false);
 					break;
 			}
@@ -324,16 +324,16 @@ namespace EvraRen.Presenter.Windows
 
 			UpdateApplicationTitle(false);
 			UpdateSynchronizationControls(false);
-			// Filtering is only offered for vibration/stress projects that already hold scene
+			// Filtering is only offered for measurement projects that already hold scene
 			// storages.
-			MasterView.SetFilteringGroupsEnabled(ProjectStorageOrNull.ProjectType == ProjectType.VibrationStress &&
+			MasterView.SetFilteringGroupsEnabled(ProjectStorageOrNull.ProjectType == ProjectType.Measurement &&
 													ProjectStorageOrNull.SceneStorages.Count > 0);
 			MasterView.SetExtensometerCalibrationGroupEnabled(ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration);
 			MasterView.SetThermalCalibrationGroupEnabled(ProjectStorageOrNull.ProjectType == ProjectType.ThermalCalibration);
 			MasterView.RestoreCollapsedMinorGroups();
 			// The second argument depends on whether a notes file exists next to the project.
 			MasterView.SetProjectGroupsAvailable(true, File.Exists(ProjectStorageOrNull.FilePaths.NotesRtfFilePath));
-			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.VibrationStress);
+			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Measurement);
 		}
 
 		/// <summary>
@@ -1231,7 +1231,7 @@ namespace EvraRen.Presenter.Windows
 
 			// Only the device info is kept, so the temporary camera set can be disposed.
 			cameraSet.Dispose();
-			return new NewProjectArgs(scene, ProjectType.VibrationStress, null, true, false, false);
+			return new NewProjectArgs(scene, ProjectType.Measurement, null, true, false, false);
 		}
 
 		/// <summary>

@@ -68,8 +68,8 @@ public abstract class MainScenePresenter : SingleViewSceneProjectPresenter<IMain
 
 		switch (e.TestState)
 		{
-			case Domain.Workflow.DomainTestState.LiveTestRunning:
-			case Domain.Workflow.DomainTestState.OfflineRecomputationRunning:
+			case Domain.Workflow.DomainTestState.TestStarting:
+			case Domain.Workflow.DomainTestState.RecomputeStarting:
 				View.SetReferenceDataEntryEnabled(false);
 				break;
 		}
@@ -85,8 +85,8 @@ public abstract class MainScenePresenter : SingleViewSceneProjectPresenter<IMain
 
 		switch (e.TestState)
 		{
-			case Domain.Workflow.DomainTestState.LiveTestIdle:
-			case Domain.Workflow.DomainTestState.OfflineRecomputationIdle:
+			case Domain.Workflow.DomainTestState.TestStopped:
+			case Domain.Workflow.DomainTestState.RecomputeStopped:
 				View.SetSeekPanelAvailable(!ProjectStorage.IsEmpty);
 				View.SetReferenceDataEntryEnabled(!ProjectStorage.ProjectLocked);
 				break;

@@ -111,8 +111,8 @@ namespace EvraRen.Presenter.Windows
             // at once when no selection is active.
             switch (e.TestState)
             {
-                case DomainTestState.IdleOn:
-                case DomainTestState.Idle:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     {
                         if (_isAutoFunctionAoi)
                         {
@@ -139,7 +139,7 @@ namespace EvraRen.Presenter.Windows
             // the project is reinitialised; declining unchecks the button and leaves the selection
             // inactive.
             if (!ProjectStorage.IsEmpty ||
-                ProjectStorage.ProjectType == ProjectType.ProjectFolder && !RefDataPx.IsEmpty)
+                ProjectStorage.ProjectType == ProjectType.Measurement && !RefDataPx.IsEmpty)
             {
                 if (ActivateAoiAskQuestion() == EnhancedDialogResult.Yes)
                 {
@@ -152,7 +152,7 @@ namespace EvraRen.Presenter.Windows
                 }
             }
 
-            if (ProjectStorage.ProjectType == ProjectType.ProjectFolder && !RefDataPx.IsEmpty)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement && !RefDataPx.IsEmpty)
             {
                 RefDataPx.RemoveEverything();
             }

@@ -22,7 +22,7 @@ namespace EvraRen.Presenter.Dialogs.Views
                     view.SetSerialNumber(serialNumber);
                     view.ModalData = resolution;
 
-                    return view.ShowModal() == EnhancedDialogResult.OK ? view.ModalData : null;
+                    return view.ShowModal() == EnhancedDialogResult.Ok ? view.ModalData : null;
                 }
             };
         }
