@@ -315,7 +315,7 @@ namespace EvraRen.Presenter.Panels
 
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
-            if (e.EventType != ShownFramesEventType.Moment) return;
+            if (e.EventType != ShownFramesEventType.SeekPerformed) return;
 
             // Enabled only when the shown frame has computed data and the reference result has a
             // grid.

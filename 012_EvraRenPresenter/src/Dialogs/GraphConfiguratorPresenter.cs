@@ -43,7 +43,7 @@ namespace EvraRen.Presenter.Dialogs
             GraphDataCategoryType category)
         {
             return ProjectStorageOrNull?
-                .GetReferenceGraphData(ExternalDataBackstopType.LoadedFrameRegionResult)
+                .GetReferenceGraphData(ExternalDataBackstopType.None)
                 .GetEnabledGraphDataUnits(unit, category)
                 .Select(item => item.SeriesIdentifier)
                 .ToList();

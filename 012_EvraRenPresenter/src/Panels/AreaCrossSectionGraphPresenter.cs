@@ -182,8 +182,8 @@ namespace EvraRen.Presenter.Panels
 
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
-            // Only a moment change redraws; other frame events keep the current graph.
-            if (e.EventType != ShownFramesEventType.Moment) return;
+            // Only a seek redraws; other frame events keep the current graph.
+            if (e.EventType != ShownFramesEventType.SeekPerformed) return;
 
             ShowCrossSectionDataInGraph(e.FrameIndexOrNegative, _currentSectionIndex);
         }

@@ -128,15 +128,15 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Setup:
-                case UiTestManager.WorkflowState.Editing:
+                case UiTestManager.WorkflowState.PlayerStarting:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     // Live video is stopped before the UI is disabled, so no camera is left
                     // running with no control to stop it.
                     StopCamera();
                     View.EnableUi(false);
                     break;
-                case UiTestManager.WorkflowState.Producing:
-                case UiTestManager.WorkflowState.Engineering:
+                case UiTestManager.WorkflowState.PlayerStopped:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     // In these states the UI is enabled only when a scene camera exists.
                     View.EnableUi(SceneCameraOrNull != null);
                     break;
@@ -168,17 +168,17 @@ namespace EvraRen.Presenter.Panels
 
             // Features the camera does not support are sent as default values, not as the camera's
             // own readings.
-            dto.ShutterMs = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.ShutterTime)
+            dto.ShutterMs = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.ShutterMs)
                 ? SceneCameraOrNull.ShutterMs
                 : default(DecimalValueAndRange);
 
-            dto.GainIso = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.GainOrIso)
+            dto.GainIso = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.GainIso)
                 ? SceneCameraOrNull.GainIso
                 : default(DecimalValueAndRange);
 
             dto.Fps = SceneCameraOrNull.Fps;
 
-            dto.HighSnr = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.HighSnrMode)
+            dto.HighSnr = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.HighSnr)
                 ? SceneCameraOrNull.HighSnr
                 : default(DecimalValueAndRangeItems);
 
@@ -218,7 +218,7 @@ namespace EvraRen.Presenter.Panels
             {
                 // An open relay enables the lights control even when the camera itself has no
                 // light support.
-                selectedCameraFeatures |= CameraSupportedFeature.UsbRelay;
+                selectedCameraFeatures |= CameraSupportedFeature.Lights;
             }
 
             // Compute flags

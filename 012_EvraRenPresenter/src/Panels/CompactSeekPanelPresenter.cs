@@ -68,7 +68,7 @@ namespace EvraRen.Presenter.Panels
         protected override void OnApplicationStateChanging(UiTestManager.WorkflowState state)
         {
             base.OnApplicationStateChanging(state);
-            if (state == UiTestManager.WorkflowState.EvaluatingTest)
+            if (state == UiTestManager.WorkflowState.HighSpeedDownloadCompleted)
             {
                 RefreshFrameSeeker();
             }
@@ -96,7 +96,7 @@ namespace EvraRen.Presenter.Panels
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             // A negative index means no concrete frame, so the position is left unchanged.
-            if (e.EventType == ShownFramesEventType.RefreshData && e.FrameIndexOrNegative >= 0)
+            if (e.EventType == ShownFramesEventType.SeekPerformed && e.FrameIndexOrNegative >= 0)
             {
                 View.SetFrameSeekerPosition(e.FrameIndexOrNegative);
             }

@@ -342,7 +342,7 @@ namespace EvraRen.Presenter.Panels
 
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
-            if (e.EventType == ShownFramesEventType.MeasuredData)
+            if (e.EventType == ShownFramesEventType.SeekPerformed)
             {
                 if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                     return;
@@ -350,7 +350,7 @@ namespace EvraRen.Presenter.Panels
                 if (ProjectStorageOrNull.SceneStorages[_selectedSceneIndex].CalibrationDisplacements == null)
                     return;
 
-                // Only MeasuredData events reach here, and their FrameIndexOrNegative is used
+                // Only seek events reach here, and their FrameIndexOrNegative is used
                 // directly as a frame index.
                 EvraRen.Domain.DataTypes.MeasuredData md = ProjectStorageOrNull.FrameStorage.GetMeasuredData(e.FrameIndexOrNegative);
 

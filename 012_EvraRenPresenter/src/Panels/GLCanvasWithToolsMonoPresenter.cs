@@ -198,9 +198,9 @@ namespace EvraRen.Presenter.Panels
 
         public override void RescaleCoordSystem(int viewIndex, int frameWidth, int frameHeight)
         {
-            // Rescaling happens only for a coordinate system in the Ready state. Other states keep
+            // Rescaling happens only for a coordinate system in the Default state. Other states keep
             // their geometry.
-            if (_monoStorage.CoordinateSystemsForSelectedPlane[0].Status == CoordinateSystem2DStatus.Ready)
+            if (_monoStorage.CoordinateSystemsForSelectedPlane[0].Status == CoordinateSystem2DStatus.Default)
             {
                 _monoStorage.CoordinateSystemPlanes.ForEach(csp => csp.CoordinateSystems[0].RescaleToFrameAndReset(frameWidth, frameHeight));
                 _monoStorage.CoordinateSystemsForSelectedPlane[0].RescaleToFrameAndReset(frameWidth, frameHeight);
@@ -245,13 +245,13 @@ namespace EvraRen.Presenter.Panels
         {
             switch (name)
             {
-                case CoordinateSystem2DPropertyName.CameraCalibration:
+                case CoordinateSystem2DPropertyName.Shown:
                     View.SetCoordinateSystem2D(_monoStorage.CoordinateSystemsForSelectedPlane[0], true);
                     View.SetCameraCalibrated(_monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration != null);
                     View.SetCoordinateSystemBtnChecked(_monoStorage.CoordinateSystemsForSelectedPlane[0].Shown);
                     break;
 
-                case CoordinateSystem2DPropertyName.TargetProperties:
+                case CoordinateSystem2DPropertyName.CameraCalibration:
                 {
                     // The lock state is read once so that showing measuring data and the reference
                     // refresh below use the same value.
@@ -267,7 +267,7 @@ namespace EvraRen.Presenter.Panels
                     break;
                 }
 
-                case CoordinateSystem2DPropertyName.Computation:
+                case CoordinateSystem2DPropertyName.PositionLocked:
                     // This runs only when the project is locked but the coordinate system position
                     // is not. Moving the system then invalidates probe and gauge results computed
                     // against the old position.
@@ -313,12 +313,12 @@ namespace EvraRen.Presenter.Panels
                     View.SetCameraCalibrated(_monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration != null);
                     break;
 
-                case CoordinateSystem2DPropertyName.OpticalAxisShown:
+                case CoordinateSystem2DPropertyName.Aoi:
                     UpdateOpticalAxisBtn(0, true);
                     UpdateOpticalAxisCenterIfNeeded(0, true);
                     break;
 
-                case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     View.SetCoordinateSystem2D(_monoStorage.CoordinateSystemsForSelectedPlane[0], false);
                     View.SetCameraCalibrated(_monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration != null);
                     UpdateOpticalAxisCenterIfNeeded(0, true);
@@ -328,8 +328,8 @@ namespace EvraRen.Presenter.Panels
                     ShowOrHideDistortionsMap(0, Size.Empty);
                     break;
 
-                case CoordinateSystem2DPropertyName.CenterManual:
-                case CoordinateSystem2DPropertyName.AngleManual:
+                case CoordinateSystem2DPropertyName.Status:
+                case CoordinateSystem2DPropertyName.MetrologyToolShown:
                     View.SetCoordinateSystem2D(_monoStorage.CoordinateSystemsForSelectedPlane[0], true);
                     View.SetCameraCalibrated(_monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration != null);
                     break;

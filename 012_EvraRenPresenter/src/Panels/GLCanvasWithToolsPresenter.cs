@@ -230,19 +230,19 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Idle:
+                case UiTestManager.WorkflowState.PlayerStarting:
                     Views.ForEach(view => view.SetVideoSavingEnabled(false));
                     break;
 
-                case UiTestManager.WorkflowState.Stopped:
+                case UiTestManager.WorkflowState.PlayerStopped:
                     Views.ForEach(view => view.SetVideoSavingEnabled(true));
                     break;
 
-                case UiTestManager.WorkflowState.Recording:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     Views.ForEach(view => view.SetStopVideoVisible(true));
                     break;
 
-                case UiTestManager.WorkflowState.RecordingOff:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     Views.ForEach(view => view.SetStopVideoVisible(false));
                     break;
             }
@@ -631,11 +631,11 @@ namespace EvraRen.Presenter.Panels
             // data, and every other frame reads computed graph data.
             if (frameIndex == ProjectStorage.ReferenceFrameIndexOrNegative && !ProjectStorage.ReferenceDataLocked)
             {
-                dataMm = ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.LastKnownValue);
+                dataMm = ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.None);
             }
             else
             {
-                dataMm = ProjectStorage.GetGraphData(frameIndex, ExternalDataBackstopType.LastKnownValue);
+                dataMm = ProjectStorage.GetGraphData(frameIndex, ExternalDataBackstopType.None);
             }
 
             var values = dataMm.GetAllEnabledGraphDataUnits();
@@ -923,20 +923,20 @@ namespace EvraRen.Presenter.Panels
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.NewlyAcquiredFrames:
+                case ShownFramesEventType.CameraFramesArrived:
                     DisplayCameraFramesWithoutData(e.Frames);
                     UpdateShownValues();
                     RefreshAllCanvases();
                     break;
 
-                case ShownFramesEventType.Reprocessing:
-                case ShownFramesEventType.NewComputedDataAvailable:
+                case ShownFramesEventType.SeekPerformed:
+                case ShownFramesEventType.FrameDataComputed:
                     DisplayFramesAndComputedData(e.FrameIndexOrNegative, e.Frames);
                     UpdateShownValues();
                     RefreshAllCanvases();
                     break;
 
-                case ShownFramesEventType.NoValidFrame:
+                case ShownFramesEventType.None:
                     break;
                 default:
                     // Any new event type must be handled here explicitly. Unknown values throw
@@ -957,9 +957,9 @@ namespace EvraRen.Presenter.Panels
         {
             switch (args)
             {
-                // This covers the case when the user disconnects the camera. Upon reconnection, there is no call for IsRunning change;
-                // the user has to re-calibrate the OA, which triggers the HasLensCalibration property change. 
-                case LiveCameraPropertyName.HasLensCalibration:
+                // Views without a calibration place the optical axis at the centre of the camera's area of
+                // interest, so a change of that area moves it. 
+                case LiveCameraPropertyName.Aoi:
                     for (int i = 0; i < Views.Count; i++)
                     {
                         if (!IsViewCalibrated(i))

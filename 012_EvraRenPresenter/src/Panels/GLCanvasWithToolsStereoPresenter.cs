@@ -194,8 +194,8 @@ namespace EvraRen.Presenter.Panels
 		{
 			switch (name)
 			{
-				case CoordSystem3DPropertyName.BasicRotationAndScaling:
-				case CoordSystem3DPropertyName.None:
+				case CoordSystem3DPropertyName.IsShown:
+				case CoordSystem3DPropertyName.Aoi:
 					Views.ForEach(item =>
 					{
 						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, true);
@@ -210,7 +210,7 @@ namespace EvraRen.Presenter.Panels
 						item.SetCoordinateSystemBtnChecked(_coordinateSystem3D.Value.IsShown);
 					});
 					break;
-				case CoordSystem3DPropertyName.IsDefault:
+				case CoordSystem3DPropertyName.PointCoordinates:
 
 					// do not check EvaluationOnly, would cause an issue when converting c3d.
 					if (!_coordinateSystem3D.Value.IsFixed && ProjectStorage.ProjectLocked

@@ -188,10 +188,10 @@ namespace EvraRen.Presenter.Panels
         public override void RescaleCoordSystem(int viewIndex, int frameWidth, int frameHeight)
         {
             var coordSys = _stitchedMonoStorage.CoordinateSystemsForSelectedPlane[viewIndex];
-            // Only a locked coordinate system is rescaled. The third argument offsets each view by
+            // Only a coordinate system in its default state is rescaled. The third argument offsets each view by
             // whole frame widths across the stitched scene, so view 2 with 640-pixel frames starts
             // at x = 1280.
-            if (coordSys.Status == CoordinateSystem2DStatus.Locked)
+            if (coordSys.Status == CoordinateSystem2DStatus.Default)
                 coordSys.RescaleToFrameAndReset(frameWidth, frameHeight, viewIndex * frameWidth);
         }
 
@@ -275,7 +275,7 @@ namespace EvraRen.Presenter.Panels
                     view.SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     view.SetCoordinateSystemBtnChecked(coordSystem2D.Shown);
                     break;
-                case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+                case CoordinateSystem2DPropertyName.CameraCalibration:
                     var referenceDataLocked = ProjectStorage.ReferenceDataLocked;
                     Views[viewIndex].SetCoordinateSystem2D(coordSystem2D, refreshCanvas:false);
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
@@ -287,11 +287,11 @@ namespace EvraRen.Presenter.Panels
                         ShowReferenceDataOnUiThreadAndRefreshCanvas();
 
                     break;
-                case CoordinateSystem2DPropertyName.CameraCalibrationChanged:
+                case CoordinateSystem2DPropertyName.Aoi:
                     UpdateOpticalAxisBtn(viewIndex, true);
                     UpdateOpticalAxisCenterIfNeeded(viewIndex, true);
                     break;
-                case CoordinateSystem2DPropertyName.SubPixelValue:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     Views[viewIndex].SetCoordinateSystem2D(coordSystem2D, refreshCanvas: false);
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     UpdateOpticalAxisCenterIfNeeded(viewIndex, true);
@@ -304,8 +304,8 @@ namespace EvraRen.Presenter.Panels
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     break;
                 // These changes need no view update here.
-                case CoordinateSystem2DPropertyName.WorldTickDistanceX:
-                case CoordinateSystem2DPropertyName.WorldTickDistanceY:
+                case CoordinateSystem2DPropertyName.FreeEditingEnabled:
+                case CoordinateSystem2DPropertyName.PositionLocked:
                 case CoordinateSystem2DPropertyName.MetrologyToolShown:
                     break;
             }

@@ -144,16 +144,16 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Busy:
+                case UiTestManager.WorkflowState.PlayerStarting:
                     View.SetVideoSavingEnabled(false);
                     break;
-                case UiTestManager.WorkflowState.Normal:
+                case UiTestManager.WorkflowState.PlayerStopped:
                     View.SetVideoSavingEnabled(true);
                     break;
-                case UiTestManager.WorkflowState.SavingVideo:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     View.SetStopVideoVisible(true);
                     break;
-                case UiTestManager.WorkflowState.SavingVideoAborted:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     View.SetStopVideoVisible(false);
                     break;
             }
@@ -287,8 +287,8 @@ namespace EvraRen.Presenter.Panels
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.NewTestResult:
-                case ShownFramesEventType.NewheightMap:
+                case ShownFramesEventType.SeekPerformed:
+                case ShownFramesEventType.FrameDataComputed:
                     if (ProjectStorage.IsEmpty)
                     {
                         // An empty project clears the pending enable, so video saving stays off

@@ -132,17 +132,17 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.LiveTest:
-                case UiTestManager.WorkflowState.Recomputation:
+                case UiTestManager.WorkflowState.PlayerStarting:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     MasterView.InteractivityEnabled = false;
                     break;
 
-                case UiTestManager.WorkflowState.Idle:
-                case UiTestManager.WorkflowState.ProjectSelected:
+                case UiTestManager.WorkflowState.PlayerStopped:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     MasterView.InteractivityEnabled = true;
                     break;
 
-                case UiTestManager.WorkflowState.RecomputationFinished:
+                case UiTestManager.WorkflowState.DataImported:
                     UpdateResultsDisplay(false);
                     ShowGraphsForData();
                     ShowRecordedData();
@@ -239,7 +239,7 @@ namespace EvraRen.Presenter.Panels
 
             // The indices stored on each definition are reused by GetDataForGraphs for every
             // frame, so this method must run before any frame data is replotted or highlighted.
-            GraphFrameData referenceGraphData = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.All);
+            GraphFrameData referenceGraphData = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None);
             List<GraphPreset> graphsToEnable = new List<GraphPreset>();
 
             foreach (GraphPreset graphPreset in _graphManager.Presets)
@@ -320,14 +320,14 @@ namespace EvraRen.Presenter.Panels
             if (frameIndex == ProjectStorageOrNull.ReferenceFrameIndexOrNegative && !ProjectStorageOrNull.ReferenceDataLocked)
             {
                 _resultsDisplayView.SetDisplayedData(
-                    ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.All),
+                    ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None),
                     renamedOnly
                 );
             }
             else
             {
                 _resultsDisplayView.SetDisplayedData(
-                    ProjectStorageOrNull.GetGraphData(frameIndex, ExternalDataBackstopType.All),
+                    ProjectStorageOrNull.GetGraphData(frameIndex, ExternalDataBackstopType.None),
                     renamedOnly
                 );
             }
@@ -380,7 +380,7 @@ namespace EvraRen.Presenter.Panels
             // On an unlocked project only primitive units, or filtered units whose source is
             // primitive, are graphed; on a locked project every unit is kept.
             bool fullVisibility = !ProjectStorageOrNull.ProjectLocked;
-            GraphFrameData graphData = ProjectStorageOrNull.GetGraphData(index, ExternalDataBackstopType.All);
+            GraphFrameData graphData = ProjectStorageOrNull.GetGraphData(index, ExternalDataBackstopType.None);
 
             List<GraphSeriesData> output = new List<GraphSeriesData>();
             foreach (GraphPreset graphPreset in _graphManager.Presets)
@@ -438,11 +438,11 @@ namespace EvraRen.Presenter.Panels
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.FocusedFrameChanged:
+                case ShownFramesEventType.SeekPerformed:
                     HighlightGraphPoints(e.FrameIndexOrNegative);
                     MasterView.RenderGraphs();
                     break;
-                case ShownFramesEventType.FrameMerged:
+                case ShownFramesEventType.FrameDataComputed:
                     // The flags are read under the lock because they are set to null when a test
                     // is computed or fails; a frame merged after that adds nothing to the chart
                     // history.

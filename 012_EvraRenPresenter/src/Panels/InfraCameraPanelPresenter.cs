@@ -136,9 +136,9 @@ namespace EvraRen.Presenter.Panels
 
 		private void InfraCameraOnPropertyChanged(object sender, LiveCameraPropertyName name)
 		{
-			// Only a switch of simulated device refreshes here; infra-specific changes arrive
+			// Only a change of the frame rate refreshes here; infra-specific changes arrive
 			// through InfraPropertyChanged.
-			if (name == LiveCameraPropertyName.SimulatedDeviceChanged)
+			if (name == LiveCameraPropertyName.Fps)
 				View.UpdateValues();
 		}
 
@@ -153,14 +153,14 @@ namespace EvraRen.Presenter.Panels
 			// is chosen by the current state.
 			var supportedFeatures = InfraCamera.IsRunning ? InfraCamera.SupportedFeaturesWhenRunning : InfraCamera.SupportedFeaturesWhenOpen;
 
-			View.EnableControls(emissivity: supportedFeatures.HasFlag(CameraSupportedFeature.InfraEmissivity),
-			                    ambientTemp: supportedFeatures.HasFlag(CameraSupportedFeature.InfraAmbientTemperaure),
-			                    transmittance: supportedFeatures.HasFlag(CameraSupportedFeature.InfraRelativeTransmittance),
-			                    atmosphericTemp: supportedFeatures.HasFlag(CameraSupportedFeature.InfraAtmosphericTemperature),
-			                    humidity: supportedFeatures.HasFlag(CameraSupportedFeature.InfraRelativeHumidity),
-			                    objectDistance: supportedFeatures.HasFlag(CameraSupportedFeature.InfraObjectDistance),
-			                    calibrationFilePath: supportedFeatures.HasFlag(CameraSupportedFeature.InfraSensorCorrection),
-			                    fps: supportedFeatures.HasFlag(CameraSupportedFeature.InfraFps));
+			View.EnableControls(emissivity: supportedFeatures.HasFlag(CameraSupportedFeature.Emissivity),
+			                    ambientTemperature: supportedFeatures.HasFlag(CameraSupportedFeature.AmbientTemperature),
+			                    transmittance: supportedFeatures.HasFlag(CameraSupportedFeature.Transmittance),
+			                    airTemperature: supportedFeatures.HasFlag(CameraSupportedFeature.AirTemperature),
+			                    humidity: supportedFeatures.HasFlag(CameraSupportedFeature.Humidity),
+			                    objectDistance: supportedFeatures.HasFlag(CameraSupportedFeature.ObjectDistance),
+			                    loadCalibration: supportedFeatures.HasFlag(CameraSupportedFeature.LoadThermalCalibration),
+			                    shownTemperatures: supportedFeatures.HasFlag(CameraSupportedFeature.ShownTemperatures));
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace EvraRen.Presenter.Panels
 {
 	/// <summary>
 	/// Titles each camera window, marking the reference camera in stereo scenes and the master
-	/// camera under hardware multi-camera sync.
+	/// camera under master/slave sync.
 	/// </summary>
 	public class MasterCameraPresenter : SceneProjectPresenterBase<ICameraView>
 	{
@@ -58,11 +58,11 @@ namespace EvraRen.Presenter.Panels
 			if (SceneStorage is StereoSceneStorage && camIndex == 0)
 				prefix += $"{PresenterStrings.cameraReferencePrefix} ";
 
-			// Master is marked only while hardware multi-camera sync is active and this camera's
+			// Master is marked only while master/slave sync is active and this camera's
 			// id matches the sync master id; otherwise the generic camera label is used.
 			if (ProjectStorage.CameraSet != null &&
 			    ProjectStorage.CameraSet.SyncedCameras.IsSyncActive &&
-			    ProjectStorage.CameraSet.SyncedCameras.CurrentSyncParameters.Mode == CameraSyncMode.HardwareMultiCam &&
+			    ProjectStorage.CameraSet.SyncedCameras.CurrentSyncParameters.Mode == CameraSyncMode.MasterSlave &&
 			    SceneCameraOrNull.Cameras[camIndex].DeviceCameraInfo.CameraId == ProjectStorage.CameraSet.SyncedCameras.CurrentSyncParameters.MasterCameraId)
 				prefix += PresenterStrings.masterCameraTitle;
 			else

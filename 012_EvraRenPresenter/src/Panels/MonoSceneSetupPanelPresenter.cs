@@ -222,7 +222,7 @@ namespace EvraRen.Presenter.Panels
 
         private void UpdateAllCoordinateSystemStates()
         {
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibrationActive);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibration);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.DistortionsMapShown);
         }
 
@@ -230,7 +230,7 @@ namespace EvraRen.Presenter.Panels
         {
             switch (name)
             {
-                case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+                case CoordinateSystem2DPropertyName.CameraCalibration:
                     // The calibration is reported as present only when every coordinate system of
                     // the plane has one, while the active flag comes from the primary system
                     // alone.
@@ -239,7 +239,7 @@ namespace EvraRen.Presenter.Panels
                 case CoordinateSystem2DPropertyName.DistortionsMapShown:
                     View.DistortionsMapShown = _coordinateSystems[0].DistortionsMapShown;
                     break;
-                case CoordinateSystem2DPropertyName.AxesDirection:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     View.SetCoordinateSystem(_coordinateSystems[0]);
                     break;
                 case CoordinateSystem2DPropertyName.PositionLocked:
@@ -275,9 +275,9 @@ namespace EvraRen.Presenter.Panels
             View.RunOnUiThread(() => View.SetPlaneOfsset(monoStorage.CoordinateSystemSelectedPlane));
             // All four properties are replayed because the new plane's systems may differ in every
             // indicator, not only the ones that changed.
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibrationActive);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibration);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.DistortionsMapShown);
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.AxesDirection);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.PointCoordinates);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.PositionLocked);
         }
 

@@ -412,7 +412,7 @@ namespace EvraRen.Presenter.Panels
     private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
     {
       // Showing frames from a new test disables the controls in the same way as a running test.
-      if (e.EventType == ShownFramesEventType.NewTestFramesShown)
+      if (e.EventType == ShownFramesEventType.CameraFramesArrived)
         View.SetControlsEnabled(false, ProjectStorage.ProjectLocked);
     }
   }

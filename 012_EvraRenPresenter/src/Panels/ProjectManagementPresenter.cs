@@ -114,17 +114,17 @@ namespace EvraRen.Presenter.Panels {
             base.OnApplicationStateChanging(state);
 
             switch (state) {
-                case UiTestManager.WorkflowState.ProjectCreation:
-                case UiTestManager.WorkflowState.ProjectLoading:
+                case UiTestManager.WorkflowState.PlayerStarting:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     MasterView.EnableUi(false);
                     break;
-                case UiTestManager.WorkflowState.NoProject:
-                case UiTestManager.WorkflowState.ProjectOpened:
+                case UiTestManager.WorkflowState.PlayerStopped:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     MasterView.EnableUi(true);
                     break;
                 // Batching can change the active project display, so it is refreshed here as well
                 // as re-enabling the panel.
-                case UiTestManager.WorkflowState.TestingBatching:
+                case UiTestManager.WorkflowState.HighSpeedDownloadCompleted:
                     MasterView.EnableUi(true);
                     UpdateActiveProject();
                     break;

@@ -168,7 +168,7 @@ namespace EvraRen.Presenter.Panels
         /// <returns>Graph data structures.</returns>
         public GraphDataUnitBase[] GetAvailableGraphData()
         {
-            var graphData = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty);
+            var graphData = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None);
 
             return graphData.GetAllEnabledGraphDataUnits().ToArray();
         }
@@ -215,16 +215,16 @@ namespace EvraRen.Presenter.Panels
             // Without an open project there is no reference data to show, so the refresh does
             // nothing.
             if (IsProjectOpen)
-                MasterView.RefreshAssociatedServices(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty));
+                MasterView.RefreshAssociatedServices(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None));
         }
 
         private void CoordinateSystem_PropertyChanged(object sender, CoordinateSystem2DPropertyName name)
         {
-            // Update graph data when the calibration value is changed.
-            if (name == CoordinateSystem2DPropertyName.PixelToMillimeterConversion &&
+            // Update graph data when the points that scale pixels to millimetres change.
+            if (name == CoordinateSystem2DPropertyName.PointCoordinates &&
                 !ProjectStorageOrNull.ReferenceDataLocked)
             {
-                MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty), false);
+                MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None), false);
             }
         }
 
@@ -236,14 +236,14 @@ namespace EvraRen.Presenter.Panels
             attrs.newValue.CoordinateSystems[0].PropertyChanged += CoordinateSystem_PropertyChanged;
             // The new plane can carry a different pixel-to-millimetre conversion, so the reference
             // data is recomputed and shown at once instead of waiting for a property change.
-            MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty), false);
+            MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None), false);
         }
 
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.ShownFrameIndexChanged:
+                case ShownFramesEventType.SeekPerformed:
                     // The reference frame counts as "reference shown" only while reference data is
                     // unlocked; with it locked, that frame is read like any other frame through
                     // GetGraphData.
@@ -253,18 +253,18 @@ namespace EvraRen.Presenter.Panels
                     var nothingShown = e.FrameIndexOrNegative < 0;
                     if (referenceShown || nothingShown)
                     {
-                        MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty), false);
+                        MasterView.SetDisplayedData(ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None), false);
                     }
                     else
                     {
-                        MasterView.SetDisplayedData(ProjectStorageOrNull.GetGraphData(e.FrameIndexOrNegative, ExternalDataBackstopType.ExternalDataOrEmpty), false);
+                        MasterView.SetDisplayedData(ProjectStorageOrNull.GetGraphData(e.FrameIndexOrNegative, ExternalDataBackstopType.None), false);
                     }
                     break;
 
-                case ShownFramesEventType.CurrentFrameComputationFinished:
+                case ShownFramesEventType.FrameDataComputed:
                     // Once the current frame finishes computing, its data is fetched again so the
                     // panel shows the finished values rather than the state at selection time.
-                    MasterView.SetDisplayedData(ProjectStorageOrNull.GetGraphData(e.FrameIndexOrNegative, ExternalDataBackstopType.ExternalDataOrEmpty), false);
+                    MasterView.SetDisplayedData(ProjectStorageOrNull.GetGraphData(e.FrameIndexOrNegative, ExternalDataBackstopType.None), false);
                     break;
             }
         }

@@ -10,6 +10,7 @@ using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
@@ -90,7 +91,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			base.OnApplicationStateChanging(state);
 
-			if (state == WorkflowState.RecomputingTest)
+			if (state == WorkflowState.HighSpeedDownloadCompleted)
 				RefreshFrameSeeker();
 		}
 
@@ -355,7 +356,7 @@ namespace EvraRen.Presenter.Panels
 
 		private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
 		{
-			if (e.EventType == ShownFramesEventType.ImageDataChanged && IsProjectOpen && e.FrameIndexOrNegative >= 0)
+			if (e.EventType == ShownFramesEventType.SeekPerformed && IsProjectOpen && e.FrameIndexOrNegative >= 0)
 			{
 				bool isReferenceFrame = e.FrameIndexOrNegative == ProjectStorageOrNull.ReferenceFrameIndexOrNegative;
 				MasterView.SetFrameSeekerPosition(e.FrameIndexOrNegative, isReferenceFrame);

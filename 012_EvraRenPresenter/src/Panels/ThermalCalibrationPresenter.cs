@@ -130,7 +130,7 @@ namespace EvraRen.Presenter.Panels
                 return null;
 
             // Create a new calibration unit.
-            var data = ProjectStorageOrNull.GetGraphData(momentIndex, ExternalDataBackstopType.ExternalDataOrEmpty);
+            var data = ProjectStorageOrNull.GetGraphData(momentIndex, ExternalDataBackstopType.None);
             // SingleOrDefault throws if a frame has more than one unit of this value type; having
             // none gives null and no calibration unit.
             var actualTemp = data

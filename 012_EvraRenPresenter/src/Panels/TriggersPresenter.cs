@@ -29,7 +29,7 @@ namespace EvraRen.Presenter.Panels
         {
             // Obtain all available graph data series identifiers.
             var availableDataSeries = ProjectStorageOrNull
-                .GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty)
+                .GetReferenceGraphData(ExternalDataBackstopType.None)
                 .GetAllEnabledGraphDataUnits()
                 .Select(item => item.SeriesIdentifier)
                 .ToArray();

@@ -423,7 +423,7 @@ namespace EvraRen.Presenter.Services
                             ? new StereoCameraCalibration(xmlId.Value, calibrationFilePath)
                             : new StereoCameraCalibration(calibrationFilePath);
                     }
-                case Domain.Calibrations.CalibrationType.BinocularSurround:
+                case Domain.Calibrations.CalibrationType.StereoStitched:
                     {
                         // Number of cameras in the captured scene.
                         var cameraCount = ProjectStorage.SceneStorages[sceneId].CameraStorages.Count;

@@ -1,5 +1,6 @@
 using System;
 using EvraRen.Domain.Workflow;
+using static EvraRen.Presenter.Base.ProjectUiServices;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
 

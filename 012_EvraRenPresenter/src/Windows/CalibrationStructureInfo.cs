@@ -69,7 +69,7 @@ internal abstract class CalibrationStructureInfo
         {
             1 => CalibrationType.Mono,
             2 => CalibrationType.Stereo,
-            > 2 => CalibrationType.StereoStitch,
+            > 2 => CalibrationType.StereoStitched,
             _ => throw new ArgumentException(string.Format("Invalid number of cameras per calibration: {0}",
                 CameraCountPerCalibration)),
         };

@@ -138,7 +138,7 @@ namespace EvraRen.Presenter.Windows
         /// <summary>
         /// Capture is refused while any camera has a moved area of interest, since calibration
         /// images must cover the full sensor. The image itself is taken later when the cameras
-        /// report TestFinished.
+        /// report arrived frames.
         /// </summary>
         public void RequestCameraCalibrationImage()
         {
@@ -420,8 +420,8 @@ namespace EvraRen.Presenter.Windows
             {
                 case CalibrationType.Mono:
                     return ApplyCalibrationOfMonoType();
-                case CalibrationType.StereoLeft:
-                case CalibrationType.StereoRight:
+                case CalibrationType.Stereo:
+                case CalibrationType.StereoStitched:
                     return ApplyCalibrationOfStereoType();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -436,8 +436,8 @@ namespace EvraRen.Presenter.Windows
                 case CalibrationType.Mono:
                     RestoreCalibrationOfMonoType();
                     return;
-                case CalibrationType.StereoLeft:
-                case CalibrationType.StereoRight:
+                case CalibrationType.Stereo:
+                case CalibrationType.StereoStitched:
                     RestoreCalibrationOfStereoType();
                     return;
                 default:
@@ -560,14 +560,14 @@ namespace EvraRen.Presenter.Windows
         }
 
         /// <summary>
-        /// Runs for every shown-frames event, but only acts on TestFinished while a capture is
-        /// pending and a calibration is active; the flag is cleared first so a later TestFinished
+        /// Runs for every shown-frames event, but only acts on arrived camera frames while a capture is
+        /// pending and a calibration is active; the flag is cleared first so later frames
         /// from the same camera run cannot add the same frames twice.
         /// </summary>
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             if (MultiCalibrationGroup.Index == null) return;
-            if (e.EventType != ShownFramesEventType.TestFinished) return;
+            if (e.EventType != ShownFramesEventType.CameraFramesArrived) return;
             if (!_captureRequested) return;
             _captureRequested = false;
 

@@ -161,7 +161,7 @@ namespace EvraRen.Presenter.Windows
 		private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
 		{
 			// Only handle the live mode in this function.
-			if (!_displayLiveFrames || e.EventType != ShownFramesEventType.LiveProduced)
+			if (!_displayLiveFrames || e.EventType != ShownFramesEventType.CameraFramesArrived)
 			{
 				return;
 			}

@@ -40,7 +40,7 @@ namespace EvraRen.Presenter.Windows
 	/// <summary>
 	/// UI Workflow controller of the MainForm.
 	/// </summary>
-	public class MainPresenter : MasterViewProjectLifetimeAwarePresenter<IApplicationMainWindowView>
+	public class MainPresenter : Presenter.MasterViewProjectLifetimeAwarePresenter<IApplicationMainWindowView>
 	{
 		private const int MaxRecentProjectCount = 10;
 
@@ -1108,7 +1108,7 @@ namespace EvraRen.Presenter.Windows
 			// Only these project types need cameras; every other type can be created without any.
 			var areCamerasRequired = new[]
 										{
-											NewProjectType.NormalNewProject,
+											NewProjectType.RealtimeMeasurement,
 											NewProjectType.RealtimeExtensometerCalibration,
 											NewProjectType.RealtimeThermalCalibration
 										};
@@ -1149,7 +1149,7 @@ namespace EvraRen.Presenter.Windows
 			IOpenedCameraSet cameraSet = null;
 			CameraParameters cameraParams = SettingsLocator.Instance.GetSettings<SystemSettings>().CameraParameters;
 
-			if (projectType == NewProjectType.NormalNewProject
+			if (projectType == NewProjectType.RealtimeMeasurement
 				|| projectType == NewProjectType.RealtimeExtensometerCalibration || projectType == NewProjectType.RealtimeThermalCalibration)
 			{
 				// We offer all the cameras in the library to the user. Not only "That can be created".
@@ -1245,7 +1245,7 @@ namespace EvraRen.Presenter.Windows
 				return new string[0];
 			}
 
-			const ExternalDataBackstopType backstopType = ExternalDataBackstopType.GraphDataTab;
+			const ExternalDataBackstopType backstopType = ExternalDataBackstopType.None;
 			return ProjectStorageOrNull.GetReferenceGraphData(backstopType).GetAllEnabledGraphDataUnits().Select(item => item.ToString()).ToList();
 		}
 
@@ -1355,7 +1355,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			// While closing, both panels are disabled. The digital box panel also needs a
 			// connected box.
-			bool canBeSynced = !closing && SyncSet != null && SyncSet.AvailableSyncModes != CameraSyncMode.Unknown;
+			bool canBeSynced = !closing && SyncSet != null && SyncSet.AvailableSyncModes != CameraSyncMode.None;
 			bool containsHsCamera = !closing && ProjectStorageOrNull?.CameraSet != null && ProjectStorageOrNull.CameraSet.HighSpeedCameraCount > 0;
 			MasterView.SetCameraSyncPanelEnabled(canBeSynced || containsHsCamera);
 			MasterView.SetDigitalBoxPanelEnabled(_digitalSyncBox.IsConnected && canBeSynced);
@@ -1386,9 +1386,9 @@ namespace EvraRen.Presenter.Windows
 
 			// testing machine
 			TestingMachineType machine = _systemSettings.TestingMachineParameters.ActiveTestingMachine;
-			if (machine == TestingMachineType.DOLI_EDCAN_II ||
-				machine == TestingMachineType.USB_MEASURING_DEVICE ||
-				machine == TestingMachineType.TTI_DIGITAL)
+			if (machine == TestingMachineType.SobriEcu ||
+				machine == TestingMachineType.TensoampAnalogInput ||
+				machine == TestingMachineType.DigitalInput)
 			{
 				uniqueParams = _systemSettings.TestingMachineParameters.DigitalInputComPortParameters;
 				if (!string.IsNullOrWhiteSpace(uniqueParams.UniqueIdentifier) && !AppUiServices.IoServiceManager.CheckDeviceParametersUniqueness(uniqueParams))

@@ -101,22 +101,22 @@ public abstract class MainScenePresenter : SingleViewSceneProjectPresenter<IMain
 
 		switch (state)
 		{
-			case UiTestManager.WorkflowState.PlaybackPaused:
+			case UiTestManager.WorkflowState.HighSpeedDownloadCompleted:
 				View.SetSeekPanelAvailable(!ProjectStorage.IsEmpty);
 				break;
-			case UiTestManager.WorkflowState.PlaybackRunning:
-				// While playback or project loading runs, the heartbeat stops refreshing the
-				// title; the reference frames event still updates it.
+			case UiTestManager.WorkflowState.PlayerStarting:
+				// While playback or video saving runs, the heartbeat stops refreshing the
+				// title; the seek event still updates it.
 				_playbackInProgress = true;
 				break;
-			case UiTestManager.WorkflowState.PlaybackStopping:
+			case UiTestManager.WorkflowState.PlayerStopped:
 				_playbackInProgress = false;
 				break;
-			case UiTestManager.WorkflowState.ProjectLoading:
+			case UiTestManager.WorkflowState.SaveVideoStarting:
 				_playbackInProgress = true;
 				View.SetResizeEnabledIncludingDockWindow(false);
 				break;
-			case UiTestManager.WorkflowState.ProjectLoaded:
+			case UiTestManager.WorkflowState.SaveVideoStopped:
 				_playbackInProgress = false;
 				View.SetResizeEnabledIncludingDockWindow(true);
 				break;
@@ -141,8 +141,8 @@ public abstract class MainScenePresenter : SingleViewSceneProjectPresenter<IMain
 	{
 		switch (e.EventType)
 		{
-			case ShownFramesEventType.DeformedFramesShown:
-			case ShownFramesEventType.ReferenceFramesShown:
+			case ShownFramesEventType.CameraFramesArrived:
+			case ShownFramesEventType.SeekPerformed:
 				// Only frames at the reference index decide whether reference data can be entered;
 				// a null frame for any camera disables entry.
 				if (e.FrameIndexOrNegative == ProjectStorage.ReferenceFrameIndexOrNegative)
@@ -161,7 +161,7 @@ public abstract class MainScenePresenter : SingleViewSceneProjectPresenter<IMain
 
 		switch (e.EventType)
 		{
-			case ShownFramesEventType.ReferenceFramesShown:
+			case ShownFramesEventType.SeekPerformed:
 				// Refreshing the title directly here covers playback, when the heartbeat skips it.
 				TestManager.UncheckRefDataModifiersForAllScenes();
 

@@ -51,7 +51,7 @@ namespace EvraRen.Presenter.Windows
 				SettingsLocator.Instance.GetSettings<PresentationSettings>();
 			MasterView.SetGraphParameters(presentationSettings.GraphParameters);
 			//set items (series)
-			var seriesItems = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.Measured)
+			var seriesItems = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None)
 				.GetAllEnabledGraphDataUnits()
 				.Select(item => item.SeriesIdentifier).ToArray();
 			MasterView.SetMeasuredGraphSeriesSelectorItems(seriesItems);
@@ -70,7 +70,7 @@ namespace EvraRen.Presenter.Windows
 			for (int i = 0; i < ProjectStorageOrNull.FrameStorage.Count; i++)
 			{
 				var dataUnit =
-					ProjectStorageOrNull.GetGraphData(i, ExternalDataBackstopType.Measured)
+					ProjectStorageOrNull.GetGraphData(i, ExternalDataBackstopType.None)
 						.GetEnabledGraphDataUnit(outputValue.ToString());
 				frameRelativeTimeData.Add(ProjectStorageOrNull.FrameStorage.GetMeasuredData(i).FrameRelativeTimeSeconds);
 				// Frames without an enabled unit for this series get NaN, keeping time and value

@@ -131,7 +131,7 @@ public class MonoScenePresenter : MainScenePresenter
 	{
 		switch (name)
 		{
-			case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+			case CoordinateSystem2DPropertyName.CameraCalibration:
 				_monoSceneView.SetCameraCalibrationStatus(_coordinateSystem.CameraCalibration != null, _coordinateSystem.CameraCalibrationActive);
 				break;
 

@@ -162,7 +162,7 @@ namespace EvraRen.Presenter.Windows
             // centred and may only be resized.
             _isSelectionCentered = SceneCameraOrNull.Cameras.Any(item =>
                 !((IPropertyCamera)item).SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature
-                    .CanChangeCameraLocationIndependently));
+                    .AoiPosition));
             _isSelectionInSync = AreCurrentAoisInSync;
             _isAutoFunctionAoi = false;
 

@@ -58,7 +58,7 @@ namespace EvraRen.Presenter.Windows
         public MonoCameraCalibration LoadMonoCalibration(string calibrationFilePath)
         {
             return (MonoCameraCalibration)ProjectManager.LoadCameraCalibration(calibrationFilePath,
-                CalibrationType.Initial, -1, null, false);
+                CalibrationType.Mono, -1, null, false);
         }
 
         public void ModifyDetectionSettings()

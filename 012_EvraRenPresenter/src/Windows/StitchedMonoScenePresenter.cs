@@ -8,7 +8,6 @@ using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
-using Point = Sobriety.Geometry.Point2D;
 
 
 namespace EvraRen.Presenter.Windows

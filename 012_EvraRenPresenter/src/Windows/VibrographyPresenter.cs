@@ -129,7 +129,7 @@ namespace EvraRen.Presenter.Windows {
         /// Event that is fired when the project is opened.
         /// </summary>
         protected override void OnProjectOpened() {
-            GraphDataUnitBase[] dataUnits = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.Instant).
+            GraphDataUnitBase[] dataUnits = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None).
                                                                  GetVibrographySourceGraphDataUnits();
             MasterView.AddGraphSeriesSelectorItems(dataUnits);
             MasterView.DisableSubsetAnalysis();
@@ -209,7 +209,7 @@ namespace EvraRen.Presenter.Windows {
                 return;
             }
             // Newton interpolation is working better in this use case.
-            double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Newton, timeStep, start, end);
+            double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Cubic, timeStep, start, end);
             // The step is passed in milliseconds (seconds times 1000).
             fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep * 1.0e3)};
             signalInfo = VibrographyComputer.ComputeSignalInfo(new[] {inputInterpolated});
@@ -796,7 +796,7 @@ namespace EvraRen.Presenter.Windows {
         private GraphFrameData[] GetSubsetOfGraphData(int subsetStart, int subsetEnd) {
             GraphFrameData[] output = new GraphFrameData[subsetEnd - subsetStart];
             for (int i = 0; i < output.Length; i++) {
-                output[i] = ProjectStorageOrNull.GetGraphData(subsetStart + i, ExternalDataBackstopType.Instant);
+                output[i] = ProjectStorageOrNull.GetGraphData(subsetStart + i, ExternalDataBackstopType.None);
             }
             return output;
         }

@@ -9,13 +9,13 @@ namespace EvraRen.Presenter.Wizards.Views
             switch (projectType)
             {
                 case NewProjectType.RealtimeExtensometerCalibration:
-                    return ProjectType.RealtimeExtensometerCalibration;
+                    return ProjectType.ExtensometerCalibration;
                 case NewProjectType.RealtimeThermalCalibration:
-                    return ProjectType.RealtimeThermalCalibration;
+                    return ProjectType.ThermalCalibration;
                 // Any wizard choice without its own case, including values added to the enum
-                // later, maps to plain realtime calibration.
+                // later, maps to a measurement project.
                 default:
-                    return ProjectType.RealtimeCalibration;
+                    return ProjectType.Measurement;
             }
         }
     }
