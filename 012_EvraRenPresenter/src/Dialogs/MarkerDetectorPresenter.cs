@@ -31,11 +31,11 @@ namespace EvraRen.Presenter.Dialogs
 
             View.AutoPair = _computationSettings.MarkerDetectionParameters.AutoPair;
 
-            View.LineDirection = _computationSettings.MarkerDetectionParameters.LineOptions.Direction;
+            View.LineDirection = (Direction)_computationSettings.MarkerDetectionParameters.LineOptions.Direction;
 
             View.LineCount = _computationSettings.MarkerDetectionParameters.LineOptions.Count;
 
-            View.EdgeDirection = _computationSettings.MarkerDetectionParameters.EdgeOptions.Direction;
+            View.EdgeDirection = (Direction)_computationSettings.MarkerDetectionParameters.EdgeOptions.Direction;
 
             View.EdgeBeforeCount = (int)_computationSettings.MarkerDetectionParameters.EdgeOptions.BeforeCenterCount;
 
@@ -57,13 +57,13 @@ namespace EvraRen.Presenter.Dialogs
             // type keeps its stored values.
             if (newParameters.Type == MarkerDetectorType.Line)
             {
-                newParameters.LineOptions.Direction = View.LineDirection;
+                newParameters.LineOptions.Direction = (LocalizedOrientation)View.LineDirection;
 
                 newParameters.LineOptions.Count = View.LineCount;
             }
             else if (newParameters.Type == MarkerDetectorType.Edge)
             {
-                newParameters.EdgeOptions.Direction = View.EdgeDirection;
+                newParameters.EdgeOptions.Direction = (LocalizedOrientation)View.EdgeDirection;
 
                 // A negative count from the view would wrap to a large unsigned value in this
                 // cast.

@@ -180,6 +180,22 @@ namespace EvraRen.Presenter.Panels
             MasterView.SetAxisYScale(fullRange.Min, fullRange.Max);
         }
 
+        /// <summary>
+        /// A change of the cross-section paths lists the sections anew, named after the first scene
+        /// that has paths; the last one is selected, so a newly drawn section is shown at once.
+        /// </summary>
+        private void SceneStorage_ReferenceDataChanged(object sender, ReferenceTrackedDataChangedEventArgs e)
+        {
+            if (e.Reason != DataChangeReason.SelectedPathsChanged) return;
+
+            var sectionNames = ProjectStorageOrNull.SceneStorages
+                .Select(scene => scene.CameraStorages[0].ReferenceData.GetGridArea()?.SelectedPaths)
+                .FirstOrDefault(paths => paths != null)?
+                .Select(path => PresenterStrings.sectionStr + " " + path.Name)
+                .ToArray() ?? new string[0];
+            MasterView.SetSelectionItems(sectionNames, true);
+        }
+
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             // Only a seek redraws; other frame events keep the current graph.

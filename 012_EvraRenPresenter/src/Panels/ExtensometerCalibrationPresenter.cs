@@ -216,7 +216,7 @@ namespace EvraRen.Presenter.Panels
                 }
             }
 
-            ShownFramesManagerOrNull.SeekToFrame(frameIndex, skipRepeated: false);
+            ShownFramesManagerOrNull.SeekToFrame(frameIndex, bypassHeartbeat: false);
         }
 
         public void SaveCalibrationToFile(string filePath)
@@ -225,19 +225,19 @@ namespace EvraRen.Presenter.Panels
 
             try
             {
-                ObjectSerializer<MeasurementCalibration>.Serialize(filePath, calibration, writeGzip: false);
+                ObjectSerializer<MeasurementCalibration>.Serialize(filePath, calibration, isCompressed: false);
             }
             catch (Exception e)
             {
                 // The invariant-culture text goes to the log and the localized text to the user,
                 // both with the same file path. A missing resource falls back to an empty format.
                 string logMessage = PresenterStrings.ResourceManager.GetString("failedToSaveCalibrationError", CultureInfo.InvariantCulture) ?? string.Empty;
-                MessageReporter.ReportError(format: string.Format(PresenterStrings.failedToSaveCalibrationError, filePath), message: string.Format(logMessage, filePath), exception: e);
+                MessageReporter.ReportError(errorMessageForUi: string.Format(PresenterStrings.failedToSaveCalibrationError, filePath), errorMessageForLog: string.Format(logMessage, filePath), ex: e);
                 return;
             }
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationSavedTo", CultureInfo.InvariantCulture) ?? string.Empty;
-            MessageReporter.ReportInfoSilent(format: string.Format(PresenterStrings.extensometerCalibrationSavedTo, _selectedSceneIndex, filePath), message: string.Format(message, _selectedSceneIndex, filePath));
+            MessageReporter.ReportInfoSilent(infoMessageForUi: string.Format(PresenterStrings.extensometerCalibrationSavedTo, _selectedSceneIndex, filePath), infoMessageForLog: string.Format(message, _selectedSceneIndex, filePath));
         }
 
         public bool CheckCurrentCalibrationValidity()
@@ -246,7 +246,7 @@ namespace EvraRen.Presenter.Panels
                 return true;
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationInvalidWarning", CultureInfo.InvariantCulture);
-            MessageReporter.ReportWarning(format: PresenterStrings.extensometerCalibrationInvalidWarning, message: message);
+            MessageReporter.ReportWarning(warningMessageForUi: PresenterStrings.extensometerCalibrationInvalidWarning, warningMessageForLog: message);
             return false;
         }
 
@@ -259,7 +259,7 @@ namespace EvraRen.Presenter.Panels
             if (projectDataDirs.Length <= 1)
             {
                 string message = PresenterStrings.ResourceManager.GetString("noOtherProjectsWarning", CultureInfo.InvariantCulture);
-                MessageReporter.ReportWarning(format: PresenterStrings.noOtherProjectsWarning, message: message);
+                MessageReporter.ReportWarning(warningMessageForUi: PresenterStrings.noOtherProjectsWarning, warningMessageForLog: message);
                 return false;
             }
 
@@ -284,7 +284,7 @@ namespace EvraRen.Presenter.Panels
                     if (File.Exists(Path.Combine(projectDataDirPath, fileName)))
                     {
                         // There is at least one calibration file. Ask if we should overwrite.
-                        return MessageReporter.AskYesNoQuestion(format: PresenterStrings.overwriteCalibrationQuestion).Result == EnhancedDialogResult.Yes;
+                        return MessageReporter.AskYesNoQuestion(localizedQuestion: PresenterStrings.overwriteCalibrationQuestion).Result == EnhancedDialogResult.Yes;
                     }
                 }
             }
@@ -316,12 +316,12 @@ namespace EvraRen.Presenter.Panels
                     string calibrationFilePath = Path.Combine(projectDataDirPath, filename);
                     try
                     {
-                        ObjectSerializer<MeasurementCalibration>.Serialize(calibrationFilePath, calibration, writeGzip: false);
+                        ObjectSerializer<MeasurementCalibration>.Serialize(calibrationFilePath, calibration, isCompressed: false);
                     }
                     catch (Exception e)
                     {
                         string logMessage = PresenterStrings.ResourceManager.GetString("failedToSaveCalibrationError", CultureInfo.InvariantCulture) ?? string.Empty;
-                        MessageReporter.ReportError(format: string.Format(PresenterStrings.failedToSaveCalibrationError, calibrationFilePath), message: string.Format(logMessage, calibrationFilePath), exception: e);
+                        MessageReporter.ReportError(errorMessageForUi: string.Format(PresenterStrings.failedToSaveCalibrationError, calibrationFilePath), errorMessageForLog: string.Format(logMessage, calibrationFilePath), ex: e);
                         // One failed write does not stop the rest: every remaining target is still
                         // attempted and only the final success message is dropped.
                         logMessageSilent = true;
@@ -333,7 +333,7 @@ namespace EvraRen.Presenter.Panels
                 return;
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationSavedAll", CultureInfo.InvariantCulture);
-            MessageReporter.ReportInfoSilent(format: PresenterStrings.extensometerCalibrationSavedAll, message: message);
+            MessageReporter.ReportInfoSilent(infoMessageForUi: PresenterStrings.extensometerCalibrationSavedAll, infoMessageForLog: message);
         }
 
         #endregion
@@ -399,7 +399,7 @@ namespace EvraRen.Presenter.Panels
 
             ISceneStorage sceneStorage = ProjectStorageOrNull.SceneStorages[_selectedSceneIndex];
             // Without a stored calibration, the combo box falls back to index 0.
-            MasterView.ResetAxisComboBox(sceneStorage.IsExtensometerCalibrationZAxisAllowed, selectedIndex: (sceneStorage.ExtensometerCalibration != null) ? (int)sceneStorage.ExtensometerCalibration.CalibratedAxis : 0);
+            MasterView.ResetAxisComboBox(sceneStorage.IsExtensometerCalibrationZAxisAllowed, selectedAxisIndex: (sceneStorage.ExtensometerCalibration != null) ? (int)sceneStorage.ExtensometerCalibration.CalibratedAxis : 0);
         }
 
         /// <summary>

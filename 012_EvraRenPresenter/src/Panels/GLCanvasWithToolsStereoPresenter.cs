@@ -214,7 +214,7 @@ namespace EvraRen.Presenter.Panels
 
 					// do not check EvaluationOnly, would cause an issue when converting c3d.
 					if (!_coordinateSystem3D.Value.IsFixed && ProjectStorage.ProjectLocked
-						&& _uiStateManager.CurrentState.IsPostProcessingExecutingEnabled == false)
+						&& _uiStateManager.CurrentState.IsPostProcessingExecutingEnabled == null)
 					{
 						MessageReporter.ReportWarning(PresenterStrings.coordSystemPostProcessNeededWarning, String.Empty);
 					}
@@ -228,7 +228,7 @@ namespace EvraRen.Presenter.Panels
 				case CoordSystem3DPropertyName.IsFixed:
 					Views.ForEach(item =>
 					{
-						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, withRefresh: false);
+						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, refreshCanvas: false);
 					});
 					break;
 			}
@@ -238,7 +238,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			// Measuring data depends on calibration, so it is reshown before the views are told
 			// the new calibration state.
-			ShowMeasuringData(withInvisible: false);
+			ShowMeasuringData(refreshCanvas: false);
 			Views.ForEach(item => { item.SetCameraCalibrated(_stereoStorage.CameraCalibration != null); });
 			for (int viewIndex = 0; viewIndex < Views.Count; ++viewIndex)
 			{

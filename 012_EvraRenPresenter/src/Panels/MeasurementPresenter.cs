@@ -87,7 +87,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			ProjectStorageOrNull.DataCleared -= ProjectStorage_DataCleared;
 			_parameters.SavingIntervalChanged -= Parameters_SavingIntervalChanged;
-			MasterView.SetReferenceFrameLocked(isLocked: false);
+			MasterView.SetReferenceFrameLocked(value: false);
 			_parameters = null;
 			TestManagerOrNull.StopLiveTestHandler -= StopLiveTest;
 		}
@@ -116,7 +116,7 @@ namespace EvraRen.Presenter.Panels
 			var systemSettings = SettingsLocator.Instance.GetSettings<SystemSettings>();
 
 			// Hide parts of the UI.
-			if (RegistrationManager.Instance.IsUiAccessRestricted && Settings.Default.SystemParameters.RestrictedAccessParameters.HideMeasurementActions)
+			if (RegistrationManager.Instance.IsUiAccessRestricted && systemSettings.RestrictedAccessParameters.HideMeasurementActions)
 			{
 				MessageReporter.ReportWarning(PresenterBaseStrings.uiAccessRestrictedWarning, PresenterBaseStrings.uiAccessRestrictedWarning);
 				return;
@@ -145,17 +145,17 @@ namespace EvraRen.Presenter.Panels
 
 		public bool StartRecomputation()
 		{
-			return TestManagerOrNull.StartRecomputation();
+			return TestManagerOrNull.StartRecomputation(handledRemotely: false);
 		}
 
 		public bool StartPostProcessing()
 		{
-			return TestManagerOrNull.StartPostProcessing();
+			return TestManagerOrNull.StartPostProcessing(handledRemotely: false);
 		}
 
 		public void StopRecomputation()
 		{
-			TestManagerOrNull.StopRecomputation();
+			TestManagerOrNull.StopRecomputation(handledRemotely: false);
 		}
 
 		public bool StartAllProjectRecomputation()

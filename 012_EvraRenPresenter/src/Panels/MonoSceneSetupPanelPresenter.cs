@@ -115,7 +115,7 @@ namespace EvraRen.Presenter.Panels
 
             // The dialog opens only after grid parameters are confirmed. Cancelling at either
             // prompt aborts without any change.
-            if (!ProjectManager.AskForCalibrationGridParameters(id: View.Id))
+            if (!ProjectManager.AskForCalibrationGridParameters(windowId: View.Id))
                 return;
 
             using (ICoordinateSystemView view =

@@ -35,7 +35,7 @@ namespace EvraRen.Presenter.Panels
 
 		protected override void OnProjectClosing()
 		{
-			MasterView.EnableUi(isEnabled: false);
+			MasterView.EnableUi(enableNotDisable: false);
 
 			_computationSettings.PropertyChanged -= ComputationSettings_PropertyChanged;
 
@@ -52,7 +52,7 @@ namespace EvraRen.Presenter.Panels
 				// cannot change mid-computation.
 				case DomainTestState.TestStarting:
 				case DomainTestState.RecomputeStarting:
-					MasterView.EnableUi(isEnabled: false);
+					MasterView.EnableUi(enableNotDisable: false);
 					break;
 			}
 		}
@@ -67,7 +67,7 @@ namespace EvraRen.Presenter.Panels
 				case DomainTestState.RecomputeStopped:
 					// After a run ends, the UI is re-enabled only if the project is not locked.
 					if (ProjectStorageOrNull.ProjectLocked == false)
-						MasterView.EnableUi(isEnabled: true);
+						MasterView.EnableUi(enableNotDisable: true);
 					break;
 			}
 		}
@@ -84,7 +84,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			// Clearing data unlocks editing unless a run is still active.
 			if (!TestManagerOrNull.LiveTestRunning && !TestManagerOrNull.RecomputationRunning)
-				MasterView.EnableUi(isEnabled: true);
+				MasterView.EnableUi(enableNotDisable: true);
 		}
 
 		//

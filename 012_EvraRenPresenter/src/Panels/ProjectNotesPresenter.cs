@@ -68,7 +68,7 @@ namespace EvraRen.Presenter.Panels
 			{
 				case DomainTestState.TestStarting:
 				case DomainTestState.RecomputeStarting:
-					MasterView.EnableUi(isEnabled: false);
+					MasterView.EnableUi(enableNotDisable: false);
 					break;
 			}
 		}

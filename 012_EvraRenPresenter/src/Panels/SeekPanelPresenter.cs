@@ -292,12 +292,12 @@ namespace EvraRen.Presenter.Panels
 
 			// Inclusive range; e.g. first 3 and last 7 gives indices 3,4,5,6,7.
 			int[] indicesToClip = Enumerable.Range(first, last - first + 1).ToArray();
-			ProjectStorageOrNull.ReduceData(indicesToClip);
+			ProjectStorageOrNull.ReduceData(indicesToClip, deleteFrames: true);
 		}
 
 		public void SeekToReference()
 		{
-			ShownFramesManagerOrNull.SeekToReference();
+			ShownFramesManagerOrNull.SeekToReference(bypassHeartbeat: false);
 		}
 
 		public void PlayerPlayStart()
@@ -382,7 +382,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			InitFrameSeeker();
 			UpdateComputedRange();
-			ShownFramesManagerOrNull.SeekToReference();
+			ShownFramesManagerOrNull.SeekToReference(bypassHeartbeat: false);
 		}
 
 		private void PlayerStop()

@@ -246,9 +246,9 @@ namespace EvraRen.Presenter.Panels
 
 		private void CoordinateSystem3D_PropertyChanged(object sender, CoordSystem3DPropertyName name)
 		{
-			// Only enable and custom-point changes refresh the controls; other properties are
+			// Only enable and point changes refresh the controls; other properties are
 			// ignored here.
-			if (name == CoordSystem3DPropertyName.IsEnabled || name == CoordSystem3DPropertyName.IsDefinedByCustomPoints)
+			if (name == CoordSystem3DPropertyName.IsEnabled || name == CoordSystem3DPropertyName.PointCoordinates)
 			{
 				var cs = _coordinateSystem3D.Value;
 				View.SetStateOfControls(cs.IsEnabled, cs.IsMotionRemovalActive, cs.IsDefinedByCustomPoints);

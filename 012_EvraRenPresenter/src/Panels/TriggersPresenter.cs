@@ -4,6 +4,8 @@ using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Triggers;
+using EvraRen.Domain.Repository;
+using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;

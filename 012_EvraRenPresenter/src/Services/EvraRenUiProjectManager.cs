@@ -11,6 +11,7 @@ using EvraRen.Domain.DataTypes.ProjectInfo;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
@@ -63,7 +64,7 @@ namespace EvraRen.Presenter.Services
 				return;
 			}
 
-			var result = MessageReporter.AskYesNoQuestion(Res.saveProjectQuestion, includeCancel: false);
+			var result = MessageReporter.AskYesNoQuestion(Res.saveProjectQuestion);
 			if (result.Result == EnhancedDialogResult.Yes)
 			{
 				SaveCurrentTestIfOpen();

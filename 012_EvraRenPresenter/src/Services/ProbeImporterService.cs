@@ -62,7 +62,7 @@ namespace EvraRen.Presenter.Services
 
                 if (shownFramesManager.FrameIndexOrNegative != -1 && shownFramesManager.FrameIndexOrNegative != projectStorage.ReferenceFrameIndexOrNegative)
                 {
-                    shownFramesManager.SeekToReference(resetZoomAndSelection: true);
+                    shownFramesManager.SeekToReference(bypassHeartbeat: true);
                 }
 
                 for (var i = 0; i < projectStorage.SceneStorages.Count; i++)

@@ -344,7 +344,7 @@ namespace EvraRen.Presenter.Windows
             var cameraFrame = _plane2detectionFrames[planeIndex][cameraIndex].GetValueOrNull();
             if (cameraFrame != null)
             {
-                var fileId = DomainTools.UniqueIdService.Instance.ProjectIdProvider.GetId(
+                var fileId = UniqueIdService.Instance.ProjectIdProvider.GetId(
                     ProjectUniqueIdType.FileIndex);
 
                 string coorsystemFrameFilepath = SceneStorage.FilePaths.GetCoordinateSystemFrameFilePath(fileId);
@@ -384,7 +384,7 @@ namespace EvraRen.Presenter.Windows
             try
             {
                 using (var assignedRef = new CountedRef<CameraFrameData>(
-                    CameraFrameData.Load(imageFilename)))
+                    CameraFrameData.Load(imageFilename, null, false)))
                 {
                     var currentCoordinateSystem =
                         this._coordinateSystemPlanes[this._currentCoordinateSystemPlaneIndex].CoordinateSystems[cameraIndex];
@@ -538,7 +538,7 @@ namespace EvraRen.Presenter.Windows
 
 
             // The user is not asked for file name, we still generate the next unique name
-            var coordSystemFileId = DomainTools.UniqueIdService.Instance.ProjectIdProvider.GetId(
+            var coordSystemFileId = UniqueIdService.Instance.ProjectIdProvider.GetId(
                 ProjectUniqueIdType.EditIndex);
             // A fresh id from EditIndex is stored in the coordinate system so that the next window
             // open finds this CSV. The id is kept even if the save then fails.

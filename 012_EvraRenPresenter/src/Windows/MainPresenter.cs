@@ -208,7 +208,7 @@ namespace EvraRen.Presenter.Windows
 						// counting as failed.
 						if (validStorages.Any() && validStorages.All(item => !item.ComputationSucceeded))
 						{
-							ProjectStorageOrNull.ClearAllData();
+							ProjectStorageOrNull.ClearAllData(false, false);
 							if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
 							{
 								ProjectManager.SaveCurrentTestIfOpen();
@@ -252,7 +252,7 @@ namespace EvraRen.Presenter.Windows
 					}
 					else
 					{
-						ProjectStorageOrNull.ClearAllData();
+						ProjectStorageOrNull.ClearAllData(false, false);
 
 						if (!e.HandledRemotely)
 						{
@@ -780,7 +780,8 @@ namespace EvraRen.Presenter.Windows
 				ProjectManager.ReportNonFatalProjectLoadError(
 					projectFilePath,
 					exception,
-					PresenterStrings.projectFileInvalidStr);
+					PresenterStrings.projectFileInvalidStr,
+					false);
 
 				return null;
 			}
@@ -790,7 +791,7 @@ namespace EvraRen.Presenter.Windows
 
 		public void ExportGraphDataToCsv(string fileName, IReadOnlyList<string> selectedSeries, GraphDataCsvExportParameters parameters)
 		{
-			TestManagerOrNull.ExportGraphDataToCsv(fileName, selectedSeries, parameters);
+			TestManagerOrNull.ExportGraphDataToCsv(fileName, selectedSeries, parameters, false);
 		}
 
 		public void ExportGraphDataToHdf5(string fileName, IReadOnlyList<string> selectedSeries, Hdf5ExportParameters parameters)

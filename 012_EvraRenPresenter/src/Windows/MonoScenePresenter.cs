@@ -89,7 +89,7 @@ public class MonoScenePresenter : MainScenePresenter
 		CameraCalibration calibration =
 			ProjectManager.LoadCameraCalibration(
 				calibrationFilePath, CalibrationType.Mono,
-				View.Id.SceneGroupIndex);
+				View.Id.SceneGroupIndex, null);
 		// A null result from loading leaves the current calibration untouched.
 		if (calibration != null)
 		{

@@ -53,7 +53,7 @@ namespace EvraRen.Presenter.Windows
                 return;
 
             CameraCalibration calibration =
-                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.Stereo, _stereoSceneView.Id.SceneGroupIndex);
+                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.Stereo, _stereoSceneView.Id.SceneGroupIndex, null);
             if (calibration != null)
             {
                 // The calibration is wrapped as a one-element array, which is why the save uses

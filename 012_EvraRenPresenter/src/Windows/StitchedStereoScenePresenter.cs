@@ -51,7 +51,7 @@ namespace EvraRen.Presenter.Windows
                 return;
 
             CameraCalibration calibration =
-                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.StereoStitched, _stitchedStereoSceneView.Id.SceneGroupIndex);
+                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.StereoStitched, _stitchedStereoSceneView.Id.SceneGroupIndex, null);
             if (calibration != null)
             {
                 // Index 0 in the save refers to the single calibration in this array. A null load

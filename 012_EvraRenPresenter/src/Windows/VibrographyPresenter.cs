@@ -592,7 +592,7 @@ namespace EvraRen.Presenter.Windows {
             MessageReporter.RunBlockingWithReporting(() => {
                 switch (type) {
                     case SpectrumType.SpectralDensity:
-                        MasterView.AddVibrographyData(_vibroComputer.ComputeSpectralDensity());
+                        MasterView.AddVibrographyData(_vibroComputer.ComputeSpectralDensity(), false);
                         break;
                     case SpectrumType.OctaveBandsSpectrum:
                         MasterView.AddVibrographyData(_vibroComputer.ComputeOctaveBandsSpectrum(), true);
