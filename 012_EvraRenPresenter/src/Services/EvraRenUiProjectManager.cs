@@ -718,21 +718,21 @@ namespace EvraRen.Presenter.Services
 			}
 			else if (scene is StitchedMonoSceneStorage)
 			{
-				result.Add(new WindowId(typeof(IStitchedMonoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.MonocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStitchedMonoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedMono, groupId));
 				for (int camIndex = 0; camIndex < cameraCount; camIndex++)
 				{
-					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.MonocularSurround, groupId));
+					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.StitchedMono, groupId));
 				}
-				result.Add(new WindowId(typeof(IMergedStitchingSceneView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.MonocularSurround, groupId));
+				result.Add(new WindowId(typeof(IMergedStitchingSceneView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedMono, groupId));
 			}
 			else if (scene is StitchedStereoSceneStorage)
 			{
-				result.Add(new WindowId(typeof(IStitchedStereoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.BinocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStitchedStereoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedStereo, groupId));
 				for (int camIndex = 0; camIndex < cameraCount; camIndex++)
 				{
-					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.BinocularSurround, groupId));
+					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.StitchedStereo, groupId));
 				}
-				result.Add(new WindowId(typeof(IStereo3DGraphView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.BinocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStereo3DGraphView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedStereo, groupId));
 			}
 
 			return result.ToArray();

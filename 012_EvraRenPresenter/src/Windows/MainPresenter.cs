@@ -1224,7 +1224,7 @@ namespace EvraRen.Presenter.Windows
 
 			// The project is driven by the null camera, sampling at the testing machine's rate.
 			IPropertyCameraWithAoi deviceInfo = cameraSet.PropertyCameras[0].Cameras.First(item => item.DeviceCameraInfo.IsNullCamera);
-			var sceneGroupConfig = new SceneGroupConfig(SceneGroupConfigType.Scene2DView, false);
+			var sceneGroupConfig = new SceneGroupConfig(SceneGroupConfigType.Mono, false);
 			DeviceCameraInfo cameraInfo = deviceInfo.DeviceCameraInfo;
 			cameraInfo.RequestedFps = (decimal)_systemSettings.TestingMachineParameters.SamplingRateHz;
 			sceneGroupConfig.AddLiveCamera(cameraInfo);

@@ -65,7 +65,7 @@ namespace EvraRen.Presenter.Services.IO
             var presentationSettings = new PresentationSettings();
             var computationSettings = new ComputationSettings();
 
-            var cameraGroups = new SceneGroupConfig(SceneGroupConfigType.SingleMonoScene, false);
+            var cameraGroups = new SceneGroupConfig(SceneGroupConfigType.Mono, false);
             cameraGroups.AddImportedCamera(files);
 
             var setup = new SceneSetup(new[] { cameraGroups });
