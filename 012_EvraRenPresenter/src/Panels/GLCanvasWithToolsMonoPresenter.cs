@@ -353,7 +353,7 @@ namespace EvraRen.Presenter.Panels
 
         protected override void PresentationSettings_PropertyChanged(object sender, PresentationSettingPropertyName name)
         {
-            if (name == PresentationSettingPropertyName.DistortionsMapShown)
+            if (name == PresentationSettingPropertyName.MetrologyToolParameters)
             {
                 // The shown frame is disposed when this block ends. The UI-thread delegate
                 // captures it, so display relies on RunBlockingWithReporting and RunOnUiThread
@@ -386,7 +386,7 @@ namespace EvraRen.Presenter.Panels
                     }
                 }
             }
-            // Base handling runs for every setting, including DistortionsMapShown, after the
+            // Base handling runs for every setting, including MetrologyToolParameters, after the
             // mono-specific redraw.
             base.PresentationSettings_PropertyChanged(sender, name);
         }

@@ -848,9 +848,9 @@ namespace EvraRen.Presenter.Panels
                     MessageReporter.ReportInfoSilent(string.Format(PresenterStrings.allProbesClearedInfo, sceneIndex), string.Format(logInfoTextAllProbesCleared, sceneIndex));
                     break;
 
-                case DataChangeReason.PrimitiveSelected:
+                case DataChangeReason.Moved:
 
-                    // Repeated selection events for the same primitive are reported only once.
+                    // Repeated move events for the same primitive are reported only once.
                     // Adding, removing or clearing resets the type to None, so the next selection
                     // is reported again.
                     if (_lastChangedPrimitiveType != e.PrimitiveType || _lastChangedPrimitiveIndex != e.PrimitiveOrPolygonIndex)

@@ -356,7 +356,7 @@ namespace EvraRen.Presenter.Panels
         {
             switch (name)
             {
-                case PresentationSettingPropertyName.CoordinateSystemShown:
+                case PresentationSettingPropertyName.MetrologyToolParameters:
                     // The overlay and the frames are shown only when every view in the group has a
                     // frame. Otherwise the metrology tool is turned off for all views.
                     using (var disposables = ShownFramesManager.GetShownFrames(Views[0].Id.SceneGroupIndex))

@@ -560,7 +560,7 @@ namespace EvraRen.Presenter.Panels
                 }
             }
 
-            if (e.Reason == DataChangeReason.CrossSection)
+            if (e.Reason == DataChangeReason.SelectedPathsChanged)
             {
                 ShowCrossSectionGraphIfDataAvailable();
             }

@@ -112,7 +112,7 @@ namespace EvraRen.Presenter.Panels {
         }
 
         private void RefDataPx_PropertyChanged([NotNull] object sender, ReferenceTrackedDataPropertyName name) {
-            if (name == ReferenceTrackedDataPropertyName.Active) {
+            if (name == ReferenceTrackedDataPropertyName.ActivePrimitiveType) {
                 // Reflects the combined state across all cameras, so the UI shows the highest
                 // active type and whether any camera has hole entry active.
                 var activePrimitiveTypeDetectTypeAsFormality = SceneStorage.CameraStorages.Max(item => item.ReferenceData.ActivePrimitiveType);
