@@ -56,7 +56,7 @@ namespace EvraRen.Presenter.Dialogs
             catch (Exception)
             {
                 var problemMessage = MasterView.DataStep + " " + PresenterStrings.dataStepInvalidWarning;
-                MessageReporter.ReportWarning(problemMessage);
+                MessageReporter.ReportWarning(problemMessage, null);
             }
             try
             {
@@ -65,7 +65,7 @@ namespace EvraRen.Presenter.Dialogs
             catch (Exception)
             {
                 var problemMessage = MasterView.WindowSize + " " + PresenterStrings.windowSizeInvalidWarning;
-                MessageReporter.ReportWarning(problemMessage);
+                MessageReporter.ReportWarning(problemMessage, null);
             }
 
             // The assignment order depends on the current first centre. If it lies above the new

@@ -189,7 +189,7 @@ namespace EvraRen.Presenter.Panels
             // Non-normal project types only get a warning, so the tool is not opened for them.
             if (ProjectStorageOrNull.ProjectType != Domain.Repository.ProjectType.Measurement)
             {
-                MessageReporter.ReportWarning(Properties.PresenterStrings.notAvailableInCalibrationProjectWarning);
+                MessageReporter.ReportWarning(Properties.PresenterStrings.notAvailableInCalibrationProjectWarning, null);
                 return;
             }
 

@@ -157,7 +157,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (frame == null)
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -182,7 +182,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (frame == null)
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -211,7 +211,7 @@ namespace EvraRen.Presenter.Panels
         {
             _monoStorage.CoordinateSystemPlanes.ForEach(csp => csp.CoordinateSystems[0].DistortionsMapShown = false);
             _monoStorage.CoordinateSystemsForSelectedPlane[0].DistortionsMapShown = false;
-            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning);
+            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning, null);
         }
 
         public override void ShowOrHideDistortionsMap(int viewIndex, Size frameResolution)

@@ -152,7 +152,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (disposables.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -175,7 +175,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (disposables.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -198,7 +198,7 @@ namespace EvraRen.Presenter.Panels
         public override void HideDistortionMapForLackingSupport()
         {
             _stitchedMonoStorage.CoordinateSystemsForSelectedPlane.ForEach(item => item.DistortionsMapShown = false);
-            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning);
+            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning, null);
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace EvraRen.Presenter.Panels
 			// Only one batch recomputation may run; a second request is reported and rejected.
 			if (_appServices.BatchRecomputationService.IsRecomputationRunning)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsRunning);
+				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsRunning, null);
 				return false;
 			}
 
@@ -185,7 +185,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			if (!_appServices.BatchRecomputationService.IsRecomputationRunning)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsNotRunning);
+				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsNotRunning, null);
 				return;
 			}
 
@@ -226,7 +226,7 @@ namespace EvraRen.Presenter.Panels
 			if (e.Errors.Count == 0)
 				return;
 			var failedProjects = string.Join(Environment.NewLine, e.Errors);
-			MessageReporter.ReportInfo(failedProjects);
+			MessageReporter.ReportInfo(failedProjects, null);
 		}
 	}
 }

@@ -106,7 +106,7 @@ namespace EvraRen.Presenter.Panels
             // coordinate system, and the user must unload it first.
             if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.coordinateSystemStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.coordinateSystemStr), null);
                 return;
             }
 
@@ -129,7 +129,7 @@ namespace EvraRen.Presenter.Panels
         {
             if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
                 return;
             }
 
@@ -306,7 +306,7 @@ namespace EvraRen.Presenter.Panels
             }
             catch (Exception exc)
             {
-                MessageReporter.ReportWarning(exc.Message);
+                MessageReporter.ReportWarning(exc.Message, null);
                 View.SetPlaneOfsset(monoStorage.CoordinateSystemSelectedPlane);
             }
         }

@@ -48,7 +48,7 @@ namespace EvraRen.Presenter.Panels
 			catch (Exception e)
 			{
 				Log.Error(PresenterStrings.notesLoadFailedInfo, e);
-				MessageReporter.ReportWarning(PresenterStrings.notesLoadFailedInfo);
+				MessageReporter.ReportWarning(PresenterStrings.notesLoadFailedInfo, null);
 				isLoadSuccessful = false;
 			}
 
@@ -108,7 +108,7 @@ namespace EvraRen.Presenter.Panels
 				catch (Exception e)
 				{
 					Log.Error(PresenterStrings.notesSaveFailedInfo, e);
-					MessageReporter.ReportWarning(PresenterStrings.notesSaveFailedInfo);
+					MessageReporter.ReportWarning(PresenterStrings.notesSaveFailedInfo, null);
 				}
 			}
 		}

@@ -103,7 +103,7 @@ namespace EvraRen.Presenter.Panels
 			//no calibration while extensometer calibration is loaded
 			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
-				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
 				return;
 			}
 
@@ -126,7 +126,7 @@ namespace EvraRen.Presenter.Panels
 			//no calibration while extensometer calibration is loaded
 			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
-				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
 				return;
 			}
 

@@ -814,7 +814,7 @@ namespace EvraRen.Presenter.Services
             {
                 var infoString = Res.remainingTimeInfo + " ";
                 infoString += string.Format(Res.minSecFormat, e.RemainingTimeSeconds / 60, e.RemainingTimeSeconds % 60);
-                MessageReporter.ReportInfoSilent(infoString);
+                MessageReporter.ReportInfoSilent(infoString, null);
             }
         }
   }

@@ -219,7 +219,7 @@ namespace EvraRen.Presenter.Windows
             bool nonTrial = RegistrationManager.Instance.CurrentLicense.LicenseDesignation != LicenseDesignation.Trial;
             if (!nonTrial)
             {
-                MessageReporter.ReportWarning(PresenterStrings.unavailableInTrialWarning);
+                MessageReporter.ReportWarning(PresenterStrings.unavailableInTrialWarning, null);
             }
 
             return nonTrial;

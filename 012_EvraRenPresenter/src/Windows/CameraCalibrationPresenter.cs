@@ -144,7 +144,7 @@ namespace EvraRen.Presenter.Windows
         {
             if (SceneCameraOrNull != null && SceneCameraOrNull.Cameras.Any(item => !item.Aoi.Location.IsEmpty))
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr), null);
                 return;
             }
             var laserPointer = AppUiServices.DeviceManager.FindDeviceOfType<ILaserPointer>();
@@ -165,7 +165,7 @@ namespace EvraRen.Presenter.Windows
             if (SceneCameraOrNull != null && SceneCameraOrNull.Cameras.Any(item => !item.Aoi.Location.IsEmpty))
             {
                 _automaticCalibrationImageTimer.Enabled = false;
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr), null);
                 return false;
             }
             _automaticCalibrationImageTimer.Enabled = !_automaticCalibrationImageTimer.Enabled;

@@ -409,7 +409,7 @@ namespace EvraRen.Presenter.Windows
                                     || detectionFrame.Value.Height > assignedRef.Value.Height)
                                 {
                                     MessageReporter.ReportWarning(
-                                        PresenterStrings.coordSystemImageSmaller);
+                                        PresenterStrings.coordSystemImageSmaller, null);
                                     // An early return keeps the existing detection frame. The
                                     // using block disposes the loaded image, and frameReassociated
                                     // stays true, so the keypoints are still reloaded.
@@ -794,13 +794,13 @@ namespace EvraRen.Presenter.Windows
                         }
                         if (!areOk)
                         {
-                            MessageReporter.ReportWarning(PresenterStrings.failedToSetCoordSysFromPoints);
+                            MessageReporter.ReportWarning(PresenterStrings.failedToSetCoordSysFromPoints, null);
                             errorOccurred = true;
                         }
                     }
                     else
                     {
-                        MessageReporter.ReportWarning(PresenterStrings.coordSystemDefinitionFailedWarning);
+                        MessageReporter.ReportWarning(PresenterStrings.coordSystemDefinitionFailedWarning, null);
                         errorOccurred = true;
                     }
                 }

@@ -219,11 +219,11 @@ namespace EvraRen.Presenter.Windows
 							if (!e.HandledRemotely)
 							{
 								MessageReporter.ReportWarning(PresenterBaseStrings.noValidDataComputedWarning + " "
-									+ PresenterBaseStrings.noValidDataComputedHint);
+									+ PresenterBaseStrings.noValidDataComputedHint, null);
 							}
 							else
 							{
-								MessageReporter.ReportInfoSilent(PresenterBaseStrings.noValidDataComputedWarning);
+								MessageReporter.ReportInfoSilent(PresenterBaseStrings.noValidDataComputedWarning, null);
 							}
 						}
 						else if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
@@ -257,11 +257,11 @@ namespace EvraRen.Presenter.Windows
 						if (!e.HandledRemotely)
 						{
 							MessageReporter.ReportWarning(PresenterBaseStrings.recomputationFailedWarning + " "
-															+ PresenterBaseStrings.recomputationFailedHint);
+															+ PresenterBaseStrings.recomputationFailedHint, null);
 						}
 						else
 						{
-							MessageReporter.ReportInfoSilent(PresenterBaseStrings.recomputationFailedWarning);
+							MessageReporter.ReportInfoSilent(PresenterBaseStrings.recomputationFailedWarning, null);
 						}
 					}
 
@@ -574,7 +574,7 @@ namespace EvraRen.Presenter.Windows
 			// Reinitialising the cameras affects an open project, so the user must confirm first.
 			if (ProjectStorageOrNull != null)
 			{
-				if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitCamerasCloseProject) == EnhancedDialogResult.No)
+				if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitCamerasCloseProject, null) == EnhancedDialogResult.No)
 				{
 					return;
 				}
@@ -927,7 +927,7 @@ namespace EvraRen.Presenter.Windows
 									{
 										if (!string.IsNullOrEmpty(undoMessage))
 										{
-											MessageReporter.ReportWarning(undoMessage);
+											MessageReporter.ReportWarning(undoMessage, null);
 										}
 									}
 								}
@@ -1007,7 +1007,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			if (!IsProjectOpen || ProjectStorageOrNull.IsEmpty)
 			{
-				MessageReporter.ReportInfo(PresenterBaseStrings.noRecodedDataPresentInfo);
+				MessageReporter.ReportInfo(PresenterBaseStrings.noRecodedDataPresentInfo, null);
 				return false;
 			}
 
@@ -1018,7 +1018,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			if (!IsProjectOpen)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.noProjectOpenInfo);
+				MessageReporter.ReportInfo(PresenterStrings.noProjectOpenInfo, null);
 				return false;
 			}
 
@@ -1066,7 +1066,7 @@ namespace EvraRen.Presenter.Windows
 					{
 						if (!string.IsNullOrEmpty(undoMessage))
 						{
-							MessageReporter.ReportWarning(undoMessage);
+							MessageReporter.ReportWarning(undoMessage, null);
 						}
 					}
 
@@ -1091,7 +1091,7 @@ namespace EvraRen.Presenter.Windows
 							((DeformedTrackedData)item.ComputedData[ProjectStorageOrNull.TimeSliceMark.Value]).GetGridArea() == null ||
 							!((DeformedTrackedData)item.ComputedData[ProjectStorageOrNull.TimeSliceMark.Value]).FullfieldResultsAvailable)))
 			{
-				MessageReporter.ReportWarning(PresenterStrings.feaAnalysisWarning);
+				MessageReporter.ReportWarning(PresenterStrings.feaAnalysisWarning, null);
 				return false;
 			}
 
@@ -1124,7 +1124,7 @@ namespace EvraRen.Presenter.Windows
 				return true;
 			}
 
-			MessageReporter.ReportWarning(PresenterStrings.noCamerasWarning);
+			MessageReporter.ReportWarning(PresenterStrings.noCamerasWarning, null);
 			return false;
 		}
 
@@ -1415,10 +1415,10 @@ namespace EvraRen.Presenter.Windows
 			{
 				case DiskSpaceInfoStatus.Warning:
 					// At Warning the user may still go on; at Fail the start is refused.
-					return MessageReporter.ReportWarningYesNo(PresenterStrings.spaceStatusWarningMessage) == EnhancedDialogResult.Yes;
+					return MessageReporter.ReportWarningYesNo(PresenterStrings.spaceStatusWarningMessage, null) == EnhancedDialogResult.Yes;
 
 				case DiskSpaceInfoStatus.Fail:
-					MessageReporter.ReportWarning(PresenterStrings.spaceStatusFailMessage);
+					MessageReporter.ReportWarning(PresenterStrings.spaceStatusFailMessage, null);
 					return false;
 			}
 
@@ -1469,7 +1469,7 @@ namespace EvraRen.Presenter.Windows
 				infoText += string.Format(PresenterBaseStrings.minSecFormat,
 										  e.RemainingTimeSeconds / 60,
 										  e.RemainingTimeSeconds % 60);
-				MessageReporter.ReportInfoSilent(infoText);
+				MessageReporter.ReportInfoSilent(infoText, null);
 			}
 		}
 
@@ -1624,7 +1624,7 @@ namespace EvraRen.Presenter.Windows
 				return;
 			}
 
-			MessageReporter.ReportWarning(PresenterStrings.restartWarningStr);
+			MessageReporter.ReportWarning(PresenterStrings.restartWarningStr, null);
 		}
 
 		private void PromptReinitializeCamerasNowOrLater()
@@ -1637,7 +1637,7 @@ namespace EvraRen.Presenter.Windows
 				return;
 			}
 
-			if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitializeCamerasWarningStr) == EnhancedDialogResult.Yes)
+			if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitializeCamerasWarningStr, null) == EnhancedDialogResult.Yes)
 			{
 				ReinitializeCameras();
 			}
@@ -1674,7 +1674,7 @@ namespace EvraRen.Presenter.Windows
 			}
 			else
 			{
-				MessageReporter.ReportInfo(PresenterStrings.versionUpToDateInfo);
+				MessageReporter.ReportInfo(PresenterStrings.versionUpToDateInfo, null);
 			}
 		}
 

@@ -109,13 +109,13 @@ namespace EvraRen.Presenter.Windows
             // calibration is also missing.
             if (leftCamCalib == null || rightCamCalib == null)
             {
-                MessageReporter.ReportWarning(PresenterStrings.loadBothCalibrationsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.loadBothCalibrationsWarning, null);
                 return null;
             }
 
             if (objectPoints.Length < _requiredPointCount)
             {
-                MessageReporter.ReportWarning(PresenterStrings.stereoCalibFrom2MonoMinPointsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.stereoCalibFrom2MonoMinPointsWarning, null);
                 return null;
             }
 

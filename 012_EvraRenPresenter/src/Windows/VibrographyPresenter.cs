@@ -379,7 +379,7 @@ namespace EvraRen.Presenter.Windows {
             // A zero or negative step would make resampling and the frequency axis meaningless, so
             // the computation stops with a warning.
             if (timeStep <= 0.0) {
-                MessageReporter.ReportWarning(PresenterStrings.timeStepInvalid);
+                MessageReporter.ReportWarning(PresenterStrings.timeStepInvalid, null);
                 return;
             }
             // Only area primitives with a statistical grouping go through the per-grid-point
@@ -393,7 +393,7 @@ namespace EvraRen.Presenter.Windows {
                 }
                 // Fullfield availability is checked only on the first camera storage of the scene.
                 if (!sceneStorage.CameraStorages[0].ReferenceData.FullfieldResultsAvailable) {
-                    MessageReporter.ReportWarning(PresenterStrings.fullfieldResultsUnavailable);
+                    MessageReporter.ReportWarning(PresenterStrings.fullfieldResultsUnavailable, null);
                     return;
                 }
                 int dataCount = area.GridPoints.Length;
@@ -644,7 +644,7 @@ namespace EvraRen.Presenter.Windows {
             if (!(dataUnit is PrimitiveGraphDataUnit primitiveDataUnit) ||
                 !(primitiveDataUnit.SourcePrimitive is ReferenceGridArea) ||
                 !IsValueTypeOdsApplicable(primitiveDataUnit.ValueType)) {
-                MessageReporter.ReportWarning(PresenterStrings.displayOdsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.displayOdsWarning, null);
                 return;
             }
             IVibrographyOdsView odsView = null;

@@ -13,7 +13,10 @@ namespace EvraRen.Domain.Computation.Computers
         Y,
 
         [EnumMember]
-        Z
+        Z,
+
+        [EnumMember]
+        Undefined
     }
 
     public struct MeasurementCalibrationUnit

@@ -16,7 +16,7 @@ namespace EvraRen.Domain.Computation.Trackers
     /// Detects markers in the most recent frame handed over through SetFrame, using the marker type
     /// chosen in the computation settings.
     /// </summary>
-    public class MarkerDetector : IMarkerDetector
+    public class MarkerDetector : IMarkerDetector, IDisposable
     {
         public void Dispose()
         {
