@@ -1,0 +1,350 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DigitalImageCorrelation.IO;
+using EvraRen.Domain;
+using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Import;
+using EvraRen.LicenseManager;
+using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Base.Services;
+using EvraRen.Presenter.Base.Services.IO;
+using EvraRen.Presenter.Services;
+using EvraRen.Presenter.Windows.Views;
+using EvraRen.Utilities;
+using EvraRen.Utilities.DomainTools;
+using NSubstitute;
+using NUnit.Framework;
+using Sobriety.Geometry;
+
+namespace EvraRen.Presenter.Tests
+{
+    /// <summary>
+    /// The licence manager starts without a licence, as in every test: the presenters are driven behind its check.
+    /// </summary>
+    [SetUpFixture]
+    public class Setup
+    {
+        private class FixedVersion : IVersionProvider
+        {
+            public Version GetVersion() => new Version(99, 96);
+        }
+
+        [OneTimeSetUp]
+        public void StartLicenceManager() => RegistrationManager.CreateInstance(new FixedVersion());
+
+        [OneTimeTearDown]
+        public void StopLicenceManager() => RegistrationManager.DisposeInstance();
+    }
+
+    /// <summary>
+    /// The program as 004's Program joins it, with fake views: the settings in the locator, the application
+    /// services and the view factory. Messages of the reporter are collected; questions are answered yes.
+    /// The main window's presenter is not started: it reads the licence's customer for its title, and the tests
+    /// have no licence.
+    /// </summary>
+    public sealed class App : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "EvraRenPresenter_" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Messages = new List<string>();
+        public readonly Views Views = new Views();
+        public readonly IMessageReporter Reporter = Substitute.For<IMessageReporter>();
+        public readonly EvraRenApplicationUiServices Services;
+
+        public App()
+        {
+            Directory.CreateDirectory(Folder);
+            var system = new SystemSettings();
+            system.DebuggingParameters.DoNotAutoSaveProjects = true;
+            SettingsLocator.Instance.RegisterSettingsWithHistory(system);
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new ComputationSettings());
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
+            SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
+
+            Reporter.When(r => r.RunBlockingWithReporting(Arg.Any<Action>(), Arg.Any<string>())).Do(c => c.Arg<Action>()());
+            Reporter.When(r => r.ReportWarning(Arg.Any<string>(), Arg.Any<string>())).Do(c => Messages.Add(c.ArgAt<string>(0)));
+            Reporter.When(r => r.ReportError(Arg.Any<string>(), Arg.Any<string>(), Arg.Any<Exception>()))
+                .Do(c => Messages.Add(c.ArgAt<string>(0) + ": " + c.Arg<Exception>()));
+            Reporter.ShowYesNoDialogIfNecessary(Arg.Any<string>(), Arg.Any<DebuggingParameters>(), null).ReturnsForAnyArgs(true);
+            Reporter.AskYesNoQuestion(null).ReturnsForAnyArgs(new CustomDialogResult<EnhancedDialogResult>(EnhancedDialogResult.Yes, false));
+
+            Services = new EvraRenApplicationUiServices(Views, Reporter, "testers.exe", new IOServiceParameters());
+            Views.Services.Register(Services);
+        }
+
+        public void Dispose()
+        {
+            Services.ProjectManager.AbsoluteCloseProjectIfAny();
+            Services.Dispose();
+            Directory.Delete(Folder, true);
+        }
+
+        public ProjectStorage Project => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices?.ProjectStorage;
+
+        public string ProjectPath(string name) => Path.Combine(Folder, name + ".mpr");
+
+        /// <summary>
+        /// Writes the images into a new folder of the app.
+        /// </summary>
+        public string Images(params Matrix<byte>[] images)
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Folder, "images" + Directory.GetDirectories(Folder).Length)).FullName;
+            for (int i = 0; i < images.Length; i++)
+                ImageLoader.SaveGrayImage(Path.Combine(folder, $"frame{i:000}.png"), images[i]);
+            return folder;
+        }
+
+        /// <summary>
+        /// A project of the given scenes, each camera importing the images of one folder at 10 fps, made by the
+        /// domain's project factory and written as its SaveProject writes it (SaveProject reads the licence, of which
+        /// the tests have none).
+        /// </summary>
+        public string WriteProject(string name, params (SceneGroupConfigType Type, string[] Folders)[] scenes)
+        {
+            string path = ProjectPath(name);
+            var setup = new SceneSetup(scenes.Select(scene =>
+            {
+                var config = new SceneGroupConfig(scene.Type);
+                foreach (string folder in scene.Folders)
+                    config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(folder).OrderBy(f => f)));
+                return config;
+            }).ToArray());
+            var factoryType = typeof(ProjectDomainServices).GetNestedType("Factory", BindingFlags.NonPublic);
+            object factory = Activator.CreateInstance(factoryType, Services.CameraLibrary, Services.TestingMachineManager, Services.DeviceManager);
+            using (var project = (ProjectDomainServices)factoryType.GetMethod("CreateImported").Invoke(factory, new object[]
+                   { path, new PresentationSettings(), new ComputationSettings(), setup, new DataImporter(new FpsTimestampProvider(10)), false }))
+            {
+                string xml = Path.GetTempFileName();
+                ObjectSerializer<ProjectStorage>.Serialize(xml, project.ProjectStorage, false);
+                using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+                    zip.CreateEntryFromFile(xml, Path.ChangeExtension(Path.GetFileName(path), "xml"));
+                File.Delete(xml);
+            }
+            UniqueIdService.Instance.ProjectIdProvider.ResetUniqueIdTypeCounter();
+            UniqueNameRegister.Instance.Reset();
+            return path;
+        }
+
+        /// <summary>
+        /// Pumps the window messages (the heartbeat timer ticks through them) until the condition holds.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!condition())
+            {
+                Assert.That(DateTime.Now, Is.LessThan(end), "Timed out.");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// A grey image whose pixel (x, y) is given by the function.
+        /// </summary>
+        public static Matrix<byte> Image(int width, int height, Func<int, int, double> grey)
+        {
+            var image = new Matrix<byte>(height, width);
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    image[x, y] = (byte)Math.Max(0, Math.Min(255, grey(x, y)));
+            return image;
+        }
+    }
+
+    /// <summary>
+    /// The view factory as 010's WindowManager does it, with fake views: each window interface is made with the
+    /// panels that its form holds, the views of a window (or of a scene group) share one presenter locator, each
+    /// view creates its presenters on Reinitialize as the form does, and the presenters start when the window is
+    /// shown (its Load) and stop when it closes.
+    /// </summary>
+    public sealed class Views : IViewFactory
+    {
+        private sealed class Link : IUserInterfaceLink
+        {
+            public IWindowView Window { get; set; }
+            public IView[] Views;
+            public PresenterLocator Locator;
+            public bool ProcessApplicationEventsWhenClosing { get; set; }
+            public void RunEventHandler(Action handler) => handler();
+            public void RunBlocking(Action method) => method();
+        }
+
+        private readonly Dictionary<Type, Func<IView[]>> _makers = new Dictionary<Type, Func<IView[]>>();
+        private readonly List<Link> _links = new List<Link>();
+        private readonly Dictionary<Type, Func<IWindowView, EnhancedDialogResult>> _modal =
+            new Dictionary<Type, Func<IWindowView, EnhancedDialogResult>>();
+        private readonly Dictionary<Type, Func<object>> _presenters = new Dictionary<Type, Func<object>>();
+
+        public readonly SingleObjectContainer<IApplicationUiServices> Services = new SingleObjectContainer<IApplicationUiServices>();
+
+        /// <summary>
+        /// Creates the presenter on Reinitialize, as the form does, and keeps it for the test.
+        /// </summary>
+        public Action<IPresenterFactory> Creates<T>() where T : IInitializablePresenter => Creates<T, T>();
+
+        public Action<IPresenterFactory> Creates<T, TBase>() where T : IInitializablePresenter, TBase
+            where TBase : IInitializablePresenter => factory =>
+        {
+            var presenter = factory.CreatePresenter<T, TBase>();
+            _presenters[typeof(T)] = () => presenter.Value;
+        };
+
+        /// <summary>
+        /// Creates the presenter unless the group has it already, as the forms of a scene's panels do.
+        /// </summary>
+        public Action<IPresenterFactory> CreatesOnce<T>() where T : IInitializablePresenter => factory =>
+        {
+            var presenter = factory.GetPresenter<T>() ?? factory.CreatePresenter<T>();
+            _presenters[typeof(T)] = () => presenter.Value;
+        };
+
+        public T Presenter<T>() where T : IInitializablePresenter => (T)_presenters[typeof(T)]();
+
+        /// <summary>
+        /// The fake view of an interface, which creates the given presenters on Reinitialize.
+        /// </summary>
+        public static T Fake<T>(params Action<IPresenterFactory>[] presenters) where T : class, IView
+        {
+            var view = Substitute.For<T>();
+            view.When(v => v.Reinitialize(Arg.Any<IPresenterFactory>()))
+                .Do(c => presenters.ToList().ForEach(create => create(c.Arg<IPresenterFactory>())));
+            return view;
+        }
+
+        /// <summary>
+        /// Makes windows of type T from the window view (and its panels) that the function returns each time.
+        /// </summary>
+        public void Define<T>(Func<IView[]> make) where T : class, IWindowView => _makers[typeof(T)] = make;
+
+        /// <summary>
+        /// Defines a single window of type T and returns it (it is made once).
+        /// </summary>
+        public T Window<T>(params Action<IPresenterFactory>[] presenters) where T : class, IWindowView
+        {
+            var window = Fake<T>(presenters);
+            Define<T>(() => new IView[] { window });
+            return window;
+        }
+
+        /// <summary>
+        /// What the user does while the modal dialog of type T is shown; its result is what ShowModal returns.
+        /// </summary>
+        public void OnModal<T>(Func<T, EnhancedDialogResult> user) where T : class, IWindowView =>
+            _modal[typeof(T)] = window => user((T)window);
+
+        public T CreateWindow<T>(WindowId id) where T : class, IWindowView
+        {
+            PresenterLocator group = null;
+            if (id.SceneGroupIndex != WindowId.NoSceneGroupId)
+                group = _links.First(link => link.Window.Id.SceneGroupIndex == id.SceneGroupIndex).Locator.PrimaryLocatorOrSelf;
+            return Create<T>(id, group);
+        }
+
+        public T CreateStandaloneWindow<T>(WindowId id) where T : class, IWindowView => Create<T>(id, null);
+
+        private T Create<T>(WindowId id, PresenterLocator group) where T : class, IWindowView
+        {
+            var link = Make(new WindowId(typeof(T), id.CamStorageIndex, id.CameraCount, id.IsCameraOrSceneThermal,
+                id.ProjectType, id.SceneType, id.SceneGroupIndex));
+            link.Locator = new PresenterLocator(group, Services);
+            link.Locator.AddViews(link.Views);
+            Reinitialize(link);
+            return (T)link.Window;
+        }
+
+        public void CreateGrouppedWindows(params WindowId[] ids)
+        {
+            var links = ids.Select(Make).ToArray();
+            var locator = new PresenterLocator(null, Services);
+            links.ToList().ForEach(link => locator.AddViews(link.Views));
+            links.ToList().ForEach(link =>
+            {
+                link.Locator = locator;
+                Reinitialize(link);
+            });
+        }
+
+        public T[] GetWindowsOfType<T>() where T : class, IWindowView => _links.Select(l => l.Window).OfType<T>().ToArray();
+
+        public IWindowView[] GetWindowsByGroupId(int groupId) =>
+            _links.Where(l => l.Window.Id.SceneGroupIndex == groupId).Select(l => l.Window).ToArray();
+
+        public void RunOnUiThread(Action method) => method();
+
+        public void ReleaseWindows(params WindowId[] ids) =>
+            Links(ids).Select(l => l.Locator).Distinct().ToList().ForEach(l => l.ReleasePresentersIfInitialized());
+
+        public void ChangeWindowId<T>(WindowId newId) where T : class, IWindowView =>
+            _links.Single(l => l.Window is T).Views.ToList().ForEach(v => v.Id = newId);
+
+        public void InitializeWindows(params WindowId[] ids)
+        {
+            var links = Links(ids);
+            links.ForEach(Reinitialize);
+            links.Select(l => l.Locator).Distinct().ToList().ForEach(l => l.InitializePresentersIfNotInitialized());
+        }
+
+        /// <summary>
+        /// Shows the window as its form does on Load: its presenters start.
+        /// </summary>
+        public void Load(IWindowView window) => _links.Single(l => l.Window == window).Locator.InitializePresentersIfNotInitialized();
+
+        /// <summary>
+        /// Closes the window as its form does: its presenters stop and it leaves the factory.
+        /// </summary>
+        public void Close(IWindowView window)
+        {
+            var link = _links.Single(l => l.Window == window);
+            link.Locator.ReleasePresentersIfInitialized();
+            _links.Remove(link);
+        }
+
+        private List<Link> Links(WindowId[] ids) => _links.Where(l => ids.Any(id => id.EqualsTotally(l.Window.Id))).ToList();
+
+        private Link Make(WindowId id)
+        {
+            var views = _makers[id.ViewType]();
+            var link = new Link { Window = (IWindowView)views[0], Views = views };
+            foreach (var view in views)
+            {
+                view.Id = id;
+                view.Link = link;
+            }
+            // Showing the window (its Load) starts the presenters; a modal dialog runs what the test's user does.
+            Action load = () => link.Locator.InitializePresentersIfNotInitialized();
+            if (link.Window is IMainSceneView scene)
+                scene.When(w => w.Show()).Do(c => load());
+            if (link.Window is IDockableWindowView dockable)
+                dockable.When(w => w.ShowDocked(Arg.Any<IDockContainer>())).Do(c => load());
+            if (link.Window is IModalDialog modal)
+                modal.ShowModal().Returns(c =>
+                {
+                    load();
+                    var result = _modal.TryGetValue(id.ViewType, out var user) ? user(modal) : EnhancedDialogResult.Ok;
+                    link.Locator.ReleasePresentersIfInitialized();
+                    return result;
+                });
+            link.Window.When(w => w.Close()).Do(c => Close(link.Window));
+            _links.Add(link);
+            return link;
+        }
+
+        private static void Reinitialize(Link link)
+        {
+            foreach (var view in Enumerable.Reverse(link.Views))
+            {
+                link.Locator.SetRequiredView(view);
+                view.Reinitialize(link.Locator);
+                link.Locator.SetRequiredView(null);
+            }
+        }
+    }
+}
