@@ -6,12 +6,9 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base.Dialogs.Views;
-using EvraRen.Presenter.Base.Panels.Presenters;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
-using EvraRen.Presenter.Base.VideoWorkaround;
-using EvraRen.Presenter.Base.VideoWorkaround.VideoInfo;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Base.Dialogs
@@ -77,8 +74,8 @@ namespace EvraRen.Presenter.Base.Dialogs
             {
                 throw new InvalidOperationException("Project must be open for seek.");
             }
-            // seekIsFinished false marks this seek as not final.
-            ShownFramesManagerOrNull.SeekToFrame(frameIndex, seekIsFinished: false);
+            // Without bypassing the heartbeat, the seek is shown at the next beat.
+            ShownFramesManagerOrNull.SeekToFrame(frameIndex, bypassHeartbeat: false);
         }
 
         /// <summary>

@@ -4,37 +4,22 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Reflection;
 using EvraRen.Domain.Cameras;
-using EvraRen.Domain.Cameras.Calibration;
 using EvraRen.Domain.DataTypes;
-using EvraRen.Domain.DataTypes.Aruco;
-using EvraRen.Domain.DataTypes.Computations;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.DataTypes.Templates;
 using EvraRen.Domain.DataTypes.TrackedData;
-using EvraRen.Domain.DataTypes.Vectors;
-using EvraRen.Domain.Licensing;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.TesterTypes.ExtensoAxial;
 using EvraRen.Domain.Testers;
-using EvraRen.Domain.Testers.TensileAxial;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.DataTypes;
-using EvraRen.Presenter.Base.Dialogs.Models;
-using EvraRen.Presenter.Base.Dialogs.Presenters;
 using EvraRen.Presenter.Base.Dialogs.Views;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.IO;
-using EvraRen.Presenter.Base.Views;
-using EvraRen.Presenter.Base.Views.Parameters;
-using EvraRen.Presenter.Base.Panels.Models;
 using EvraRen.Presenter.Base.Panels.Views;
-using EvraRen.UI.Controls.Events;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
-using EvraRen.Utilities.Threading;
-using EvraRen.Utilities.Utils;
+using JetBrains.Annotations;
 using log4net;
 
 namespace EvraRen.Presenter.Base.Panels
@@ -199,7 +184,7 @@ namespace EvraRen.Presenter.Base.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.TestStarted:
+                case DomainTestState.TestInitialized:
                 case DomainTestState.TestStopped:
                     MasterView.SetMetrologyToolEnabled(true);
                     MasterView.SetFocusToolEnabled(true);
