@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Reflection;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using DigitalImageCorrelation.IO;
 using EvraRen.Domain;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Tests;
+using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
@@ -46,21 +46,21 @@ namespace EvraRen.Presenter.Tests
 
     /// <summary>
     /// The program as 004's Program joins it, with fake views: the settings in the locator, the application
-    /// services and the view factory. Messages of the reporter are collected; questions are answered yes.
-    /// The main window's presenter is not started: it reads the licence's customer for its title, and the tests
-    /// have no licence.
+    /// services and the view factory; messages of the reporter are collected, questions are answered yes. Projects
+    /// come from the domain of part 006's fixture over the project's fake camera. The main window's presenter is not
+    /// started: it reads the licence's customer for its title, and the tests have no licence.
     /// </summary>
-    public sealed class App : IDisposable
+    public abstract class PresenterFixture : DomainFixture
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "EvraRenPresenter_" + Guid.NewGuid().ToString("N"));
-        public readonly List<string> Messages = new List<string>();
-        public readonly Views Views = new Views();
-        public readonly IMessageReporter Reporter = Substitute.For<IMessageReporter>();
-        public readonly EvraRenApplicationUiServices Services;
+        protected readonly List<string> Messages = new List<string>();
+        protected Views Views;
+        protected IMessageReporter Reporter;
+        protected EvraRenApplicationUiServices Services;
+        private ProjectDomainServices _liveProject;
 
-        public App()
+        [SetUp]
+        public void StartApplication()
         {
-            Directory.CreateDirectory(Folder);
             var system = new SystemSettings();
             system.DebuggingParameters.DoNotAutoSaveProjects = true;
             SettingsLocator.Instance.RegisterSettingsWithHistory(system);
@@ -68,6 +68,8 @@ namespace EvraRen.Presenter.Tests
             SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
             SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
 
+            Messages.Clear();
+            Reporter = Substitute.For<IMessageReporter>();
             Reporter.When(r => r.RunBlockingWithReporting(Arg.Any<Action>(), Arg.Any<string>())).Do(c => c.Arg<Action>()());
             Reporter.When(r => r.ReportWarning(Arg.Any<string>(), Arg.Any<string>())).Do(c => Messages.Add(c.ArgAt<string>(0)));
             Reporter.When(r => r.ReportError(Arg.Any<string>(), Arg.Any<string>(), Arg.Any<Exception>()))
@@ -75,40 +77,32 @@ namespace EvraRen.Presenter.Tests
             Reporter.ShowYesNoDialogIfNecessary(Arg.Any<string>(), Arg.Any<DebuggingParameters>(), null).ReturnsForAnyArgs(true);
             Reporter.AskYesNoQuestion(null).ReturnsForAnyArgs(new CustomDialogResult<EnhancedDialogResult>(EnhancedDialogResult.Yes, false));
 
-            Services = new EvraRenApplicationUiServices(Views, Reporter, "testers.exe", new IOServiceParameters());
+            Views = new Views();
+            Services = Track(new EvraRenApplicationUiServices(Views, Reporter, TestersExe, new IOServiceParameters()));
             Views.Services.Register(Services);
         }
 
-        public void Dispose()
+        [TearDown]
+        public void CloseProject()
         {
+            if (_liveProject != null)
+                ((IDomainProjectLifetimeEventListener)Services.ProjectManager).OnProjectClosing(_liveProject);
+            _liveProject = null;
             Services.ProjectManager.AbsoluteCloseProjectIfAny();
-            Services.Dispose();
-            Directory.Delete(Folder, true);
         }
 
-        public ProjectStorage Project => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices?.ProjectStorage;
+        protected ProjectStorage Project => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices?.ProjectStorage;
 
-        public string ProjectPath(string name) => Path.Combine(Folder, name + ".mpr");
-
-        /// <summary>
-        /// Writes the images into a new folder of the app.
-        /// </summary>
-        public string Images(params Matrix<byte>[] images)
-        {
-            string folder = Directory.CreateDirectory(Path.Combine(Folder, "images" + Directory.GetDirectories(Folder).Length)).FullName;
-            for (int i = 0; i < images.Length; i++)
-                ImageLoader.SaveGrayImage(Path.Combine(folder, $"frame{i:000}.png"), images[i]);
-            return folder;
-        }
+        protected ProjectUiServices ProjectServices => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices;
 
         /// <summary>
         /// A project of the given scenes, each camera importing the images of one folder at 10 fps, made by the
         /// domain's project factory and written as its SaveProject writes it (SaveProject reads the licence, of which
         /// the tests have none).
         /// </summary>
-        public string WriteProject(string name, params (SceneGroupConfigType Type, string[] Folders)[] scenes)
+        protected string WriteProject(params (SceneGroupConfigType Type, string[] Folders)[] scenes)
         {
-            string path = ProjectPath(name);
+            string path = Path.Combine(NewFolder(), "project.mpr");
             var setup = new SceneSetup(scenes.Select(scene =>
             {
                 var config = new SceneGroupConfig(scene.Type);
@@ -116,10 +110,9 @@ namespace EvraRen.Presenter.Tests
                     config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(folder).OrderBy(f => f)));
                 return config;
             }).ToArray());
-            var factoryType = typeof(ProjectDomainServices).GetNestedType("Factory", BindingFlags.NonPublic);
-            object factory = Activator.CreateInstance(factoryType, Services.CameraLibrary, Services.TestingMachineManager, Services.DeviceManager);
-            using (var project = (ProjectDomainServices)factoryType.GetMethod("CreateImported").Invoke(factory, new object[]
-                   { path, new PresentationSettings(), new ComputationSettings(), setup, new DataImporter(new FpsTimestampProvider(10)), false }))
+            var factory = new ProjectDomainServices.Factory(Services.CameraLibrary, Services.TestingMachineManager, Services.DeviceManager);
+            using (var project = factory.CreateImported(path, new PresentationSettings(), new ComputationSettings(), setup,
+                       new DataImporter(new FpsTimestampProvider(10)), false))
             {
                 string xml = Path.GetTempFileName();
                 ObjectSerializer<ProjectStorage>.Serialize(xml, project.ProjectStorage, false);
@@ -133,9 +126,28 @@ namespace EvraRen.Presenter.Tests
         }
 
         /// <summary>
+        /// Opens a new project of one scene over the fake cameras replaying the folders, as DomainProjectManager's
+        /// CreateNewProject does after it has saved: the project manager is told, the cameras start.
+        /// </summary>
+        protected ProjectStorage OpenLiveProject(SceneGroupConfigType type, params string[] cameraFolders)
+        {
+            var domain = StartDomain(10, cameraFolders);
+            _liveProject = Track(domain.Create(Path.Combine(NewFolder(), "live.mpr"), type, cameraFolders.Length));
+            ((IDomainProjectLifetimeEventListener)Services.ProjectManager).OnProjectOpened(_liveProject);
+            _liveProject.TestManager.StartAllCameras();
+            return Project;
+        }
+
+        /// <summary>
+        /// The ids of a scene group's windows as the project manager gives them (group 0).
+        /// </summary>
+        protected static WindowId Id<T>(int camera = 0, SceneGroupConfigType scene = SceneGroupConfigType.Mono) =>
+            new WindowId(typeof(T), camera, 1, false, ProjectType.Measurement, scene, 0);
+
+        /// <summary>
         /// Pumps the window messages (the heartbeat timer ticks through them) until the condition holds.
         /// </summary>
-        public static void WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        protected static void WaitFor(Func<bool> condition, int timeoutMs = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(timeoutMs);
             while (!condition())
@@ -149,7 +161,7 @@ namespace EvraRen.Presenter.Tests
         /// <summary>
         /// A grey image whose pixel (x, y) is given by the function.
         /// </summary>
-        public static Matrix<byte> Image(int width, int height, Func<int, int, double> grey)
+        protected static Matrix<byte> Image(int width, int height, Func<int, int, double> grey)
         {
             var image = new Matrix<byte>(height, width);
             for (int y = 0; y < height; y++)

@@ -10,7 +10,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Tests
 {
     [TestFixture]
-    public class SceneTests
+    public class SceneTests : PresenterFixture
     {
         /// <summary>
         /// Job 2: opening a project of a mono and a stereo scene, the project manager opens a window group per scene
@@ -20,34 +20,31 @@ namespace EvraRen.Presenter.Tests
         [Test]
         public void ProjectOfMonoAndStereoSceneOpensTheirWindowGroups()
         {
-            using (var app = new App())
-            {
-                app.Views.Define<IMonoSceneView>(() => new IView[] { Views.Fake<IMonoSceneView>(app.Views.Creates<MonoScenePresenter, MainScenePresenter>()) });
-                app.Views.Define<IStereoSceneView>(() => new IView[] { Views.Fake<IStereoSceneView>(app.Views.Creates<StereoScenePresenter, MainScenePresenter>()) });
-                app.Views.Define<ICameraView>(() => new IView[] { Views.Fake<ICameraView>(app.Views.CreatesOnce<MasterCameraPresenter>()) });
-                app.Views.Define<IStereo3DGraphView>(() => new IView[] { Views.Fake<IStereo3DGraphView>() });
-                var image = App.Image(40, 30, (x, y) => 6 * x + y);
-                string path = app.WriteProject("scenes", (SceneGroupConfigType.Mono, new[] { app.Images(image) }),
-                    (SceneGroupConfigType.Stereo, new[] { app.Images(image), app.Images(image) }));
+            Views.Define<IMonoSceneView>(() => new IView[] { Views.Fake<IMonoSceneView>(Views.Creates<MonoScenePresenter, MainScenePresenter>()) });
+            Views.Define<IStereoSceneView>(() => new IView[] { Views.Fake<IStereoSceneView>(Views.Creates<StereoScenePresenter, MainScenePresenter>()) });
+            Views.Define<ICameraView>(() => new IView[] { Views.Fake<ICameraView>(Views.CreatesOnce<MasterCameraPresenter>()) });
+            Views.Define<IStereo3DGraphView>(() => new IView[] { Views.Fake<IStereo3DGraphView>() });
+            var image = Image(40, 30, (x, y) => 6 * x + y);
+            string path = WriteProject((SceneGroupConfigType.Mono, new[] { SaveImages(image) }),
+                (SceneGroupConfigType.Stereo, new[] { SaveImages(image), SaveImages(image) }));
 
-                Assert.That(app.Services.ProjectManager.LoadExistingProject(path), Is.True, string.Join("\n", app.Messages));
-                var mono = app.Views.GetWindowsOfType<IMonoSceneView>().Single();
-                var stereo = app.Views.GetWindowsOfType<IStereoSceneView>().Single();
-                var cameras = app.Views.GetWindowsOfType<ICameraView>();
-                Assert.That(cameras.Select(c => c.Id.SceneGroupIndex), Is.EqualTo(new[] { 0, 1, 1 }));
-                Assert.That(app.Views.GetWindowsOfType<IStereo3DGraphView>().Single().Id.SceneGroupIndex, Is.EqualTo(1));
-                mono.Received().Show();
-                stereo.Received().Show();
-                cameras[1].Received().ShowDocked(stereo);
-                mono.Received().SetCameraCalibrationStatus(false, false);
-                stereo.Received().SetStereoCameraCalibrated(false);
-                Assert.That(cameras[0].Text, Does.Not.EndWith("0"));
-                Assert.That(cameras[2].Text, Does.EndWith(" 1"));
+            Assert.That(Services.ProjectManager.LoadExistingProject(path), Is.True, string.Join("\n", Messages));
+            var mono = Views.GetWindowsOfType<IMonoSceneView>().Single();
+            var stereo = Views.GetWindowsOfType<IStereoSceneView>().Single();
+            var cameras = Views.GetWindowsOfType<ICameraView>();
+            Assert.That(cameras.Select(c => c.Id.SceneGroupIndex), Is.EqualTo(new[] { 0, 1, 1 }));
+            Assert.That(Views.GetWindowsOfType<IStereo3DGraphView>().Single().Id.SceneGroupIndex, Is.EqualTo(1));
+            mono.Received().Show();
+            stereo.Received().Show();
+            cameras[1].Received().ShowDocked(stereo);
+            mono.Received().SetCameraCalibrationStatus(false, false);
+            stereo.Received().SetStereoCameraCalibrated(false);
+            Assert.That(cameras[0].Text, Does.Not.EndWith("0"));
+            Assert.That(cameras[2].Text, Does.EndWith(" 1"));
 
-                Assert.That(app.Services.ProjectManager.LoadExistingProject(path), Is.True);
-                Assert.That(app.Views.GetWindowsOfType<IMonoSceneView>().Single(), Is.SameAs(mono));
-                Assert.That(app.Views.GetWindowsOfType<ICameraView>(), Is.EqualTo(cameras));
-            }
+            Assert.That(Services.ProjectManager.LoadExistingProject(path), Is.True);
+            Assert.That(Views.GetWindowsOfType<IMonoSceneView>().Single(), Is.SameAs(mono));
+            Assert.That(Views.GetWindowsOfType<ICameraView>(), Is.EqualTo(cameras));
         }
     }
 }

@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("EvraRen.Domain.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Base.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.Tests")]
