@@ -212,9 +212,15 @@ namespace EvraRen.Presenter.Tests
         /// <summary>
         /// Creates the presenter unless the group has it already, as the forms of a scene's panels do.
         /// </summary>
-        public Action<IPresenterFactory> CreatesOnce<T>() where T : IInitializablePresenter => factory =>
+        public Action<IPresenterFactory> CreatesOnce<T>() where T : IInitializablePresenter => CreatesOnce<T, T>();
+
+        /// <summary>
+        /// Creates a TCreated as a T unless the group has a T already.
+        /// </summary>
+        public Action<IPresenterFactory> CreatesOnce<T, TCreated>() where T : IInitializablePresenter
+            where TCreated : IInitializablePresenter, T => factory =>
         {
-            var presenter = factory.GetPresenter<T>() ?? factory.CreatePresenter<T>();
+            var presenter = factory.GetPresenter<T>() ?? factory.CreatePresenter<TCreated, T>();
             _presenters[typeof(T)] = () => presenter.Value;
         };
 
