@@ -194,6 +194,7 @@ namespace EvraRen.Presenter.Tests
         private readonly Dictionary<Type, Func<IWindowView, EnhancedDialogResult>> _modal =
             new Dictionary<Type, Func<IWindowView, EnhancedDialogResult>>();
         private readonly Dictionary<Type, Func<object>> _presenters = new Dictionary<Type, Func<object>>();
+        private readonly HashSet<object> _wired = new HashSet<object>();
 
         public readonly SingleObjectContainer<IApplicationUiServices> Services = new SingleObjectContainer<IApplicationUiServices>();
 
@@ -313,17 +314,19 @@ namespace EvraRen.Presenter.Tests
         /// <summary>
         /// Shows the window as its form does on Load: its presenters start.
         /// </summary>
-        public void Load(IWindowView window) => _links.Single(l => l.Window == window).Locator.InitializePresentersIfNotInitialized();
+        public void Load(IWindowView window) => LinkOf(window).Locator.InitializePresentersIfNotInitialized();
 
         /// <summary>
         /// Closes the window as its form does: its presenters stop and it leaves the factory.
         /// </summary>
         public void Close(IWindowView window)
         {
-            var link = _links.Single(l => l.Window == window);
+            var link = LinkOf(window);
             link.Locator.ReleasePresentersIfInitialized();
             _links.Remove(link);
         }
+
+        private Link LinkOf(IWindowView window) => _links.Last(l => l.Window == window);
 
         private List<Link> Links(WindowId[] ids) => _links.Where(l => ids.Any(id => id.EqualsTotally(l.Window.Id))).ToList();
 
@@ -336,8 +339,12 @@ namespace EvraRen.Presenter.Tests
                 view.Id = id;
                 view.Link = link;
             }
+            _links.Add(link);
+            // A window made again (the test's single fake) keeps its first wiring, which looks its link up.
+            if (!_wired.Add(link.Window))
+                return link;
             // Showing the window (its Load) starts the presenters; a modal dialog runs what the test's user does.
-            Action load = () => link.Locator.InitializePresentersIfNotInitialized();
+            Action load = () => LinkOf(link.Window).Locator.InitializePresentersIfNotInitialized();
             if (link.Window is IMainSceneView scene)
                 scene.When(w => w.Show()).Do(c => load());
             if (link.Window is IDockableWindowView dockable)
@@ -346,12 +353,12 @@ namespace EvraRen.Presenter.Tests
                 modal.ShowModal().Returns(c =>
                 {
                     load();
-                    var result = _modal.TryGetValue(id.ViewType, out var user) ? user(modal) : EnhancedDialogResult.Ok;
-                    link.Locator.ReleasePresentersIfInitialized();
+                    var result = _modal.TryGetValue(modal.Id.ViewType, out var user) ? user(modal) : EnhancedDialogResult.Ok;
+                    Close(modal);
                     return result;
                 });
-            link.Window.When(w => w.Close()).Do(c => Close(link.Window));
-            _links.Add(link);
+            var window = link.Window;
+            window.When(w => w.Close()).Do(c => Close(window));
             return link;
         }
 
