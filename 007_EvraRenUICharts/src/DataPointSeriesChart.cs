@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using LineStyle = EvraRen.UI.Charts.Common.LineStyle;
 using EvraRen.UI.Charts.Properties;
 
 namespace EvraRen.UI.Charts

@@ -28,6 +28,11 @@ namespace EvraRen.UI.Controls
         }
 
         /// <summary>
+        /// The same check, in the form that controls call on themselves (<c>this.IsInDesignMode()</c>).
+        /// </summary>
+        public static bool IsInDesignMode(this Control control) => IsInDesignMode();
+
+        /// <summary>
         /// Runs method on the control's UI thread; with invokeAsync true it returns at once without
         /// waiting, and any exception surfaces on the UI thread rather than to the caller.
         /// </summary>
