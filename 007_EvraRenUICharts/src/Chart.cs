@@ -374,7 +374,8 @@ namespace EvraRen.UI.Charts
             var exporter = new PngExporter()
             {
                 Width = imagePars.Width,
-                Height = imagePars.Height
+                Height = imagePars.Height,
+                Background = OxyColor.FromArgb(imageBackColor.A, imageBackColor.R, imageBackColor.G, imageBackColor.B)
             };
             exporter.Export(PlotModel, outputStream);
         }

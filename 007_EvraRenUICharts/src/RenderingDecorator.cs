@@ -4,8 +4,8 @@ using OxyPlot;
 namespace EvraRen.UI.Charts
 {
     /// <summary>
-    /// Render context that passes every drawing call to the wrapped context unchanged. Aliased is
-    /// stored here but not passed on to the wrapped context.
+    /// Render context that passes every drawing call to the wrapped context, lines and polygons
+    /// without antialiasing while Aliased is set.
     /// </summary>
     internal class RenderingDecorator : RenderContextBase
     {
@@ -24,13 +24,13 @@ namespace EvraRen.UI.Charts
         public override void DrawLine(IList<ScreenPoint> points, OxyColor stroke, double thickness,
             EdgeRenderingMode edgeRenderingMode, double[] dashArray, LineJoin lineJoin)
         {
-            _rc.DrawLine(points, stroke, thickness, edgeRenderingMode, dashArray, lineJoin);
+            _rc.DrawLine(points, stroke, thickness, Aliased ? EdgeRenderingMode.PreferSpeed : edgeRenderingMode, dashArray, lineJoin);
         }
 
         public override void DrawPolygon(IList<ScreenPoint> points, OxyColor fill, OxyColor stroke, double thickness,
             EdgeRenderingMode edgeRenderingMode, double[] dashArray, LineJoin lineJoin)
         {
-            _rc.DrawPolygon(points, fill, stroke, thickness, edgeRenderingMode, dashArray, lineJoin);
+            _rc.DrawPolygon(points, fill, stroke, thickness, Aliased ? EdgeRenderingMode.PreferSpeed : edgeRenderingMode, dashArray, lineJoin);
         }
 
         public override OxySize MeasureText(string text, string fontFamily, double fontSize, double fontWeight)

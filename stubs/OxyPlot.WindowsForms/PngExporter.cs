@@ -11,14 +11,17 @@ namespace OxyPlot.WindowsForms
 
         public int Height { get; set; } = 400;
 
-        /// <summary>The model's background where it has one, white where it is transparent.</summary>
+        /// <summary>The picture's background; where none is set, the model's, or white where that is transparent.</summary>
+        public OxyColor Background { get; set; } = OxyColors.Undefined;
+
         public void Export(IPlotModel model, Stream stream)
         {
             using (var bitmap = new Bitmap(Width, Height))
             using (var graphics = Graphics.FromImage(bitmap))
             using (var context = new GraphicsRenderContext(graphics) { RendersToScreen = false })
             {
-                graphics.Clear(model.Background.IsVisible() ? GraphicsRenderContext.ToColor(model.Background) : Color.White);
+                OxyColor background = Background.IsVisible() ? Background : model.Background;
+                graphics.Clear(background.IsVisible() ? GraphicsRenderContext.ToColor(background) : Color.White);
                 lock ((model as Model)?.SyncRoot ?? context)
                 {
                     model.Update(true);

@@ -18,6 +18,7 @@ namespace EvraRen.UI.Charts.Common
             // again.
             AssociatedAxis = axis ?? throw new ArgumentNullException("axis");
             _plotModel = plotModel ?? throw new ArgumentNullException("plotModel");
+            axis.AxisChanged += OnAxisChanged;
             _plotModel.Axes.Add(axis);
         }
 
