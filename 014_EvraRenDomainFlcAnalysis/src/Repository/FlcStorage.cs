@@ -18,6 +18,7 @@ namespace EvraRen.Domain.FlcAnalysis.Repository
         [DataMember(Name = "CrackLine", EmitDefaultValue = false)]
         private DoubleLine _crackLine;
 
+        [DataMember(Name = "SelectedPaths", EmitDefaultValue = false)]
         private ISelectedPath[] _selectedPaths;
 
         #endregion
