@@ -8,7 +8,6 @@ using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Base.Services.Factories;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;
@@ -97,10 +96,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Starting:
-                case DomainTestState.Stopping:
-                    // Stopping is also treated as running, so the controls stay locked until the
-                    // Stopped or Error state clears the flag.
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
+                    // A recomputation counts as running too, so the controls stay locked until
+                    // the matching stopped state clears the flag.
                     _isTestRunning = true;
                     UpdateUiControlsIfLiveCameraExists();
                     break;
@@ -113,10 +112,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Stopped:
-                case DomainTestState.Error:
-                    // Error releases the controls the same way Stopped does, so a failed test does
-                    // not leave the panel locked.
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
+                    // The end of a recomputation releases the controls the same way the end of a
+                    // test does.
                     _isTestRunning = false;
                     UpdateUiControlsIfLiveCameraExists();
                     break;
@@ -129,15 +128,15 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Setup:
-                case UiTestManager.WorkflowState.Editing:
+                case UiTestManager.WorkflowState.PlayerStarting:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     // Live video is stopped before the UI is disabled, so no camera is left
                     // running with no control to stop it.
                     StopCamera();
                     View.EnableUi(false);
                     break;
-                case UiTestManager.WorkflowState.Producing:
-                case UiTestManager.WorkflowState.Engineering:
+                case UiTestManager.WorkflowState.PlayerStopped:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     // In these states the UI is enabled only when a scene camera exists.
                     View.EnableUi(SceneCameraOrNull != null);
                     break;
@@ -169,17 +168,17 @@ namespace EvraRen.Presenter.Panels
 
             // Features the camera does not support are sent as default values, not as the camera's
             // own readings.
-            dto.ShutterMs = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.ShutterTime)
+            dto.ShutterMs = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.ShutterMs)
                 ? SceneCameraOrNull.ShutterMs
                 : default(DecimalValueAndRange);
 
-            dto.GainIso = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.GainOrIso)
+            dto.GainIso = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.GainIso)
                 ? SceneCameraOrNull.GainIso
                 : default(DecimalValueAndRange);
 
             dto.Fps = SceneCameraOrNull.Fps;
 
-            dto.HighSnr = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.HighSnrMode)
+            dto.HighSnr = cameraSupportedFeatures.HasFlag(CameraSupportedFeature.HighSnr)
                 ? SceneCameraOrNull.HighSnr
                 : default(DecimalValueAndRangeItems);
 
@@ -219,7 +218,7 @@ namespace EvraRen.Presenter.Panels
             {
                 // An open relay enables the lights control even when the camera itself has no
                 // light support.
-                selectedCameraFeatures |= CameraSupportedFeature.UsbRelay;
+                selectedCameraFeatures |= CameraSupportedFeature.Lights;
             }
 
             // Compute flags

@@ -2,14 +2,11 @@ using System;
 using System.Drawing;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Base.Views;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Workflow;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 
@@ -60,8 +57,8 @@ namespace EvraRen.Presenter.Panels
       base.OnTestStateChanging(sender, e);
       switch (e.TestState)
       {
-        case DomainTestState.LiveTestIdle:
-        case DomainTestState.RecomputationIdle:
+        case DomainTestState.TestStopped:
+        case DomainTestState.RecomputeStopped:
           // Enabling happens in Changing, before the idle state takes effect. Disabling for the
           // running states happens in Changed, after the state is entered.
           View.SetControlsEnabled(true, true);
@@ -74,8 +71,8 @@ namespace EvraRen.Presenter.Panels
       base.OnTestStateChanged(sender, e);
       switch (e.TestState)
       {
-        case DomainTestState.LiveTestRunning:
-        case DomainTestState.RecomputationRunning:
+        case DomainTestState.TestStarting:
+        case DomainTestState.RecomputeStarting:
           // While running, the second flag follows whether the project is locked.
           View.SetControlsEnabled(false, ProjectStorage.ProjectLocked);
           break;
@@ -415,7 +412,7 @@ namespace EvraRen.Presenter.Panels
     private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
     {
       // Showing frames from a new test disables the controls in the same way as a running test.
-      if (e.EventType == ShownFramesEventType.NewTestFramesShown)
+      if (e.EventType == ShownFramesEventType.CameraFramesArrived)
         View.SetControlsEnabled(false, ProjectStorage.ProjectLocked);
     }
   }

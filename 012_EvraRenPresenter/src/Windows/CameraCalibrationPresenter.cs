@@ -13,14 +13,12 @@ using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.HwDevices.LaserPointer;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Windows.Views;
-using EvraRen.Utilities.Imaging;
 
 namespace EvraRen.Presenter.Windows
 {
@@ -140,13 +138,13 @@ namespace EvraRen.Presenter.Windows
         /// <summary>
         /// Capture is refused while any camera has a moved area of interest, since calibration
         /// images must cover the full sensor. The image itself is taken later when the cameras
-        /// report TestFinished.
+        /// report arrived frames.
         /// </summary>
         public void RequestCameraCalibrationImage()
         {
             if (SceneCameraOrNull != null && SceneCameraOrNull.Cameras.Any(item => !item.Aoi.Location.IsEmpty))
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr), null);
                 return;
             }
             var laserPointer = AppUiServices.DeviceManager.FindDeviceOfType<ILaserPointer>();
@@ -167,7 +165,7 @@ namespace EvraRen.Presenter.Windows
             if (SceneCameraOrNull != null && SceneCameraOrNull.Cameras.Any(item => !item.Aoi.Location.IsEmpty))
             {
                 _automaticCalibrationImageTimer.Enabled = false;
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.aoiModifiedWarning, PresenterStrings.cameraCalibrationStr), null);
                 return false;
             }
             _automaticCalibrationImageTimer.Enabled = !_automaticCalibrationImageTimer.Enabled;
@@ -422,8 +420,8 @@ namespace EvraRen.Presenter.Windows
             {
                 case CalibrationType.Mono:
                     return ApplyCalibrationOfMonoType();
-                case CalibrationType.StereoLeft:
-                case CalibrationType.StereoRight:
+                case CalibrationType.Stereo:
+                case CalibrationType.StereoStitched:
                     return ApplyCalibrationOfStereoType();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -438,8 +436,8 @@ namespace EvraRen.Presenter.Windows
                 case CalibrationType.Mono:
                     RestoreCalibrationOfMonoType();
                     return;
-                case CalibrationType.StereoLeft:
-                case CalibrationType.StereoRight:
+                case CalibrationType.Stereo:
+                case CalibrationType.StereoStitched:
                     RestoreCalibrationOfStereoType();
                     return;
                 default:
@@ -562,14 +560,14 @@ namespace EvraRen.Presenter.Windows
         }
 
         /// <summary>
-        /// Runs for every shown-frames event, but only acts on TestFinished while a capture is
-        /// pending and a calibration is active; the flag is cleared first so a later TestFinished
+        /// Runs for every shown-frames event, but only acts on arrived camera frames while a capture is
+        /// pending and a calibration is active; the flag is cleared first so later frames
         /// from the same camera run cannot add the same frames twice.
         /// </summary>
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             if (MultiCalibrationGroup.Index == null) return;
-            if (e.EventType != ShownFramesEventType.TestFinished) return;
+            if (e.EventType != ShownFramesEventType.CameraFramesArrived) return;
             if (!_captureRequested) return;
             _captureRequested = false;
 
@@ -679,7 +677,7 @@ namespace EvraRen.Presenter.Windows
 
             var referenceData = SceneStorage.CameraStorages[0].ReferenceData;
             var hasAnyCscWithUserData = coordinateSystems.Any(item => item.UserDefined);
-            var needToClearRefData = coordinateSystems.Length > 1 && ProjectStorage.ProjectType == ProjectType.Standard && !referenceData.IsEmpty;
+            var needToClearRefData = coordinateSystems.Length > 1 && ProjectStorage.ProjectType == ProjectType.Measurement && !referenceData.IsEmpty;
 
             if (hasAnyCscWithUserData)
             {

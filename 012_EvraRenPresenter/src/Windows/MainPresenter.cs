@@ -40,7 +40,7 @@ namespace EvraRen.Presenter.Windows
 	/// <summary>
 	/// UI Workflow controller of the MainForm.
 	/// </summary>
-	public class MainPresenter : MasterViewProjectLifetimeAwarePresenter<IApplicationMainWindowView>
+	public class MainPresenter : Presenter.MasterViewProjectLifetimeAwarePresenter<IApplicationMainWindowView>
 	{
 		private const int MaxRecentProjectCount = 10;
 
@@ -172,8 +172,8 @@ namespace EvraRen.Presenter.Windows
 
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveTestPreparing:
-				case DomainTestState.RecomputationPreparing:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					// Calibration projects switch the main view to their dedicated panel before
 					// the test starts.
 					if (ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration)
@@ -186,7 +186,7 @@ namespace EvraRen.Presenter.Windows
 					}
 					break;
 
-				case DomainTestState.LiveTestStopping:
+				case DomainTestState.TestStopped:
 					MessageReporter.HideProgressBar();
 
 					HiddenSettings settings = SettingsLocator.Instance.GetSettings<HiddenSettings>();
@@ -208,7 +208,7 @@ namespace EvraRen.Presenter.Windows
 						// counting as failed.
 						if (validStorages.Any() && validStorages.All(item => !item.ComputationSucceeded))
 						{
-							ProjectStorageOrNull.ClearAllData();
+							ProjectStorageOrNull.ClearAllData(false, false);
 							if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
 							{
 								ProjectManager.SaveCurrentTestIfOpen();
@@ -219,11 +219,11 @@ namespace EvraRen.Presenter.Windows
 							if (!e.HandledRemotely)
 							{
 								MessageReporter.ReportWarning(PresenterBaseStrings.noValidDataComputedWarning + " "
-									+ PresenterBaseStrings.noValidDataComputedHint);
+									+ PresenterBaseStrings.noValidDataComputedHint, null);
 							}
 							else
 							{
-								MessageReporter.ReportInfoSilent(PresenterBaseStrings.noValidDataComputedWarning);
+								MessageReporter.ReportInfoSilent(PresenterBaseStrings.noValidDataComputedWarning, null);
 							}
 						}
 						else if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
@@ -238,7 +238,7 @@ namespace EvraRen.Presenter.Windows
 					MessageReporter.ReportInfoSilent(PresenterBaseStrings.stoppedTestInfo, reportMessage);
 					break;
 
-				case DomainTestState.RecomputationStopping:
+				case DomainTestState.RecomputeStopped:
 					MessageReporter.HideProgressBar();
 
 					// Recomputation keeps the data if any single storage succeeded; it is cleared
@@ -252,16 +252,16 @@ namespace EvraRen.Presenter.Windows
 					}
 					else
 					{
-						ProjectStorageOrNull.ClearAllData();
+						ProjectStorageOrNull.ClearAllData(false, false);
 
 						if (!e.HandledRemotely)
 						{
 							MessageReporter.ReportWarning(PresenterBaseStrings.recomputationFailedWarning + " "
-															+ PresenterBaseStrings.recomputationFailedHint);
+															+ PresenterBaseStrings.recomputationFailedHint, null);
 						}
 						else
 						{
-							MessageReporter.ReportInfoSilent(PresenterBaseStrings.recomputationFailedWarning);
+							MessageReporter.ReportInfoSilent(PresenterBaseStrings.recomputationFailedWarning, null);
 						}
 					}
 
@@ -276,8 +276,8 @@ namespace EvraRen.Presenter.Windows
 			base.OnTestStateChanged(sender, e);
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveTestPreparing:
-				case DomainTestState.RecomputationPreparing:
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
 					// The project is saved before a live test or recomputation starts, unless
 					// auto-saving is turned off in the debugging settings.
 					if (!_systemSettings.DebuggingParameters.DoNotAutoSaveProjects)
@@ -287,19 +287,19 @@ namespace EvraRen.Presenter.Windows
 					MasterView.ShowTestRunning(true);
 					break;
 
-				case DomainTestState.LiveTestRunning:
+				case DomainTestState.TestInitialized:
 					MasterView.ShowTestRunning(true);
 					break;
 
 				// After recomputation the sync controls are refreshed, since their availability
 				// depends on project state.
-				case DomainTestState.RecomputationStopping:
+				case DomainTestState.RecomputeStopped:
 					UpdateSynchronizationControls(false);
 					MasterView.ShowTestRunning(false);
 					break;
 
-				case DomainTestState.LiveTestStopping:
-				case DomainTestState.LiveTestCanceled:
+				case DomainTestState.TestStopped:
+				case DomainTestState.TestStopping:
 					MasterView.ShowTestRunning(false);
 					break;
 			}
@@ -324,16 +324,16 @@ namespace EvraRen.Presenter.Windows
 
 			UpdateApplicationTitle(false);
 			UpdateSynchronizationControls(false);
-			// Filtering is only offered for vibration/stress projects that already hold scene
+			// Filtering is only offered for measurement projects that already hold scene
 			// storages.
-			MasterView.SetFilteringGroupsEnabled(ProjectStorageOrNull.ProjectType == ProjectType.VibrationStress &&
+			MasterView.SetFilteringGroupsEnabled(ProjectStorageOrNull.ProjectType == ProjectType.Measurement &&
 													ProjectStorageOrNull.SceneStorages.Count > 0);
 			MasterView.SetExtensometerCalibrationGroupEnabled(ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration);
 			MasterView.SetThermalCalibrationGroupEnabled(ProjectStorageOrNull.ProjectType == ProjectType.ThermalCalibration);
 			MasterView.RestoreCollapsedMinorGroups();
 			// The second argument depends on whether a notes file exists next to the project.
 			MasterView.SetProjectGroupsAvailable(true, File.Exists(ProjectStorageOrNull.FilePaths.NotesRtfFilePath));
-			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.VibrationStress);
+			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Measurement);
 		}
 
 		/// <summary>
@@ -574,7 +574,7 @@ namespace EvraRen.Presenter.Windows
 			// Reinitialising the cameras affects an open project, so the user must confirm first.
 			if (ProjectStorageOrNull != null)
 			{
-				if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitCamerasCloseProject) == EnhancedDialogResult.No)
+				if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitCamerasCloseProject, null) == EnhancedDialogResult.No)
 				{
 					return;
 				}
@@ -780,7 +780,8 @@ namespace EvraRen.Presenter.Windows
 				ProjectManager.ReportNonFatalProjectLoadError(
 					projectFilePath,
 					exception,
-					PresenterStrings.projectFileInvalidStr);
+					PresenterStrings.projectFileInvalidStr,
+					false);
 
 				return null;
 			}
@@ -790,7 +791,7 @@ namespace EvraRen.Presenter.Windows
 
 		public void ExportGraphDataToCsv(string fileName, IReadOnlyList<string> selectedSeries, GraphDataCsvExportParameters parameters)
 		{
-			TestManagerOrNull.ExportGraphDataToCsv(fileName, selectedSeries, parameters);
+			TestManagerOrNull.ExportGraphDataToCsv(fileName, selectedSeries, parameters, false);
 		}
 
 		public void ExportGraphDataToHdf5(string fileName, IReadOnlyList<string> selectedSeries, Hdf5ExportParameters parameters)
@@ -926,7 +927,7 @@ namespace EvraRen.Presenter.Windows
 									{
 										if (!string.IsNullOrEmpty(undoMessage))
 										{
-											MessageReporter.ReportWarning(undoMessage);
+											MessageReporter.ReportWarning(undoMessage, null);
 										}
 									}
 								}
@@ -1006,7 +1007,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			if (!IsProjectOpen || ProjectStorageOrNull.IsEmpty)
 			{
-				MessageReporter.ReportInfo(PresenterBaseStrings.noRecodedDataPresentInfo);
+				MessageReporter.ReportInfo(PresenterBaseStrings.noRecodedDataPresentInfo, null);
 				return false;
 			}
 
@@ -1017,7 +1018,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			if (!IsProjectOpen)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.noProjectOpenInfo);
+				MessageReporter.ReportInfo(PresenterStrings.noProjectOpenInfo, null);
 				return false;
 			}
 
@@ -1065,7 +1066,7 @@ namespace EvraRen.Presenter.Windows
 					{
 						if (!string.IsNullOrEmpty(undoMessage))
 						{
-							MessageReporter.ReportWarning(undoMessage);
+							MessageReporter.ReportWarning(undoMessage, null);
 						}
 					}
 
@@ -1090,7 +1091,7 @@ namespace EvraRen.Presenter.Windows
 							((DeformedTrackedData)item.ComputedData[ProjectStorageOrNull.TimeSliceMark.Value]).GetGridArea() == null ||
 							!((DeformedTrackedData)item.ComputedData[ProjectStorageOrNull.TimeSliceMark.Value]).FullfieldResultsAvailable)))
 			{
-				MessageReporter.ReportWarning(PresenterStrings.feaAnalysisWarning);
+				MessageReporter.ReportWarning(PresenterStrings.feaAnalysisWarning, null);
 				return false;
 			}
 
@@ -1108,7 +1109,7 @@ namespace EvraRen.Presenter.Windows
 			// Only these project types need cameras; every other type can be created without any.
 			var areCamerasRequired = new[]
 										{
-											NewProjectType.NormalNewProject,
+											NewProjectType.RealtimeMeasurement,
 											NewProjectType.RealtimeExtensometerCalibration,
 											NewProjectType.RealtimeThermalCalibration
 										};
@@ -1123,7 +1124,7 @@ namespace EvraRen.Presenter.Windows
 				return true;
 			}
 
-			MessageReporter.ReportWarning(PresenterStrings.noCamerasWarning);
+			MessageReporter.ReportWarning(PresenterStrings.noCamerasWarning, null);
 			return false;
 		}
 
@@ -1149,7 +1150,7 @@ namespace EvraRen.Presenter.Windows
 			IOpenedCameraSet cameraSet = null;
 			CameraParameters cameraParams = SettingsLocator.Instance.GetSettings<SystemSettings>().CameraParameters;
 
-			if (projectType == NewProjectType.NormalNewProject
+			if (projectType == NewProjectType.RealtimeMeasurement
 				|| projectType == NewProjectType.RealtimeExtensometerCalibration || projectType == NewProjectType.RealtimeThermalCalibration)
 			{
 				// We offer all the cameras in the library to the user. Not only "That can be created".
@@ -1223,7 +1224,7 @@ namespace EvraRen.Presenter.Windows
 
 			// The project is driven by the null camera, sampling at the testing machine's rate.
 			IPropertyCameraWithAoi deviceInfo = cameraSet.PropertyCameras[0].Cameras.First(item => item.DeviceCameraInfo.IsNullCamera);
-			var sceneGroupConfig = new SceneGroupConfig(SceneGroupConfigType.Scene2DView, false);
+			var sceneGroupConfig = new SceneGroupConfig(SceneGroupConfigType.Mono, false);
 			DeviceCameraInfo cameraInfo = deviceInfo.DeviceCameraInfo;
 			cameraInfo.RequestedFps = (decimal)_systemSettings.TestingMachineParameters.SamplingRateHz;
 			sceneGroupConfig.AddLiveCamera(cameraInfo);
@@ -1231,7 +1232,7 @@ namespace EvraRen.Presenter.Windows
 
 			// Only the device info is kept, so the temporary camera set can be disposed.
 			cameraSet.Dispose();
-			return new NewProjectArgs(scene, ProjectType.VibrationStress, null, true, false, false);
+			return new NewProjectArgs(scene, ProjectType.Measurement, null, true, false, false);
 		}
 
 		/// <summary>
@@ -1245,7 +1246,7 @@ namespace EvraRen.Presenter.Windows
 				return new string[0];
 			}
 
-			const ExternalDataBackstopType backstopType = ExternalDataBackstopType.GraphDataTab;
+			const ExternalDataBackstopType backstopType = ExternalDataBackstopType.None;
 			return ProjectStorageOrNull.GetReferenceGraphData(backstopType).GetAllEnabledGraphDataUnits().Select(item => item.ToString()).ToList();
 		}
 
@@ -1355,7 +1356,7 @@ namespace EvraRen.Presenter.Windows
 		{
 			// While closing, both panels are disabled. The digital box panel also needs a
 			// connected box.
-			bool canBeSynced = !closing && SyncSet != null && SyncSet.AvailableSyncModes != CameraSyncMode.Unknown;
+			bool canBeSynced = !closing && SyncSet != null && SyncSet.AvailableSyncModes != CameraSyncMode.None;
 			bool containsHsCamera = !closing && ProjectStorageOrNull?.CameraSet != null && ProjectStorageOrNull.CameraSet.HighSpeedCameraCount > 0;
 			MasterView.SetCameraSyncPanelEnabled(canBeSynced || containsHsCamera);
 			MasterView.SetDigitalBoxPanelEnabled(_digitalSyncBox.IsConnected && canBeSynced);
@@ -1386,9 +1387,9 @@ namespace EvraRen.Presenter.Windows
 
 			// testing machine
 			TestingMachineType machine = _systemSettings.TestingMachineParameters.ActiveTestingMachine;
-			if (machine == TestingMachineType.DOLI_EDCAN_II ||
-				machine == TestingMachineType.USB_MEASURING_DEVICE ||
-				machine == TestingMachineType.TTI_DIGITAL)
+			if (machine == TestingMachineType.SobriEcu ||
+				machine == TestingMachineType.TensoampAnalogInput ||
+				machine == TestingMachineType.DigitalInput)
 			{
 				uniqueParams = _systemSettings.TestingMachineParameters.DigitalInputComPortParameters;
 				if (!string.IsNullOrWhiteSpace(uniqueParams.UniqueIdentifier) && !AppUiServices.IoServiceManager.CheckDeviceParametersUniqueness(uniqueParams))
@@ -1414,10 +1415,10 @@ namespace EvraRen.Presenter.Windows
 			{
 				case DiskSpaceInfoStatus.Warning:
 					// At Warning the user may still go on; at Fail the start is refused.
-					return MessageReporter.ReportWarningYesNo(PresenterStrings.spaceStatusWarningMessage) == EnhancedDialogResult.Yes;
+					return MessageReporter.ReportWarningYesNo(PresenterStrings.spaceStatusWarningMessage, null) == EnhancedDialogResult.Yes;
 
 				case DiskSpaceInfoStatus.Fail:
-					MessageReporter.ReportWarning(PresenterStrings.spaceStatusFailMessage);
+					MessageReporter.ReportWarning(PresenterStrings.spaceStatusFailMessage, null);
 					return false;
 			}
 
@@ -1468,7 +1469,7 @@ namespace EvraRen.Presenter.Windows
 				infoText += string.Format(PresenterBaseStrings.minSecFormat,
 										  e.RemainingTimeSeconds / 60,
 										  e.RemainingTimeSeconds % 60);
-				MessageReporter.ReportInfoSilent(infoText);
+				MessageReporter.ReportInfoSilent(infoText, null);
 			}
 		}
 
@@ -1623,7 +1624,7 @@ namespace EvraRen.Presenter.Windows
 				return;
 			}
 
-			MessageReporter.ReportWarning(PresenterStrings.restartWarningStr);
+			MessageReporter.ReportWarning(PresenterStrings.restartWarningStr, null);
 		}
 
 		private void PromptReinitializeCamerasNowOrLater()
@@ -1636,7 +1637,7 @@ namespace EvraRen.Presenter.Windows
 				return;
 			}
 
-			if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitializeCamerasWarningStr) == EnhancedDialogResult.Yes)
+			if (MessageReporter.ReportWarningYesNo(PresenterStrings.reinitializeCamerasWarningStr, null) == EnhancedDialogResult.Yes)
 			{
 				ReinitializeCameras();
 			}
@@ -1673,7 +1674,7 @@ namespace EvraRen.Presenter.Windows
 			}
 			else
 			{
-				MessageReporter.ReportInfo(PresenterStrings.versionUpToDateInfo);
+				MessageReporter.ReportInfo(PresenterStrings.versionUpToDateInfo, null);
 			}
 		}
 
