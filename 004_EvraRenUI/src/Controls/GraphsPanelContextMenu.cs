@@ -26,7 +26,7 @@ namespace EvraRen.UI.Controls
         #region Constructor
 
         public GraphsPanelContextMenu(IActiveGraphProvider activeGraphProvider)
-            : base()
+            : base(false)
         {
             _activeGraphProvider = activeGraphProvider ?? throw new ArgumentNullException(nameof(activeGraphProvider));
 
@@ -322,10 +322,10 @@ namespace EvraRen.UI.Controls
             var items = GraphsPanelContextMenuActionType.None;
             if (parameters.ShowMarkers) { items |= GraphsPanelContextMenuActionType.ShowMarkers; }
             if (parameters.AdjustAxisRanges) { items |= GraphsPanelContextMenuActionType.AdjustAxisRanges; }
-            ExclusiveSetMenuItemsChecked(items);
+            ExclusiveSetMenuItemsChecked(items, true);
             // The series type is applied in a second call of its own, so it is checked separately
             // from the action-item flags.
-            ExclusiveSetMenuItemsChecked(parameters.SeriesType);
+            ExclusiveSetMenuItemsChecked(parameters.SeriesType, false);
         }
 
         /// <summary>
@@ -346,7 +346,7 @@ namespace EvraRen.UI.Controls
             if (annotations.LinearRegression.Enabled) { subItems |= AnnotationType.LinearRegression; }
             if (annotations.LinearRegression.EnableYieldStrengthAnalysis) { subItems |= AnnotationType.YieldStrengthAnalysis; }
             if (annotations.UserDefinedAnnotation.Enabled) { subItems |= AnnotationType.UserDefinedAnnotation; }
-            ExclusiveSetMenuItemsChecked(subItems);
+            ExclusiveSetMenuItemsChecked(subItems, true);
         }
 
         #endregion

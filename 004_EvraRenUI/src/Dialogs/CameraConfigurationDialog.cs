@@ -4,6 +4,7 @@ using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.UI.Base;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;

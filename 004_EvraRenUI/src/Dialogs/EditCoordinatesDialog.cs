@@ -6,6 +6,7 @@ using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.UI.Base;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;

@@ -417,7 +417,7 @@ namespace EvraRen.UI.Dialogs
 
          if (_selectedExample == null)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleNotSelect);
+            _messageReporter.ReportWarning(UiStrings.exampleNotSelect, null);
             return false;
          }
 
@@ -430,7 +430,7 @@ namespace EvraRen.UI.Dialogs
 
          if (!_exampleBrowser.CheckIfExampleExists(categoryRelPath, projectFileNameExt))
          {
-            _messageReporter.ReportWarning(UiStrings.exampleNotAvailable);
+            _messageReporter.ReportWarning(UiStrings.exampleNotAvailable, null);
             return false;
          }
 
@@ -467,7 +467,7 @@ namespace EvraRen.UI.Dialogs
          }
          catch (Exception ex)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleDownloadError + ": " + ex.Message);
+            _messageReporter.ReportWarning(UiStrings.exampleDownloadError + ": " + ex.Message, null);
             Log.Error("Download example error.", ex);
             return false;
          }
@@ -500,7 +500,7 @@ namespace EvraRen.UI.Dialogs
          bool canOpen = false;
          if (_selectedExample == null)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleNotSelect);
+            _messageReporter.ReportWarning(UiStrings.exampleNotSelect, null);
          }
          else
          {
@@ -537,7 +537,7 @@ namespace EvraRen.UI.Dialogs
 
          if (!isReadyState)
          {
-            _messageReporter.ReportWarning(UiStrings.examplesFailedToConnect);
+            _messageReporter.ReportWarning(UiStrings.examplesFailedToConnect, null);
          }
 
          return isReadyState;
@@ -666,7 +666,7 @@ namespace EvraRen.UI.Dialogs
       {
          if (_selectedExample == null)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleNotSelect);
+            _messageReporter.ReportWarning(UiStrings.exampleNotSelect, null);
             return;
          }
 
@@ -728,7 +728,7 @@ namespace EvraRen.UI.Dialogs
       {
          if (_selectedExample == null)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleNotSelect);
+            _messageReporter.ReportWarning(UiStrings.exampleNotSelect, null);
             return;
          }
 
@@ -744,7 +744,7 @@ namespace EvraRen.UI.Dialogs
          }
          else
          {
-            _messageReporter.ReportWarning(UiStrings.exampleCanNotBeDeleted);
+            _messageReporter.ReportWarning(UiStrings.exampleCanNotBeDeleted, null);
          }
       }
 
@@ -756,7 +756,7 @@ namespace EvraRen.UI.Dialogs
          }
          catch (Exception ex)
          {
-            _messageReporter.ReportWarning(UiStrings.exampleDeleteError + " " + ex.Message);
+            _messageReporter.ReportWarning(UiStrings.exampleDeleteError + " " + ex.Message, null);
          }
          _exampleBrowser.RefreshLocalBrowser();
 

@@ -223,11 +223,11 @@ namespace EvraRen.UI.Dialogs
                 EnhancedDialogResult res = EnhancedDialogResult.Ok;
                 if (_selectedPreset != null && _selectedPreset.IsReadOnly)
                 {
-                    _presenter.Value.MessageReporter.ReportWarning(UiStrings.graphConfiguratorReadOnlyPresetModificationCannotBeSaved);
+                    _presenter.Value.MessageReporter.ReportWarning(UiStrings.graphConfiguratorReadOnlyPresetModificationCannotBeSaved, null);
                 }
                 else
                 {
-                    res = _presenter.Value.MessageReporter.ReportWarningYesNo(UiStrings.saveGraphConfiguratorChanges);
+                    res = _presenter.Value.MessageReporter.ReportWarningYesNo(UiStrings.saveGraphConfiguratorChanges, null);
                 }
                 // For a read-only preset the warning replaces the question, so res stays OK and
                 // the update call still runs.

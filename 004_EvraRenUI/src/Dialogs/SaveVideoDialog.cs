@@ -103,7 +103,7 @@ namespace EvraRen.UI.Dialogs
             // Format casts SelectedItem back to SaveVideoFormat, so the list must hold only enum
             // values.
             _formatChb.DataSource = Enum.GetValues(typeof(SaveVideoFormat));
-            _formatChb.SelectedItem = SaveVideoFormat.Avi;
+            _formatChb.SelectedItem = SaveVideoFormat.Yuv420;
 
             _chooseVideoFile.Click += ChooseVideoFile_Click;
             _selectedRangeSlider.RangeChanged +=
@@ -118,7 +118,7 @@ namespace EvraRen.UI.Dialogs
                 OnlyComputedFramesChb_CheckedChanged;
             _lengthNum.ValueChanged += LengthNum_ValueChanged;
             _okBtn.Click += OkBtn_Click;
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         private string VideoFilePath

@@ -11,6 +11,7 @@ using EvraRen.Presenter.Panels;
 using EvraRen.Presenter.Windows;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.UI.Base;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Panels;
 using EvraRen.UI.Properties;

@@ -12,7 +12,7 @@ namespace EvraRen.UI.Dialogs
             InitializeComponent();
             // The panel exists only after InitializeComponent, so it has to be filled afterwards.
             _tensoampSettingsPanel.SetChannelConfigurations(channelConfigs);
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         public TensoampChannelConfigs GetChannelConfigurations()

@@ -23,6 +23,7 @@ using OpenGLCanvas3DProps.HUDs;
 using OpenGLCanvas3DProps.Overlays;
 using OpenGLCanvasBase;
 using Sobriety.Geometry;
+using Color = System.Drawing.Color;
 
 namespace EvraRen.UI.Dialogs
 {
@@ -59,8 +60,8 @@ namespace EvraRen.UI.Dialogs
 
             // SaveToVideoOnCheckedChanged casts the selected item's Tag to SaveVideoFormat. Every
             // menu item must therefore carry one.
-            _saveAsMjpeg.Tag = SaveVideoFormat.Avi1Mjpeg;
-            _saveAsYuv420.Tag = SaveVideoFormat.Avi1Yuv420P;
+            _saveAsMjpeg.Tag = SaveVideoFormat.MotionJpeg;
+            _saveAsYuv420.Tag = SaveVideoFormat.Yuv420;
 
             var systemSettings = SettingsLocator.Instance.GetSettings<SystemSettings>();
 
@@ -310,7 +311,7 @@ namespace EvraRen.UI.Dialogs
             Link.RunBlocking(() =>
             {
                 // combo-box
-                VideoFormat format = ((SaveVideoFormat)_saveToVideo.SelectedItem.Tag).ToVideoFormat();
+                VideoFormat format = SaveVideoInfo.ToVideoFormat((SaveVideoFormat)_saveToVideo.SelectedItem.Tag);
                 SaveToVideo(format);
 
                 // toggle result
@@ -516,7 +517,7 @@ namespace EvraRen.UI.Dialogs
             }
 
             DialogResult result = ShowDialog();
-            return result;
+            return (EnhancedDialogResult)result;
         }
 
         #endregion

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes;
+using GraphData = EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Charts;

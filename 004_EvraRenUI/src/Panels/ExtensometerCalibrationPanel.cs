@@ -7,6 +7,7 @@ using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Base;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;

@@ -156,7 +156,7 @@ namespace EvraRen.UI.Panels
 			_openGLCanvas3D.PropertyChanged += (s, e) => { _openGLCanvas3D.RefreshWindow(); };
 			
 			// set component bg as if this is parent
-			this.SetControlColorSettings();
+			ColorSetupFactory.SetControlColorSettings(this);
 		}
 
 		public void Reinitialize(IPresenterFactory factory)

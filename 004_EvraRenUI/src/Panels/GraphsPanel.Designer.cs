@@ -30,7 +30,7 @@ namespace EvraRen.UI.Panels
             this._educationLabel = new System.Windows.Forms.Label();
             this._graphsTabControl = new EvraRen.UI.Controls.EnhancedTabControl();
             this._areaCrossSectionTabPage = new System.Windows.Forms.TabPage();
-            this._areaCrossSectionGraph = new global::MainCrossSectionGraphPanel();
+            this._areaCrossSectionGraph = new MainCrossSectionGraphPanel();
             this._saveChartAsFile = new System.Windows.Forms.SaveFileDialog();
             this._tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this._adjustXAxisMaxFL = new System.Windows.Forms.FlowLayoutPanel();

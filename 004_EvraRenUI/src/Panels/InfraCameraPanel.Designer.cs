@@ -116,7 +116,7 @@ namespace EvraRen.UI.Panels
             // 
             resources.ApplyResources(this._fps, "_fps");
             this._fps.IgnoreMouseWheelWhenNotFocused = true;
-            this._fps.Increment = new decimal(new int[] {
+            this._fps.Increment = (int)new decimal(new int[] {
             1,
             0,
             0,

@@ -177,8 +177,8 @@ namespace EvraRen.UI.Panels
 			if ((CoordinateSystem != null) && !double.IsNaN((double)_distanceNud.Value))
 			{
 				if (CoordinateSystem.CurrentScaleFactorDistanceChangedSource ==
-				    ScaleFactorDistanceChangedSource.ControlKeyUp)
-					CoordinateSystem.ChangeDistanceMm((double)((NumericUpDown)sender).Value, ScaleFactorDistanceChangedSource.ControlKeyUp);
+				    ScaleFactorDistanceChangedSource.CoordinateSystem2DChange)
+					CoordinateSystem.ChangeDistanceMm((double)((NumericUpDown)sender).Value, ScaleFactorDistanceChangedSource.CoordinateSystem2DChange);
 				else
 					CoordinateSystem.ChangeDistanceMm((double)_distanceNud.Value,
 						ScaleFactorDistanceChangedSource.CoordinateSystem2DChange);

@@ -203,7 +203,7 @@ namespace EvraRen.UI.Panels
                 else
                 {
                     // if no active probe type could be determine use None
-                    successfulChange = this._presenter.Value.SetActivePrimitiveType(PrimitiveType.None);
+                    successfulChange = this._presenter.Value.SetActivePrimitiveType(PrimitiveType.None, false);
                 }
 
                 // When the presenter refuses the change, the button's checked state is flipped

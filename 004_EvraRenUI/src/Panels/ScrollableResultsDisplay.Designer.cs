@@ -15,6 +15,7 @@ using EvraRen.Presenter.Panels;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Base;
 using EvraRen.UI.Controls;
+using ColorSetup = EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Dialogs;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;

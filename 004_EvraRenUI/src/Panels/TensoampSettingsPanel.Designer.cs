@@ -69,14 +69,14 @@ namespace EvraRen.UI.Panels
             this._channel1Settings.BridgeSensitivityNv = 1000000;
             channel1Config.BridgeConfiguration = EvraRen.Domain.Testers.BridgeConfiguration.FullBridge;
             channel1Config.EquivalentRange = 4000D;
-            channel1Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            channel1Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             channel1Config.GaugeFactor = 1D;
-            channel1Config.GaugeType = EvraRen.Domain.Testers.GaugeType.Standard;
+            channel1Config.GaugeType = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             channel1Config.InputSensitivityNv = 1000000;
             this._channel1Settings.ChannelConfig = channel1Config;
-            this._channel1Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            this._channel1Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             this._channel1Settings.Name = "_channel1Settings";
-            this._channel1Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.Standard;
+            this._channel1Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             // 
             // _channel2Tab
             // 
@@ -92,14 +92,14 @@ namespace EvraRen.UI.Panels
             this._channel2Settings.BridgeSensitivityNv = 1000000;
             channel2Config.BridgeConfiguration = EvraRen.Domain.Testers.BridgeConfiguration.FullBridge;
             channel2Config.EquivalentRange = 4000D;
-            channel2Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            channel2Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             channel2Config.GaugeFactor = 1D;
-            channel2Config.GaugeType = EvraRen.Domain.Testers.GaugeType.Standard;
+            channel2Config.GaugeType = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             channel2Config.InputSensitivityNv = 1000000;
             this._channel2Settings.ChannelConfig = channel2Config;
-            this._channel2Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            this._channel2Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             this._channel2Settings.Name = "_channel2Settings";
-            this._channel2Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.Standard;
+            this._channel2Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             // 
             // _channel3Tab
             // 
@@ -122,14 +122,14 @@ namespace EvraRen.UI.Panels
             this._channel4Settings.BridgeSensitivityNv = 1000000;
             channel4Config.BridgeConfiguration = EvraRen.Domain.Testers.BridgeConfiguration.FullBridge;
             channel4Config.EquivalentRange = 4000D;
-            channel4Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            channel4Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             channel4Config.GaugeFactor = 1D;
-            channel4Config.GaugeType = EvraRen.Domain.Testers.GaugeType.Standard;
+            channel4Config.GaugeType = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             channel4Config.InputSensitivityNv = 1000000;
             this._channel4Settings.ChannelConfig = channel4Config;
-            this._channel4Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            this._channel4Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             this._channel4Settings.Name = "_channel4Settings";
-            this._channel4Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.Standard;
+            this._channel4Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             // 
             // tableLayoutPanel1
             // 
@@ -190,14 +190,14 @@ namespace EvraRen.UI.Panels
             this._channel3Settings.BridgeSensitivityNv = 1000000;
             channel3Config.BridgeConfiguration = EvraRen.Domain.Testers.BridgeConfiguration.FullBridge;
             channel3Config.EquivalentRange = 4000D;
-            channel3Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            channel3Config.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             channel3Config.GaugeFactor = 1D;
-            channel3Config.GaugeType = EvraRen.Domain.Testers.GaugeType.Standard;
+            channel3Config.GaugeType = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             channel3Config.InputSensitivityNv = 1000000;
             this._channel3Settings.ChannelConfig = channel3Config;
-            this._channel3Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Internal;
+            this._channel3Settings.ExcitationSource = EvraRen.Domain.Testers.ExcitationSource.Dac1;
             this._channel3Settings.Name = "_channel3Settings";
-            this._channel3Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.Standard;
+            this._channel3Settings.SelectedGauge = EvraRen.Domain.Testers.GaugeType.StrainGaugeMicroStrain;
             // 
             // TensoampSettingsPanel
             // 

@@ -182,8 +182,8 @@ namespace EvraRen.Presenter.Panels
             {
                 // UI is disabled while a live test or recomputation runs; OnTestStateChanged
                 // enables it again on stop or completion.
-                case DomainTestState.LiveTesting:
-                case DomainTestState.RecomputationComputing:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     View.EnableUi(false);
                     break;
             }
@@ -194,8 +194,8 @@ namespace EvraRen.Presenter.Panels
             base.OnTestStateChanged(sender, e);
             switch (e.TestState)
             {
-                case DomainTestState.Stopped:
-                case DomainTestState.RecomputationCompleted:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     View.EnableUi(true);
                     break;
             }
@@ -374,7 +374,7 @@ namespace EvraRen.Presenter.Panels
                         // 120 and measured 100 gives 60 mm. A measured length of 0 yields infinity
                         // or NaN.
                         double newScaleFactor = monoStorage.CoordinateSystemsForSelectedPlane[0].DistanceMm * data.realLength / data.measuredLength;
-                        monoStorage.CoordinateSystemsForSelectedPlane[0].ChangeDistanceMm(newScaleFactor, ScaleFactorDistanceChangedSource.SelectionScaleCaliperInput);
+                        monoStorage.CoordinateSystemsForSelectedPlane[0].ChangeDistanceMm(newScaleFactor, ScaleFactorDistanceChangedSource.CoordinateSystem2DChange);
                     }
                 }
             }
@@ -398,7 +398,7 @@ namespace EvraRen.Presenter.Panels
                 // So wait for user to confirm this action.
                 if (monoStorage.CoordinateSystemPlanes.Length != 0 &&
                     monoStorage.CoordinateSystemPlanes[0].CoordinateSystems.Length > 1 &&
-                    ProjectStorage.ProjectType == ProjectType.Manual && !referenceData.IsEmpty)
+                    ProjectStorage.ProjectType == ProjectType.Measurement && !referenceData.IsEmpty)
                 {
                     // Declining leaves both the probes and the mappings unchanged.
                     if (MessageReporter.AskYesNoQuestion(PresenterStrings.clearExistingProbesQuestion, false).Result == EnhancedDialogResult.Yes)

@@ -10,6 +10,7 @@ using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Base;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Controls.Triggers;
 using EvraRen.UI.Properties;

@@ -45,7 +45,7 @@ namespace EvraRen.UI.Panels
             _chart.EnableInteractivity(true);
 
             RegisterUiEvents();
-            this.SetControlColorSettings();
+            ColorSetupFactory.SetControlColorSettings(this);
         }
 
         #region IView Members

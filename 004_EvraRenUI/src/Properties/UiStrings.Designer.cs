@@ -1612,5 +1612,53 @@ namespace EvraRen.UI.Properties {
                 return ResourceManager.GetString("notLoadedStr", resourceCulture);
             }
         }
+        
+        public static string csvModelSettingsTitle {
+            get {
+                return ResourceManager.GetString("csvModelSettingsTitle", resourceCulture);
+            }
+        }
+        
+        public static string positionColumnStart {
+            get {
+                return ResourceManager.GetString("positionColumnStart", resourceCulture);
+            }
+        }
+        
+        public static string valuesColumn {
+            get {
+                return ResourceManager.GetString("valuesColumn", resourceCulture);
+            }
+        }
+        
+        public static string graphDataInfoTitle {
+            get {
+                return ResourceManager.GetString("graphDataInfoTitle", resourceCulture);
+            }
+        }
+        
+        public static string primitiveValuesInfo {
+            get {
+                return ResourceManager.GetString("primitiveValuesInfo", resourceCulture);
+            }
+        }
+        
+        public static string measuredValuesInfo {
+            get {
+                return ResourceManager.GetString("measuredValuesInfo", resourceCulture);
+            }
+        }
+        
+        public static string expressionValuesInfo {
+            get {
+                return ResourceManager.GetString("expressionValuesInfo", resourceCulture);
+            }
+        }
+        
+        public static string filteredValuesInfo {
+            get {
+                return ResourceManager.GetString("filteredValuesInfo", resourceCulture);
+            }
+        }
     }
 }

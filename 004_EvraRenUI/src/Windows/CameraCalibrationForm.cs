@@ -176,7 +176,7 @@ namespace EvraRen.UI.Windows
 				// only while capturing is allowed.
 				if (_captureImage.Enabled)
 				{
-					_presenter.Value.ImageRetrievalButtonPossiblyClicked(e.KeyCode);
+					_presenter.Value.ImageRetrievalButtonPossiblyClicked((PresenterKeyCode)e.KeyCode);
 				}
 
 			});

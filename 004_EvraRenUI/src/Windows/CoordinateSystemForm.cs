@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Presenter.Base;
 using System.IO;
@@ -16,6 +17,7 @@ using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Presenter.Windows;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
+using DomainTools = EvraRen.Utilities.DomainTools;
 using OpenGLCanvas2DProps.Components;
 using OpenGLCanvas2DProps.Overlays;
 
@@ -134,7 +136,7 @@ namespace EvraRen.UI.Windows
                     if (_addPoint.Checked && e.Button == MouseButtons.Left && !ModifierKeys.HasFlag(Keys.Shift))
                     {
                         var id = DomainTools.UniqueIdService.Instance.ProjectIdProvider.GetId(
-                            DomainTools.ProjectUniqueIdType.CoordinateFormPoint);
+                            ProjectUniqueIdType.CoordinateFormPoint);
                         var position = _openGLCanvas.ConvertScreenToImagePoint((int) e.X, (int) e.Y);
                         _currentComponents.MarkersOverlays[_currentCameraIndex].CompositeMarkers.Add(
                             new CompositeMarker("p" + id, position, MarkerColor));
@@ -447,7 +449,7 @@ namespace EvraRen.UI.Windows
             KeyDown += (s, e) =>
                 Link.RunEventHandler(() =>
                 {
-                    if (_presenter.Value.IsActivationKeyPressed(e.KeyCode))
+                    if (_presenter.Value.IsActivationKeyPressed((PresenterKeyCode)e.KeyCode))
                     {
                         ResetDetectionStatusColors();
                         _presenter.Value.RefreshFramesForDetection(_currentCameraIndex);
@@ -530,7 +532,7 @@ namespace EvraRen.UI.Windows
                     else
                     {
                         _presenter.Value.MessageReporter
-                            .ReportInfo(UiStrings.unsupportedCoordinateSystemWindowFileFormat);
+                            .ReportInfo(UiStrings.unsupportedCoordinateSystemWindowFileFormat, null);
                     }
                 });
             }

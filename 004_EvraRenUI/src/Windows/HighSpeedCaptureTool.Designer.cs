@@ -252,7 +252,7 @@ namespace EvraRen.UI.Windows
             // 
             resources.ApplyResources(this._rangeSlider, "_rangeSlider");
             this._rangeSlider.Name = "_rangeSlider";
-            this._rangeSlider.RangeBoundariesConnection = EvraRen.UI.Controls.RangeBoundariesConnection.Connected;
+            this._rangeSlider.RangeBoundariesConnection = EvraRen.UI.Controls.RangeBoundariesConnection.Inner;
             this._rangeSlider.SliderMark = null;
             // 
             // tableLayoutPanel3

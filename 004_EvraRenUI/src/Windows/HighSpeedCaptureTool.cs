@@ -66,7 +66,7 @@ namespace EvraRen.UI.Windows
             SetDownloadControlsEnabled(false);
 
             // sets colors to all controls based on ColorSetupFactory
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         public EnhancedDialogResult ShowModal()

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using log4net;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Sobriety.Geometry;
+using Color = System.Drawing.Color;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Settings.ExportParameters;
@@ -250,7 +251,7 @@ namespace EvraRen.UI.Windows
 			// Testing machine items depend on the configured machine, not on the license.
 			bool testingMachineAvailable =
 				(Settings.SystemParameters.TestingMachineParameters.ActiveTestingMachine !=
-				 TestingMachine.None);
+				 EvraRen.Domain.Testers.TestingMachineType.None);
 
 			bool isVirtualextensometerAvailable =
 				lm.GetFeatureBool(LicensedFeature.ExtensometerCalibration);
@@ -565,7 +566,7 @@ namespace EvraRen.UI.Windows
 				var settings = _presenter.Value.PresentationSettings;
 				if (settings == null)
 				{
-					MessageReporter.ReportWarning(UiStrings.presentationSettingsWarning);
+					MessageReporter.ReportWarning(UiStrings.presentationSettingsWarning, null);
 					return;
 				}
 
@@ -580,7 +581,7 @@ namespace EvraRen.UI.Windows
 				// Not sure if this ever happens, but it was checking for this previously.
 				if (_presenter.Value.ComputationSettings == null)
 				{
-					MessageReporter.ReportWarning(UiStrings.computationSettingsWarning);
+					MessageReporter.ReportWarning(UiStrings.computationSettingsWarning, null);
 					return;
 				}
 
@@ -1143,7 +1144,7 @@ namespace EvraRen.UI.Windows
 				if (!RegistrationManager.Instance.CurrentMapper.GetFeatureBool(LicensedFeature.MultipleCameras) &&
 				    args.SelectedCameraConfigs.GroupConfigs.Length > 1)
 				{
-					MessageReporter.ReportWarning(EvraRen.UI.Properties.UiStrings.licenseCameraWarning);
+					MessageReporter.ReportWarning(EvraRen.UI.Properties.UiStrings.licenseCameraWarning, null);
 					return;
 				}
 
@@ -1265,7 +1266,7 @@ namespace EvraRen.UI.Windows
 			var seriesNames = _presenter.Value.GetAvailableGraphSeries();
 			if (seriesNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1295,7 +1296,7 @@ namespace EvraRen.UI.Windows
 			var seriesNames = _presenter.Value.GetAvailableGraphSeries();
 			if (seriesNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1325,7 +1326,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableAreaSectionNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport, null);
 				return;
 			}
 
@@ -1339,7 +1340,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1364,7 +1365,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableAreaSectionNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport, null);
 				return;
 			}
 
@@ -1377,7 +1378,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1402,7 +1403,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableComputedAreaNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1414,7 +1415,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1440,7 +1441,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableComputedAreaNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1471,14 +1472,14 @@ namespace EvraRen.UI.Windows
 			// before the wizard opens.
 			if (!_presenter.Value.TimeSliceMarkSet)
 			{
-				MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+				MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 				return;
 			}
 
 			var areaNames = _presenter.Value.GetAvailableComputedAreaNames();
 			if (areaNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1508,7 +1509,7 @@ namespace EvraRen.UI.Windows
 			var areaNames = _presenter.Value.GetAvailableComputedAreaNames();
 			if (areaNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1520,7 +1521,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1573,7 +1574,7 @@ namespace EvraRen.UI.Windows
 			// A report needs at least one graph series.
 			if (_presenter.Value.GetAvailableGraphSeries().Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1605,7 +1606,7 @@ namespace EvraRen.UI.Windows
 				var filePath = _saveLiteViewShortcut.FileName;
 				if (string.IsNullOrEmpty(filePath))
 				{
-					MessageReporter.ReportWarning(UiStrings.noOutputFile);
+					MessageReporter.ReportWarning(UiStrings.noOutputFile, null);
 					return;
 				}
 
@@ -1621,11 +1622,11 @@ namespace EvraRen.UI.Windows
 				try
 				{
 					FileManager.CreateShortcut(sourceFileName, filePath, iconPath, args);
-					_presenter.Value.MessageReporter.ReportInfo(UiStrings.liteViewShortcutCreated);
+					_presenter.Value.MessageReporter.ReportInfo(UiStrings.liteViewShortcutCreated, null);
 				}
 				catch (Exception ex)
 				{
-					MessageReporter.ReportWarning(UiStrings.liteViewShortcutCreationFailed);
+					MessageReporter.ReportWarning(UiStrings.liteViewShortcutCreationFailed, null);
 					Log.Warn("Failed to create LiteView shortcut!\n" + ex);
 				}
 			}
@@ -1798,7 +1799,7 @@ namespace EvraRen.UI.Windows
 
 			// Every key is also passed to the presenter, including keys already handled as
 			// shortcuts.
-			_presenter.Value.ImageRetrievalButtonPossiblyClicked(e.KeyCode);
+			_presenter.Value.ImageRetrievalButtonPossiblyClicked((PresenterKeyCode)e.KeyCode);
 		}
 
 		#region Events

@@ -120,7 +120,7 @@ namespace EvraRen.UI.Windows
             _importModeCmb.SelectedIndexChanged += ImportModeCmb_SelectedIndexChanged;
             _proceedBtn.Click += ProceedBtn_Click;
 
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace EvraRen.UI.Windows
                 _measuredDataChart.UseExactNumberOfDecimalPlaces = parameters.UseExactNumberOfDecimalPlacesInScale;
                 _measuredDataChart.UseSuperExponentialFormat = parameters.UseSuperExponentialFormat;
 
-                _measuredDataChart.EnableInteractivity();
+                _measuredDataChart.EnableInteractivity(true);
 
                 _importedDataChart.SetMarkersVisibility(parameters.ShowMarkers);
                 _importedDataChart.SetLineThickness(parameters.LineThickness);
@@ -178,7 +178,7 @@ namespace EvraRen.UI.Windows
                 _importedDataChart.UseExactNumberOfDecimalPlaces = parameters.UseExactNumberOfDecimalPlacesInScale;
                 _importedDataChart.UseSuperExponentialFormat = parameters.UseSuperExponentialFormat;
 
-                _importedDataChart.EnableInteractivity();
+                _importedDataChart.EnableInteractivity(true);
             });
         }
 

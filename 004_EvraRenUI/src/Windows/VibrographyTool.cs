@@ -116,8 +116,8 @@ namespace EvraRen.UI.Windows
             bool dataOk = !data.IsEmpty;
             if (dataOk)
             {
-                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.AmplitudeValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.AmplitudeSequence);
-                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence);
+                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.AmplitudeValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.AmplitudeSequence, false);
+                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence, false);
                 // The power/energy and octave spectra are recomputed only while those views are
                 // requested, so they match the new FFT.
                 if (_vibrographyGraphs.IsPowerAndEnergyDataRequested)
@@ -149,7 +149,7 @@ namespace EvraRen.UI.Windows
 
         public void UpdateVibrographyData(FftResults data) => Link?.RunBlocking(() =>
         {
-            _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence);
+            _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence, false);
             _vibrographyGraphs.RefreshShownValues();
         });
 

@@ -322,7 +322,7 @@ namespace EvraRen.UI.Wizards
             if (GetSelectedValues().Count == 0)
             {
                 e.Cancel = true;
-                _messageReporter.ReportWarning(UiStrings.noDataToExport);
+                _messageReporter.ReportWarning(UiStrings.noDataToExport, null);
             }
         }
 
@@ -333,7 +333,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = string.IsNullOrEmpty(_exportedFilePath.Text);
             if (e.Cancel)
             {
-                _messageReporter.ReportWarning(UiStrings.noOutputFile);
+                _messageReporter.ReportWarning(UiStrings.noOutputFile, null);
             }
         }
 
@@ -374,7 +374,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = string.IsNullOrEmpty(_projectFilePath.Text);
             if (e.Cancel)
             {
-                _messageReporter.ReportWarning(UiStrings.noOutputFile);
+                _messageReporter.ReportWarning(UiStrings.noOutputFile, null);
             }
         }
 

@@ -160,7 +160,7 @@ namespace EvraRen.UI.Wizards
             bool check = selectedCameraCount > 0;
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeSelected);
+                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeSelected, null);
             }
 
             if (check)
@@ -205,7 +205,7 @@ namespace EvraRen.UI.Wizards
             bool check = (hs >= 1 && normal == 0) || (hs == 0);
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.highspeedCameraWarrning);
+                _messageReporter?.ReportWarning(UiStrings.highspeedCameraWarrning, null);
             }
 
             return check;
@@ -231,7 +231,7 @@ namespace EvraRen.UI.Wizards
             bool check = okGroupCount == 1 && nonGroupCount == 1;
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.thermalCalibrationWarning);
+                _messageReporter?.ReportWarning(UiStrings.thermalCalibrationWarning, null);
             }
 
             return check;
@@ -243,7 +243,7 @@ namespace EvraRen.UI.Wizards
             bool ok = allowMultiCam || selectedCameraCount <= 1;
             if (!ok)
             {
-                _messageReporter?.ReportWarning(UiStrings.licenseCameraWarning);
+                _messageReporter?.ReportWarning(UiStrings.licenseCameraWarning, null);
             }
 
             return ok;
@@ -257,7 +257,7 @@ namespace EvraRen.UI.Wizards
             {
                 string msg = UiStrings.camerasSelectionErrorFound + "\n\n\n";
                 errors.ForEach(item => msg += item + "\n\n");
-                _messageReporter?.ReportWarning(msg);
+                _messageReporter?.ReportWarning(msg, null);
             }
 
             return ok;
@@ -287,7 +287,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = !essentialCameraFound;
             if (!essentialCameraFound)
             {
-                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeChecked);
+                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeChecked, null);
             }
         }
 
@@ -301,7 +301,7 @@ namespace EvraRen.UI.Wizards
         {
             if (_timestampSelector.TimestampSource == null)
             {
-                _messageReporter?.ReportWarning(UiStrings.timestampsNotFound);
+                _messageReporter?.ReportWarning(UiStrings.timestampsNotFound, null);
                 e.Cancel = true;
             }
         }

@@ -15,6 +15,13 @@ namespace EvraRen.Domain.Cameras.CameraTypes
         [LocalizedDisplayName("cameraDefaultFPS"),
         LocalizedDescription("cameraDefaultFPSDesc")]
         public decimal DefaultCameraFPS { get; set; } = 10m;
+
+        /// <summary>
+        /// Gets or sets the unit in which the camera panel shows the shutter time.
+        /// </summary>
+        [LocalizedDisplayName("shutterDisplayUnit"),
+        LocalizedDescription("shutterDisplayUnitDesc")]
+        public CameraShutterDisplayUnit ShutterDisplayUnit { get; set; }
         #endregion
     }
 }

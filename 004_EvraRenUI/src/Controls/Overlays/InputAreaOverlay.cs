@@ -5,7 +5,6 @@ using OpenGLCanvas2DLib;
 
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.UI.Base.Controls.ContextMenus;
-using EvraRen.UI.Base.Routing;
 using EvraRen.UI.Properties;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Utilities;

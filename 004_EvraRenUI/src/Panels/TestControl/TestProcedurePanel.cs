@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using EvraRen.Domain.Testers;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Properties;
 using EvraRen.Utilities;

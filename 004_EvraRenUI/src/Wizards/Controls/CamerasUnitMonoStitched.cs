@@ -41,14 +41,14 @@ namespace EvraRen.UI.Wizards.Controls
             {
                 if (previews.Any(item => item.DeviceCameraInfo?.ThermalCameraInfo != null))
                 {
-                    MessageReporter.ReportWarning(UiStrings.camerasUnitInfraOneOnly);
+                    MessageReporter.ReportWarning(UiStrings.camerasUnitInfraOneOnly, null);
                     return false;
                 }
             }
 
             if (Contains(preview))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitMonoStitchedNotUnique);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitMonoStitchedNotUnique, null);
                 return false;
             }
 
@@ -56,7 +56,7 @@ namespace EvraRen.UI.Wizards.Controls
             // matches other unknown counts.
             if (!ImportedImagesCountMatch(preview.GetImageCount()))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitStitchedImportedImageCntMismatch);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitStitchedImportedImageCntMismatch, null);
                 return false;
             }
 

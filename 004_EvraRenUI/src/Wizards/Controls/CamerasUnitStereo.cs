@@ -35,7 +35,7 @@ namespace EvraRen.UI.Wizards.Controls
             // The same live camera or the same file list cannot fill both slots.
             if (Contains(preview))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitCamerasInPairIsNotUnique);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitCamerasInPairIsNotUnique, null);
                 return false;
             }
 
@@ -43,7 +43,7 @@ namespace EvraRen.UI.Wizards.Controls
             // that has frames.
             if (!ImportedImagesCountMatch(preview.GetImageCount()))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitStereoImportedImageCntMismatch);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitStereoImportedImageCntMismatch, null);
                 return false;
             }
 

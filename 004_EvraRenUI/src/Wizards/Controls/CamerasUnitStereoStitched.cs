@@ -36,20 +36,20 @@ namespace EvraRen.UI.Wizards.Controls
             // Unlike the mono stitched group, this group refuses every thermal camera.
             if (preview.DeviceCameraInfo?.ThermalCameraInfo != null)
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitInfraMonoOnly);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitInfraMonoOnly, null);
                 return false;
             }
 
             // The checks stop at the first failure, so each refused drop shows one warning.
             if (Contains(preview))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitStereoStitchedNotUnique);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitStereoStitchedNotUnique, null);
                 return false;
             }
 
             if (!ImportedImagesCountMatch(preview.GetImageCount()))
             {
-                MessageReporter.ReportWarning(UiStrings.camerasUnitStitchedImportedImageCntMismatch);
+                MessageReporter.ReportWarning(UiStrings.camerasUnitStitchedImportedImageCntMismatch, null);
                 return false;
             }
 

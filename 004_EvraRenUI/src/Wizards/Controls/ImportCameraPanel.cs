@@ -131,7 +131,7 @@ namespace EvraRen.UI.Wizards.Controls
 
             // An empty folder gives a warning and returns the empty result, so no camera is added.
             if (string.IsNullOrEmpty(imageFiles))
-                MessageReporter.ReportWarning(UiStrings.noImageFound);
+                MessageReporter.ReportWarning(UiStrings.noImageFound, null);
 
             return imageFiles;
         }
@@ -161,7 +161,7 @@ namespace EvraRen.UI.Wizards.Controls
                 // no camera is raised.
                 if (imagesOfAllCam == null || imagesOfAllCam.Any(item => item.Length == 0))
                 {
-                    MessageReporter.ReportWarning(UiStrings.importProjectFileFailed);
+                    MessageReporter.ReportWarning(UiStrings.importProjectFileFailed, null);
                 }
                 else
                 {

@@ -88,7 +88,7 @@ namespace EvraRen.UI.Wizards.Controls
             var tsCount = tss.TimestampCount;
             if (tsCount == 0)
             {
-                MessageReporter.ReportWarning(UiStrings.timestampsNotFound);
+                MessageReporter.ReportWarning(UiStrings.timestampsNotFound, null);
                 _errorProvider.SetError(_timestampFilePath, UiStrings.timestampsNotFound);
                 tss = null;
             }
@@ -109,7 +109,7 @@ namespace EvraRen.UI.Wizards.Controls
             }
             else
             {
-                MessageReporter.ReportInfo(string.Format(string.Format(UiStrings.timestampsFound, tsCount) + " " + UiStrings.timestampsMatchFrameCount, tsCount));
+                MessageReporter.ReportInfo(string.Format(string.Format(UiStrings.timestampsFound, tsCount) + " " + UiStrings.timestampsMatchFrameCount, tsCount), null);
             }
 
             // Sensor import is enabled and pre-checked only for an accepted file with sensor data.
