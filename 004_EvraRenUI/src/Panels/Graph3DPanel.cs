@@ -577,6 +577,11 @@ namespace EvraRen.UI.Panels
 			sphere.SetCenter(sphereData.Sphere.Center.ToPointF3D());
 		}
 
+		private void UpdatePaths(IList<ISelectedPath> paths, DeformedGridArea gridData)
+		{
+			_sectionsOverlay.ShowSectionLines(paths, gridData);
+		}
+
 		private void UpdateInnerPolygonAppearance()
 		{
 			InnerPolygonAppearanceType appearance;

@@ -45,6 +45,7 @@ namespace EvraRen.UI.Windows
         private const int ImportedInnerPolygonIndex = 1;
 
         private readonly ComponentsOverlay _componentsOverlay;
+        private readonly ComponentsOverlay _sectionsOverlay;
 
         private readonly ColorScaleHud _computedColorScaleHud;
 
@@ -93,6 +94,8 @@ namespace EvraRen.UI.Windows
 
             _componentsOverlay = new ComponentsOverlay(_openGLCanvas3D);
             _openGLCanvas3D.RegisterOverlay(_componentsOverlay);
+            _sectionsOverlay = new ComponentsOverlay(_openGLCanvas3D);
+            _openGLCanvas3D.RegisterOverlay(_sectionsOverlay);
 
             _computedColorScaleHud = new ColorScaleHud(_openGLCanvas3D);
             _openGLCanvas3D.RegisterOverlay(_computedColorScaleHud);
@@ -333,13 +336,10 @@ namespace EvraRen.UI.Windows
         {
             Link?.RunBlocking(() =>
             {
-                // Pairs each path's From with its own To.
-                var lines = paths
-                    .Select(path => path.From)
-                    .Zip(paths.Select(path => path.To), (p0, p1) => new DoubleLine(p0, p1))
-                    .ToArray();
-
-                cadFeaCrossSectionGraphPanel1.SetPaths(lines, gridData);
+                // Each section is shown in the 3D view as the line from its first to its last point
+                // on the grid.
+                _sectionsOverlay.ShowSectionLines(paths, gridData);
+                _openGLCanvas3D.RefreshWindow();
             });
         }
 

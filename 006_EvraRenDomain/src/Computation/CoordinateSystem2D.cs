@@ -346,8 +346,23 @@ namespace EvraRen.Domain.Computation
         public double DistanceMm { get; private set; }
         [DataMember]
         public double OldDistanceMm { get; set; }
+        /// <summary>
+        /// The scale caliper's length in mm; a change is announced, so the tools panel shows it.
+        /// </summary>
         [DataMember]
-        public double ScaleCaliperDistanceMm { get; set; }
+        public double ScaleCaliperDistanceMm
+        {
+            get => _scaleCaliperDistanceMm;
+            set
+            {
+                if (_scaleCaliperDistanceMm.Equals(value))
+                    return;
+                _scaleCaliperDistanceMm = value;
+                PropertyChanged?.Invoke(this, CoordinateSystem2DPropertyName.ScaleCaliperDistanceMm);
+            }
+        }
+
+        private double _scaleCaliperDistanceMm;
         [DataMember]
         public double OldScaleCaliperDistanceMm { get; set; }
         [DataMember]

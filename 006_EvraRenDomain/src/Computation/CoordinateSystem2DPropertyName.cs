@@ -10,6 +10,7 @@ namespace EvraRen.Domain.Computation
         CameraCalibration,
         PointCoordinates,
         Aoi,
-        Status
+        Status,
+        ScaleCaliperDistanceMm
     }
 }
