@@ -25,15 +25,15 @@ namespace EvraRen.UI.Controls.Overlays
 
         protected override ContextMenuValueType ContextMenuValueTypes2D => ContextMenuValueTypes2DAnd3D;
 
-        protected override ContextMenuValueType ContextMenuValueTypes3D => ContextMenuValueTypes2DAnd3D | ContextMenuValueType.OffsetDistance;
+        protected override ContextMenuValueType ContextMenuValueTypes3D => ContextMenuValueTypes2DAnd3D;
 
         private ContextMenuValueType ContextMenuValueTypes2DAnd3D
         {
             get
             {
-                return ContextMenuValueType.GridDensity
+                return ContextMenuValueType.GridSpacing
                     | ContextMenuValueType.YoungsModulus
-                    | ContextMenuValueType.PoissonsRatio;
+                    | ContextMenuValueType.PoissonRatio;
             }
         }
 
@@ -41,15 +41,12 @@ namespace EvraRen.UI.Controls.Overlays
         {
             get
             {
-                return ContextMenuActionType.PrimitiveLabelling
-                    | ContextMenuActionType.GeneratePrimitives
-                    | ContextMenuActionType.GenerateGridPoints
-                    | ContextMenuActionType.SectorsIndependent
+                return ContextMenuActionType.SectorsIndependent
                     | ContextMenuActionType.FillHoles
-                    | ContextMenuActionType.HideColorMap
-                    | ContextMenuActionType.HideGridPoints
-                    | ContextMenuActionType.HideVectors
-                    | ContextMenuActionType.EditRegionOfInterest;
+                    | ContextMenuActionType.ColorMapHidden
+                    | ContextMenuActionType.GridPointsHidden
+                    | ContextMenuActionType.VectorsHidden
+                    | ContextMenuActionType.PreviewMesh;
             }
         }
 
@@ -78,15 +75,15 @@ namespace EvraRen.UI.Controls.Overlays
 
             if (referenceArea.HideColorMap)
             {
-                includeActionType |= ContextMenuActionType.HideColorMap;
+                includeActionType |= ContextMenuActionType.ColorMapHidden;
             }
             if (referenceArea.HideGridPoints)
             {
-                includeActionType |= ContextMenuActionType.HideGridPoints;
+                includeActionType |= ContextMenuActionType.GridPointsHidden;
             }
             if (referenceArea.HideVectors)
             {
-                includeActionType |= ContextMenuActionType.HideVectors;
+                includeActionType |= ContextMenuActionType.VectorsHidden;
             }
             if (referenceArea.FillHoles)
             {
@@ -106,13 +103,13 @@ namespace EvraRen.UI.Controls.Overlays
                 // Without a gridlock there is no per-sector grid to edit, so grid density and
                 // tensor type are removed from the editable inputs. This applies even in edit
                 // mode.
-                primitivesInputType &= ~(ContextMenuValueType.GridDensity | ContextMenuValueType.TensorType);
+                primitivesInputType &= ~(ContextMenuValueType.GridSpacing | ContextMenuValueType.TensorType);
             }
 
             PrimitivesOverlayContextMenu contextMenu = GetOrCreateContextMenu(
                 referenceArea.SupportedGraphDataValueTypes2D,
                 referenceArea.SupportedGraphDataValueTypes3D,
-                PrimitivesOverlayContextMenuFlags.EnableActionType | PrimitivesOverlayContextMenuFlags.EnableMaterialConstants);
+                PrimitivesOverlayContextMenuFlags.HasTensorTypeSelection);
 
             if (referenceArea.SectorsIndependent && enableGridPoints)
             {
@@ -124,7 +121,7 @@ namespace EvraRen.UI.Controls.Overlays
                 contextMenu.SetOptionalTitleDescriptionIfAble(string.Empty);
             }
 
-            var gridDensityLabel = contextMenu.GetLabelOrNull(ContextMenuValueType.GridDensity);
+            var gridDensityLabel = contextMenu.GetLabelOrNull(ContextMenuValueType.GridSpacing);
             if (gridDensityLabel != null)
             {
                 gridDensityLabel.Text = UIBaseResources.gridSpacing + ":";
@@ -137,7 +134,7 @@ namespace EvraRen.UI.Controls.Overlays
                     gridDensityLabel.Text += " " + UiStrings.thisSectorOnlyStr;
                 }
             }
-            var gridDensityComboBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.GridDensity);
+            var gridDensityComboBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.GridSpacing);
             if (gridDensityComboBox != null && enableGridPoints)
             {
                 // Out of range, the combo box keeps whatever text an earlier call left, because
@@ -175,7 +172,7 @@ namespace EvraRen.UI.Controls.Overlays
             {
                 constantsYoungsModulus.Text = RefDataPx.ConstantProvider.YoungsModulusMPa.ToString();
             }
-            var constantsPoissonRatio = contextMenu.GetComboBoxOrNull(ContextMenuValueType.PoissonsRatio);
+            var constantsPoissonRatio = contextMenu.GetComboBoxOrNull(ContextMenuValueType.PoissonRatio);
             if (constantsPoissonRatio != null)
             {
                 constantsPoissonRatio.Text = RefDataPx.ConstantProvider.PoissonRatio.ToString();
@@ -186,7 +183,7 @@ namespace EvraRen.UI.Controls.Overlays
             {
                 sectorsIndependentItem.Visible = !referenceArea.UserDefinedGridPoints;
             }
-            var generateUserDefined = contextMenu.GetMenuItemOrNull(ContextMenuActionType.EditRegionOfInterest);
+            var generateUserDefined = contextMenu.GetMenuItemOrNull(ContextMenuActionType.PreviewMesh);
             if (generateUserDefined != null)
             {
                 generateUserDefined.Visible = referenceArea.UserDefinedGridPoints;

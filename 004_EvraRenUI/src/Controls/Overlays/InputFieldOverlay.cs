@@ -27,22 +27,19 @@ namespace EvraRen.UI.Controls.Overlays
         /// Only grid density is an input here, in both 2D and 3D, because the field has no offset
         /// distance and no material constants.
         /// </summary>
-        protected override ContextMenuValueType ContextMenuValueTypes2D => ContextMenuValueType.GridDensity;
+        protected override ContextMenuValueType ContextMenuValueTypes2D => ContextMenuValueType.GridSpacing;
 
-        protected override ContextMenuValueType ContextMenuValueTypes3D => ContextMenuValueType.GridDensity;
+        protected override ContextMenuValueType ContextMenuValueTypes3D => ContextMenuValueType.GridSpacing;
 
         protected override ContextMenuActionType ContextMenuActionTypes
         {
             get
             {
-                return ContextMenuActionType.PrimitiveLabelling
-                    | ContextMenuActionType.GeneratePrimitives
-                    | ContextMenuActionType.GenerateGridPoints
-                    | ContextMenuActionType.SectorsIndependent
+                return ContextMenuActionType.SectorsIndependent
                     | ContextMenuActionType.FillHoles
-                    | ContextMenuActionType.HideColorMap
-                    | ContextMenuActionType.HideGridPoints
-                    | ContextMenuActionType.HideVectors;
+                    | ContextMenuActionType.ColorMapHidden
+                    | ContextMenuActionType.GridPointsHidden
+                    | ContextMenuActionType.VectorsHidden;
             }
         }
 
@@ -67,15 +64,15 @@ namespace EvraRen.UI.Controls.Overlays
 
             if (referenceArea.HideColorMap)
             {
-                includeActionType |= ContextMenuActionType.HideColorMap;
+                includeActionType |= ContextMenuActionType.ColorMapHidden;
             }
             if (referenceArea.HideGridPoints)
             {
-                includeActionType |= ContextMenuActionType.HideGridPoints;
+                includeActionType |= ContextMenuActionType.GridPointsHidden;
             }
             if (referenceArea.HideVectors)
             {
-                includeActionType |= ContextMenuActionType.HideVectors;
+                includeActionType |= ContextMenuActionType.VectorsHidden;
             }
             if (referenceArea.FillHoles)
             {
@@ -87,7 +84,7 @@ namespace EvraRen.UI.Controls.Overlays
             PrimitivesOverlayContextMenu contextMenu = GetOrCreateContextMenu(
                 referenceArea.SupportedGraphDataValueTypes2D,
                 referenceArea.SupportedGraphDataValueTypes3D,
-                PrimitivesOverlayContextMenuFlags.EnableActionType);
+                PrimitivesOverlayContextMenuFlags.None);
 
             // Unlike the area overlays, the sector title is shown for any polygon once sectors are
             // independent, even one beyond the included list.
@@ -101,12 +98,12 @@ namespace EvraRen.UI.Controls.Overlays
                 contextMenu.SetOptionalTitleDescriptionIfAble(string.Empty);
             }
 
-            var gridDensityLabel = contextMenu.GetLabelOrNull(ContextMenuValueType.GridDensity);
+            var gridDensityLabel = contextMenu.GetLabelOrNull(ContextMenuValueType.GridSpacing);
             if (gridDensityLabel != null)
             {
                 gridDensityLabel.Visible = !referenceArea.UserDefinedGridPoints;
             }
-            var gridDensityComboBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.GridDensity);
+            var gridDensityComboBox = contextMenu.GetComboBoxOrNull(ContextMenuValueType.GridSpacing);
             if (gridDensityComboBox != null && enableGridPoints)
             {
                 // Always filled for included polygons, because this overlay has no gridlock rule.
