@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("EvraRen.Domain.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Base.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.UI.Tests")]

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Tests;
+using EvraRen.LicenseManager;
+using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Base.Services;
+using EvraRen.Presenter.Base.Services.IO;
+using EvraRen.Presenter.Services;
+using EvraRen.UI.Base.Services;
+using EvraRen.UI.Controls.ColorSetup;
+using EvraRen.UI.Windows;
+using EvraRen.Utilities;
+using EvraRen.Utilities.DomainTools;
+using NSubstitute;
+using NUnit.Framework;
+
+namespace EvraRen.UI.Tests
+{
+    /// <summary>
+    /// The licence manager starts without a licence: the tests drive what its check guards.
+    /// </summary>
+    [SetUpFixture]
+    public class Setup
+    {
+        private class FixedVersion : IVersionProvider
+        {
+            public Version GetVersion() => new Version(99, 96);
+        }
+
+        [OneTimeSetUp]
+        public void StartLicenceManager() => RegistrationManager.CreateInstance(new FixedVersion());
+
+        [OneTimeTearDown]
+        public void StopLicenceManager() => RegistrationManager.DisposeInstance();
+    }
+
+    /// <summary>
+    /// The program as Program.Run joins it behind the licence check: the settings in the locator, the application
+    /// services over the window manager of this assembly's forms; the reporter's messages are collected.
+    /// </summary>
+    [Apartment(ApartmentState.STA)]
+    public abstract class UiFixture : DomainFixture
+    {
+        protected readonly List<string> Messages = new List<string>();
+        protected EvraRenApplicationUiServices Services;
+        protected IViewFactory Windows;
+
+        [SetUp]
+        public void StartApplication()
+        {
+            ThreadAccessChecker.SetCurrentThreadAsMainUiThread();
+            var system = new SystemSettings();
+            system.DebuggingParameters.DoNotAutoSaveProjects = true;
+            SettingsLocator.Instance.RegisterSettingsWithHistory(system);
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new ComputationSettings());
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
+            SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
+
+            // The first window that the program themes picks the colour theme of the settings (the built-in themes
+            // of the edition); the windows made later take it.
+            using (var first = new Form())
+                ColorSetupFactory.SetFormColorSettings(first);
+
+            Messages.Clear();
+            var reporter = Substitute.For<IMessageReporter>();
+            reporter.When(r => r.RunBlockingWithReporting(Arg.Any<Action>(), Arg.Any<string>())).Do(c => c.Arg<Action>()());
+            reporter.When(r => r.ReportWarning(Arg.Any<string>(), Arg.Any<string>())).Do(c => Messages.Add(c.ArgAt<string>(0)));
+            reporter.When(r => r.ReportError(Arg.Any<string>(), Arg.Any<string>(), Arg.Any<Exception>()))
+                .Do(c => Messages.Add(c.ArgAt<string>(0) + ": " + c.Arg<Exception>()));
+
+            var container = new SingleObjectContainer<IApplicationUiServices>();
+            Windows = new WindowManager(typeof(MainForm).Assembly, container);
+            Services = Track(new EvraRenApplicationUiServices(Windows, reporter, TestersExe, new IOServiceParameters()));
+            container.Register(Services);
+        }
+
+        [TearDown]
+        public void CloseWindows()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                form.Close();
+        }
+
+        /// <summary>
+        /// Pumps the window messages until the condition holds.
+        /// </summary>
+        protected static void WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(timeoutMs);
+            while (!condition())
+            {
+                Assert.That(DateTime.Now, Is.LessThan(end), "Timed out.");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
