@@ -100,3 +100,29 @@ namespace EvraRen.UI.Tests
         }
     }
 }
+
+namespace EvraRen.UI.Tests
+{
+    /// <summary>
+    /// The user at the screen: acts once on the first visible form of the given type that a modal call opens.
+    /// </summary>
+    internal static class User
+    {
+        public static void At<TForm>(System.Action<TForm> act) where TForm : System.Windows.Forms.Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Dispose();
+                form.BeginInvoke(new System.Action(() => act(form)));
+            };
+            timer.Start();
+        }
+
+        public static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control =>
+            (T)parent.Controls.Find(name, true).Single();
+    }
+}

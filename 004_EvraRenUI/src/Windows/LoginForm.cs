@@ -19,9 +19,9 @@ namespace EvraRen.UI.Windows
 
         public LoginForm()
         {
-            _passwordTxt = new TextBox { UseSystemPasswordChar = true, Width = 260 };
+            _passwordTxt = new TextBox { Name = "_passwordTxt", UseSystemPasswordChar = true, Width = 260 };
             _errorProvider = new ErrorProvider(this) { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-            var okBtn = new Button { Text = UiStrings.okStr };
+            var okBtn = new Button { Name = "_okBtn", Text = UiStrings.okStr };
             var cancelBtn = new Button { Text = UiStrings.cancelStr, DialogResult = DialogResult.Cancel };
 
             var layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, Padding = new Padding(10) };
