@@ -1,8 +1,6 @@
 using EvraRen.Domain.Cameras;
 using System;
 using System.Windows.Forms;
-using EvraRen.Domain.Configuration;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.LicenseManager;
 using EvraRen.Utilities;
 using EvraRen.UI.Base.Properties;
@@ -35,7 +33,7 @@ namespace EvraRen.UI.Base.Dialogs
             _continue.Click += Continue_Click;
             UpdateUiControls(appType);
 
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         private void UpdateUiControls(AppTypesEnum.AppType appType)

@@ -31,18 +31,18 @@ static class CommonButtonsFactory
             message, UIBaseResources.messageBoxQuestion, IconChar.QuestionCircle,
             GetDoNotShowAgainLocalizedString(displayDoNotShowAgain), false);
 
-        mbsi.AddButton(UIBaseResources.messageBoxYes, EnhancedDialogResult.Yes, ActionButtonType.Positive);
+        mbsi.AddButton(UIBaseResources.messageBoxYes, EnhancedDialogResult.Yes, ActionButtonType.AcceptOnEnterDefault);
 
         if (yesToAll)
         {
-            mbsi.AddButton(UIBaseResources.messageBoxYesToAll, EnhancedDialogResult.YesToAll, ActionButtonType.Other);
+            mbsi.AddButton(UIBaseResources.messageBoxYesToAll, EnhancedDialogResult.YesToAll, ActionButtonType.None);
         }
 
-        mbsi.AddButton(UIBaseResources.messageBoxNo, EnhancedDialogResult.No, ActionButtonType.Negative);
+        mbsi.AddButton(UIBaseResources.messageBoxNo, EnhancedDialogResult.No, ActionButtonType.CancelOnEsc);
 
         if (never)
         {
-            mbsi.AddButton(UIBaseResources.messageBoxNever, EnhancedDialogResult.Never, ActionButtonType.Other);
+            mbsi.AddButton(UIBaseResources.messageBoxNever, EnhancedDialogResult.Never, ActionButtonType.None);
         }
 
         return mbsi;

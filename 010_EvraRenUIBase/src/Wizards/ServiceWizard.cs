@@ -4,6 +4,7 @@ using EvraRen.Domain.DataTypes.IO;
 using InputOutputHelper;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
+using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.UI.Base.Properties;
 

@@ -40,11 +40,15 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
         [LocalizedDescription("angleMeasurementDistance")]        AngleMeasurementDistance                 = 1 << 21,
         [LocalizedDescription("crackStrainThreshold")] CrackStrainThreshold        = 1 << 22,
         [LocalizedDescription("segments")]              Segments                      = 1 << 23,
+        [LocalizedDescription("diameter")] Diameter = 1 << 24,
         /// <summary>
-        /// Highest bit in use is 24; this enum is int-backed, so at most bit 30 fits without a sign
+        /// Highest bit in use is 29; this enum is int-backed, so at most bit 30 fits without a sign
         /// change.
         /// </summary>
-        [LocalizedDescription("diameter")] Diameter = 1 << 24,
+        [LocalizedDescription("densityTrg")]          DensityTrg                   = 1 << 25,
+        [LocalizedDescription("pointsCount")]         PointsCount                  = 1 << 26,
+        [LocalizedDescription("segmentLength")]       SegmentLength                = 1 << 27,
+        [LocalizedDescription("showMixedPoints")]     ShowMixedPoints              = 1 << 28,
     }
 
     /// <summary>
@@ -94,6 +98,16 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
         [LocalizedDescription("hide")]                         Hide                                  = 1L << 33,
         [LocalizedDescription("delete")]                       Delete                                = 1L << 34,
         [LocalizedDescription("detectJaws")]                   DetectJaws                            = 1L << 35,
+        [LocalizedDescription("addWidth")]                     AddWidth                              = 1L << 36,
+        [LocalizedDescription("calculate")]                    Calculate                             = 1L << 37,
+        [LocalizedDescription("convertToRoi")]                 ConvertToRoi                          = 1L << 38,
+        [LocalizedDescription("exportData")]                   ExportData                            = 1L << 39,
+        [LocalizedDescription("fullyPinDuringCalculation")]    FullyPinDuringCalculation             = 1L << 40,
+        [LocalizedDescription("measureGauge")]                 MeasureGauge                          = 1L << 41,
+        [LocalizedDescription("readOnly")]                     ReadOnly                              = 1L << 42,
+        [LocalizedDescription("autoAlignDividers")]            AutoAlignDividers                     = 1L << 43,
+        [LocalizedDescription("resetAllFramesNonReferenceEdges")] ResetAllFramesNonReferenceEdges    = 1L << 44,
+        [LocalizedDescription("transformationProcedureApplyRemovedMotion")] TransformationProcedureApplyRemovedMotion = 1L << 45,
     }
 
     /// <summary>

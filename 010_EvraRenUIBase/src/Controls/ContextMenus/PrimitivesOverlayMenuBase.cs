@@ -232,7 +232,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
                 {
                     switch (actionType)
                     {
-                        case ContextMenuActionType.DefineCrossSection:
+                        case ContextMenuActionType.CrossSectionAreaCalculator:
                         {
                             using (var crossSectionCalculator = new CrossSectionAreaCalculator())
                             {

@@ -101,8 +101,8 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 throw new ArgumentOutOfRangeException("probeIndex");
             var probe = probes[probeIndex / 2];
 
-            ContextMenuValueType contextMenuValueTypes = ManipulationEnabled ? ContextMenuValueType.AllTypes : ContextMenuValueType.None;
-            ContextMenuActionType contextMenuActionTypes = ManipulationEnabled ? ContextMenuActionType.AllTypes : ContextMenuActionType.ExportData;
+            ContextMenuValueType contextMenuValueTypes = ManipulationEnabled ? ~ContextMenuValueType.None : ContextMenuValueType.None;
+            ContextMenuActionType contextMenuActionTypes = ManipulationEnabled ? ~ContextMenuActionType.None : ContextMenuActionType.ExportData;
             ContextMenuActionType checkedActions = ContextMenuActionType.None;
             if (probe.IsAngleLocked)
                 checkedActions |= ContextMenuActionType.AngleLocked;

@@ -5,7 +5,6 @@ using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.TrackedData;
-using EvraRen.Domain.Extensions;
 using EvraRen.UI.Base.Controls.ContextMenus;
 using EvraRen.Utilities;
 using OpenGLCanvas2DLib;

@@ -82,7 +82,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             {
                 disableActionTypes &= ~(ContextMenuActionType.Calculate | ContextMenuActionType.MeasureGauge);
                 disableValueTypes &= ~(ContextMenuValueType.PointsCount | ContextMenuValueType.SegmentLength |
-                                       ContextMenuValueType.SegmentCount);
+                                       ContextMenuValueType.Segments);
             }
             // In 3D without camera calibration the density target is disabled.
             if (!Is2D && !IsCameraCalibrated) disableValueTypes &= ~ContextMenuValueType.DensityTrg;

@@ -27,7 +27,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
             // The distance combo box is added before the separator so it sits above the action
             // items.
-            AddNewComboBoxes(CoordinateSystemValueType.DistanceMm, deferLayout: true, forceLayout: false);
+            AddNewComboBoxes(CoordinateSystemValueType.DistanceMm, true, false);
             AddNewSeparator();
 
             // Starts from every action flag and clears the ones the current license does not

@@ -1,7 +1,6 @@
 using System;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
-using EvraRen.Domain.Extensions;
 using EvraRen.UI.Base.Controls.ContextMenus;
 using EvraRen.Utilities;
 using OpenGLCanvas2DLib;

@@ -99,7 +99,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             UpdateRenderables();
         }
 
-        public void SetColorScale(CountedRef<ManagedTexture> texture)
+        public void SetColorScale(OpenGLCanvasBase.CountedRef<ManagedTexture> texture)
         {
             _overlay.ColorScaleTexture = texture;
             ColorScaleHud.ColorScaleTexture = texture;
@@ -261,7 +261,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
             ColorScaleHud.TitleSecond = dataDescription.ReplaceCanvasUnfriendlyCharacters();
             ColorScaleHud.Visible = _overlay.Visible && ValuesPresent;
 
-            ColorScaleHud.RangeType = rangeType;
+            ColorScaleHud.RangeType = (ScaleRangeType)rangeType;
             // The global range is widened to at least the minimum scale length. With a resolution
             // of -0.5..0.5 and a data range of -0.1..0.2, the scale becomes -0.5..0.5.
             ColorScaleHud.GlobalMin = Math.Min(minResolution.Min, globalRange.Min);
@@ -435,7 +435,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
             RefDataPx.ResultingGridModifier.ChangeColorScale(
                 PrimitiveType,
-                e.RangeType,
+                (DataRangeType)e.RangeType,
                 newRange);
         }
 

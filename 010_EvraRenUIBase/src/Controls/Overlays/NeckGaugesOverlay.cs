@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
-using EvraRen.Domain.DataTypes.Primitives.ReferenceDataProvider;
 using EvraRen.UI.Base.Controls.ContextMenus;
 using EvraRen.Utilities;
 using OpenGLCanvas2DLib;

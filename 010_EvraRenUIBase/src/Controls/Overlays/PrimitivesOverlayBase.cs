@@ -14,7 +14,6 @@ namespace EvraRen.UI.Base.Controls.Overlays
 	using EvraRen.UI.Base.Controls.ContextMenus;
 	using EvraRen.UI.Base.Properties;
 	using EvraRen.Utilities.DomainTools;
-	using EvraRen.Utilities.UITools;
 	using OpenGLCanvas2DLib;
 
 	/// <summary>
@@ -277,7 +276,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 		/// The result is cached. The arguments are only used on the first call after the cache was
 		/// cleared, so later calls with different arguments get the old menu.
 		/// </summary>
-		protected ContextMenus.PrimitivesOverlayContextMenu GetOrCreateContextMenu(GraphDataValueType[] supportedGraphDataTypes2D, GraphDataValueType[] supportedGraphDataTypes3D, PrimitivesOverlayContextMenuFlags flags)
+		protected ContextMenus.PrimitivesOverlayContextMenu GetOrCreateContextMenu(GraphDataValueType[] supportedGraphDataTypes2D, GraphDataValueType[] supportedGraphDataTypes3D, PrimitivesOverlayContextMenuFlags flags = PrimitivesOverlayContextMenuFlags.None)
 		{
 			if (_contextMenu != null)
 			{
@@ -373,7 +372,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 		/// Returns the worst quality over all reference data sets, so a single poor view colours
 		/// the marker red. It returns black when no set gives a result.
 		/// </summary>
-		protected Color EvaluateMarkerTemplate(DoublePoint pointPxOrMm, bool isWidth)
+		protected Color EvaluateMarkerTemplate(DoublePoint pointPxOrMm, bool isWidth = false)
 		{
 			var compSettings = SettingsLocator.Instance.GetSettings<ComputationSettings>();
 			// With pattern quality evaluation off, it returns black, the same colour as an

@@ -3,7 +3,6 @@ using System.Linq;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
-using EvraRen.Domain.Extensions;
 using EvraRen.UI.Base.Controls.ContextMenus;
 using EvraRen.Utilities;
 using OpenGLCanvas2DLib;
