@@ -6,6 +6,10 @@ namespace EvraRen.Domain.Computation
         ScaleCaliperAddChange,
         ScaleCaliperNudChange,
         ScaleCaliperDragChange,
-        CoordinateSystem2DChange
+        CoordinateSystem2DChange,
+        DoubleClick,
+        ComboBox,
+        Overlay,
+        Calipers
     }
 }

@@ -37,7 +37,7 @@ namespace EvraRen.UI.Base.Panels
         {
             InitializeComponent();
             // In the designer no events are wired and the timer does not run.
-            if (this.IsInDesignMode())
+            if (FormExtensions.IsInDesignMode())
             {
                 return;
             }
@@ -384,7 +384,7 @@ namespace EvraRen.UI.Base.Panels
             // Calibration needs a running service; a stopped one only produces a warning.
             if (!service.IsRunning)
             {
-                _presenter.Value.MessageReporter.ReportWarning(UIBaseResources.serviceMustRunWhenCalibrating);
+                _presenter.Value.MessageReporter.ReportWarning(UIBaseResources.serviceMustRunWhenCalibrating, "Output calibration refused: the service is not running.");
                 return;
             }
             

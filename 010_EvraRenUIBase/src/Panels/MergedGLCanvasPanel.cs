@@ -10,7 +10,6 @@ using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.DataTypes;
 using EvraRen.Presenter.Base.Panels;
-using EvraRen.Presenter.Base.Panels.Managers;
 using EvraRen.Presenter.Base.Panels.Views;
 using EvraRen.UI.Base.Controls.Overlays;
 using EvraRen.UI.Base.Properties;

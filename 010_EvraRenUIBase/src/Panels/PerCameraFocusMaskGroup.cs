@@ -208,7 +208,7 @@ namespace EvraRen.UI.Base.Panels
         {
             // Fallback layout: camera i is placed at x = i * width. For example, at 1920x1080,
             // camera 2 spans x 3840..5760 and y 0..1080.
-            if (coordSys == null || coordSys.Status == CoordinateSystem2DStatus.Invalid)
+            if (coordSys == null || coordSys.Status == CoordinateSystem2DStatus.Unknown)
             {
                 // No usable coordinate system: tile cameras horizontally in pixel units.
                 double cellWidthPx = (double)resolution.Width * cameraIndex;

@@ -159,6 +159,16 @@ namespace OpenGLCanvas2DLib
             OverlayChanged();
         }
 
+        /// <summary>Shows the image one image pixel to one window pixel, centred in the window.</summary>
+        public void SetZoomOneToOne()
+        {
+            Size size = ClientSize;
+            _zoom = 1f;
+            _pan = new PointF(size.Width / 2f, size.Height / 2f);
+            _fitted = false;
+            OverlayChanged();
+        }
+
         /// <summary>
         /// Image to window: the image turns and flips about the centre of its bounds, is scaled by the zoom and its
         /// centre is put at the pan point.

@@ -78,7 +78,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                             // the call, then resets the source to Unknown so later changes are not
                             // attributed to this menu.
                             CoordinateSystem.ChangeDistanceMm(comboBoxValue.Value, ScaleFactorDistanceChangedSource.ComboBox);
-                            CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.Unknown;
+                            CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.Undefined;
                         }
                     }
                     else

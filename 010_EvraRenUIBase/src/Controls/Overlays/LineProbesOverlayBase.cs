@@ -278,7 +278,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                                         return;
                                     }
                                     RefDataPx.EnteringPrimitive = true;
-                                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
+                                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.ScaleCaliperDragChange);
                                     return;
                                 }
                             }
@@ -303,7 +303,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                                 ScaleCaliperLinesOverlay csOverlay = this as ScaleCaliperLinesOverlay;
                                 if (csOverlay.CoordinateSystem != null && !csOverlay.CoordinateSystem.PositionLocked)
                                 {
-                                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
+                                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.ScaleCaliperDragChange);
                                     return;
                                 }
                             }
@@ -323,7 +323,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                             if (csOverlay.CoordinateSystem != null && !csOverlay.CoordinateSystem.PositionLocked)
                             {
                                 // Finishing a caliper by click reports the measured SCL distance
-                                // against the previous distance. The source is then reset to None.
+                                // against the previous distance. The source is then reset to Undefined.
                                 SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.DoubleClick);
 
                             PrimitiveGraphDataUnit csDistance = GraphDataMm.GetScaleCaliperGraphDataUnits(
@@ -332,7 +332,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                                     csDistance.DataValue,
                                     csOverlay.CoordinateSystem.OldScaleCaliperDistanceMm,
                                     GetScaleFactorDistanceChangeSource());
-                                SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.None);
+                                SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Undefined);
                             }
                         }
                     }
@@ -363,7 +363,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 {
                     if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     {
-                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
+                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.ScaleCaliperDragChange);
                     }
                     // Index -1 addresses the newest primitive. Only its end follows the cursor
                     // while the start stays fixed.
@@ -393,12 +393,12 @@ namespace EvraRen.UI.Base.Controls.Overlays
             {
                 // user is not at start point, stop editing
                 if (PrimitiveType == PrimitiveType.ScaleCaliperLine &&
-                    GetScaleFactorDistanceChangeSource() == ScaleFactorDistanceChangedSource.Drag)
+                    GetScaleFactorDistanceChangeSource() == ScaleFactorDistanceChangedSource.ScaleCaliperDragChange)
                 {
                     PrimitiveGraphDataUnit csDistance = GraphDataMm.GetScaleCaliperGraphDataUnits(
                         "SCL", GraphDataValueType.Measurement).Single();
                     OnScaleChanged(csDistance.DataValue, GetOldScaleCaliperDistanceMm(), GetScaleFactorDistanceChangeSource());
-                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.None);
+                    SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Undefined);
                 }
                 RefDataPx.EnteringPrimitive = false;
             }
@@ -503,7 +503,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     DoublePoint endMarkerPosition = ConvertMmToPxIfNeeded(e.EndMarkerPosition);
                     if (PrimitiveType == PrimitiveType.ScaleCaliperLine)
                     {
-                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Drag);
+                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.ScaleCaliperDragChange);
                     }
                     // When the whole line moves and it has dividers, they go along with the ends.
                     // Otherwise ChangeProbe moves the end points together with both width markers.
@@ -520,13 +520,13 @@ namespace EvraRen.UI.Base.Controls.Overlays
                             ConvertMmToPxIfNeeded(e.FirstWidthMarkerPosition), ConvertMmToPxIfNeeded(e.SecondWidthMarkerPosition), dragType);
                     }
                     // The scale change is reported only while a scale caliper still exists.
-                    // Afterwards the source is reset to None, so a later move is not mistaken for
+                    // Afterwards the source is reset to Undefined, so a later move is not mistaken for
                     // this drag.
                     if (PrimitiveType == PrimitiveType.ScaleCaliperLine && RefDataPx.GetScaleCaliperLines().FirstOrDefault() != null)
                     {
                             OnScaleChanged(GetScaleCaliperDistanceMm(), GetOldScaleCaliperDistanceMm(), GetScaleFactorDistanceChangeSource());
 
-                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.None);
+                        SetScaleFactorDistanceChangeSource(ScaleFactorDistanceChangedSource.Undefined);
                     }
                 }
             }
@@ -586,7 +586,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     return csOverlay.CoordinateSystem.CurrentScaleFactorDistanceChangedSource;
                 }
             }
-            return ScaleFactorDistanceChangedSource.None;
+            return ScaleFactorDistanceChangedSource.Undefined;
         }
 
         /// <summary>
@@ -864,7 +864,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
             // add length information to each segment
             PrimitiveGraphDataUnit[] allLengthUnits = lengthUnits.Where(
-                item => item.SeriesIdentifier.SelectorType == GraphDataSelectorType.StrainPoint).ToArray();
+                item => ((PrimitiveGraphDataSeriesIdentifier)item.SeriesIdentifier).SelectorType == GraphDataSelectorType.StrainPoint).ToArray();
            
             // The name label goes on the first valid divider only when the start point is invalid,
             // so a chain without a start still shows its name once.
@@ -1056,7 +1056,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
                 // get length unit. for multi-gauge chains this will be set to OL; for reference polylines this will be set to L0.
                 PrimitiveGraphDataUnit lengthUnit = lengthUnits.SingleOrDefault(
-                        item => item.SeriesIdentifier.SelectorType == GraphDataSelectorType.Measured)
+                        item => ((PrimitiveGraphDataSeriesIdentifier)item.SeriesIdentifier).SelectorType == GraphDataSelectorType.Measured)
                     ?? lengthUnits.FirstOrDefault();
 
                 double? lengthValue = lengthUnit?.DataValue;

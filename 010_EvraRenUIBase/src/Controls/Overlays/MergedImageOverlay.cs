@@ -137,7 +137,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
             var frameResolution = this.FrameResolutions[index];
             var coordSystem = this._coordinateSystems[index];
-            if (coordSystem == null || coordSystem.Status == CoordinateSystem2DStatus.JustCreated)
+            if (coordSystem == null || coordSystem.Status == CoordinateSystem2DStatus.Default)
             {
                 // Without a usable calibration the frame is drawn as a single unit quad, with the
                 // frames placed side by side by offsetting each one by index times its width.

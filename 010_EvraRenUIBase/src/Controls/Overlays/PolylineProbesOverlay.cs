@@ -100,7 +100,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 // OriginalGaugeLength fields both show this same value, or stay blank when it is
                 // missing.
                 PrimitiveGraphDataUnit originalGaugeLengthGraphDataUnitMm = GraphDataMm.GetPrimitiveGraphDataUnits(probe.Name, GraphDataValueType.PrimitiveOriginalGaugeLength)
-                    .SingleOrDefault(item => item.SeriesIdentifier.SelectorType == GraphDataSelectorType.A1);
+                    .SingleOrDefault(item => ((PrimitiveGraphDataSeriesIdentifier)item.SeriesIdentifier).SelectorType == GraphDataSelectorType.A1);
                 if (lengthComboBox != null)
                 {
                     lengthComboBox.Text = originalGaugeLengthGraphDataUnitMm?.DataValue?.ToStringInUi() ?? string.Empty;

@@ -71,7 +71,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                         // The old distance is read after the new one has been written, so it
                         // reflects whatever the coordinate system keeps as the previous value.
                         LinesOverlay.OnScaleChanged(distance, LinesOverlay.CoordinateSystem.OldScaleCaliperDistanceMm, CoordinateSystem.CurrentScaleFactorDistanceChangedSource);
-                        CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.Unknown;
+                        CoordinateSystem.CurrentScaleFactorDistanceChangedSource = ScaleFactorDistanceChangedSource.Undefined;
                     }
                 }
                 else

@@ -181,7 +181,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // When the scale came from the default or from the calipers, the label and
                     // refresh use the coordinate system's own caliper distance; otherwise they use
                     // the stored graph value for this caliper.
-                    if (CoordinateSystem.CurrentScaleFactorDistanceChangedSource == ScaleFactorDistanceChangedSource.Default ||
+                    if (CoordinateSystem.CurrentScaleFactorDistanceChangedSource == ScaleFactorDistanceChangedSource.Undefined ||
                         CoordinateSystem.CurrentScaleFactorDistanceChangedSource == ScaleFactorDistanceChangedSource.Calipers)
                     {
                         overlayCaliperLine.MiddleLabel = (CoordinateSystem.ScaleCaliperDistanceMm.ToStringInUi() ?? "?") + " mm; " + scaleCaliperLine.Line.Length.ToStringInUi() + " px";
