@@ -4,7 +4,6 @@ using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Testers;
-using EvraRen.Presenter.Base.Interfaces;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Utilities;
@@ -157,9 +156,10 @@ namespace EvraRen.Presenter.Base.Services.IO
             TestingMachineType tmType = systemSettings.TestingMachineParameters.ActiveTestingMachine;
             // Only these machine types use the digital-input COM port, so only they reserve its
             // identifier.
-            if (tmType == TestingMachineType.MohrPrsm450 ||
-                tmType == TestingMachineType.UhlikFoa ||
-                tmType == TestingMachineType.UhlikFoaXoa)
+            if (tmType == TestingMachineType.SobriEcu ||
+                tmType == TestingMachineType.TensoampAnalogInput ||
+                tmType == TestingMachineType.TensoampAnalogBridgeInput ||
+                tmType == TestingMachineType.DigitalInput)
             {
                 yield return systemSettings.TestingMachineParameters.DigitalInputComPortParameters;
             }
