@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using System.Xml.Serialization;
 using DigitalImageCorrelation;
 using EvraRen.LicenseManager;
 using EvraRen.Utilities;
@@ -24,6 +25,7 @@ namespace EvraRen.Domain.DataTypes.Settings
         /// </summary>
         [DataMember(Name = "GridDensity", EmitDefaultValue = false)]
         [Browsable(false)]
+        [XmlIgnore]
         public int LegacyGridDensity { get; private set; }
 
         /// <summary>
@@ -32,6 +34,7 @@ namespace EvraRen.Domain.DataTypes.Settings
         /// </summary>
         [DataMember(Name = "TensorType")]
         [Browsable(false)]
+        [XmlIgnore]
         public TensorType? LegacyTensorType { get; private set; }
 
         #endregion
