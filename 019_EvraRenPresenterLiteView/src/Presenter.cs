@@ -3,12 +3,9 @@ using EvraRen.Utilities;
 using EvraRen.Presenter.Base;
 using EvraRen.Domain.Workflow;
 using EvraRen.Domain.Repository;
-using EvraRen.Utilities.Diagnostics;
-using EvraRen.Domain.RuntimeParameters;
 using EvraRen.Presenter.Base.Services;
 using LiteView = EvraRen.Presenter.LiteView;
 using EvraRen.Presenter.LiteView.Services;
-using EvraRen.Domain.RuntimeParameters.ProcessingProgress;
 
 
 namespace EvraRen.Presenter.LiteView
@@ -203,8 +200,8 @@ namespace EvraRen.Presenter.LiteView
         {
             switch (e.TestState)
             {
-                case DomainTestState.LivePreparing:
-                case DomainTestState.ReplaysLoaded:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     // Test events can arrive off the UI thread, so cursor changes are marshalled
                     // through the view factory.
                     _applicationUiServices.ViewFactory.RunOnUiThread(() => View.CursorManager.SetTestInProgressCursor());
@@ -216,8 +213,8 @@ namespace EvraRen.Presenter.LiteView
         {
             switch (e.TestState)
             {
-                case DomainTestState.LiveProcessing:
-                case DomainTestState.ReplayInterrupted:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     _applicationUiServices.ViewFactory.RunOnUiThread(() => View.CursorManager.RestoreCursor());
                     break;
             }

@@ -111,7 +111,7 @@ namespace EvraRen.Presenter.LiteView.Panels
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
             // Only whole-frame events refresh the display; other event types are ignored.
-            if (e.EventType != ShownFramesEventType.NewWholeFrame)
+            if (e.EventType != ShownFramesEventType.FrameDataComputed)
             {
                 return;
             }

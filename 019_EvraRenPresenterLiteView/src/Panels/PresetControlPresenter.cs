@@ -29,7 +29,7 @@ namespace EvraRen.Presenter.LiteView.Panels
                 throw new InvalidOperationException("Project must be open");
             }
 
-            TestManager.StartLiveTest(verbose:true);
+            TestManager.StartLiveTest(startTestingMachine: true, handledRemotely: false);
         }
 
         public void StopTest()
@@ -39,7 +39,7 @@ namespace EvraRen.Presenter.LiteView.Panels
                 throw new InvalidOperationException("Project must be open");
             }
 
-            TestManager.StopLiveTest(verbose:true);
+            TestManager.StopLiveTest(stopTestingMachine: true, handledRemotely: false);
         }
 
         public void LoadPreset(string presetPath)
@@ -91,16 +91,16 @@ namespace EvraRen.Presenter.LiteView.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.LivePreparing:
-                case DomainTestState.ReplaysLoaded:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     View.EnableUiForRunningState(false);
                     break;
                  
-                case DomainTestState.LiveProcessing:
-                case DomainTestState.ReplayInterrupted:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     // Storage is reinitialized when the running state ends, before handlers of the
                     // changed event enable the UI again.
-                    ProjectStorage.ReInitialize(verbose: false);
+                    ProjectStorage.ReInitialize(liveTestRunning: false);
                     break;
             }
         }
@@ -111,8 +111,8 @@ namespace EvraRen.Presenter.LiteView.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.LiveProcessing:
-                case DomainTestState.ReplayInterrupted:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     View.EnableUiForRunningState(true);
                     break;
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using EvraRen.Utilities;
-using EvraRen.Domain.Data;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base;
@@ -127,13 +126,13 @@ namespace EvraRen.Presenter.LiteView.Services
             // scene only, index 0 is the sole scene.
             WindowId windowId = sceneStorages[0] switch
             {
-                Field => new WindowId(typeof(IApplicationMainWindowView), sceneGroupIndex: 0, sceneCount: 1, false,
+                Field => new WindowId(typeof(IApplicationMainWindowView), camStorageIndex: 0, cameraCount: 1, false,
                                       ProjectStorage.ProjectType, SceneGroupConfigType.Field, 0),
-                SplitField => new WindowId(typeof(IApplicationMainWindowView), sceneGroupIndex: -1, sceneCount: targetCameraCount, false,
+                SplitField => new WindowId(typeof(IApplicationMainWindowView), camStorageIndex: -1, cameraCount: targetCameraCount, false,
                                            ProjectStorage.ProjectType, SceneGroupConfigType.StitchedField, 0),
-                Dimension => new WindowId(typeof(IApplicationMainWindowView), sceneGroupIndex: 0, sceneCount: 2, false,
+                Dimension => new WindowId(typeof(IApplicationMainWindowView), camStorageIndex: 0, cameraCount: 2, false,
                                           ProjectStorage.ProjectType, SceneGroupConfigType.Stereo, 0),
-                SplitDimension => new WindowId(typeof(IApplicationMainWindowView), sceneGroupIndex: 0, sceneCount: targetCameraCount, false,
+                SplitDimension => new WindowId(typeof(IApplicationMainWindowView), camStorageIndex: 0, cameraCount: targetCameraCount, false,
                                                ProjectStorage.ProjectType, SceneGroupConfigType.StitchedStereo, 0),
                 _ => throw new NotSupportedException("The type of scene storage is not supported!")
             };
@@ -176,7 +175,7 @@ namespace EvraRen.Presenter.LiteView.Services
 
             // Accepts only a monoscopic project with one scene and a camera set whose first
             // property camera has no infra camera.
-            return ProjectStorage.ProjectType == ProjectType.Monoscopic
+            return ProjectStorage.ProjectType == ProjectType.Measurement
                 && ProjectStorage.SceneStorages.Count == 1
                 && ProjectStorage.CameraSet != null
                 && ProjectStorage.CameraSet.PropertyCameras.Any()

@@ -53,7 +53,7 @@ namespace EvraRen.Presenter.LiteView.Windows
 
             switch (e.TestState)
             {
-                case DomainTestState.LiveProcessing:
+                case DomainTestState.TestStopped:
 
                     MessageReporter.HideProgressBar();
                     // Buffered frames are saved before seeking, so the seek sees the stored data.
@@ -67,7 +67,7 @@ namespace EvraRen.Presenter.LiteView.Windows
                     MessageReporter.ReportInfoSilent(PresenterBaseStrings.stoppedTestInfo, extraMsg);
                     break;
                 
-                case DomainTestState.ReplayInterrupted:
+                case DomainTestState.RecomputeStopped:
 
                     MessageReporter.HideProgressBar();
                     
