@@ -157,14 +157,14 @@ namespace EvraRen.Presenter.FlcAnalysis.Panels
             var colorScheme = CommonUtils.GetSimpleColorScheme(presentationSettings.ColorScaleParameters.LevelCount, 0.5, presentationSettings.ColorScaleParameters.HueRange, presentationSettings.ColorScaleParameters.ReverseColors);
             _referenceData = cameraStorage.ReferenceData;
             var gridArea = _referenceData.GetGridArea();
-            // The editor only displays one of the two laser beam diameter types, so any other
+            // The editor only displays one of the two FLC strains (major, minor), so any other
             // displayed type is cycled between those two.
-            if (gridArea.DisplayedDataType != GraphDataValueType.EquivalentLaserBeamDiameterXX
-                && gridArea.DisplayedDataType != GraphDataValueType.EquivalentLaserBeamDiameterXY)
+            if (gridArea.DisplayedDataType != GraphDataValueType.StrainE1
+                && gridArea.DisplayedDataType != GraphDataValueType.StrainE2)
             {
                 _referenceData.ResultingGridModifier.CycleDisplayedDataType(PrimitiveType.GridArea,
-                    GraphDataValueType.EquivalentLaserBeamDiameterXX,
-                    GraphDataValueType.EquivalentLaserBeamDiameterXY);
+                    GraphDataValueType.StrainE1,
+                    GraphDataValueType.StrainE2);
             }
 
             View.DisplayAreaData(colorScheme, _referenceData, markedTrackedData);

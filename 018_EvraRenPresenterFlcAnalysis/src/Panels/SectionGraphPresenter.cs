@@ -169,13 +169,13 @@ namespace EvraRen.Presenter.FlcAnalysis.Panels
                 strainValuesDictionary.Add(valueType, yValues);
             }
 
-            // The parabola fit needs both laser beam diameter series.
-            if (!strainValuesDictionary.ContainsKey(GraphDataValueType.EquivalentLaserBeamDiameterXX)
-                || !strainValuesDictionary.ContainsKey(GraphDataValueType.EquivalentLaserBeamDiameterXY))
+            // The parabola fit needs both the major and the minor strain series.
+            if (!strainValuesDictionary.ContainsKey(GraphDataValueType.StrainE1)
+                || !strainValuesDictionary.ContainsKey(GraphDataValueType.StrainE2))
                 return;
 
-            var xx = strainValuesDictionary[GraphDataValueType.EquivalentLaserBeamDiameterXX];
-            var xy = strainValuesDictionary[GraphDataValueType.EquivalentLaserBeamDiameterXY];
+            var xx = strainValuesDictionary[GraphDataValueType.StrainE1];
+            var xy = strainValuesDictionary[GraphDataValueType.StrainE2];
             // Gaps in positions are filled so the fit and the function series get a complete X
             // range.
             var positions = FlcCrossSectionData.InterpolateMissingPositions(xValues);
@@ -185,8 +185,8 @@ namespace EvraRen.Presenter.FlcAnalysis.Panels
             Func<double, double> yParabola = null;
             bool[] isOutlier = null;
             // On anything but success only the raw series remain plotted.
-            if (FlcAnalyzer.AnalyzeCrossSection(sectionData, ref centerPoint, ref xParabola, ref yParabola, ref isOutlier) !=
-                FlcAnalysisResult.Success)
+            if (FlcAnalyzer.AnalyzeCrossSection(sectionData, out centerPoint, out xParabola, out yParabola, out isOutlier) !=
+                FlcAnalysisResult.Ok)
                 return;
 
             // Outliers are marked on both series at the same position; null values are skipped.

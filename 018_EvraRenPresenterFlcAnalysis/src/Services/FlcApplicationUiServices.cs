@@ -1,6 +1,7 @@
 using System;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Workflow;
+using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Presenter.Dialogs.Views;

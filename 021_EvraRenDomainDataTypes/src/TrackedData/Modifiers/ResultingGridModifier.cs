@@ -48,7 +48,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.SelectedGridPointsChanged, type));
         }
 
-        public void CycleDisplayedDataType(PrimitiveType type, GraphDataValueType[] dataTypeRestrictionsOrNull)
+        public void CycleDisplayedDataType(PrimitiveType type, params GraphDataValueType[] dataTypeRestrictionsOrNull)
         {
             var gridInfo = GetPrimitive<IGridInfo>(type, -1);
 
