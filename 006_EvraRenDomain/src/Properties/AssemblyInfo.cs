@@ -2,3 +2,5 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("EvraRen.Domain.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Base.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.FlcAnalysis.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.LiteView.Tests")]

@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Resources;
+using EvraRen.Domain;
+using EvraRen.Domain.Cameras;
+using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.GraphData;
+using EvraRen.Domain.DataTypes.Primitives;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.DataTypes.TrackedData;
+using EvraRen.Domain.FlcAnalysis.Repository;
+using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Tests;
+using EvraRen.LicenseManager;
+using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Base.Properties;
+using EvraRen.Presenter.Base.Services;
+using EvraRen.Presenter.FlcAnalysis.Panels;
+using EvraRen.Presenter.FlcAnalysis.Panels.Views;
+using EvraRen.Presenter.FlcAnalysis.Services;
+using EvraRen.Presenter.FlcAnalysis.Windows;
+using EvraRen.Presenter.FlcAnalysis.Windows.Views;
+using EvraRen.Utilities;
+using EvraRen.Utilities.DomainTools;
+using NSubstitute;
+using NUnit.Framework;
+
+namespace EvraRen.Presenter.FlcAnalysis.Tests
+{
+    /// <summary>
+    /// As the program starts: the licence manager without a licence and the settings in the locator.
+    /// </summary>
+    [SetUpFixture]
+    public class Setup
+    {
+        private class FixedVersion : IVersionProvider
+        {
+            public Version GetVersion() => new Version(99, 96);
+        }
+
+        [OneTimeSetUp]
+        public void StartLicenceAndSettings()
+        {
+            RegistrationManager.CreateInstance(new FixedVersion());
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new SystemSettings());
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new ComputationSettings());
+            SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
+            SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
+        }
+
+        [OneTimeTearDown]
+        public void StopLicence() => RegistrationManager.DisposeInstance();
+    }
+
+    /// <summary>
+    /// The FLC Analysis presenters over the application services as 002's Program makes them, with fake views, behind
+    /// the licence check (no licence is made). The analysed folder holds projects imported from images drawn by the
+    /// test, with a grid area whose strains at the time slice mark the test sets, written as the domain writes them.
+    /// </summary>
+    [TestFixture]
+    public class FlcAnalysisTests : DomainFixture
+    {
+        private const int SectionLength = 49;
+        private readonly List<string> _messages = new List<string>();
+        private IMessageReporter _reporter;
+        private FlcApplicationUiServices _services;
+        private IApplicationMainWindowView _main;
+        private IMeasurementsView _measurements;
+        private ISectionEditorView _editor;
+        private ISectionGraphView _graph;
+        private PresenterLocator _locator;
+        private object[] _presenters;
+
+        private static readonly ResourceManager FlcStrings =
+            new ResourceManager("EvraRen.Presenter.FlcAnalysis.Properties.Resources", typeof(FlcAnalysisUiProjectManager).Assembly);
+
+        [SetUp]
+        public void StartApplication()
+        {
+            _messages.Clear();
+            _reporter = Substitute.For<IMessageReporter>();
+            _reporter.When(r => r.RunBlockingWithReporting(Arg.Any<Action>(), Arg.Any<string>())).Do(c => c.Arg<Action>()());
+            _reporter.When(r => r.ReportWarning(Arg.Any<string>(), Arg.Any<string>())).Do(c => _messages.Add(c.ArgAt<string>(0)));
+            _reporter.When(r => r.ReportInfo(Arg.Any<string>(), Arg.Any<string>())).Do(c => _messages.Add(c.ArgAt<string>(0)));
+            var views = Substitute.For<IViewFactory>();
+            views.When(v => v.RunOnUiThread(Arg.Any<Action>())).Do(c => c.Arg<Action>()());
+            _services = new FlcApplicationUiServices(views, _reporter);
+
+            _main = Substitute.For<IApplicationMainWindowView>();
+            _measurements = Substitute.For<IMeasurementsView>();
+            _editor = Substitute.For<ISectionEditorView>();
+            _graph = Substitute.For<ISectionGraphView>();
+            var container = new SingleObjectContainer<IApplicationUiServices>();
+            container.Register(_services);
+            _locator = new PresenterLocator(null, container);
+            _locator.AddViews(new IView[] { _main, _measurements, _editor, _graph });
+            // As the main form and its panels create them, then show.
+            _presenters = new object[]
+            {
+                _locator.CreatePresenter<MainPresenter>(), _locator.CreatePresenter<MeasurementsPresenter>(),
+                _locator.CreatePresenter<SectionEditorPresenter>(), _locator.CreatePresenter<SectionGraphPresenter>(),
+            };
+            _locator.InitializePresentersIfNotInitialized();
+        }
+
+        [TearDown]
+        public void StopApplication()
+        {
+            _locator.ReleasePresentersIfInitialized();
+            _services.Dispose();
+        }
+
+        private T Presenter<T>() => _presenters.OfType<Lazy<T>>().Single().Value;
+
+        /// <summary>
+        /// As 014's tests: a uniaxial section every 0.5 mm over 0..24 mm whose major strain has a neck at 12 mm on a
+        /// curve that gives the FLC point (peak, -peak / 2).
+        /// </summary>
+        private static double?[] Necked(double peak) => Enumerable.Range(0, SectionLength).Select(i => i * 0.5)
+            .Select(x => (double?)(1 / (1 / peak + 0.05 * (x - 12) * (x - 12)) + 0.15 * Math.Max(0, 1 - Math.Abs(x - 12) / 3))).ToArray();
+
+        /// <summary>
+        /// A project imported from three frames, with a grid area and, at the time slice mark (frame 1), the strains of
+        /// one section per peak: section k runs over grid points 49 k .. 49 k + 48. The project is written as
+        /// SaveProject writes it and its computed data as the scene's save writes it (both need a licence the tests do
+        /// not have); its FLC storage holds the sections and the geometry.
+        /// </summary>
+        private void MakeProject(Domain domain, string folder, string name, int geometryMm, params double[] peaks)
+        {
+            string images = SaveImages(Speckle(), Speckle(1), Speckle(2));
+            var config = new SceneGroupConfig(SceneGroupConfigType.Mono);
+            config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(images).OrderBy(f => f)));
+            string path = Path.Combine(folder, name + ".mpr");
+            using (var services = domain.Factory.CreateImported(path, new PresentationSettings(), new ComputationSettings(),
+                       new SceneSetup(new[] { config }), new DataImporter(new FpsTimestampProvider(10)), false))
+            {
+                ProjectStorage project = services.ProjectStorage;
+                ReferenceTrackedData reference = project.SceneStorages[0].CameraStorages[0].ReferenceData;
+                reference.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType.GridArea, new DoublePoint(2, 2), 1);
+                foreach (var vertex in new[] { new DoublePoint(150, 2), new DoublePoint(150, 110), new DoublePoint(2, 110) })
+                    reference.PolygonalAreaModifier.AddVertex(PrimitiveType.GridArea, 0, vertex);
+                reference.PolygonalAreaModifier.SetGridSpacing(PrimitiveType.GridArea, 0, 4);
+                foreach (GraphDataValueType type in GraphDataValueTypeExtensions.FlcStrains)
+                    reference.GetGridArea().GlobalRanges.Add(type, new RangeF(-1, 1));
+
+                var scene = new RealTrackedData(reference, DeformedPrimitiveCategory.CopiedImagePrimitive);
+                DeformedGridArea area = scene.GetGridArea();
+                var major = new double?[area.GridPoints.Length];
+                var paths = new List<ISelectedPath>();
+                for (int k = 0; k < peaks.Length; k++)
+                {
+                    double?[] section = Necked(peaks[k]);
+                    for (int j = 0; j < SectionLength; j++)
+                    {
+                        area.GridPoints[k * SectionLength + j] = new DoublePoint(j * 0.5, 5.0 * k, 0);
+                        major[k * SectionLength + j] = section[j];
+                    }
+                    paths.Add(new SelectedPath(Enumerable.Range(k * SectionLength, SectionLength)
+                        .Select(id => (ISelectedPoint)new SelectedPoint(new[] { id }, new[] { 1f })).ToList(), ((char)('A' + k)).ToString()));
+                }
+                area.Values.Add(GraphDataValueType.StrainE1, major);
+                area.Values.Add(GraphDataValueType.StrainE2, major.Select(e1 => -e1 / 2).ToArray());
+                var image = new ImageTrackedData(reference, DeformedPrimitiveCategory.CopiedImagePrimitive);
+                project.SetAllComputedData(1, new[] { new SceneComputedData(new[] { image }, scene) }, new CountedRef<CameraFrameData>[0], false);
+                project.TimeSliceMark = 1;
+
+                string xml = Path.GetTempFileName();
+                ObjectSerializer<ProjectStorage>.Serialize(xml, project, false);
+                using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+                    zip.CreateEntryFromFile(xml, name + ".xml");
+                File.Delete(xml);
+                var sceneStorage = (SceneStorage)project.SceneStorages[0];
+                new ComputedDataSerializer(sceneStorage.FilePaths).SaveComputedDataFile(sceneStorage.ComputedData.ToList(),
+                    new[] { sceneStorage.CameraStorages[0].ComputedImageData.ToList() },
+                    reference.GetPrimitivesOfType<ReferencePolygonalArea>());
+                ObjectSerializer<FlcStorage>.Serialize(project.FilePaths.FlcXmlFilePath, new FlcStorage { GeometryMm = geometryMm, SelectedPaths = paths });
+            }
+            UniqueNameRegister.Instance.Reset();
+        }
+
+        /// <summary>
+        /// P1 (50 mm, sections A and B) and P2 (20 mm, section A) analysed through the main presenter.
+        /// </summary>
+        private string AnalyseTwoProjects()
+        {
+            var domain = StartDomain(10);
+            string folder = NewFolder();
+            MakeProject(domain, folder, "P1", 50, 0.25, 0.2);
+            MakeProject(domain, folder, "P2", 20, 0.3);
+            Presenter<MainPresenter>().AnalyseProjectData(folder);
+            return folder;
+        }
+
+        private static IEnumerable<string> Rows(IEnumerable<FlcMeasurementData> rows) => rows.Select(r => $"{r.ProjectName} {r.GeometryMm} {r.SectionCount}");
+
+        [Test]
+        public void AnalysisFillsTheMeasurementsList()
+        {
+            var list = new List<IEnumerable<FlcMeasurementData>>();
+            _measurements.When(v => v.ShowProjectInfo(Arg.Any<IEnumerable<FlcMeasurementData>>(), Arg.Any<string>()))
+                .Do(c => list.Add(c.Arg<IEnumerable<FlcMeasurementData>>().ToList()));
+
+            AnalyseTwoProjects();
+
+            _main.Received().ShowAggregatedDataInfo(2);
+            Assert.That(Rows(list.Single()), Is.EqualTo(new[] { "P1 50 2", "P2 20 1" }));
+            Assert.That(_messages, Is.Empty);
+        }
+
+        [Test]
+        public void SectionEditorSetsSectionsAndGeometryAndStepsFrames()
+        {
+            string folder = AnalyseTwoProjects();
+            var editor = Presenter<SectionEditorPresenter>();
+            var measurements = Presenter<MeasurementsPresenter>();
+
+            Assert.That(measurements.ChangeSelectedProject("P1"), Is.True);
+            _measurements.Received().SelectProject("P1");
+            _editor.Received().EnableUi(true);
+            _editor.Received().SetGeometryMm(50);
+            _editor.Received().SetAverageSegmentCount(SectionLength - 1);
+            _editor.Received().DisplayAreaData(Arg.Any<uint[]>(), Arg.Any<ReferenceTrackedData>(), Arg.Is<ImageTrackedData>(d => d != null));
+            // The marked frame (1 of 0..2), then the next one, which is the last.
+            _editor.Received().DisplaySceneImage(Arg.Is<CameraFrameData>(f => f != null), true, false);
+            editor.AdvanceToNextFrame();
+            _editor.Received().DisplaySceneImage(Arg.Is<CameraFrameData>(f => f != null), false, true);
+
+            // Each edit is stored in the project's FLC file and committed to the analysis.
+            var list = new List<IEnumerable<FlcMeasurementData>>();
+            _measurements.When(v => v.ShowProjectInfo(Arg.Any<IEnumerable<FlcMeasurementData>>(), Arg.Any<string>()))
+                .Do(c => list.Add(c.Arg<IEnumerable<FlcMeasurementData>>().ToList()));
+            editor.SetSectionCount(5);
+            editor.SetSectionSpacingMm(1.5);
+            editor.SetGeometryMm(30);
+            Assert.That(Rows(list.Last()), Is.EqualTo(new[] { "P1 30 2", "P2 20 1" }));
+            _measurements.Received().ShowProjectInfo(Arg.Any<IEnumerable<FlcMeasurementData>>(), "P1");
+            var stored = ObjectSerializer<FlcStorage>.DeserializeFromFile(new ProjectFilePaths(Path.Combine(folder, "P1.mpr")).FlcXmlFilePath);
+            Assert.That(new[] { stored.SectionParameters.Count, stored.SectionParameters.SpacingMm, stored.GeometryMm }, Is.EqualTo(new[] { 5, 1.5, 30 }));
+
+            measurements.CloseSelectedProject();
+            _editor.Received().EnableUi(false);
+            _measurements.Received().SelectProject(null);
+        }
+
+        [Test]
+        public void SectionGraphShowsTheStrainsAndTheirFitAcrossTheSection()
+        {
+            AnalyseTwoProjects();
+
+            Presenter<MeasurementsPresenter>().ChangeSelectedProject("P1");
+
+            _graph.Received().SetSelectionItems(Arg.Is<IList<string>>(items => items.SequenceEqual(new[] { "Section A", "Section B" })));
+            _graph.Received().AddSeries(Arg.Is<string>(s => s.EndsWith(GraphDataValueType.StrainE1.GetDescription())), Arg.Any<IReadOnlyList<double?>>(),
+                Arg.Is<IReadOnlyList<double?>>(y => y.SequenceEqual(Necked(0.25))));
+            _graph.Received().AddFunctionSeries(Arg.Is<string>(s => s.EndsWith(PresenterBaseStrings.strainE1CurveStr)), Arg.Any<Func<double, double>>(), 0, 24, SectionLength);
+            // The crack at 12 mm on both fitted curves.
+            _graph.Received().AddHighlightedPoint(Arg.Is<double>(x => Math.Abs(x - 12) < 1e-6), Arg.Is<double>(y => Math.Abs(y - 0.25) < 1e-6), true);
+            _graph.Received().AddHighlightedPoint(Arg.Is<double>(x => Math.Abs(x - 12) < 1e-6), Arg.Is<double>(y => Math.Abs(y + 0.125) < 1e-6), true);
+            _graph.Received().FinalizeGraph();
+        }
+
+        [Test]
+        public void ExportWritesTheCsvOfTheAnalysis()
+        {
+            AnalyseTwoProjects();
+            string file = Path.Combine(NewFolder(), "flc.csv");
+
+            Presenter<MainPresenter>().ExportData(file);
+
+            var formatter = new CsvFormatter();
+            var rows = File.ReadAllLines(file).Select(line => formatter.Split(line).ToArray()).ToArray();
+            Assert.That(rows.Length, Is.EqualTo(4));
+            Assert.That(rows.Skip(1).Select(row => string.Join(" ", row.Skip(10))), Is.EqualTo(new[] { "50 P1 A", "50 P1 B", "20 P2 A" }));
+            Assert.That(double.Parse(rows[3][0]), Is.EqualTo(0.3).Within(1e-9));
+            Assert.That(_messages, Is.EqualTo(new[] { PresenterBaseStrings.dataExportedInfo }));
+        }
+
+        [Test]
+        public void FolderWithoutProjectsAndInvalidProjectsAreReported()
+        {
+            var main = Presenter<MainPresenter>();
+            main.AnalyseProjectData(NewFolder());
+            Assert.That(_messages, Is.EqualTo(new[] { FlcStrings.GetString("directoryMustBeOpenForAnalysis") }));
+            _main.Received().ShowAggregatedDataInfo(0);
+
+            // A file that is no project, beside a valid one.
+            var domain = StartDomain(10);
+            string folder = NewFolder();
+            MakeProject(domain, folder, "P1", 50, 0.25);
+            File.WriteAllText(Path.Combine(folder, "P0.mpr"), "no project");
+            _messages.Clear();
+            main.AnalyseProjectData(folder);
+            Assert.That(_messages.Single(), Does.StartWith(string.Format(PresenterBaseStrings.failedToLoadProjectStr, Path.Combine(folder, "P0.mpr"))));
+            Assert.That(_messages.Single(), Does.EndWith(FlcStrings.GetString("invalidProject")));
+            _main.Received().ShowAggregatedDataInfo(1);
+            Assert.That(Presenter<MeasurementsPresenter>().ChangeSelectedProject("P0"), Is.False);
+        }
+    }
+}
