@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.DataTypes.Geometry;
-using EvraRen.Domain.Repository.Projects;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.Services.Logging;
 using EvraRen.Presenter.Base.DataTypes;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Presenter.Properties;
@@ -196,8 +194,8 @@ namespace EvraRen.Presenter.Panels
 		{
 			switch (name)
 			{
-				case CoordSystem3DPropertyName.BasicRotationAndScaling:
-				case CoordSystem3DPropertyName.None:
+				case CoordSystem3DPropertyName.IsShown:
+				case CoordSystem3DPropertyName.Aoi:
 					Views.ForEach(item =>
 					{
 						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, true);
@@ -212,11 +210,11 @@ namespace EvraRen.Presenter.Panels
 						item.SetCoordinateSystemBtnChecked(_coordinateSystem3D.Value.IsShown);
 					});
 					break;
-				case CoordSystem3DPropertyName.IsDefault:
+				case CoordSystem3DPropertyName.PointCoordinates:
 
 					// do not check EvaluationOnly, would cause an issue when converting c3d.
 					if (!_coordinateSystem3D.Value.IsFixed && ProjectStorage.ProjectLocked
-						&& _uiStateManager.CurrentState.IsPostProcessingExecutingEnabled == false)
+						&& _uiStateManager.CurrentState.IsPostProcessingExecutingEnabled == null)
 					{
 						MessageReporter.ReportWarning(PresenterStrings.coordSystemPostProcessNeededWarning, String.Empty);
 					}
@@ -230,7 +228,7 @@ namespace EvraRen.Presenter.Panels
 				case CoordSystem3DPropertyName.IsFixed:
 					Views.ForEach(item =>
 					{
-						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, withRefresh: false);
+						item.SetCoordinateSystem3D(_coordinateSystem3D.Value, refreshCanvas: false);
 					});
 					break;
 			}
@@ -240,7 +238,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			// Measuring data depends on calibration, so it is reshown before the views are told
 			// the new calibration state.
-			ShowMeasuringData(withInvisible: false);
+			ShowMeasuringData(refreshCanvas: false);
 			Views.ForEach(item => { item.SetCameraCalibrated(_stereoStorage.CameraCalibration != null); });
 			for (int viewIndex = 0; viewIndex < Views.Count; ++viewIndex)
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using EvraRen.CameraInterface;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
@@ -13,13 +12,9 @@ using EvraRen.Presenter.Panels.Views;
 using EvraRen.Domain.Computation.Computers;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Testers;
-using EvraRen.Presenter.Waiting;
 using EvraRen.Presenter.Windows;
-using EvraRen.Presenter.Windows.Containers;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
-using EvraRen.Utilities.Computation;
 
 namespace EvraRen.Presenter.Panels
 {
@@ -107,11 +102,11 @@ namespace EvraRen.Presenter.Panels
 
         public void DefineCoordinateSystem()
         {
-            // In tension projects an active extensometer calibration blocks redefining the
+            // In measurement projects an active extensometer calibration blocks redefining the
             // coordinate system, and the user must unload it first.
-            if (ProjectStorage.ProjectType == ProjectType.Tension && SceneStorage.ExtensometerCalibration != null)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.coordinateSystemStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.coordinateSystemStr), null);
                 return;
             }
 
@@ -120,7 +115,7 @@ namespace EvraRen.Presenter.Panels
 
             // The dialog opens only after grid parameters are confirmed. Cancelling at either
             // prompt aborts without any change.
-            if (!ProjectManager.AskForCalibrationGridParameters(id: View.Id))
+            if (!ProjectManager.AskForCalibrationGridParameters(windowId: View.Id))
                 return;
 
             using (ICoordinateSystemView view =
@@ -132,9 +127,9 @@ namespace EvraRen.Presenter.Panels
 
         public void DefineCameraCalibration()
         {
-            if (ProjectStorage.ProjectType == ProjectType.Tension && SceneStorage.ExtensometerCalibration != null)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
             {
-                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+                MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
                 return;
             }
 
@@ -227,7 +222,7 @@ namespace EvraRen.Presenter.Panels
 
         private void UpdateAllCoordinateSystemStates()
         {
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibrationActive);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibration);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.DistortionsMapShown);
         }
 
@@ -235,7 +230,7 @@ namespace EvraRen.Presenter.Panels
         {
             switch (name)
             {
-                case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+                case CoordinateSystem2DPropertyName.CameraCalibration:
                     // The calibration is reported as present only when every coordinate system of
                     // the plane has one, while the active flag comes from the primary system
                     // alone.
@@ -244,7 +239,7 @@ namespace EvraRen.Presenter.Panels
                 case CoordinateSystem2DPropertyName.DistortionsMapShown:
                     View.DistortionsMapShown = _coordinateSystems[0].DistortionsMapShown;
                     break;
-                case CoordinateSystem2DPropertyName.AxesDirection:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     View.SetCoordinateSystem(_coordinateSystems[0]);
                     break;
                 case CoordinateSystem2DPropertyName.PositionLocked:
@@ -280,9 +275,9 @@ namespace EvraRen.Presenter.Panels
             View.RunOnUiThread(() => View.SetPlaneOfsset(monoStorage.CoordinateSystemSelectedPlane));
             // All four properties are replayed because the new plane's systems may differ in every
             // indicator, not only the ones that changed.
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibrationActive);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.CameraCalibration);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.DistortionsMapShown);
-            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.AxesDirection);
+            PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.PointCoordinates);
             PrimaryCoordinateSystem_PropertyChanged(_coordinateSystems[0], CoordinateSystem2DPropertyName.PositionLocked);
         }
 
@@ -311,7 +306,7 @@ namespace EvraRen.Presenter.Panels
             }
             catch (Exception exc)
             {
-                MessageReporter.ReportWarning(exc.Message);
+                MessageReporter.ReportWarning(exc.Message, null);
                 View.SetPlaneOfsset(monoStorage.CoordinateSystemSelectedPlane);
             }
         }

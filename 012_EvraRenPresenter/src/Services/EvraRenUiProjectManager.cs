@@ -11,14 +11,13 @@ using EvraRen.Domain.DataTypes.ProjectInfo;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
-using EvraRen.Presenter.Base.ProjectUiServices;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Presenter.Windows.Views;
-using EvraRen.Presenter.Controls;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Utilities;
@@ -65,7 +64,7 @@ namespace EvraRen.Presenter.Services
 				return;
 			}
 
-			var result = MessageReporter.AskYesNoQuestion(Res.saveProjectQuestion, includeCancel: false);
+			var result = MessageReporter.AskYesNoQuestion(Res.saveProjectQuestion);
 			if (result.Result == EnhancedDialogResult.Yes)
 			{
 				SaveCurrentTestIfOpen();
@@ -425,7 +424,7 @@ namespace EvraRen.Presenter.Services
                             ? new StereoCameraCalibration(xmlId.Value, calibrationFilePath)
                             : new StereoCameraCalibration(calibrationFilePath);
                     }
-                case Domain.Calibrations.CalibrationType.BinocularSurround:
+                case Domain.Calibrations.CalibrationType.StereoStitched:
                     {
                         // Number of cameras in the captured scene.
                         var cameraCount = ProjectStorage.SceneStorages[sceneId].CameraStorages.Count;
@@ -719,21 +718,21 @@ namespace EvraRen.Presenter.Services
 			}
 			else if (scene is StitchedMonoSceneStorage)
 			{
-				result.Add(new WindowId(typeof(IStitchedMonoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.MonocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStitchedMonoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedMono, groupId));
 				for (int camIndex = 0; camIndex < cameraCount; camIndex++)
 				{
-					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.MonocularSurround, groupId));
+					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.StitchedMono, groupId));
 				}
-				result.Add(new WindowId(typeof(IMergedStitchingSceneView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.MonocularSurround, groupId));
+				result.Add(new WindowId(typeof(IMergedStitchingSceneView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedMono, groupId));
 			}
 			else if (scene is StitchedStereoSceneStorage)
 			{
-				result.Add(new WindowId(typeof(IStitchedStereoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.BinocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStitchedStereoSceneView), 0, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedStereo, groupId));
 				for (int camIndex = 0; camIndex < cameraCount; camIndex++)
 				{
-					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.BinocularSurround, groupId));
+					result.Add(new WindowId(typeof(ICameraView), camIndex, cameraCount, thermalCameraFlags[camIndex], projectType, SceneGroupConfigType.StitchedStereo, groupId));
 				}
-				result.Add(new WindowId(typeof(IStereo3DGraphView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.BinocularSurround, groupId));
+				result.Add(new WindowId(typeof(IStereo3DGraphView), -1, cameraCount, anyThermal, projectType, SceneGroupConfigType.StitchedStereo, groupId));
 			}
 
 			return result.ToArray();
@@ -795,7 +794,7 @@ namespace EvraRen.Presenter.Services
 			{
 				var compSettings = EvraRen.Utilities.DomainTools.SettingsLocator.Instance.GetSettings<ComputationSettings>();
 				win.ModalData = compSettings.CalibrationParameters;
-				if (win.ShowModal() == EnhancedDialogResult.OK)
+				if (win.ShowModal() == EnhancedDialogResult.Ok)
 				{
 					compSettings.CalibrationParameters = win.ModalData;
 					EvraRen.Utilities.DomainTools.SettingsLocator.Instance.CommitChangesInSettings<ComputationSettings>();
@@ -815,7 +814,7 @@ namespace EvraRen.Presenter.Services
             {
                 var infoString = Res.remainingTimeInfo + " ";
                 infoString += string.Format(Res.minSecFormat, e.RemainingTimeSeconds / 60, e.RemainingTimeSeconds % 60);
-                MessageReporter.ReportInfoSilent(infoString);
+                MessageReporter.ReportInfoSilent(infoString, null);
             }
         }
   }

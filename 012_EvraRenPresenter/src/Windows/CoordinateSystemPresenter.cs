@@ -157,8 +157,8 @@ namespace EvraRen.Presenter.Windows
             base.OnTestStateChanging(sender, e);
 
             var ts = e.TestState;
-            if (ts == DomainTestState.Stopped
-                || ts == DomainTestState.Testing)
+            if (ts == DomainTestState.RecomputeStarting
+                || ts == DomainTestState.TestStarting)
             {
                 View.HideUi();
             }
@@ -344,7 +344,7 @@ namespace EvraRen.Presenter.Windows
             var cameraFrame = _plane2detectionFrames[planeIndex][cameraIndex].GetValueOrNull();
             if (cameraFrame != null)
             {
-                var fileId = DomainTools.UniqueIdService.Instance.ProjectIdProvider.GetId(
+                var fileId = UniqueIdService.Instance.ProjectIdProvider.GetId(
                     ProjectUniqueIdType.FileIndex);
 
                 string coorsystemFrameFilepath = SceneStorage.FilePaths.GetCoordinateSystemFrameFilePath(fileId);
@@ -384,7 +384,7 @@ namespace EvraRen.Presenter.Windows
             try
             {
                 using (var assignedRef = new CountedRef<CameraFrameData>(
-                    CameraFrameData.Load(imageFilename)))
+                    CameraFrameData.Load(imageFilename, null, false)))
                 {
                     var currentCoordinateSystem =
                         this._coordinateSystemPlanes[this._currentCoordinateSystemPlaneIndex].CoordinateSystems[cameraIndex];
@@ -409,7 +409,7 @@ namespace EvraRen.Presenter.Windows
                                     || detectionFrame.Value.Height > assignedRef.Value.Height)
                                 {
                                     MessageReporter.ReportWarning(
-                                        PresenterStrings.coordSystemImageSmaller);
+                                        PresenterStrings.coordSystemImageSmaller, null);
                                     // An early return keeps the existing detection frame. The
                                     // using block disposes the loaded image, and frameReassociated
                                     // stays true, so the keypoints are still reloaded.
@@ -538,7 +538,7 @@ namespace EvraRen.Presenter.Windows
 
 
             // The user is not asked for file name, we still generate the next unique name
-            var coordSystemFileId = DomainTools.UniqueIdService.Instance.ProjectIdProvider.GetId(
+            var coordSystemFileId = UniqueIdService.Instance.ProjectIdProvider.GetId(
                 ProjectUniqueIdType.EditIndex);
             // A fresh id from EditIndex is stored in the coordinate system so that the next window
             // open finds this CSV. The id is kept even if the save then fails.
@@ -620,7 +620,7 @@ namespace EvraRen.Presenter.Windows
             {
                 widgetView.PopulateCoordinateData(keypoints);
                 
-                if (widgetView.ShowModal() == EnhancedDialogResult.OK)
+                if (widgetView.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     var modifiedData = widgetView.GetCoordinateData();
                     // Edited points are marked as reference again, so the plane offset has to be
@@ -743,9 +743,9 @@ namespace EvraRen.Presenter.Windows
             //apply the new systems
             ReferenceTrackedData refData = SceneStorage.CameraStorages[0].ReferenceData;
             var systemSettings = SettingsLocator.Instance.GetSettings<SystemSettings>();
-            //shown only for more than 1 camera, for scene projects, and for reference data which is not empty
+            //shown only for more than 1 camera, for measurement projects, and for reference data which is not empty
             if (this._coordinateSystemPlanes[0].CoordinateSystems.Length > 1
-                && ProjectStorage.ProjectType == ProjectType.Scene && !refData.IsEmpty)
+                && ProjectStorage.ProjectType == ProjectType.Measurement && !refData.IsEmpty)
             {
                 var clearQuestionResult = MessageReporter.ShowYesNoDialogIfNecessary(
                     PresenterStrings.clearExistingProbesQuestion,
@@ -794,13 +794,13 @@ namespace EvraRen.Presenter.Windows
                         }
                         if (!areOk)
                         {
-                            MessageReporter.ReportWarning(PresenterStrings.failedToSetCoordSysFromPoints);
+                            MessageReporter.ReportWarning(PresenterStrings.failedToSetCoordSysFromPoints, null);
                             errorOccurred = true;
                         }
                     }
                     else
                     {
-                        MessageReporter.ReportWarning(PresenterStrings.coordSystemDefinitionFailedWarning);
+                        MessageReporter.ReportWarning(PresenterStrings.coordSystemDefinitionFailedWarning, null);
                         errorOccurred = true;
                     }
                 }
@@ -843,10 +843,10 @@ namespace EvraRen.Presenter.Windows
         {
             //apply the new systems
             ReferenceTrackedData refData = SceneStorage.CameraStorages[0].ReferenceData;
-            //shown only for more than 1 camera, for scene projects, and for reference data which is not empty
+            //shown only for more than 1 camera, for measurement projects, and for reference data which is not empty
             if (this._coordinateSystemPlanes.Count > 0
                 && this._coordinateSystemPlanes[0].CoordinateSystems.Length > 1
-                && ProjectStorage.ProjectType == ProjectType.Scene
+                && ProjectStorage.ProjectType == ProjectType.Measurement
                 && !refData.IsEmpty)
             {
                 var answer = MessageReporter.AskYesNoQuestion(PresenterStrings.clearExistingProbesQuestion);
@@ -879,7 +879,7 @@ namespace EvraRen.Presenter.Windows
             using (var view = AppUiServices.ViewFactory.CreateWindow<ICalibrationAddPlaneView>(View.Id))
             {
                 view.ModalData = 0;
-                if (view.ShowModal() == EnhancedDialogResult.OK)
+                if (view.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     var newPlaneOffset = view.ModalData;
                     var planeAlreadyExists = false;

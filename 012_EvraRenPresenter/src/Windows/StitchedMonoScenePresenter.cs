@@ -2,16 +2,12 @@ using System;
 using System.Drawing;
 using System.Linq;
 using EvraRen.Domain.Calibrations;
-using EvraRen.Domain.Common;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TestResult;
-using EvraRen.Presenter.Models;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
-using Point = Sobriety.Geometry.Point2D;
 
 
 namespace EvraRen.Presenter.Windows
