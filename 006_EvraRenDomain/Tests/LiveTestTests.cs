@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.Primitives;
+using EvraRen.Domain.Workflow;
+using NUnit.Framework;
+
+namespace EvraRen.Domain.Tests
+{
+    /// <summary>
+    /// Job 2: a live test records the fake camera's frames and computes them; a recomputation computes them again.
+    /// </summary>
+    [TestFixture]
+    public class LiveTestTests : DomainFixture
+    {
+        private static void WaitFor(DomainTestManager manager, DomainTestState state, Action action)
+        {
+            using (var reached = new ManualResetEventSlim())
+            {
+                EventHandler<TestStateEventArgs> handler = (s, e) => { if (e.TestState == state) reached.Set(); };
+                manager.TestStateChanged += handler;
+                action();
+                Assert.That(reached.Wait(TimeSpan.FromSeconds(30)), $"{state} was not reached");
+                manager.TestStateChanged -= handler;
+            }
+        }
+
+        [Test]
+        public void LiveTestRecordsAndComputesTheFakeCamerasFramesAndRecomputesThem()
+        {
+            string images = SaveImages(Speckle(), Speckle(2), Speckle(4));
+            var domain = StartDomain(10, images);
+            var services = Track(domain.Create(Path.Combine(NewFolder(), "live.mpr"), SceneGroupConfigType.Mono));
+            var reference = services.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData;
+            reference.AddPrimitive(ReferencePrimitiveBase.Create(PrimitiveType.PointProbe, new[] { new DoublePoint(80, 60) }));
+            DomainTestManager tests = services.TestManager;
+            tests.StartAllCameras();
+
+            tests.StartLiveTest(false, false);
+            Assert.That(tests.LiveTestRunning);
+            Thread.Sleep(1500);
+            WaitFor(tests, DomainTestState.TestStopped, () => tests.StopLiveTest(false, false));
+            tests.WaitForLiveData();
+            tests.SaveCurrentlyBufferedFrames();
+
+            var storage = services.ProjectStorage;
+            Assert.That(storage.FrameStorage.Count, Is.GreaterThanOrEqualTo(3));
+            Assert.That(storage.SceneStorages[0].ComputedData.Count(item => item != null), Is.GreaterThanOrEqualTo(3));
+            Assert.That(storage.ReferenceFrameIndexOrNegative, Is.EqualTo(0));
+
+            WaitFor(tests, DomainTestState.RecomputeStopped, () => tests.StartRecomputation(false, false));
+            Assert.That(storage.SceneStorages[0].ComputedData.Count(item => item != null), Is.EqualTo(storage.FrameStorage.Count));
+        }
+    }
+}
