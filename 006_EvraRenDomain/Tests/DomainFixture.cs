@@ -84,15 +84,17 @@ namespace EvraRen.Domain.Tests
         }
 
         /// <summary>
-        /// A speckle pattern (Gaussian dots at fixed random places) moved by (dx, dy) pixels.
+        /// A speckle pattern (Gaussian dots at fixed random places) stretched by scaleX about the middle and moved by
+        /// (dx, dy) pixels.
         /// </summary>
-        protected static Matrix<byte> Speckle(double dx = 0, double dy = 0, int width = Width, int height = Height)
+        protected static Matrix<byte> Speckle(double dx = 0, double dy = 0, int width = Width, int height = Height, double scaleX = 1)
         {
             var random = new Random(7);
             var dots = Enumerable.Range(0, width * height / 20).Select(i => (x: random.NextDouble() * width, y: random.NextDouble() * height)).ToArray();
             var sum = new double[width, height];
-            foreach (var (x, y) in dots)
+            foreach (var (x0, y) in dots)
             {
+                double x = Width / 2 + (x0 - Width / 2) * scaleX;
                 for (int j = Math.Max(0, (int)(y + dy) - 4); j < Math.Min(height, (int)(y + dy) + 5); j++)
                     for (int i = Math.Max(0, (int)(x + dx) - 4); i < Math.Min(width, (int)(x + dx) + 5); i++)
                         sum[i, j] += Math.Exp(-(Math.Pow(i - x - dx, 2) + Math.Pow(j - y - dy, 2)) / 3.0);

@@ -57,7 +57,7 @@ namespace EvraRen.Domain.Computation.Computers
             _tempRange = tempRange;
             _thermalCalibration = thermalCalibration;
 
-            _computedImageData = new ImageTrackedData(refInfo, DeformedPrimitiveCategory.EmptyImagePrimitive);
+            _computedImageData = new ImageTrackedData(refInfo, DeformedPrimitiveCategory.CopiedImagePrimitive);
 
 
             if (refInfo.IsMotionRemovalActive)

@@ -280,9 +280,9 @@ namespace EvraRen.Domain.Computation.Computers
                     this.Averages.Add(strainGraphType, valuesArrayOnSector.Average());
 
                     // Principal vectors are only stored for the three principal-direction strains.
-                    if (strainGraphType == GraphDataValueType.EngineeringStrain_D1_DirectionOfMaximumStrain
-                        || strainGraphType == GraphDataValueType.EngineeringStrain_D2_DirectionOfMinimumStrain
-                        || strainGraphType == GraphDataValueType.EngineeringStrain_D3_HeightDirection)
+                    if (strainGraphType == GraphDataValueType.StrainE1
+                        || strainGraphType == GraphDataValueType.StrainE2
+                        || strainGraphType == GraphDataValueType.StrainE3)
                     {
                         var vectorsArrayOnSector = strainTensorsArray.SelectOrDefault(t => TensorExtensions.GetPrincipalVector(t, strainGraphType), DoublePoint.Invalid).ToArray();
                         if (heightsSmoothingFilter != null)
@@ -350,7 +350,7 @@ namespace EvraRen.Domain.Computation.Computers
 
         private void RecomputeSphereValues(DeformedGridArea primitive)
         {
-            if (!this.ComputedGraphDataTypes.Contains(GraphDataValueType.Sphere))
+            if (!this.ComputedGraphDataTypes.Contains(GraphDataValueType.BiaxialTrueStress))
             {
                 return;
             }
@@ -372,13 +372,13 @@ namespace EvraRen.Domain.Computation.Computers
             }
 
             //Strain values were already updated in RecomputeTensors, and were recorded in tables values too, so can directly use them
-            var strainX = this.Values.Get(GraphDataValueType.EngineeringStrain_XAxis);
-            var strainY = this.Values.Get(GraphDataValueType.EngineeringStrain_YAxis);
+            var strainX = this.Values.Get(GraphDataValueType.StrainExx);
+            var strainY = this.Values.Get(GraphDataValueType.StrainEyy);
 
-            var strainD1 = this.Values.Get(GraphDataValueType.EngineeringStrain_D1_DirectionOfMaximumStrain);
-            var strainD2 = this.Values.Get(GraphDataValueType.EngineeringStrain_D2_DirectionOfMinimumStrain);
+            var strainD1 = this.Values.Get(GraphDataValueType.StrainE1);
+            var strainD2 = this.Values.Get(GraphDataValueType.StrainE2);
 
-            var strainXy = this.Values.Get(GraphDataValueType.EngineeringStrain_ShearStrainComponentXy);
+            var strainXy = this.Values.Get(GraphDataValueType.StrainExy);
 
             foreach (var stressType in stressTypes)
             {
@@ -394,7 +394,7 @@ namespace EvraRen.Domain.Computation.Computers
                     double?[] newStressArray;
                     switch (stressType)
                     {
-                        case GraphDataValueType.PlanarStress_D1:
+                        case GraphDataValueType.Stress1:
                             var eMPaSlashOneMinusPoissonSquared = this._constantProvider.ComputeEMPaSlashOneMinusPoissonSquared();
                             // Plane-stress Hooke's law: sigma1 = E/(1-nu^2) * (e1 + nu*e2).
                             // Strains are first converted back to ratios, so 2% in percent mode
@@ -402,49 +402,49 @@ namespace EvraRen.Domain.Computation.Computers
                             newStressArray = strainD1.Zip(strainD2, (s1, s2) => eMPaSlashOneMinusPoissonSquared * (s1 + (this._constantProvider.PoissonRatio * s2))).Select(s => s * this.GetStrainRatio(multiplier: false)).ToArray();
                             break;
 
-                        case GraphDataValueType.PlanarStress_D2:
+                        case GraphDataValueType.Stress2:
                             eMPaSlashOneMinusPoissonSquared = this._constantProvider.ComputeEMPaSlashOneMinusPoissonSquared();
                             newStressArray = strainD1.Zip(strainD2, (s1, s2) => eMPaSlashOneMinusPoissonSquared * (s2 + (this._constantProvider.PoissonRatio * s1))).Select(s => s * this.GetStrainRatio(multiplier: false)).ToArray();
                             break;
 
-                        case GraphDataValueType.PlanarStress_X:
+                        case GraphDataValueType.StressX:
                             eMPaSlashOneMinusPoissonSquared = this._constantProvider.ComputeEMPaSlashOneMinusPoissonSquared();
                             newStressArray = strainX.Zip(strainY, (sX, sY) => eMPaSlashOneMinusPoissonSquared * (sX + (this._constantProvider.PoissonRatio * sY))).Select(s => s * this.GetStrainRatio(multiplier: false)).ToArray();
                             break;
 
-                        case GraphDataValueType.PlanarStress_Y:
+                        case GraphDataValueType.StressY:
                             eMPaSlashOneMinusPoissonSquared = this._constantProvider.ComputeEMPaSlashOneMinusPoissonSquared();
                             newStressArray = strainX.Zip(strainY, (sX, sY) => eMPaSlashOneMinusPoissonSquared * (sY + (this._constantProvider.PoissonRatio * sX))).Select(s => s * this.GetStrainRatio(multiplier: false)).ToArray();
                             break;
 
-                        case GraphDataValueType.PlanarStress_XY:
+                        case GraphDataValueType.StressXy:
                             var gValueMPa = this._constantProvider.ComputeGValueMPa();
                             newStressArray = strainXy.Select(sXy => (gValueMPa * sXy) * this.GetStrainRatio(multiplier: false)).ToArray();
                             break;
 
-                        case GraphDataValueType.PrincipalStress:
-                            // PlanarStress_D1 and D2 must come before this type in the computed
+                        case GraphDataValueType.TrescaStress:
+                            // Stress1 and Stress2 must come before this type in the computed
                             // list, or these reads return older values.
-                            var stressD1 = this.Values.Get(GraphDataValueType.PlanarStress_D1);
-                            var stressD2 = this.Values.Get(GraphDataValueType.PlanarStress_D2);
+                            var stressD1 = this.Values.Get(GraphDataValueType.Stress1);
+                            var stressD2 = this.Values.Get(GraphDataValueType.Stress2);
                             // A compressive D2 stress raises the result, while a positive D2
                             // leaves D1 unchanged. For example, D1 = 100 and D2 = -20 give 120.
                             newStressArray = stressD1.Zip(stressD2, (s1, s2) => s1 - Math.Min(s2.GetValueOrDefault(), 0)).ToArray();
                             break;
 
-                        case GraphDataValueType.PrincipalStress_D1_Sigma_1:
-                            var sigma1 = this.Values.Get(GraphDataValueType.PlanarStress_D1);
-                            var sigma2 = this.Values.Get(GraphDataValueType.PlanarStress_D2);
+                        case GraphDataValueType.VonMisesStress:
+                            var sigma1 = this.Values.Get(GraphDataValueType.Stress1);
+                            var sigma2 = this.Values.Get(GraphDataValueType.Stress2);
                             // This is the plane-stress von Mises form sqrt(s1^2 - s1*s2 + s2^2);
                             // for example, s1 = 100 and s2 = 0 give 100.
                             newStressArray = sigma1.Zip(sigma2, (s1, s2) => s1 == null || s2 == null ? (double?)null : Math.Sqrt((s1.Value * s1.Value) - (s1.Value * s2.Value) + (s2.Value * s2.Value))).ToArray();
                             break;
 
-                        case GraphDataValueType.Sphere_D1_Sigma_1_PlasticitySigma:
+                        case GraphDataValueType.BiaxialTrueStress:
                             // Computes sphere radius times Sensor3 over twice the current
                             // thickness. Thickness must be computed earlier in this frame;
                             // RecomputeOtherValues does that first.
-                            newStressArray = this.Values.Get(GraphDataValueType.NumericalThinningCurrent).Select(thickness => measuredData.TestingMachineSensorData == null ? (double?)null : (this._lastComputedSphere.NullableRadius * measuredData.TestingMachineSensorData.Value.Sensor3) / (2 * thickness)).ToArray();
+                            newStressArray = this.Values.Get(GraphDataValueType.Thickness).Select(thickness => measuredData.TestingMachineSensorData == null ? (double?)null : (this._lastComputedSphere.NullableRadius * measuredData.TestingMachineSensorData.Value.Sensor3) / (2 * thickness)).ToArray();
                             break;
 
                         default:
@@ -467,8 +467,8 @@ namespace EvraRen.Domain.Computation.Computers
                 double?[] newValues;
                 switch (thicknessType)
                 {
-                    case GraphDataValueType.NumericalThinningCurrent:
-                        newValues = this.Values.Get(GraphDataValueType.EngineeringStrain_D3_HeightDirection).Select(
+                    case GraphDataValueType.Thickness:
+                        newValues = this.Values.Get(GraphDataValueType.StrainE3).Select(
                                 s3 =>
                                     {
                                         if (s3 == null)
@@ -483,14 +483,14 @@ namespace EvraRen.Domain.Computation.Computers
                                     }).ToArray();
                         break;
 
-                    case GraphDataValueType.NumericalThinningStrainComponent_Z:
-                        newValues = this.Values.Get(GraphDataValueType.NumericalThinningCurrent).Select(t => t - this._constantProvider.InitialThicknessMm).ToArray();
+                    case GraphDataValueType.ThicknessChange:
+                        newValues = this.Values.Get(GraphDataValueType.Thickness).Select(t => t - this._constantProvider.InitialThicknessMm).ToArray();
                         break;
 
-                    case GraphDataValueType.NumericalThinningEstimated:
+                    case GraphDataValueType.ThicknessReduction:
                         // Thinning is given in percent of the initial thickness; for example, 1 mm
                         // down to 0.9 mm gives 10.
-                        newValues = this.Values.Get(GraphDataValueType.NumericalThinningCurrent).Select(t => (((this._constantProvider.InitialThicknessMm - t) / this._constantProvider.InitialThicknessMm) * 100)).ToArray();
+                        newValues = this.Values.Get(GraphDataValueType.Thickness).Select(t => (((this._constantProvider.InitialThicknessMm - t) / this._constantProvider.InitialThicknessMm) * 100)).ToArray();
                         break;
 
                     default:
@@ -504,18 +504,18 @@ namespace EvraRen.Domain.Computation.Computers
 
         private void RecomputeSpecialStrainValues()
         {
-            if (!this.ComputedGraphDataTypes.Contains(GraphDataValueType.EquivalentTotalPlasticStrain_EPS))
+            if (!this.ComputedGraphDataTypes.Contains(GraphDataValueType.StrainE3Plastic))
             {
                 return;
             }
 
-            var thicknessStrain = this.Values.Get(GraphDataValueType.EngineeringStrain_D3_HeightDirection);
-            var BTS = this.Values.Get(GraphDataValueType.Sphere_D1_Sigma_1_PlasticitySigma);
+            var thicknessStrain = this.Values.Get(GraphDataValueType.StrainE3);
+            var BTS = this.Values.Get(GraphDataValueType.BiaxialTrueStress);
             // EPS adds the elastic part 2*sigma*(1-nu)/E to the thickness strain. Both inputs must
             // be non-null for a point to get a value.
             var newValues = thicknessStrain.Zip(BTS, (s3, bts) => s3 == null || bts == null ? null : s3.Value + ((2 * bts.Value * (1 - this._constantProvider.PoissonRatio)) / this._constantProvider.YoungsModulusMPa)).ToArray();
-            this.Values.Add(GraphDataValueType.EquivalentTotalPlasticStrain_EPS, newValues);
-            this.Averages.Add(GraphDataValueType.EquivalentTotalPlasticStrain_EPS, newValues.Where(value => value.HasValue && !double.IsInfinity(value.Value)).Average());
+            this.Values.Add(GraphDataValueType.StrainE3Plastic, newValues);
+            this.Averages.Add(GraphDataValueType.StrainE3Plastic, newValues.Where(value => value.HasValue && !double.IsInfinity(value.Value)).Average());
         }
 
         private static DoublePoint[][] FilterPointsBySectors(IReadOnlyList<DoublePoint> points, int[] sectorLengths)

@@ -47,7 +47,42 @@ namespace EvraRen.Domain.Computation.Computers
             {GraphDataValueType.VelocityV, 0},
             {GraphDataValueType.VelocityPolarAngle, 0},
             {GraphDataValueType.VelocityMagnitude, 0},
-            {GraphDataValueType.VelocityDirection, 0}
+            {GraphDataValueType.VelocityDirection, 0},
+            // The quantities as the graphs name them: displacements, their time derivatives, strains, strain rates,
+            // stresses and thickness changes all start from zero.
+            {GraphDataValueType.DisplacementInX, 0},
+            {GraphDataValueType.DisplacementInY, 0},
+            {GraphDataValueType.DisplacementInZ, 0},
+            {GraphDataValueType.DisplacementEuclidean, 0},
+            {GraphDataValueType.VelocityX, 0},
+            {GraphDataValueType.VelocityY, 0},
+            {GraphDataValueType.VelocityZ, 0},
+            {GraphDataValueType.Velocity, 0},
+            {GraphDataValueType.StrainE1, 0},
+            {GraphDataValueType.StrainE2, 0},
+            {GraphDataValueType.StrainE3, 0},
+            {GraphDataValueType.StrainExx, 0},
+            {GraphDataValueType.StrainEyy, 0},
+            {GraphDataValueType.StrainEzz, 0},
+            {GraphDataValueType.StrainExy, 0},
+            {GraphDataValueType.StrainExz, 0},
+            {GraphDataValueType.StrainEyz, 0},
+            {GraphDataValueType.TrescaStrain, 0},
+            {GraphDataValueType.VonMisesStrain, 0},
+            {GraphDataValueType.StrainE1Rate, 0},
+            {GraphDataValueType.StrainE2Rate, 0},
+            {GraphDataValueType.StrainE3Rate, 0},
+            {GraphDataValueType.TrescaStrainRate, 0},
+            {GraphDataValueType.VonMisesStrainRate, 0},
+            {GraphDataValueType.Stress1, 0},
+            {GraphDataValueType.Stress2, 0},
+            {GraphDataValueType.StressX, 0},
+            {GraphDataValueType.StressY, 0},
+            {GraphDataValueType.StressXy, 0},
+            {GraphDataValueType.TrescaStress, 0},
+            {GraphDataValueType.VonMisesStress, 0},
+            {GraphDataValueType.ThicknessChange, 0},
+            {GraphDataValueType.ThicknessReduction, 0}
         };
 
         /// <summary>
@@ -61,7 +96,12 @@ namespace EvraRen.Domain.Computation.Computers
             GraphDataValueType.AverageStrain,
             GraphDataValueType.AverageStrainE1,
             GraphDataValueType.AverageStrainE2,
-            GraphDataValueType.StrainS11
+            GraphDataValueType.StrainS11,
+            GraphDataValueType.StrainE1,
+            GraphDataValueType.StrainE2,
+            GraphDataValueType.StrainE3,
+            GraphDataValueType.PointBasedVelocities,
+            GraphDataValueType.PointBasedAccelerations
         };
 
         /// <summary>
@@ -78,7 +118,13 @@ namespace EvraRen.Domain.Computation.Computers
             GraphDataValueType.StrainS11,
             GraphDataValueType.StrainS12,
             GraphDataValueType.StrainS13,
-            GraphDataValueType.StrainS21
+            GraphDataValueType.StrainS21,
+            GraphDataValueType.StrainE1,
+            GraphDataValueType.StrainE2,
+            GraphDataValueType.StrainE3,
+            GraphDataValueType.StrainExx,
+            GraphDataValueType.StrainEyy,
+            GraphDataValueType.StrainEzz
         };
 
         /// <summary>
@@ -111,7 +157,26 @@ namespace EvraRen.Domain.Computation.Computers
                 {GraphDataValueType.Eyy, new[] { GraphDataValueType.AverageStrainE2 }},
                 {GraphDataValueType.Exy, new[] { GraphDataValueType.StrainS11 }},
                 {GraphDataValueType.StrainRateShear, new[] { GraphDataValueType.VelocityPolarAngle }},
-                {GraphDataValueType.StrainRateShearNorm, new[] { GraphDataValueType.VelocityMagnitude }}
+                {GraphDataValueType.StrainRateShearNorm, new[] { GraphDataValueType.VelocityMagnitude }},
+                // Each strain rate derives from its strain; stresses from strains (Hooke's law for plane stress) and
+                // the equivalent stresses from the principal ones; thickness from the height strain.
+                {GraphDataValueType.StrainE1Rate, new[] { GraphDataValueType.StrainE1 }},
+                {GraphDataValueType.StrainE2Rate, new[] { GraphDataValueType.StrainE2 }},
+                {GraphDataValueType.StrainE3Rate, new[] { GraphDataValueType.StrainE3 }},
+                {GraphDataValueType.TrescaStrainRate, new[] { GraphDataValueType.TrescaStrain }},
+                {GraphDataValueType.VonMisesStrainRate, new[] { GraphDataValueType.VonMisesStrain }},
+                {GraphDataValueType.Stress1, new[] { GraphDataValueType.StrainE1, GraphDataValueType.StrainE2 }},
+                {GraphDataValueType.Stress2, new[] { GraphDataValueType.StrainE1, GraphDataValueType.StrainE2 }},
+                {GraphDataValueType.StressX, new[] { GraphDataValueType.StrainExx, GraphDataValueType.StrainEyy }},
+                {GraphDataValueType.StressY, new[] { GraphDataValueType.StrainExx, GraphDataValueType.StrainEyy }},
+                {GraphDataValueType.StressXy, new[] { GraphDataValueType.StrainExy }},
+                {GraphDataValueType.TrescaStress, new[] { GraphDataValueType.Stress1, GraphDataValueType.Stress2 }},
+                {GraphDataValueType.VonMisesStress, new[] { GraphDataValueType.Stress1, GraphDataValueType.Stress2 }},
+                {GraphDataValueType.Thickness, new[] { GraphDataValueType.StrainE3 }},
+                {GraphDataValueType.ThicknessChange, new[] { GraphDataValueType.Thickness }},
+                {GraphDataValueType.ThicknessReduction, new[] { GraphDataValueType.Thickness }},
+                {GraphDataValueType.BiaxialTrueStress, new[] { GraphDataValueType.Thickness }},
+                {GraphDataValueType.StrainE3Plastic, new[] { GraphDataValueType.StrainE3, GraphDataValueType.BiaxialTrueStress }}
         };
     }
 }

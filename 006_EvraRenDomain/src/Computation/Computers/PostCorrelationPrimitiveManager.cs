@@ -108,7 +108,7 @@ namespace EvraRen.Domain.Computation.Computers
             var referenceValues
                 = new Dictionary<GraphDataValueType, double>(PostCorrelationHelper.ReferenceValuesByGraphDataType)
                 {
-                    [GraphDataValueType.FeatureJointThickness] = defaultThickness.GetValueOrDefault()
+                    [GraphDataValueType.Thickness] = defaultThickness.GetValueOrDefault()
                 };
 
             foreach (var graphType in ComputedGraphDataTypes)

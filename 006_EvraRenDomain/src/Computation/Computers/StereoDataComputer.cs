@@ -85,8 +85,8 @@ namespace EvraRen.Domain.Computation.Computers
             _leftReferenceData = leftReferenceData;
             _rightReferenceData = rightReferenceData;
 
-            _leftComputedImageData = new ImageTrackedData(leftReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
-            _rightComputedImageData = new ImageTrackedData(rightReferenceData, DeformedPrimitiveCategory.EmptyImagePrimitive);
+            _leftComputedImageData = new ImageTrackedData(leftReferenceData, DeformedPrimitiveCategory.CopiedImagePrimitive);
+            _rightComputedImageData = new ImageTrackedData(rightReferenceData, DeformedPrimitiveCategory.CopiedImagePrimitive);
 
             // Must run before the correlators are built because it sets MotionRemovalSystem on the
             // computed image data created just above.

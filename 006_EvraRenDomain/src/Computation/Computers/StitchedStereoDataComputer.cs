@@ -41,7 +41,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             // One ImageTrackedData per camera, in refInfos order. The triangulator and every
             // correlator index cameras the same way.
-            _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.EmptyImagePrimitive)).ToArray();
+            _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.CopiedImagePrimitive)).ToArray();
             _referenceInfos = refInfos;
             _stereoTriangulator = new StereoTriangulator(cameraCalibration);
 

@@ -64,15 +64,15 @@ namespace EvraRen.Domain.Computation.Computers
             // Types without a 2D component, such as Z terms or stresses, return null.
             switch (type)
             {
-                case GraphDataValueType.MaximumPrincipalStrain:
+                case GraphDataValueType.StrainE1:
                     return _dicTensor.E1;
-                case GraphDataValueType.MinimumPrincipalStrain:
+                case GraphDataValueType.StrainE2:
                     return _dicTensor.E2;
-                case GraphDataValueType.XxStrainTensor:
+                case GraphDataValueType.StrainExx:
                     return _dicTensor.Exx;
-                case GraphDataValueType.YyStrainTensor:
+                case GraphDataValueType.StrainEyy:
                     return _dicTensor.Eyy;
-                case GraphDataValueType.XyStrainTensor:
+                case GraphDataValueType.StrainExy:
                     return _dicTensor.Exy;
                 default:
                     return null;
@@ -88,9 +88,9 @@ namespace EvraRen.Domain.Computation.Computers
 
             switch (type)
             {
-                case GraphDataValueType.MaximumPrincipalStrain:
+                case GraphDataValueType.StrainE1:
                     return new DoublePoint(_dicTensor.DirectionE1);
-                case GraphDataValueType.MinimumPrincipalStrain:
+                case GraphDataValueType.StrainE2:
                     return new DoublePoint(_dicTensor.DirectionE2);
                 default:
                     return DoublePoint.Invalid;
@@ -120,29 +120,29 @@ namespace EvraRen.Domain.Computation.Computers
 
             switch (type)
             {
-                case GraphDataValueType.MaximumPrincipalStrain:
+                case GraphDataValueType.StrainE1:
                     return _dicTensor.E1;
-                case GraphDataValueType.MinimumPrincipalStrain:
+                case GraphDataValueType.StrainE2:
                     return _dicTensor.E2;
-                case GraphDataValueType.IntermediatePrincipalStrain:
+                case GraphDataValueType.StrainE3:
                     return _dicTensor.E3;
-                case GraphDataValueType.XxStrainTensor:
+                case GraphDataValueType.StrainExx:
                     return _dicTensor.Exx;
-                case GraphDataValueType.YyStrainTensor:
+                case GraphDataValueType.StrainEyy:
                     return _dicTensor.Eyy;
-                case GraphDataValueType.ZzStrainTensor:
+                case GraphDataValueType.StrainEzz:
                     return _dicTensor.Ezz;
-                case GraphDataValueType.XyStrainTensor:
+                case GraphDataValueType.StrainExy:
                     return _dicTensor.Exy;
-                case GraphDataValueType.XzStrainTensor:
+                case GraphDataValueType.StrainExz:
                     return _dicTensor.Exz;
-                case GraphDataValueType.YzStrainTensor:
+                case GraphDataValueType.StrainEyz:
                     return _dicTensor.Eyz;
-                case GraphDataValueType.TensileStress:
+                case GraphDataValueType.TrescaStrain:
                     // Two thirds of the difference between the first and third principal values;
                     // e.g. E1 = 0.03 and E3 = 0.0 gives 0.02.
                     return (_dicTensor.E1 - _dicTensor.E3) * 2.0 / 3.0;
-                case GraphDataValueType.EquivalentStress:
+                case GraphDataValueType.VonMisesStrain:
                     // Root of the summed squared principal differences times sqrt(2)/3; e.g. E1 =
                     // 0.03 and E2 = E3 = 0 gives sqrt(0.0018)·sqrt(2)/3 = 0.02.
                     return Math.Sqrt(Math.Pow(_dicTensor.E1 - _dicTensor.E2, 2) + Math.Pow(_dicTensor.E2 - _dicTensor.E3, 2) + Math.Pow(_dicTensor.E3 - _dicTensor.E1, 2)) * Math.Sqrt(2.0) / 3.0;
@@ -162,11 +162,11 @@ namespace EvraRen.Domain.Computation.Computers
             // invalid point.
             switch (type)
             {
-                case GraphDataValueType.MaximumPrincipalStrain:
+                case GraphDataValueType.StrainE1:
                     return new DoublePoint(_dicTensor.DirectionE1);
-                case GraphDataValueType.MinimumPrincipalStrain:
+                case GraphDataValueType.StrainE2:
                     return new DoublePoint(_dicTensor.DirectionE2);
-                case GraphDataValueType.IntermediatePrincipalStrain:
+                case GraphDataValueType.StrainE3:
                     return new DoublePoint(_dicTensor.DirectionE3);
                 default:
                     return DoublePoint.Invalid;

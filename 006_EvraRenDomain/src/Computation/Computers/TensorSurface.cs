@@ -40,13 +40,12 @@ namespace EvraRen.Domain.Computation.Computers
                 return null;
             }
 
-            // The graph types are numbered from zero, the DIC eigenvalues from one, so Eigenvalue0
-            // maps to E1 and Eigenvalue1 to E2.
+            // The two principal strains of the surface are the DIC eigenvalues E1 and E2.
             switch (type)
             {
-                case GraphDataValueType.Eigenvalue0:
+                case GraphDataValueType.StrainE1:
                     return _dicTensor.E1;
-                case GraphDataValueType.Eigenvalue1:
+                case GraphDataValueType.StrainE2:
                     return _dicTensor.E2;
                 default:
                     return null;
@@ -75,9 +74,9 @@ namespace EvraRen.Domain.Computation.Computers
             // for that type.
             switch (type)
             {
-                case GraphDataValueType.Eigenvalue0:
+                case GraphDataValueType.StrainE1:
                     return new DoublePoint(_dicTensor.DirectionE1);
-                case GraphDataValueType.Eigenvalue1:
+                case GraphDataValueType.StrainE2:
                     return new DoublePoint(_dicTensor.DirectionE2);
                 default:
                     return DoublePoint.Invalid;

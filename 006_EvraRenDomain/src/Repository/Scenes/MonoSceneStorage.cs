@@ -121,7 +121,7 @@ namespace EvraRen.Domain.Repository.Scenes
             // The points are converted to millimetres relative to the selected coordinate system,
             // and then the extensometer correction is applied if one is set. Without a coordinate
             // system the points stay in pixels.
-            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.EmptyWorldPrimitive);
+            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.CopiedImagePrimitive);
 
             DoublePoint[] pts = newComputedData.GetAllPoints();
             //Real data are supposed to be relative to current coordinate system.

@@ -173,7 +173,7 @@ namespace EvraRen.Domain.Repository.Scenes
         {
             // With no calibration the result keeps the raw 2D points of camera 0 rather than
             // failing, so callers always get data back.
-            var dataResult = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.EmptyWorldPrimitive);
+            var dataResult = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.CopiedImagePrimitive);
             if (CameraCalibration == null)
             {
                 return dataResult;

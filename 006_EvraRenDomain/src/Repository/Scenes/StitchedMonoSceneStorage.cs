@@ -113,7 +113,7 @@ namespace EvraRen.Domain.Repository.Scenes
         /// </summary>
         protected override RealTrackedData ComputeRealData(ReferenceTrackedData[] imageData)
         {
-            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.EmptyWorldPrimitive);
+            RealTrackedData newComputedData = new RealTrackedData(imageData[0], DeformedPrimitiveCategory.CopiedImagePrimitive);
 
             DoublePoint[][] pointsPx = imageData.Select(item => new RealTrackedData(item, DeformedPrimitiveCategory.CopiedImagePrimitive).GetAllPoints()).ToArray();
             if (pointsPx[0].Length == 0)
