@@ -44,7 +44,7 @@ namespace EvraRen.Domain.Computation.Trackers
 
                 switch (markerOptions.Type)
                 {
-                    case MarkerDetectorType.Point:
+                    case MarkerDetectorType.CircleMarker:
                         using (var f = new CircleMarkerFinder())
                         {
                             detected = f.Find(mat).Select(p => new DoublePoint(p)).ToList();
@@ -53,10 +53,10 @@ namespace EvraRen.Domain.Computation.Trackers
                     case MarkerDetectorType.Cross:
                         detected = new CrossFinder().Find(mat).Select(p => new DoublePoint(p)).ToList();
                         break;
-                    case MarkerDetectorType.Line:
+                    case MarkerDetectorType.Dot:
                         detected = new DotsFinder().Find(mat).Select(p => new DoublePoint(p)).ToList();
                         break;
-                    case MarkerDetectorType.Lines:
+                    case MarkerDetectorType.Line:
                         if (converter != null)
                         {
                             // The line length limits are set in millimetres in the settings and
@@ -81,7 +81,7 @@ namespace EvraRen.Domain.Computation.Trackers
                         detected = arr?.Select(p => new DoublePoint(p)).ToList() ?? new List<DoublePoint>();
 
                         break;
-                    case MarkerDetectorType.LocalizedEdge:
+                    case MarkerDetectorType.Edge:
                         var opts = markerOptions.EdgeOptions;
                         // The edge search centre is stored as a fraction of the image size. For
                         // example, 0.5, 0.5 on a 640x480 frame gives pixel 320, 240.
