@@ -9,6 +9,7 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.HwDevices;
 using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.HwDevices.LaserPointer;
 using EvraRen.Domain.Testers;
 using EvraRen.Domain.Workflow;
@@ -150,6 +151,19 @@ namespace EvraRen.Domain.Tests
             domain.Projects = Track(new DomainProjectManager(domain.Factory));
             domain.Projects.RegisterListener(domain.Listener);
             return domain;
+        }
+
+        /// <summary>
+        /// A new mono project of the images imported with timestamps at the given frame rate, as
+        /// DomainProjectManager.CreateImportedProject does before it saves.
+        /// </summary>
+        internal ProjectDomainServices ImportProject(Domain domain, double fps, params Matrix<byte>[] images)
+        {
+            string folder = SaveImages(images);
+            var config = new SceneGroupConfig(SceneGroupConfigType.Mono);
+            config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(folder)));
+            return Track(domain.Factory.CreateImported(Path.Combine(NewFolder(), "imported.mpr"), new PresentationSettings(), new ComputationSettings(),
+                new SceneSetup(new[] { config }), new DataImporter(new FpsTimestampProvider(fps)), false));
         }
 
         internal sealed class Domain
