@@ -41,6 +41,9 @@ namespace EvraRen.Domain.Tests
             SettingsLocator.Instance.RegisterSettingsWithHistory(new ComputationSettings());
             SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
             SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
+            // As ApplicationDomainServices does: the testing procedures, whose specimen the measured data reads.
+            var appPaths = new AppFilePaths(RegistrationManager.Instance.CurrentMapper);
+            TestingProcedureManager.Instance.Initialize(appPaths.TestingProceduresFolder, appPaths.TestingProcedureFileExtension, TestingProcedure.DefaultName);
         }
 
         [OneTimeTearDown]
