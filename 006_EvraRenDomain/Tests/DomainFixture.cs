@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using DigitalImageCorrelation.IO;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
@@ -187,6 +188,21 @@ namespace EvraRen.Domain.Tests
                 var config = new SceneGroupConfig(type);
                 Cameras.GetConnectedCamerasInfo().Take(cameraCount).ForEach(config.AddLiveCamera);
                 return Factory.CreateLive(path, new PresentationSettings(), new ComputationSettings(), new SceneSetup(new[] { config }), ProjectType.Measurement);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action and waits for the test manager to reach the state.
+        /// </summary>
+        protected static void WaitFor(DomainTestManager manager, DomainTestState state, Action action)
+        {
+            using (var reached = new ManualResetEventSlim())
+            {
+                EventHandler<TestStateEventArgs> handler = (s, e) => { if (e.TestState == state) reached.Set(); };
+                manager.TestStateChanged += handler;
+                action();
+                Assert.That(reached.Wait(TimeSpan.FromSeconds(30)), $"{state} was not reached");
+                manager.TestStateChanged -= handler;
             }
         }
 

@@ -16,18 +16,6 @@ namespace EvraRen.Domain.Tests
     [TestFixture]
     public class LiveTestTests : DomainFixture
     {
-        private static void WaitFor(DomainTestManager manager, DomainTestState state, Action action)
-        {
-            using (var reached = new ManualResetEventSlim())
-            {
-                EventHandler<TestStateEventArgs> handler = (s, e) => { if (e.TestState == state) reached.Set(); };
-                manager.TestStateChanged += handler;
-                action();
-                Assert.That(reached.Wait(TimeSpan.FromSeconds(30)), $"{state} was not reached");
-                manager.TestStateChanged -= handler;
-            }
-        }
-
         [Test]
         public void LiveTestRecordsAndComputesTheFakeCamerasFramesAndRecomputesThem()
         {
