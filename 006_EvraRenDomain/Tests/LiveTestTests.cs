@@ -5,7 +5,10 @@ using System.Threading;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Testers;
 using EvraRen.Domain.Workflow;
+using EvraRen.Utilities;
 using NUnit.Framework;
 
 namespace EvraRen.Domain.Tests
@@ -41,6 +44,24 @@ namespace EvraRen.Domain.Tests
 
             WaitFor(tests, DomainTestState.RecomputeStopped, () => tests.StartRecomputation(false, false));
             Assert.That(storage.SceneStorages[0].ComputedData.Count(item => item != null), Is.EqualTo(storage.FrameStorage.Count));
+        }
+
+        [Test]
+        public void AnUnreachableTestingMachineLeavesTheDomainWithTheNullMachine()
+        {
+            // The testing-machine program starts and opens its factory, but the named-pipe client cannot reach it
+            // under Mono: the error is reported and the domain goes on without a machine.
+            var errors = new DeferredErrorLogger();
+            var parameters = new TestingMachineParameters { ActiveTestingMachine = TestingMachineType.DigitalInput };
+            using (var manager = new TestingMachineManager(TestersExe, parameters, new TensoampChannelConfigs(), errors))
+            {
+                Assert.That(manager.TestingMachine, Is.TypeOf<NullTestingMachine>());
+                Assert.That(manager.TestingMachine.GetIsConnected(), Is.False);
+                Assert.That(manager.ControlableTestingMachineOrNull, Is.Null);
+                Assert.That(errors.GetErrors().Single(), Does.Contain("DigitalInput"));
+                manager.StartTestingMachine();
+                manager.StopTestingMachineAndReturnToOrigin();
+            }
         }
     }
 }
