@@ -1,4 +1,5 @@
 using System;
+using EvraRen.Domain;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Services.UiStates;
@@ -41,7 +42,7 @@ namespace EvraRen.Presenter.Base.Services
             }
 
             this.ProjectUiServices = this._projectServicesFactory.Create(projectDomainServices);
-            _uiStateManager.PropagateDomainProjectOpened(projectDomainServices);
+            ((IDomainProjectLifetimeEventListener)_uiStateManager).OnProjectOpened(projectDomainServices);
             this.OnProjectOpened();
         }
 
@@ -57,7 +58,7 @@ namespace EvraRen.Presenter.Base.Services
             this.OnProjectClosing();
 
             // This sends "Project closing" to the UiState manager before we dispose ProjectUiServices.
-            _uiStateManager.PropagateDomainProjectClosing(projectDomainServices);
+            ((IDomainProjectLifetimeEventListener)_uiStateManager).OnProjectClosing(projectDomainServices);
 
             ProjectUiServices?.Dispose();
             ProjectUiServices = null;
