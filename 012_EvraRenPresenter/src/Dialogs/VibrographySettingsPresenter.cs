@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Help;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities.DomainTools;
 using EvraRen.Presenter.Base;
@@ -57,7 +56,7 @@ namespace EvraRen.Presenter.Dialogs
             catch (Exception)
             {
                 var problemMessage = MasterView.DataStep + " " + PresenterStrings.dataStepInvalidWarning;
-                MessageReporter.ReportWarning(problemMessage);
+                MessageReporter.ReportWarning(problemMessage, null);
             }
             try
             {
@@ -66,7 +65,7 @@ namespace EvraRen.Presenter.Dialogs
             catch (Exception)
             {
                 var problemMessage = MasterView.WindowSize + " " + PresenterStrings.windowSizeInvalidWarning;
-                MessageReporter.ReportWarning(problemMessage);
+                MessageReporter.ReportWarning(problemMessage, null);
             }
 
             // The assignment order depends on the current first centre. If it lies above the new

@@ -19,7 +19,7 @@ namespace EvraRen.Presenter.Panels
     /// <summary>
     /// Shows, per camera scene, the measured displacement of each test batch next to the reference
     /// displacement the user enters, and builds the scene's extensometer calibration from those
-    /// pairs. Only Testing projects carry calibration data; other project types get a cleared list.
+    /// pairs. Only extensometer calibration projects carry calibration data; other project types get a cleared list.
     /// </summary>
     public class ExtensometerCalibrationPresenter : MasterViewProjectLifetimeAwarePresenter<IExtensometerCalibrationView>
     {
@@ -53,14 +53,14 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanging(sender, e);
 
-            // Calibration displacements exist only for Testing projects, so other project types
+            // Calibration displacements exist only for extensometer calibration projects, so other project types
             // skip everything below.
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             switch (e.TestState)
             {
-                case DomainTestState.Live:
+                case DomainTestState.TestPaused:
                     // The batch that just finished must be in storage before its displacement is
                     // read, or GetMeasuredDisplacementInfo would find it uncomputed and add
                     // nothing.
@@ -69,8 +69,8 @@ namespace EvraRen.Presenter.Panels
                     AddCalibrationDataIfAny(ProjectStorageOrNull.FrameStorage.BatchCount - 1);
                     break;
 
-                case DomainTestState.Repro:
-                case DomainTestState.Review:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                 {
                     // CalibrationDisplacements holds one entry per batch already added, so a Count
                     // below BatchCount means batches were recorded but not yet added. Only the
@@ -93,7 +93,7 @@ namespace EvraRen.Presenter.Panels
         {
             base.OnTestStateChanged(sender, e);
 
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             // Without a calibration list for the selected scene there is nothing to save, so
@@ -103,8 +103,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Repro:
-                case DomainTestState.Review:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     MasterView.EnableCalibrationSaving();
                     break;
             }
@@ -216,7 +216,7 @@ namespace EvraRen.Presenter.Panels
                 }
             }
 
-            ShownFramesManagerOrNull.SeekToFrame(frameIndex, skipRepeated: false);
+            ShownFramesManagerOrNull.SeekToFrame(frameIndex, bypassHeartbeat: false);
         }
 
         public void SaveCalibrationToFile(string filePath)
@@ -225,19 +225,19 @@ namespace EvraRen.Presenter.Panels
 
             try
             {
-                ObjectSerializer<MeasurementCalibration>.Serialize(filePath, calibration, writeGzip: false);
+                ObjectSerializer<MeasurementCalibration>.Serialize(filePath, calibration, isCompressed: false);
             }
             catch (Exception e)
             {
                 // The invariant-culture text goes to the log and the localized text to the user,
                 // both with the same file path. A missing resource falls back to an empty format.
                 string logMessage = PresenterStrings.ResourceManager.GetString("failedToSaveCalibrationError", CultureInfo.InvariantCulture) ?? string.Empty;
-                MessageReporter.ReportError(format: string.Format(PresenterStrings.failedToSaveCalibrationError, filePath), message: string.Format(logMessage, filePath), exception: e);
+                MessageReporter.ReportError(errorMessageForUi: string.Format(PresenterStrings.failedToSaveCalibrationError, filePath), errorMessageForLog: string.Format(logMessage, filePath), ex: e);
                 return;
             }
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationSavedTo", CultureInfo.InvariantCulture) ?? string.Empty;
-            MessageReporter.ReportInfoSilent(format: string.Format(PresenterStrings.extensometerCalibrationSavedTo, _selectedSceneIndex, filePath), message: string.Format(message, _selectedSceneIndex, filePath));
+            MessageReporter.ReportInfoSilent(infoMessageForUi: string.Format(PresenterStrings.extensometerCalibrationSavedTo, _selectedSceneIndex, filePath), infoMessageForLog: string.Format(message, _selectedSceneIndex, filePath));
         }
 
         public bool CheckCurrentCalibrationValidity()
@@ -246,7 +246,7 @@ namespace EvraRen.Presenter.Panels
                 return true;
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationInvalidWarning", CultureInfo.InvariantCulture);
-            MessageReporter.ReportWarning(format: PresenterStrings.extensometerCalibrationInvalidWarning, message: message);
+            MessageReporter.ReportWarning(warningMessageForUi: PresenterStrings.extensometerCalibrationInvalidWarning, warningMessageForLog: message);
             return false;
         }
 
@@ -259,7 +259,7 @@ namespace EvraRen.Presenter.Panels
             if (projectDataDirs.Length <= 1)
             {
                 string message = PresenterStrings.ResourceManager.GetString("noOtherProjectsWarning", CultureInfo.InvariantCulture);
-                MessageReporter.ReportWarning(format: PresenterStrings.noOtherProjectsWarning, message: message);
+                MessageReporter.ReportWarning(warningMessageForUi: PresenterStrings.noOtherProjectsWarning, warningMessageForLog: message);
                 return false;
             }
 
@@ -284,7 +284,7 @@ namespace EvraRen.Presenter.Panels
                     if (File.Exists(Path.Combine(projectDataDirPath, fileName)))
                     {
                         // There is at least one calibration file. Ask if we should overwrite.
-                        return MessageReporter.AskYesNoQuestion(format: PresenterStrings.overwriteCalibrationQuestion).Result == EnhancedDialogResult.Yes;
+                        return MessageReporter.AskYesNoQuestion(localizedQuestion: PresenterStrings.overwriteCalibrationQuestion).Result == EnhancedDialogResult.Yes;
                     }
                 }
             }
@@ -316,12 +316,12 @@ namespace EvraRen.Presenter.Panels
                     string calibrationFilePath = Path.Combine(projectDataDirPath, filename);
                     try
                     {
-                        ObjectSerializer<MeasurementCalibration>.Serialize(calibrationFilePath, calibration, writeGzip: false);
+                        ObjectSerializer<MeasurementCalibration>.Serialize(calibrationFilePath, calibration, isCompressed: false);
                     }
                     catch (Exception e)
                     {
                         string logMessage = PresenterStrings.ResourceManager.GetString("failedToSaveCalibrationError", CultureInfo.InvariantCulture) ?? string.Empty;
-                        MessageReporter.ReportError(format: string.Format(PresenterStrings.failedToSaveCalibrationError, calibrationFilePath), message: string.Format(logMessage, calibrationFilePath), exception: e);
+                        MessageReporter.ReportError(errorMessageForUi: string.Format(PresenterStrings.failedToSaveCalibrationError, calibrationFilePath), errorMessageForLog: string.Format(logMessage, calibrationFilePath), ex: e);
                         // One failed write does not stop the rest: every remaining target is still
                         // attempted and only the final success message is dropped.
                         logMessageSilent = true;
@@ -333,7 +333,7 @@ namespace EvraRen.Presenter.Panels
                 return;
 
             string message = PresenterStrings.ResourceManager.GetString("extensometerCalibrationSavedAll", CultureInfo.InvariantCulture);
-            MessageReporter.ReportInfoSilent(format: PresenterStrings.extensometerCalibrationSavedAll, message: message);
+            MessageReporter.ReportInfoSilent(infoMessageForUi: PresenterStrings.extensometerCalibrationSavedAll, infoMessageForLog: message);
         }
 
         #endregion
@@ -342,15 +342,15 @@ namespace EvraRen.Presenter.Panels
 
         private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
         {
-            if (e.EventType == ShownFramesEventType.MeasuredData)
+            if (e.EventType == ShownFramesEventType.SeekPerformed)
             {
-                if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+                if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                     return;
 
                 if (ProjectStorageOrNull.SceneStorages[_selectedSceneIndex].CalibrationDisplacements == null)
                     return;
 
-                // Only MeasuredData events reach here, and their FrameIndexOrNegative is used
+                // Only seek events reach here, and their FrameIndexOrNegative is used
                 // directly as a frame index.
                 EvraRen.Domain.DataTypes.MeasuredData md = ProjectStorageOrNull.FrameStorage.GetMeasuredData(e.FrameIndexOrNegative);
 
@@ -361,7 +361,7 @@ namespace EvraRen.Presenter.Panels
         private void ProjectStorage_DataSet(object sender, FramesEventArgs e)
         {
             // We accept computed data by batch - we want to know about the whole batch finished.
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             // Outside recomputation, batches are added by OnTestStateChanging instead; this path
@@ -394,12 +394,12 @@ namespace EvraRen.Presenter.Panels
         /// </summary>
         private void RefreshAxisSelectionInUi()
         {
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
                 return;
 
             ISceneStorage sceneStorage = ProjectStorageOrNull.SceneStorages[_selectedSceneIndex];
             // Without a stored calibration, the combo box falls back to index 0.
-            MasterView.ResetAxisComboBox(sceneStorage.IsExtensometerCalibrationZAxisAllowed, selectedIndex: (sceneStorage.ExtensometerCalibration != null) ? (int)sceneStorage.ExtensometerCalibration.CalibratedAxis : 0);
+            MasterView.ResetAxisComboBox(sceneStorage.IsExtensometerCalibrationZAxisAllowed, selectedAxisIndex: (sceneStorage.ExtensometerCalibration != null) ? (int)sceneStorage.ExtensometerCalibration.CalibratedAxis : 0);
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace EvraRen.Presenter.Panels
         /// </summary>
         private void RefreshCalibrationDataInUi()
         {
-            if (ProjectStorageOrNull.ProjectType != ProjectType.Testing)
+            if (ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration)
             {
                 MasterView.ClearCalibrationData();
                 return;

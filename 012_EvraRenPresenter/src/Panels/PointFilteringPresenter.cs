@@ -35,7 +35,7 @@ namespace EvraRen.Presenter.Panels
 
 		protected override void OnProjectClosing()
 		{
-			MasterView.EnableUi(isEnabled: false);
+			MasterView.EnableUi(enableNotDisable: false);
 
 			_computationSettings.PropertyChanged -= ComputationSettings_PropertyChanged;
 
@@ -50,9 +50,9 @@ namespace EvraRen.Presenter.Panels
 			{
 				// Disabled as soon as a run starts, before the state change completes, so settings
 				// cannot change mid-computation.
-				case DomainTestState.LiveRunning:
-				case DomainTestState.RecomputationRunning:
-					MasterView.EnableUi(isEnabled: false);
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
+					MasterView.EnableUi(enableNotDisable: false);
 					break;
 			}
 		}
@@ -63,11 +63,11 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// After a run ends, the UI is re-enabled only if the project is not locked.
 					if (ProjectStorageOrNull.ProjectLocked == false)
-						MasterView.EnableUi(isEnabled: true);
+						MasterView.EnableUi(enableNotDisable: true);
 					break;
 			}
 		}
@@ -84,7 +84,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			// Clearing data unlocks editing unless a run is still active.
 			if (!TestManagerOrNull.LiveTestRunning && !TestManagerOrNull.RecomputationRunning)
-				MasterView.EnableUi(isEnabled: true);
+				MasterView.EnableUi(enableNotDisable: true);
 		}
 
 		//

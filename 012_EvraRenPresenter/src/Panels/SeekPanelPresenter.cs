@@ -5,24 +5,14 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Testers;
-using EvraRen.Domain.Utils;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Base.Services.UiTestManager;
-using EvraRen.Presenter.Base.ViewModel;
-using EvraRen.Presenter.Base.SharedClasses;
-using EvraRen.Presenter.Base.Tools.Logging;
-using EvraRen.Presenter.Base.Views;
-using EvraRen.Presenter.Menus;
-using EvraRen.Presenter.Hardware;
+using static EvraRen.Presenter.Base.Services.UiTestManager;
 using EvraRen.Presenter.Panels.Views;
-using EvraRen.Presenter.Plugins;
 using EvraRen.Presenter.Properties;
-using EvraRen.Presenter.Settings;
-using EvraRen.Presenter.Views;
 using EvraRen.Presenter.Services;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
@@ -89,8 +79,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.CompletedLiveTest:
-				case DomainTestState.CompletedComputation:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					RefreshFrameSeeker();
 					break;
 			}
@@ -101,7 +91,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			base.OnApplicationStateChanging(state);
 
-			if (state == WorkflowState.RecomputingTest)
+			if (state == WorkflowState.HighSpeedDownloadCompleted)
 				RefreshFrameSeeker();
 		}
 
@@ -115,8 +105,8 @@ namespace EvraRen.Presenter.Panels
 
 			InitFrameSeeker();
 			UpdateComputedRange();
-			MasterView.EnableRangeManipulation(ProjectStorageOrNull.ProjectType != ProjectType.Setup && ProjectStorageOrNull.SceneStorages.Count > 0,
-				ProjectStorageOrNull.ProjectType == ProjectType.Test && ProjectStorageOrNull.SceneStorages.Count > 0);
+			MasterView.EnableRangeManipulation(ProjectStorageOrNull.ProjectType != ProjectType.ExtensometerCalibration && ProjectStorageOrNull.SceneStorages.Count > 0,
+				ProjectStorageOrNull.ProjectType == ProjectType.Measurement && ProjectStorageOrNull.SceneStorages.Count > 0);
 		}
 
 		protected override void OnProjectClosing()
@@ -302,12 +292,12 @@ namespace EvraRen.Presenter.Panels
 
 			// Inclusive range; e.g. first 3 and last 7 gives indices 3,4,5,6,7.
 			int[] indicesToClip = Enumerable.Range(first, last - first + 1).ToArray();
-			ProjectStorageOrNull.ReduceData(indicesToClip);
+			ProjectStorageOrNull.ReduceData(indicesToClip, deleteFrames: true);
 		}
 
 		public void SeekToReference()
 		{
-			ShownFramesManagerOrNull.SeekToReference();
+			ShownFramesManagerOrNull.SeekToReference(bypassHeartbeat: false);
 		}
 
 		public void PlayerPlayStart()
@@ -366,7 +356,7 @@ namespace EvraRen.Presenter.Panels
 
 		private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
 		{
-			if (e.EventType == ShownFramesEventType.ImageDataChanged && IsProjectOpen && e.FrameIndexOrNegative >= 0)
+			if (e.EventType == ShownFramesEventType.SeekPerformed && IsProjectOpen && e.FrameIndexOrNegative >= 0)
 			{
 				bool isReferenceFrame = e.FrameIndexOrNegative == ProjectStorageOrNull.ReferenceFrameIndexOrNegative;
 				MasterView.SetFrameSeekerPosition(e.FrameIndexOrNegative, isReferenceFrame);
@@ -392,7 +382,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			InitFrameSeeker();
 			UpdateComputedRange();
-			ShownFramesManagerOrNull.SeekToReference();
+			ShownFramesManagerOrNull.SeekToReference(bypassHeartbeat: false);
 		}
 
 		private void PlayerStop()

@@ -1,10 +1,7 @@
 using System;
 using EvraRen.Domain.Calibrations;
-using EvraRen.Domain.Common;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TestResult;
-using EvraRen.Presenter.Models;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
@@ -56,7 +53,7 @@ namespace EvraRen.Presenter.Windows
                 return;
 
             CameraCalibration calibration =
-                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.Stereo, _stereoSceneView.Id.SceneGroupIndex);
+                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.Stereo, _stereoSceneView.Id.SceneGroupIndex, null);
             if (calibration != null)
             {
                 // The calibration is wrapped as a one-element array, which is why the save uses

@@ -13,7 +13,6 @@ using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.DataTypes.Vibrography;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Properties;
@@ -130,7 +129,7 @@ namespace EvraRen.Presenter.Windows {
         /// Event that is fired when the project is opened.
         /// </summary>
         protected override void OnProjectOpened() {
-            GraphDataUnitBase[] dataUnits = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.Instant).
+            GraphDataUnitBase[] dataUnits = ProjectStorageOrNull.GetReferenceGraphData(ExternalDataBackstopType.None).
                                                                  GetVibrographySourceGraphDataUnits();
             MasterView.AddGraphSeriesSelectorItems(dataUnits);
             MasterView.DisableSubsetAnalysis();
@@ -210,7 +209,7 @@ namespace EvraRen.Presenter.Windows {
                 return;
             }
             // Newton interpolation is working better in this use case.
-            double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Newton, timeStep, start, end);
+            double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Cubic, timeStep, start, end);
             // The step is passed in milliseconds (seconds times 1000).
             fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep * 1.0e3)};
             signalInfo = VibrographyComputer.ComputeSignalInfo(new[] {inputInterpolated});
@@ -380,7 +379,7 @@ namespace EvraRen.Presenter.Windows {
             // A zero or negative step would make resampling and the frequency axis meaningless, so
             // the computation stops with a warning.
             if (timeStep <= 0.0) {
-                MessageReporter.ReportWarning(PresenterStrings.timeStepInvalid);
+                MessageReporter.ReportWarning(PresenterStrings.timeStepInvalid, null);
                 return;
             }
             // Only area primitives with a statistical grouping go through the per-grid-point
@@ -394,7 +393,7 @@ namespace EvraRen.Presenter.Windows {
                 }
                 // Fullfield availability is checked only on the first camera storage of the scene.
                 if (!sceneStorage.CameraStorages[0].ReferenceData.FullfieldResultsAvailable) {
-                    MessageReporter.ReportWarning(PresenterStrings.fullfieldResultsUnavailable);
+                    MessageReporter.ReportWarning(PresenterStrings.fullfieldResultsUnavailable, null);
                     return;
                 }
                 int dataCount = area.GridPoints.Length;
@@ -593,7 +592,7 @@ namespace EvraRen.Presenter.Windows {
             MessageReporter.RunBlockingWithReporting(() => {
                 switch (type) {
                     case SpectrumType.SpectralDensity:
-                        MasterView.AddVibrographyData(_vibroComputer.ComputeSpectralDensity());
+                        MasterView.AddVibrographyData(_vibroComputer.ComputeSpectralDensity(), false);
                         break;
                     case SpectrumType.OctaveBandsSpectrum:
                         MasterView.AddVibrographyData(_vibroComputer.ComputeOctaveBandsSpectrum(), true);
@@ -645,7 +644,7 @@ namespace EvraRen.Presenter.Windows {
             if (!(dataUnit is PrimitiveGraphDataUnit primitiveDataUnit) ||
                 !(primitiveDataUnit.SourcePrimitive is ReferenceGridArea) ||
                 !IsValueTypeOdsApplicable(primitiveDataUnit.ValueType)) {
-                MessageReporter.ReportWarning(PresenterStrings.displayOdsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.displayOdsWarning, null);
                 return;
             }
             IVibrographyOdsView odsView = null;
@@ -797,7 +796,7 @@ namespace EvraRen.Presenter.Windows {
         private GraphFrameData[] GetSubsetOfGraphData(int subsetStart, int subsetEnd) {
             GraphFrameData[] output = new GraphFrameData[subsetEnd - subsetStart];
             for (int i = 0; i < output.Length; i++) {
-                output[i] = ProjectStorageOrNull.GetGraphData(subsetStart + i, ExternalDataBackstopType.Instant);
+                output[i] = ProjectStorageOrNull.GetGraphData(subsetStart + i, ExternalDataBackstopType.None);
             }
             return output;
         }
