@@ -234,6 +234,7 @@ namespace EvraRen.Domain.Testers
                 if (!_testersProcess.WaitForExit(2000))
                 {
                     _testersProcess.Kill();
+                    _testersProcess.WaitForExit();
                 }
                 _testersProcess.Dispose();
                 _testersProcess = null;
