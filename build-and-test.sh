@@ -16,7 +16,8 @@ fi
 export MONO_IOMAP=all LD_LIBRARY_PATH="$PWD/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 result="$PWD/TestResult.xml"
 rm -f "$result"
-xvfb-run -a mono "$runner" "${assemblies[@]}" --result="$result" --noheader
+# In-process (one AppDomain per assembly): the agent processes sometimes lose their remoting link under Mono.
+xvfb-run -a mono "$runner" "${assemblies[@]}" --inprocess --domain=Multiple --result="$result" --noheader
 
 python3 - "$result" <<'PY'
 import sys, xml.etree.ElementTree as ET
