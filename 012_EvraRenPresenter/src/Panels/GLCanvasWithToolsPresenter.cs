@@ -169,8 +169,8 @@ namespace EvraRen.Presenter.Panels
             view.SetVectorMultiplier(_presentationSettings.PostProcessingParameters.VectorMultiplier, false);
             view.ShowMeasuringData(camStorage.ImageMeasuringData, SceneStorage.MeasuringGraphData, false);
 
-            // The extensometer calibration indicator exists only for strain-gauge projects.
-            if (ProjectStorage.ProjectType == ProjectType.StrainGauge)
+            // The extensometer calibration indicator exists only for measurement projects.
+            if (ProjectStorage.ProjectType == ProjectType.Measurement)
             {
                 view.SetExtensometerCalibrationActive(SceneStorage.ExtensometerCalibration != null);
             }
@@ -186,10 +186,10 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Idle:
-                case DomainTestState.PreparingForTestManipulation:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     // Tools, video saving and overlay editing are disabled before the test changes
-                    // state. Stopped and initialised states enable them again through
+                    // state. The stopped states enable them again through
                     // RestoreViewStateAfterTestStopped.
                     foreach (var view in Views)
                     {
@@ -207,8 +207,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Stopped:
-                case DomainTestState.TestStateInitialized:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     foreach (var view in Views)
                     {
                         RestoreViewStateAfterTestStopped(view);
@@ -230,19 +230,19 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Idle:
+                case UiTestManager.WorkflowState.PlayerStarting:
                     Views.ForEach(view => view.SetVideoSavingEnabled(false));
                     break;
 
-                case UiTestManager.WorkflowState.Stopped:
+                case UiTestManager.WorkflowState.PlayerStopped:
                     Views.ForEach(view => view.SetVideoSavingEnabled(true));
                     break;
 
-                case UiTestManager.WorkflowState.Recording:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     Views.ForEach(view => view.SetStopVideoVisible(true));
                     break;
 
-                case UiTestManager.WorkflowState.RecordingOff:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     Views.ForEach(view => view.SetStopVideoVisible(false));
                     break;
             }
@@ -279,7 +279,7 @@ namespace EvraRen.Presenter.Panels
             // The dialog is owned by the first view's window.
             using (var view = _viewFactory.CreateWindow<ISaveVideoDialogView>(Views[0].Id))
             {
-                if (view.ShowModal() == EnhancedDialogResult.OK)
+                if (view.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     TestManager.SaveVideoSequence(view.ModalData, imageProvider);
                 }
@@ -631,11 +631,11 @@ namespace EvraRen.Presenter.Panels
             // data, and every other frame reads computed graph data.
             if (frameIndex == ProjectStorage.ReferenceFrameIndexOrNegative && !ProjectStorage.ReferenceDataLocked)
             {
-                dataMm = ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.LastKnownValue);
+                dataMm = ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.None);
             }
             else
             {
-                dataMm = ProjectStorage.GetGraphData(frameIndex, ExternalDataBackstopType.LastKnownValue);
+                dataMm = ProjectStorage.GetGraphData(frameIndex, ExternalDataBackstopType.None);
             }
 
             var values = dataMm.GetAllEnabledGraphDataUnits();
@@ -784,7 +784,7 @@ namespace EvraRen.Presenter.Panels
 
         private void SceneStorage_ExtensometerCalibrationChanged(object sender, EventArgs e)
         {
-            if (ProjectStorage.ProjectType == ProjectType.StrainGauge)
+            if (ProjectStorage.ProjectType == ProjectType.Measurement)
             {
                 Views.ForEach(view => view.SetExtensometerCalibrationActive(SceneStorage.ExtensometerCalibration != null));
             }
@@ -848,9 +848,9 @@ namespace EvraRen.Presenter.Panels
                     MessageReporter.ReportInfoSilent(string.Format(PresenterStrings.allProbesClearedInfo, sceneIndex), string.Format(logInfoTextAllProbesCleared, sceneIndex));
                     break;
 
-                case DataChangeReason.PrimitiveSelected:
+                case DataChangeReason.Moved:
 
-                    // Repeated selection events for the same primitive are reported only once.
+                    // Repeated move events for the same primitive are reported only once.
                     // Adding, removing or clearing resets the type to None, so the next selection
                     // is reported again.
                     if (_lastChangedPrimitiveType != e.PrimitiveType || _lastChangedPrimitiveIndex != e.PrimitiveOrPolygonIndex)
@@ -923,20 +923,20 @@ namespace EvraRen.Presenter.Panels
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.NewlyAcquiredFrames:
+                case ShownFramesEventType.CameraFramesArrived:
                     DisplayCameraFramesWithoutData(e.Frames);
                     UpdateShownValues();
                     RefreshAllCanvases();
                     break;
 
-                case ShownFramesEventType.Reprocessing:
-                case ShownFramesEventType.NewComputedDataAvailable:
+                case ShownFramesEventType.SeekPerformed:
+                case ShownFramesEventType.FrameDataComputed:
                     DisplayFramesAndComputedData(e.FrameIndexOrNegative, e.Frames);
                     UpdateShownValues();
                     RefreshAllCanvases();
                     break;
 
-                case ShownFramesEventType.NoValidFrame:
+                case ShownFramesEventType.None:
                     break;
                 default:
                     // Any new event type must be handled here explicitly. Unknown values throw
@@ -957,9 +957,9 @@ namespace EvraRen.Presenter.Panels
         {
             switch (args)
             {
-                // This covers the case when the user disconnects the camera. Upon reconnection, there is no call for IsRunning change;
-                // the user has to re-calibrate the OA, which triggers the HasLensCalibration property change. 
-                case LiveCameraPropertyName.HasLensCalibration:
+                // Views without a calibration place the optical axis at the centre of the camera's area of
+                // interest, so a change of that area moves it. 
+                case LiveCameraPropertyName.Aoi:
                     for (int i = 0; i < Views.Count; i++)
                     {
                         if (!IsViewCalibrated(i))

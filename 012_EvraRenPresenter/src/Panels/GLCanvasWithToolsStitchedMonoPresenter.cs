@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using EvraRen.Domain.Application;
 using EvraRen.Domain.Calibrations;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Computation;
@@ -120,7 +119,7 @@ namespace EvraRen.Presenter.Panels
             var coordSystem2D = _stitchedMonoStorage.CoordinateSystemsForSelectedPlane[viewIndex];
             // Compute the distorted principal point and use this as the optical center for rendering.
             if (coordSystem2D.CameraCalibration != null && coordSystem2D.CameraCalibrationActive)
-                optAxis = ((CameraCalibration)coordSystem2D.CameraCalibration).GetOpticalCenterPx(CameraminatorRawSettings.FlipTopBottom);
+                optAxis = ((CameraCalibration)coordSystem2D.CameraCalibration).GetOpticalCenterPx(0);
             else if (SceneCameraOrNull != null)
             {
                 // Use the center of the aoi as the optical axis
@@ -153,7 +152,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (disposables.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -176,7 +175,7 @@ namespace EvraRen.Presenter.Panels
                 {
                     if (disposables.Any(item => item == null))
                     {
-                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning);
+                        MessageReporter.ReportWarning(PresenterBaseStrings.metrologyToolWarning, null);
                         return false;
                     }
                 }
@@ -189,17 +188,17 @@ namespace EvraRen.Presenter.Panels
         public override void RescaleCoordSystem(int viewIndex, int frameWidth, int frameHeight)
         {
             var coordSys = _stitchedMonoStorage.CoordinateSystemsForSelectedPlane[viewIndex];
-            // Only a locked coordinate system is rescaled. The third argument offsets each view by
+            // Only a coordinate system in its default state is rescaled. The third argument offsets each view by
             // whole frame widths across the stitched scene, so view 2 with 640-pixel frames starts
             // at x = 1280.
-            if (coordSys.Status == CoordinateSystem2DStatus.Locked)
+            if (coordSys.Status == CoordinateSystem2DStatus.Default)
                 coordSys.RescaleToFrameAndReset(frameWidth, frameHeight, viewIndex * frameWidth);
         }
 
         public override void HideDistortionMapForLackingSupport()
         {
             _stitchedMonoStorage.CoordinateSystemsForSelectedPlane.ForEach(item => item.DistortionsMapShown = false);
-            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning);
+            MessageReporter.ReportWarning(PresenterStrings.notSupportedWarning, null);
         }
 
         /// <summary>
@@ -276,7 +275,7 @@ namespace EvraRen.Presenter.Panels
                     view.SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     view.SetCoordinateSystemBtnChecked(coordSystem2D.Shown);
                     break;
-                case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+                case CoordinateSystem2DPropertyName.CameraCalibration:
                     var referenceDataLocked = ProjectStorage.ReferenceDataLocked;
                     Views[viewIndex].SetCoordinateSystem2D(coordSystem2D, refreshCanvas:false);
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
@@ -288,11 +287,11 @@ namespace EvraRen.Presenter.Panels
                         ShowReferenceDataOnUiThreadAndRefreshCanvas();
 
                     break;
-                case CoordinateSystem2DPropertyName.CameraCalibrationChanged:
+                case CoordinateSystem2DPropertyName.Aoi:
                     UpdateOpticalAxisBtn(viewIndex, true);
                     UpdateOpticalAxisCenterIfNeeded(viewIndex, true);
                     break;
-                case CoordinateSystem2DPropertyName.SubPixelValue:
+                case CoordinateSystem2DPropertyName.PointCoordinates:
                     Views[viewIndex].SetCoordinateSystem2D(coordSystem2D, refreshCanvas: false);
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     UpdateOpticalAxisCenterIfNeeded(viewIndex, true);
@@ -305,8 +304,8 @@ namespace EvraRen.Presenter.Panels
                     Views[viewIndex].SetCameraCalibrated(coordSystem2D.CameraCalibration != null);
                     break;
                 // These changes need no view update here.
-                case CoordinateSystem2DPropertyName.WorldTickDistanceX:
-                case CoordinateSystem2DPropertyName.WorldTickDistanceY:
+                case CoordinateSystem2DPropertyName.FreeEditingEnabled:
+                case CoordinateSystem2DPropertyName.PositionLocked:
                 case CoordinateSystem2DPropertyName.MetrologyToolShown:
                     break;
             }
@@ -357,7 +356,7 @@ namespace EvraRen.Presenter.Panels
         {
             switch (name)
             {
-                case PresentationSettingPropertyName.CoordinateSystemShown:
+                case PresentationSettingPropertyName.MetrologyToolParameters:
                     // The overlay and the frames are shown only when every view in the group has a
                     // frame. Otherwise the metrology tool is turned off for all views.
                     using (var disposables = ShownFramesManager.GetShownFrames(Views[0].Id.SceneGroupIndex))

@@ -114,8 +114,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Open:
-                case DomainTestState.PartialUpdate:
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting:
                     View.SetVideoSavingEnabled(false);
                     break;
             }
@@ -127,8 +127,8 @@ namespace EvraRen.Presenter.Panels
 
             switch (e.TestState)
             {
-                case DomainTestState.Update:
-                case DomainTestState.Close:
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped:
                     View.SetVideoSavingEnabled(true);
                     break;
             }
@@ -144,16 +144,16 @@ namespace EvraRen.Presenter.Panels
 
             switch (state)
             {
-                case UiTestManager.WorkflowState.Busy:
+                case UiTestManager.WorkflowState.PlayerStarting:
                     View.SetVideoSavingEnabled(false);
                     break;
-                case UiTestManager.WorkflowState.Normal:
+                case UiTestManager.WorkflowState.PlayerStopped:
                     View.SetVideoSavingEnabled(true);
                     break;
-                case UiTestManager.WorkflowState.SavingVideo:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     View.SetStopVideoVisible(true);
                     break;
-                case UiTestManager.WorkflowState.SavingVideoAborted:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     View.SetStopVideoVisible(false);
                     break;
             }
@@ -213,7 +213,7 @@ namespace EvraRen.Presenter.Panels
             // The dialog is disposed whether or not it was confirmed; only OK starts saving.
             using (ISaveVideoDialogView savingDialog = _viewFactory.CreateWindow<ISaveVideoDialogView>(View.Id))
             {
-                if (savingDialog.ShowModal() == EnhancedDialogResult.OK)
+                if (savingDialog.ShowModal() == EnhancedDialogResult.Ok)
                 {
                     TestManager.SaveVideoSequence(savingDialog.ModalData, View);
                 }
@@ -287,8 +287,8 @@ namespace EvraRen.Presenter.Panels
         {
             switch (e.EventType)
             {
-                case ShownFramesEventType.NewTestResult:
-                case ShownFramesEventType.NewheightMap:
+                case ShownFramesEventType.SeekPerformed:
+                case ShownFramesEventType.FrameDataComputed:
                     if (ProjectStorage.IsEmpty)
                     {
                         // An empty project clears the pending enable, so video saving stays off

@@ -11,12 +11,9 @@ using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services.UiStates;
-using EvraRen.Presenter.Panels.Common;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
-using EvraRen.Presenter.SceneValidators;
 using EvraRen.Presenter.Services;
-using EvraRen.UI.Base.Properties;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Panels
@@ -75,8 +72,8 @@ namespace EvraRen.Presenter.Panels
 			MasterView.SetPostProcessingVisible(monoStorages.Any() == false);
 
 			// Change the appearance of the frames (due to the calibration mode).
-			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Standard, //artificial target or point cloud calibration 
-			                                  isPointCloudCalibration: ProjectStorageOrNull.ProjectType == ProjectType.PointCloudCalibration);
+			MasterView.SetUiToCalibrationMode(ProjectStorageOrNull.ProjectType != ProjectType.Measurement, //artificial target or point cloud calibration 
+			                                  snapModeOnly: ProjectStorageOrNull.ProjectType == ProjectType.ExtensometerCalibration);
 
 			// Events.
 			ProjectStorageOrNull.DataCleared += ProjectStorage_DataCleared; 
@@ -90,7 +87,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			ProjectStorageOrNull.DataCleared -= ProjectStorage_DataCleared;
 			_parameters.SavingIntervalChanged -= Parameters_SavingIntervalChanged;
-			MasterView.SetReferenceFrameLocked(isLocked: false);
+			MasterView.SetReferenceFrameLocked(value: false);
 			_parameters = null;
 			TestManagerOrNull.StopLiveTestHandler -= StopLiveTest;
 		}
@@ -101,8 +98,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// After a test ends the lock button follows the project's stored lock state.
 					MasterView.SetReferenceFrameLocked(ProjectStorageOrNull.ProjectLocked);
 					break;
@@ -119,7 +116,7 @@ namespace EvraRen.Presenter.Panels
 			var systemSettings = SettingsLocator.Instance.GetSettings<SystemSettings>();
 
 			// Hide parts of the UI.
-			if (RegistrationManager.Instance.IsUiAccessRestricted && Settings.Default.SystemParameters.RestrictedAccessParameters.HideMeasurementActions)
+			if (RegistrationManager.Instance.IsUiAccessRestricted && systemSettings.RestrictedAccessParameters.HideMeasurementActions)
 			{
 				MessageReporter.ReportWarning(PresenterBaseStrings.uiAccessRestrictedWarning, PresenterBaseStrings.uiAccessRestrictedWarning);
 				return;
@@ -148,17 +145,17 @@ namespace EvraRen.Presenter.Panels
 
 		public bool StartRecomputation()
 		{
-			return TestManagerOrNull.StartRecomputation();
+			return TestManagerOrNull.StartRecomputation(handledRemotely: false);
 		}
 
 		public bool StartPostProcessing()
 		{
-			return TestManagerOrNull.StartPostProcessing();
+			return TestManagerOrNull.StartPostProcessing(handledRemotely: false);
 		}
 
 		public void StopRecomputation()
 		{
-			TestManagerOrNull.StopRecomputation();
+			TestManagerOrNull.StopRecomputation(handledRemotely: false);
 		}
 
 		public bool StartAllProjectRecomputation()
@@ -169,7 +166,7 @@ namespace EvraRen.Presenter.Panels
 			// Only one batch recomputation may run; a second request is reported and rejected.
 			if (_appServices.BatchRecomputationService.IsRecomputationRunning)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsRunning);
+				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsRunning, null);
 				return false;
 			}
 
@@ -188,7 +185,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			if (!_appServices.BatchRecomputationService.IsRecomputationRunning)
 			{
-				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsNotRunning);
+				MessageReporter.ReportInfo(PresenterStrings.allProjectRecomputeIsNotRunning, null);
 				return;
 			}
 
@@ -229,7 +226,7 @@ namespace EvraRen.Presenter.Panels
 			if (e.Errors.Count == 0)
 				return;
 			var failedProjects = string.Join(Environment.NewLine, e.Errors);
-			MessageReporter.ReportInfo(failedProjects);
+			MessageReporter.ReportInfo(failedProjects, null);
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace EvraRen.Presenter.Panels {
 
         public void CopyProject() {
             using (var dialogView = _viewFactory.CreateWindow<ICopyProjectDialogView>(MasterView.Id)) {
-                if (dialogView.ShowModal() == EnhancedDialogResult.OK) {
+                if (dialogView.ShowModal() == EnhancedDialogResult.Ok) {
                     ProjectManager.CopyProject(dialogView.ModalData);
                 }
             }
@@ -83,14 +83,14 @@ namespace EvraRen.Presenter.Panels {
         }
 
         /// <summary>
-        /// Creating or loading a test locks the panel until the matching Saved or Closed state
+        /// Starting a test or recomputation locks the panel until the matching stopped state
         /// arrives in OnTestStateChanged.
         /// </summary>
         protected override void OnTestStateChanging(object sender, TestStateEventArgs e) {
             base.OnTestStateChanging(sender, e);
             switch (e.TestState) {
-                case DomainTestState.Created:
-                case DomainTestState.Loaded: {
+                case DomainTestState.TestStarting:
+                case DomainTestState.RecomputeStarting: {
                         MasterView.EnableUi(false);
                         UpdateActiveProject();
                         break;
@@ -101,8 +101,8 @@ namespace EvraRen.Presenter.Panels {
         protected override void OnTestStateChanged(object sender, TestStateEventArgs e) {
             base.OnTestStateChanged(sender, e);
             switch (e.TestState) {
-                case DomainTestState.Saved:
-                case DomainTestState.Closed: {
+                case DomainTestState.TestStopped:
+                case DomainTestState.RecomputeStopped: {
                         MasterView.EnableUi(true);
                         UpdateActiveProject();
                         break;
@@ -114,17 +114,17 @@ namespace EvraRen.Presenter.Panels {
             base.OnApplicationStateChanging(state);
 
             switch (state) {
-                case UiTestManager.WorkflowState.ProjectCreation:
-                case UiTestManager.WorkflowState.ProjectLoading:
+                case UiTestManager.WorkflowState.PlayerStarting:
+                case UiTestManager.WorkflowState.SaveVideoStarting:
                     MasterView.EnableUi(false);
                     break;
-                case UiTestManager.WorkflowState.NoProject:
-                case UiTestManager.WorkflowState.ProjectOpened:
+                case UiTestManager.WorkflowState.PlayerStopped:
+                case UiTestManager.WorkflowState.SaveVideoStopped:
                     MasterView.EnableUi(true);
                     break;
                 // Batching can change the active project display, so it is refreshed here as well
                 // as re-enabling the panel.
-                case UiTestManager.WorkflowState.TestingBatching:
+                case UiTestManager.WorkflowState.HighSpeedDownloadCompleted:
                     MasterView.EnableUi(true);
                     UpdateActiveProject();
                     break;

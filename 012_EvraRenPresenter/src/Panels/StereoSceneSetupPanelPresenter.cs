@@ -3,7 +3,6 @@ using System.Globalization;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Panels.Views;
@@ -14,7 +13,6 @@ using EvraRen.Presenter.Windows.Views;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using Sobriety.Geometry;
-using EvraRen.Domain.UnifiedResults;
 
 namespace EvraRen.Presenter.Panels
 {
@@ -73,7 +71,7 @@ namespace EvraRen.Presenter.Panels
 				}
 			}
 
-			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.Setup, SceneStorage.ExtensometerCalibration != null);
+			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.ExtensometerCalibration, SceneStorage.ExtensometerCalibration != null);
 		}
 
 		protected override void OnWindowClose()
@@ -103,9 +101,9 @@ namespace EvraRen.Presenter.Panels
 		public void CalibrateCamera()
 		{
 			//no calibration while extensometer calibration is loaded
-			if (ProjectStorage.ProjectType == ProjectType.Test && SceneStorage.ExtensometerCalibration != null)
+			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
-				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
 				return;
 			}
 
@@ -126,9 +124,9 @@ namespace EvraRen.Presenter.Panels
 		public void CalibrateCameraForLargeObjects()
 		{
 			//no calibration while extensometer calibration is loaded
-			if (ProjectStorage.ProjectType == ProjectType.Test && SceneStorage.ExtensometerCalibration != null)
+			if (ProjectStorage.ProjectType == ProjectType.Measurement && SceneStorage.ExtensometerCalibration != null)
 			{
-				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr));
+				MessageReporter.ReportWarning(string.Format(PresenterStrings.calibrationActiveWarning, PresenterStrings.cameraCalibrationStr), null);
 				return;
 			}
 
@@ -238,7 +236,7 @@ namespace EvraRen.Presenter.Panels
 
 		private void SceneStorage_ExtensometerCalibrationChanged(object sender, EventArgs e)
 		{
-			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.Setup, SceneStorage.ExtensometerCalibration != null);
+			View.SetExtensometerCalibrationActive(ProjectStorage.ProjectType == ProjectType.ExtensometerCalibration, SceneStorage.ExtensometerCalibration != null);
 		}
 
 		private void StereoSceneStorage_CameraCalibrationChanged(object sender, EventArgs e)
@@ -248,9 +246,9 @@ namespace EvraRen.Presenter.Panels
 
 		private void CoordinateSystem3D_PropertyChanged(object sender, CoordSystem3DPropertyName name)
 		{
-			// Only enable and custom-point changes refresh the controls; other properties are
+			// Only enable and point changes refresh the controls; other properties are
 			// ignored here.
-			if (name == CoordSystem3DPropertyName.IsEnabled || name == CoordSystem3DPropertyName.IsDefinedByCustomPoints)
+			if (name == CoordSystem3DPropertyName.IsEnabled || name == CoordSystem3DPropertyName.PointCoordinates)
 			{
 				var cs = _coordinateSystem3D.Value;
 				View.SetStateOfControls(cs.IsEnabled, cs.IsMotionRemovalActive, cs.IsDefinedByCustomPoints);

@@ -4,12 +4,11 @@ using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Triggers;
-using EvraRen.Presenter.Base.ContextManager;
-using EvraRen.Presenter.Base.ContextManager.Objects;
+using EvraRen.Domain.Repository;
+using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
-using EvraRen.Presenter.Services.Workflow;
 using EvraRen.Utilities.DomainTools;
 
 namespace EvraRen.Presenter.Panels
@@ -32,7 +31,7 @@ namespace EvraRen.Presenter.Panels
         {
             // Obtain all available graph data series identifiers.
             var availableDataSeries = ProjectStorageOrNull
-                .GetReferenceGraphData(ExternalDataBackstopType.ExternalDataOrEmpty)
+                .GetReferenceGraphData(ExternalDataBackstopType.None)
                 .GetAllEnabledGraphDataUnits()
                 .Select(item => item.SeriesIdentifier)
                 .ToArray();

@@ -10,7 +10,6 @@ using EvraRen.Domain.Cameras.Devices;
 using EvraRen.Domain.Cameras.Devices.HighSpeed;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
@@ -162,7 +161,7 @@ namespace EvraRen.Presenter.Windows
 		private void ShownFramesManager_ShownFrames(object sender, ShownFramesEventArgs e)
 		{
 			// Only handle the live mode in this function.
-			if (!_displayLiveFrames || e.EventType != ShownFramesEventType.LiveProduced)
+			if (!_displayLiveFrames || e.EventType != ShownFramesEventType.CameraFramesArrived)
 			{
 				return;
 			}

@@ -89,7 +89,7 @@ public class MonoScenePresenter : MainScenePresenter
 		CameraCalibration calibration =
 			ProjectManager.LoadCameraCalibration(
 				calibrationFilePath, CalibrationType.Mono,
-				View.Id.SceneGroupIndex);
+				View.Id.SceneGroupIndex, null);
 		// A null result from loading leaves the current calibration untouched.
 		if (calibration != null)
 		{
@@ -131,7 +131,7 @@ public class MonoScenePresenter : MainScenePresenter
 	{
 		switch (name)
 		{
-			case CoordinateSystem2DPropertyName.CameraCalibrationActive:
+			case CoordinateSystem2DPropertyName.CameraCalibration:
 				_monoSceneView.SetCameraCalibrationStatus(_coordinateSystem.CameraCalibration != null, _coordinateSystem.CameraCalibrationActive);
 				break;
 
