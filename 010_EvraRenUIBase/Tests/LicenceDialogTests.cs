@@ -17,16 +17,8 @@ namespace EvraRen.UI.Base.Tests
         [SetUp]
         public void SetUp()
         {
-            RegistrationManager.CreateInstance(new FixedVersion(new Version(99, 96)));
             // There is no licence key here, and no licence file for this version.
-            RegistrationManager.Instance.LoadApplicableLicense();
             Assert.That(RegistrationManager.Instance.CurrentLicense, Is.Null);
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            RegistrationManager.DisposeInstance();
         }
 
         [Test]

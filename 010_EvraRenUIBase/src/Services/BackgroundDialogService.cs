@@ -16,7 +16,7 @@ namespace EvraRen.UI.Base.Services
         private int _showCount;
         private Thread _thread;
         private IBackgroundModalDialog _dialog;
-        private SynchronizationContext _dialogContext;
+        private Control _dialogThreadControl;
 
         public BackgroundDialogService(Func<IBackgroundModalDialog> createDialog)
         {
@@ -40,16 +40,18 @@ namespace EvraRen.UI.Base.Services
                 {
                     _thread = new Thread(() =>
                     {
-                        // The dialog's thread gets its own WinForms context: the calls from other threads are posted to it
-                        // and run inside the dialog's modal loop.
-                        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                        // A control whose handle belongs to the dialog's thread: the calls from other threads are
+                        // invoked on it and run inside the dialog's modal loop.
+                        var threadControl = new Control();
+                        var handle = threadControl.Handle;
                         var dialog = _createDialog();
                         dialog.Title = title;
-                        _dialogContext = SynchronizationContext.Current;
+                        _dialogThreadControl = threadControl;
                         _dialog = dialog;
                         created.Set();
                         dialog.ShowDialog();
                         dialog.Dispose();
+                        threadControl.Dispose();
                     }) { IsBackground = true, Name = "BackgroundDialogService" };
                     _thread.SetApartmentState(ApartmentState.STA);
                     _thread.Start();
@@ -71,11 +73,13 @@ namespace EvraRen.UI.Base.Services
                     return;
                 }
 
-                PostToDialog(dialog => dialog.DialogResult = DialogResult.OK);
+                // Disposing ends the modal dialog whatever its closing handler says (the progress dialog refuses closes
+                // that Mono reports as the user's, which setting DialogResult is there).
+                PostToDialog(dialog => dialog.Dispose());
                 thread = _thread;
                 _thread = null;
                 _dialog = null;
-                _dialogContext = null;
+                _dialogThreadControl = null;
             }
 
             thread.Join();
@@ -110,7 +114,7 @@ namespace EvraRen.UI.Base.Services
         private void PostToDialog(Action<IBackgroundModalDialog> action)
         {
             var dialog = _dialog;
-            _dialogContext?.Post(_ => action(dialog), null);
+            _dialogThreadControl?.BeginInvoke(new Action(() => action(dialog)));
         }
     }
 }
