@@ -334,8 +334,9 @@ namespace EvraRen.Presenter.Base.Services
                 this.GetBatchIdOrNegative(frameIndex),
                 _projectStorage.FrameStorage.NumberOfCameras);
 
-            // With bypass, the seek is emitted at once on the calling thread and any pending event
-            // is discarded, so it cannot override the seek at the next heartbeat.
+            // With bypass, the seek is emitted at once on the calling thread, as the heartbeat emits it (the
+            // scenes get its frames first), and any pending event is discarded, so it cannot override the seek
+            // at the next heartbeat.
             if (bypassHeartbeat)
             {
                 lock (this._thisLock)
@@ -345,6 +346,7 @@ namespace EvraRen.Presenter.Base.Services
                     this._lastEmittedEvent = seekEvent;
                 }
 
+                this.UpdateDomainObjectsOnUiThread(seekEvent.Frames);
                 this.ShownFrames?.Invoke(this, seekEvent);
                 return;
             }
