@@ -70,6 +70,7 @@ namespace EvraRen.Presenter.Tests
 
             Messages.Clear();
             Reporter = Substitute.For<IMessageReporter>();
+            Reporter.Responsive.Returns(true);
             Reporter.When(r => r.RunBlockingWithReporting(Arg.Any<Action>(), Arg.Any<string>())).Do(c => c.Arg<Action>()());
             Reporter.When(r => r.ReportWarning(Arg.Any<string>(), Arg.Any<string>())).Do(c => Messages.Add(c.ArgAt<string>(0)));
             Reporter.When(r => r.ReportError(Arg.Any<string>(), Arg.Any<string>(), Arg.Any<Exception>()))
@@ -92,6 +93,11 @@ namespace EvraRen.Presenter.Tests
         }
 
         protected ProjectStorage Project => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices?.ProjectStorage;
+
+        /// <summary>
+        /// The domain's services of the project that OpenLiveProject opened.
+        /// </summary>
+        internal ProjectDomainServices LiveProject => _liveProject;
 
         protected ProjectUiServices ProjectServices => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices;
 
