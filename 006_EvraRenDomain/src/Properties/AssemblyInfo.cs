@@ -3,3 +3,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("EvraRen.Domain.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Base.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.FlcAnalysis.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.Presenter.LiteView.Tests")]
