@@ -6,10 +6,14 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using EvraRen.Domain;
+using EvraRen.Domain.Computation;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Tests;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
@@ -95,7 +99,7 @@ namespace EvraRen.Presenter.Tests
         protected ProjectStorage Project => ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices?.ProjectStorage;
 
         /// <summary>
-        /// The domain's services of the project that OpenLiveProject opened.
+        /// The domain's services of the project that OpenLiveProject or OpenImportedProject opened.
         /// </summary>
         internal ProjectDomainServices LiveProject => _liveProject;
 
@@ -142,6 +146,40 @@ namespace EvraRen.Presenter.Tests
             ((IDomainProjectLifetimeEventListener)Services.ProjectManager).OnProjectOpened(_liveProject);
             _liveProject.TestManager.StartAllCameras();
             return Project;
+        }
+
+        /// <summary>
+        /// Opens a new mono project of the images imported at the frame rate, as DomainProjectManager's
+        /// CreateImportedProject does after it has saved, with a point probe at (x, y) px drawn in its reference and
+        /// a scale of a millimetre a pixel.
+        /// </summary>
+        protected ProjectStorage OpenImportedProject(double fps, double x, double y, params Matrix<byte>[] images)
+        {
+            var config = new SceneGroupConfig(SceneGroupConfigType.Mono);
+            config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(SaveImages(images)).OrderBy(f => f)));
+            _liveProject = Track(StartDomain(fps).Factory.CreateImported(Path.Combine(NewFolder(), "imported.mpr"), new PresentationSettings(),
+                new ComputationSettings(), new SceneSetup(new[] { config }), new DataImporter(new FpsTimestampProvider(fps)), false));
+            _liveProject.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData
+                .AddPrimitive(ReferencePrimitiveBase.Create(PrimitiveType.PointProbe, new DoublePoint(x, y)));
+            ((IDomainProjectLifetimeEventListener)Services.ProjectManager).OnProjectOpened(_liveProject);
+            // Millimetres as pixels, as the scene setup panel's distance box sets them.
+            var system = ((IMonoStorage)Project.SceneStorages[0]).CoordinateSystemsForSelectedPlane[0];
+            system.ChangeDistanceMm(system.DistanceMm, ScaleFactorDistanceChangedSource.CoordinateSystem2DChange);
+            return Project;
+        }
+
+        /// <summary>
+        /// Computes every frame again in the domain (the main window's recomputation needs the licensed feature
+        /// Recompute) and waits until the presenters have heard that it stopped.
+        /// </summary>
+        protected void Recompute()
+        {
+            bool stopped = false;
+            EventHandler<TestStateEventArgs> handler = (s, e) => stopped |= e.TestState == DomainTestState.RecomputeStopped;
+            ProjectServices.TestManager.TestStateChanged += handler;
+            _liveProject.TestManager.StartRecomputation(false, false);
+            WaitFor(() => stopped, 60000);
+            ProjectServices.TestManager.TestStateChanged -= handler;
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace EvraRen.Presenter.Tests
             Views.Window<IMarkerDetectorView>(Views.Creates<MarkerDetectorPresenter>());
             Views.OnModal<IMarkerDetectorView>(dialog =>
             {
-                dialog.MarkerType = MarkerDetectorType.Point;
+                dialog.MarkerType = MarkerDetectorType.CircleMarker;
                 dialog.AutoPair = AutoPairingType.Off;
                 return EnhancedDialogResult.Ok;
             });

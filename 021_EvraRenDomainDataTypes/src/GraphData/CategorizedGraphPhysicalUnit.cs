@@ -51,6 +51,7 @@ namespace EvraRen.Domain.DataTypes.GraphData
                 [GraphPhysicalUnit.RadianPerSecondSquared] = GraphDataCategoryType.None,
                 [GraphPhysicalUnit.DegreeCelsius] = GraphDataCategoryType.Relative | GraphDataCategoryType.Absolute,
                 [GraphPhysicalUnit.InverseSecond] = GraphDataCategoryType.None,
+                [GraphPhysicalUnit.Arbitrary] = GraphDataCategoryType.Expressions,
             };
     }
 }
