@@ -210,8 +210,9 @@ namespace EvraRen.Presenter.Windows {
             }
             // Newton interpolation is working better in this use case.
             double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Cubic, timeStep, start, end);
-            // The step is passed in milliseconds (seconds times 1000).
-            fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep * 1.0e3)};
+            // The step is passed in seconds, the time between samples that the spectrum analyser takes, so the
+            // spectrum's frequencies are in hertz.
+            fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep)};
             signalInfo = VibrographyComputer.ComputeSignalInfo(new[] {inputInterpolated});
         }
 
@@ -275,7 +276,7 @@ namespace EvraRen.Presenter.Windows {
             if (inputResampled.All(item => item == null || item.Length == 0)) {
                 return;
             }
-            fftResults = vibroComputer.PerformFft(inputResampled, timeStep * 1.0e3);
+            fftResults = vibroComputer.PerformFft(inputResampled, timeStep);
             signalInfo = VibrographyComputer.ComputeSignalInfo(inputResampled);
         }
 
