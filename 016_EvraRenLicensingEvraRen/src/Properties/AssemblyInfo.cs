@@ -1,4 +1,5 @@
 using System.Reflection;
 
-// The colour setup picks the edition's built-in themes by the title of the loaded licensing assembly.
+// The edition is told by this title: the colour setup (part 013) offers the edition's themes when an assembly titled
+// "Licensing.EvraRen" is loaded.
 [assembly: AssemblyTitle("Licensing.EvraRen")]
