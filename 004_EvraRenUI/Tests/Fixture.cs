@@ -53,6 +53,8 @@ namespace EvraRen.UI.Tests
         public void StartApplication()
         {
             ThreadAccessChecker.SetCurrentThreadAsMainUiThread();
+            // As on the program's UI thread (Application.Run): background work reports back to this thread.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var system = new SystemSettings();
             system.DebuggingParameters.DoNotAutoSaveProjects = true;
             SettingsLocator.Instance.RegisterSettingsWithHistory(system);
@@ -120,6 +122,27 @@ namespace EvraRen.UI.Tests
                 form.BeginInvoke(new System.Action(() => act(form)));
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Closes every message box that appears until the returned timer is disposed; their texts are collected.
+        /// </summary>
+        public static System.IDisposable ClosingMessageBoxes(System.Collections.Generic.List<string> texts)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                             .Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    // Mono's message box keeps its text in this field.
+                    var text = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    texts.Add(box.Text + ": " + text?.GetValue(box));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         public static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control =>

@@ -10,6 +10,8 @@ namespace EvraRen.Domain.Computation
         DoubleClick,
         ComboBox,
         Overlay,
-        Calipers
+        Calipers,
+        ExportController,
+        LoadScene
     }
 }
