@@ -13,7 +13,7 @@ namespace EvraRen.UI.Tests
 {
     /// <summary>
     /// Job 6: the examples browser, as the main window's Examples menu item opens it, lists the examples of its local
-    /// folder when the examples server cannot be reached (the warning is shown and closed).
+    /// folder when the examples server cannot be reached (of which it warns).
     /// </summary>
     public class ExamplesTests : UiFixture
     {
@@ -26,19 +26,18 @@ namespace EvraRen.UI.Tests
             Directory.CreateDirectory(category);
             File.WriteAllBytes(Path.Combine(category, $"Go_v{major}.mpr"), new byte[] { 1, 2, 3 });
             var settings = new ExamplesSettings { ExamplesLocalPath = local, Url = "http://127.0.0.1:9/" };
-            var warnings = new List<string>();
-
-            using (User.ClosingMessageBoxes(warnings))
             using (var browser = new ExamplesBrowser(settings, RegistrationManager.Instance.CurrentMapper, Services.MessageReporter,
                        new AppFilePaths(RegistrationManager.Instance.CurrentMapper)))
             {
                 var tree = User.Find<TreeView>(browser, "_exampleList");
+                // The list is filled when the initialization reports back to the UI thread.
+                WaitFor(() => tree.Nodes.Count > 0);
                 var names = Flatten(tree.Nodes).Select(node => node.Text).ToArray();
 
-                Assert.That(names, Does.Contain("Measure"), string.Join(" | ", warnings));
+                Assert.That(names, Does.Contain("Measure"));
                 Assert.That(names, Does.Contain("Protein"));
                 Assert.That(names.Any(name => name.StartsWith("Go")), Is.True, string.Join(", ", names));
-                Assert.That(warnings, Has.Count.EqualTo(1));
+                Assert.That(Messages, Has.Count.EqualTo(1));
             }
         }
 
