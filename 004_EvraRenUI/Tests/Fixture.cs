@@ -110,6 +110,8 @@ namespace EvraRen.UI.Tests
     /// </summary>
     internal static class User
     {
+        public static readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
         public static void At<TForm>(System.Action<TForm> act) where TForm : System.Windows.Forms.Form
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -119,7 +121,19 @@ namespace EvraRen.UI.Tests
                 if (form == null)
                     return;
                 timer.Dispose();
-                form.BeginInvoke(new System.Action(() => act(form)));
+                form.BeginInvoke(new System.Action(() =>
+                {
+                    try
+                    {
+                        act(form);
+                    }
+                    catch (System.Exception e)
+                    {
+                        // The test then fails on what the user met instead of waiting for the dialog.
+                        Errors.Add(e.ToString());
+                        form.Close();
+                    }
+                }));
             };
             timer.Start();
         }
@@ -144,6 +158,9 @@ namespace EvraRen.UI.Tests
             timer.Start();
             return timer;
         }
+
+        public static System.Collections.Generic.IEnumerable<T> All<T>(System.Windows.Forms.Control parent) where T : System.Windows.Forms.Control =>
+            parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => (c is T t ? new[] { t } : new T[0]).Concat(All<T>(c)));
 
         public static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control =>
             (T)parent.Controls.Find(name, true).Single();
