@@ -112,12 +112,12 @@ namespace EvraRen.UI.Tests
     {
         public static readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
 
-        public static void At<TForm>(System.Action<TForm> act) where TForm : System.Windows.Forms.Form
+        public static void At<TForm>(System.Action<TForm> act, System.Func<TForm, bool> which = null) where TForm : System.Windows.Forms.Form
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+                var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().LastOrDefault(f => f.Visible && (which == null || which(f)));
                 if (form == null)
                     return;
                 timer.Dispose();
@@ -161,6 +161,16 @@ namespace EvraRen.UI.Tests
 
         public static System.Collections.Generic.IEnumerable<T> All<T>(System.Windows.Forms.Control parent) where T : System.Windows.Forms.Control =>
             parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => (c is T t ? new[] { t } : new T[0]).Concat(All<T>(c)));
+
+        /// <summary>
+        /// Chooses the file in the file dialog that is open (Mono's own dialog): types its path and accepts it.
+        /// </summary>
+        public static void ChoosesFile(string path) => At<System.Windows.Forms.Form>(dialog =>
+        {
+            var nameLabel = All<System.Windows.Forms.Label>(dialog).First(label => label.Text == "File name:");
+            All<System.Windows.Forms.ComboBox>(dialog).First(box => System.Math.Abs(box.Top - nameLabel.Top) < 10).Text = path;
+            All<System.Windows.Forms.Button>(dialog).First(button => button.Text == "Open" || button.Text == "Save").PerformClick();
+        }, form => form.GetType().Name == "DialogForm");
 
         public static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control =>
             (T)parent.Controls.Find(name, true).Single();
