@@ -3,14 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.IO;
+using System.Threading;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Testers;
+using EvraRen.LicenseManager;
+using EvraRen.Utilities.DomainTools;
 using EvraRen.Domain.Tests;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.IO;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Utilities;
+using NUnit.Framework;
 
 namespace EvraRen.Presenter.Base.Tests
 {
@@ -26,6 +34,9 @@ namespace EvraRen.Presenter.Base.Tests
         internal void StartUi(double fps, params string[] cameraFolders)
         {
             DomainServices = StartDomain(fps, cameraFolders);
+            // As ApplicationDomainServices starts the testing procedures (here from a folder of the test).
+            TestingProcedureManager.Instance.Initialize(NewFolder(), new AppFilePaths(RegistrationManager.Instance.CurrentMapper).TestingProcedureFileExtension,
+                SettingsLocator.Instance.GetSettings<SystemSettings>().HiddenSystemInfo.LastProcedureName);
             var heartBeat = Track(new HeartBeatProvider(() => new ThreadPoolTimer()));
             heartBeat.SetBeatTimerInterval(20);
             var reporter = new Reporter();
@@ -47,6 +58,53 @@ namespace EvraRen.Presenter.Base.Tests
             ((IDomainProjectLifetimeEventListener)App.ProjectManager).OnProjectOpened(services);
             services.TestManager.StartAllCameras();
             return App.ProjectManager.ProjectUiServices;
+        }
+
+        internal static void WaitFor(UiTestManager manager, DomainTestState state, Action action)
+        {
+            using (var reached = new ManualResetEventSlim())
+            {
+                EventHandler<TestStateEventArgs> handler = (s, e) => { if (e.TestState == state) reached.Set(); };
+                manager.TestStateChanged += handler;
+                action();
+                Assert.That(reached.Wait(TimeSpan.FromSeconds(30)), $"{state} was not reached");
+                manager.TestStateChanged -= handler;
+            }
+        }
+
+        /// <summary>
+        /// A mono project with a point probe and a grid area over the middle of the images.
+        /// </summary>
+        internal ProjectUiServices OpenProjectWithProbeAndArea()
+        {
+            ProjectUiServices project = OpenProject();
+            var reference = project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData;
+            var probe = ReferencePrimitiveBase.Create(PrimitiveType.PointProbe, new DoublePoint(80, 60));
+            probe.Name = "P1";
+            reference.AddPrimitive(probe);
+            reference.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType.GridArea, new DoublePoint(40, 30), 1);
+            foreach (var vertex in new[] { new DoublePoint(120, 30), new DoublePoint(120, 90), new DoublePoint(40, 90) })
+                reference.PolygonalAreaModifier.AddVertex(PrimitiveType.GridArea, 0, vertex);
+            reference.PolygonalAreaModifier.RefreshGridIfAny(PrimitiveType.GridArea);
+            // The area computes its selected values: with all values, part 006's grid-area computer fails on the strain
+            // rates, which its table of dependencies lacks.
+            SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ComputeAllValues = false;
+            return project;
+        }
+
+        /// <summary>
+        /// The presenter as the program's window manager makes it: a locator over the views, the services registered
+        /// in its container, the presenters initialized.
+        /// </summary>
+        internal T Presenter<T>(params IView[] views) where T : IInitializablePresenter
+        {
+            var container = new SingleObjectContainer<IApplicationUiServices>();
+            container.Register(App);
+            var locator = new PresenterLocator(null, container);
+            locator.AddViews(views);
+            Lazy<T> presenter = locator.CreatePresenter<T>();
+            locator.InitializePresentersIfNotInitialized();
+            return presenter.Value;
         }
 
         internal sealed class Services : IApplicationIoServices

@@ -62,6 +62,10 @@ namespace EvraRen.Utilities
     /// </summary>
     public enum SystemUniqueIdType
     {
+        /// <summary>
+        /// The zero member, which UniqueIdProvider never counts (it always gives id 0).
+        /// </summary>
+        Default,
         Service
     }
 

@@ -15,7 +15,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
     /// </summary>
     [DataContract(Name = "PolygonalArea")]
     public abstract partial class ReferencePolygonalArea : DecorableReferencePrimitive<ReferencePolygonalArea>,
-        IAggregatedPolygonsWithGrid
+        IAggregatedPolygonsWithGrid, IGraphDataSelectorTypes
     {
         /// <summary>
         /// Default grid density.

@@ -289,8 +289,8 @@ namespace EvraRen.Domain.Repository.Export
 		
         /// <summary>
         /// Writes the named area of the first scene that has it: one row per valid grid point and frame with the
-        /// frame info, the point index, the image coordinates of each camera and the scene coordinates as the
-        /// parameters ask, and one column per selected value type. With OneFilePerSlice each frame goes to its own
+        /// frame info, the point index, and the columns the area names (image coordinates of each camera and scene
+        /// coordinates as the parameters ask, one column per selected value type). With OneFilePerSlice each frame goes to its own
         /// file, numbered like "area_0007.csv".
         /// </summary>
         public void ExportAreaToCsv(string selectedAreaName, string filePath, AreaDataCsvExportParameters parameters)
@@ -324,12 +324,7 @@ namespace EvraRen.Domain.Repository.Export
                 header.AddRange(_projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders());
             }
             header.Add("Point Index");
-            if (parameters.IncludeImageCoordinates)
-                for (int camera = 0; camera < scene.CameraStorages.Count; camera++)
-                    header.AddRange(new[] { $"Image X [px] (Camera {camera})", $"Image Y [px] (Camera {camera})" });
-            if (parameters.IncludeSceneCoordinates)
-                header.AddRange(stereo ? new[] { "X [mm]", "Y [mm]", "Z [mm]" } : new[] { "X [mm]", "Y [mm]" });
-            header.AddRange(valueTypes.Select(valueType => $"{valueType.GetDescription()} [{valueType.GetValueQuantityDescription()}]"));
+            header.AddRange(area.ExtractCsvHeaders(parameters.IncludeImageCoordinates, scene.CameraStorages.Count, parameters.IncludeSceneCoordinates, stereo));
 
             var csv = new CsvFormatter();
             csv.SetFieldSeparator(parameters.FieldSeparator);
