@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using DigitalImageCorrelation.IO;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
@@ -9,6 +10,7 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.HwDevices;
 using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.HwDevices.LaserPointer;
 using EvraRen.Domain.Testers;
 using EvraRen.Domain.Workflow;
@@ -40,6 +42,9 @@ namespace EvraRen.Domain.Tests
             SettingsLocator.Instance.RegisterSettingsWithHistory(new ComputationSettings());
             SettingsLocator.Instance.RegisterSettingsWithHistory(new PresentationSettings());
             SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
+            // As ApplicationDomainServices does: the testing procedures, whose specimen the measured data reads.
+            var appPaths = new AppFilePaths(RegistrationManager.Instance.CurrentMapper);
+            TestingProcedureManager.Instance.Initialize(appPaths.TestingProceduresFolder, appPaths.TestingProcedureFileExtension, TestingProcedure.DefaultName);
         }
 
         [OneTimeTearDown]
@@ -84,15 +89,17 @@ namespace EvraRen.Domain.Tests
         }
 
         /// <summary>
-        /// A speckle pattern (Gaussian dots at fixed random places) moved by (dx, dy) pixels.
+        /// A speckle pattern (Gaussian dots at fixed random places) stretched by scaleX about the middle and moved by
+        /// (dx, dy) pixels.
         /// </summary>
-        protected static Matrix<byte> Speckle(double dx = 0, double dy = 0, int width = Width, int height = Height)
+        protected static Matrix<byte> Speckle(double dx = 0, double dy = 0, int width = Width, int height = Height, double scaleX = 1)
         {
             var random = new Random(7);
             var dots = Enumerable.Range(0, width * height / 20).Select(i => (x: random.NextDouble() * width, y: random.NextDouble() * height)).ToArray();
             var sum = new double[width, height];
-            foreach (var (x, y) in dots)
+            foreach (var (x0, y) in dots)
             {
+                double x = Width / 2 + (x0 - Width / 2) * scaleX;
                 for (int j = Math.Max(0, (int)(y + dy) - 4); j < Math.Min(height, (int)(y + dy) + 5); j++)
                     for (int i = Math.Max(0, (int)(x + dx) - 4); i < Math.Min(width, (int)(x + dx) + 5); i++)
                         sum[i, j] += Math.Exp(-(Math.Pow(i - x - dx, 2) + Math.Pow(j - y - dy, 2)) / 3.0);
@@ -150,6 +157,19 @@ namespace EvraRen.Domain.Tests
             return domain;
         }
 
+        /// <summary>
+        /// A new mono project of the images imported with timestamps at the given frame rate, as
+        /// DomainProjectManager.CreateImportedProject does before it saves.
+        /// </summary>
+        internal ProjectDomainServices ImportProject(Domain domain, double fps, params Matrix<byte>[] images)
+        {
+            string folder = SaveImages(images);
+            var config = new SceneGroupConfig(SceneGroupConfigType.Mono);
+            config.AddImportedCamera(string.Join(Environment.NewLine, Directory.GetFiles(folder)));
+            return Track(domain.Factory.CreateImported(Path.Combine(NewFolder(), "imported.mpr"), new PresentationSettings(), new ComputationSettings(),
+                new SceneSetup(new[] { config }), new DataImporter(new FpsTimestampProvider(fps)), false));
+        }
+
         internal sealed class Domain
         {
             public CameraLibrary Cameras;
@@ -168,6 +188,21 @@ namespace EvraRen.Domain.Tests
                 var config = new SceneGroupConfig(type);
                 Cameras.GetConnectedCamerasInfo().Take(cameraCount).ForEach(config.AddLiveCamera);
                 return Factory.CreateLive(path, new PresentationSettings(), new ComputationSettings(), new SceneSetup(new[] { config }), ProjectType.Measurement);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action and waits for the test manager to reach the state.
+        /// </summary>
+        protected static void WaitFor(DomainTestManager manager, DomainTestState state, Action action)
+        {
+            using (var reached = new ManualResetEventSlim())
+            {
+                EventHandler<TestStateEventArgs> handler = (s, e) => { if (e.TestState == state) reached.Set(); };
+                manager.TestStateChanged += handler;
+                action();
+                Assert.That(reached.Wait(TimeSpan.FromSeconds(30)), $"{state} was not reached");
+                manager.TestStateChanged -= handler;
             }
         }
 

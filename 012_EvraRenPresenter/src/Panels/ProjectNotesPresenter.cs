@@ -48,7 +48,7 @@ namespace EvraRen.Presenter.Panels
 			catch (Exception e)
 			{
 				Log.Error(PresenterStrings.notesLoadFailedInfo, e);
-				MessageReporter.ReportWarning(PresenterStrings.notesLoadFailedInfo);
+				MessageReporter.ReportWarning(PresenterStrings.notesLoadFailedInfo, null);
 				isLoadSuccessful = false;
 			}
 
@@ -66,9 +66,9 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.LiveRunning:
-				case DomainTestState.RecomputationRunning:
-					MasterView.EnableUi(isEnabled: false);
+				case DomainTestState.TestStarting:
+				case DomainTestState.RecomputeStarting:
+					MasterView.EnableUi(enableNotDisable: false);
 					break;
 			}
 		}
@@ -79,8 +79,8 @@ namespace EvraRen.Presenter.Panels
 
 			switch (e.TestState)
 			{
-				case DomainTestState.TestSuccess:
-				case DomainTestState.Stopped:
+				case DomainTestState.TestStopped:
+				case DomainTestState.RecomputeStopped:
 					// Unlike point filtering, notes stay editable after a run regardless of the
 					// project lock.
 					MasterView.EnableUi(true);
@@ -108,7 +108,7 @@ namespace EvraRen.Presenter.Panels
 				catch (Exception e)
 				{
 					Log.Error(PresenterStrings.notesSaveFailedInfo, e);
-					MessageReporter.ReportWarning(PresenterStrings.notesSaveFailedInfo);
+					MessageReporter.ReportWarning(PresenterStrings.notesSaveFailedInfo, null);
 				}
 			}
 		}

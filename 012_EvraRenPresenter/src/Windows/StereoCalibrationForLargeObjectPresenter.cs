@@ -15,7 +15,6 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.Repository.Tests;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
@@ -59,7 +58,7 @@ namespace EvraRen.Presenter.Windows
         public MonoCameraCalibration LoadMonoCalibration(string calibrationFilePath)
         {
             return (MonoCameraCalibration)ProjectManager.LoadCameraCalibration(calibrationFilePath,
-                CalibrationType.Initial, -1, null, false);
+                CalibrationType.Mono, -1, null, false);
         }
 
         public void ModifyDetectionSettings()
@@ -110,13 +109,13 @@ namespace EvraRen.Presenter.Windows
             // calibration is also missing.
             if (leftCamCalib == null || rightCamCalib == null)
             {
-                MessageReporter.ReportWarning(PresenterStrings.loadBothCalibrationsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.loadBothCalibrationsWarning, null);
                 return null;
             }
 
             if (objectPoints.Length < _requiredPointCount)
             {
-                MessageReporter.ReportWarning(PresenterStrings.stereoCalibFrom2MonoMinPointsWarning);
+                MessageReporter.ReportWarning(PresenterStrings.stereoCalibFrom2MonoMinPointsWarning, null);
                 return null;
             }
 

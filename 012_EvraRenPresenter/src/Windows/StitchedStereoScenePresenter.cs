@@ -1,10 +1,7 @@
 using System;
 using EvraRen.Domain.Calibrations;
-using EvraRen.Domain.Common;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository.Scenes;
-using EvraRen.Domain.TestResult;
-using EvraRen.Presenter.Models;
 using EvraRen.Presenter.Properties;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
@@ -54,7 +51,7 @@ namespace EvraRen.Presenter.Windows
                 return;
 
             CameraCalibration calibration =
-                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.StitchedStereo, _stitchedStereoSceneView.Id.SceneGroupIndex);
+                ProjectManager.LoadCameraCalibration(calibrationFilePath, CalibrationType.StereoStitched, _stitchedStereoSceneView.Id.SceneGroupIndex, null);
             if (calibration != null)
             {
                 // Index 0 in the save refers to the single calibration in this array. A null load
