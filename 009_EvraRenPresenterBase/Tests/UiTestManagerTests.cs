@@ -40,10 +40,8 @@ namespace EvraRen.Presenter.Base.Tests
             StartUi(10, SaveImages(Speckle(), Speckle(1), Speckle(2)));
             ProjectUiServices project = OpenProjectWithProbeAndArea();
             UiTestManager tests = project.TestManager;
-            tests.ComputationFailedAsync += (s, e) => Console.WriteLine("FAILED " + e.Exception);
             var parameters = SettingsLocator.Instance.GetSettings<HiddenSettings>().LiveTestParameters;
             LiveTestRunMode runMode = parameters.RunMode;
-            Console.WriteLine("SELECTED " + string.Join(",", project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData.GetGridArea().SelectedValueTypes));
             try
             {
                 // No licence, no run and no recomputation: the licence-guarded start is driven directly.
@@ -61,7 +59,6 @@ namespace EvraRen.Presenter.Base.Tests
                 Assert.That(App.UiStateManager.CurrentState, Is.TypeOf<DataProcessingReadyState>());
                 var storage = project.ProjectStorage;
                 Assert.That(storage.FrameStorage.Count, Is.GreaterThanOrEqualTo(2));
-                Console.WriteLine("LIVE frames " + storage.FrameStorage.Count + " computed " + storage.SceneStorages[0].ComputedData.Count(item => item != null) + " saved " + parameters.FramesSaved + " ref " + storage.ReferenceFrameIndexOrNegative);
 
                 Assert.That(tests.StartRecomputation(false), Is.False);
                 WaitFor(tests, DomainTestState.RecomputeStopped, () => App.ProjectManager.DomainProject.TestManager.StartRecomputation(false, false));
@@ -74,18 +71,28 @@ namespace EvraRen.Presenter.Base.Tests
 
             string folder = NewFolder();
             string[] series = project.ProjectStorage.GetReferenceGraphData().GetAllEnabledGraphDataUnits().Select(item => item.ToString()).ToArray();
-            Assert.That(tests.ExportGraphDataToCsv(Path.Combine(folder, "graph.csv"), series, new GraphDataCsvExportParameters(), false));
+            string graphCsv = Path.Combine(folder, "graph.csv");
+            Assert.That(tests.ExportGraphDataToCsv(graphCsv, series, new GraphDataCsvExportParameters(), false));
+            string[] graphLines = File.ReadAllLines(graphCsv);
+            Assert.That(graphLines[0], Does.Contain("P1 - Displacement Euclidean [mm]"));
+            Assert.That(graphLines.Length, Is.EqualTo(project.ProjectStorage.FrameStorage.Count + 1));
             tests.ExportGraphDataToHdf5(Path.Combine(folder, "graph.h5"), series, new Hdf5ExportParameters());
-            tests.ExportAreaToCsv(Path.Combine(folder, "area.csv"), "Grid", new AreaDataCsvExportParameters { SourceType = AreaExportSourceType.EntireRange });
+            Assert.That(File.ReadAllBytes(Path.Combine(folder, "graph.h5")).Skip(1).Take(3), Is.EqualTo(Encoding.ASCII.GetBytes("HDF")));
+            tests.ExportAreaToCsv(Path.Combine(folder, "area.csv"), "Area", new AreaDataCsvExportParameters { SourceType = AreaExportSourceType.EntireRange });
+            string[] areaLines = File.ReadAllLines(Path.Combine(folder, "area.csv"));
+            Assert.That(areaLines[0], Does.Contain("Point Index").And.Contain("X [mm]").And.Contain("Strain E1"));
+            Assert.That(areaLines.Length, Is.GreaterThan(project.ProjectStorage.FrameStorage.Count));
+            // STL and VTK: the mesh at the time slice mark.
             project.ProjectStorage.TimeSliceMark = 1;
-            tests.ExportAreaToStl(Path.Combine(folder, "area.stl"), "Grid", new AreaDataStlExportParameters());
-            tests.ExportAreaToVtk(Path.Combine(folder, "area.vtk"), "Grid", new AreaDataVtkExportParameters { SourceType = AreaExportSourceType.MarkedSlice });
+            tests.ExportAreaToStl(Path.Combine(folder, "area.stl"), "Area", new AreaDataStlExportParameters());
+            Assert.That(File.ReadAllText(Path.Combine(folder, "area.stl")), Does.StartWith("solid Area").And.Contain("facet"));
+            tests.ExportAreaToVtk(Path.Combine(folder, "area.vtk"), "Area", new AreaDataVtkExportParameters { SourceType = AreaExportSourceType.MarkedSlice });
+            Assert.That(File.ReadAllText(Path.Combine(folder, "area.vtk")), Does.StartWith("# vtk DataFile").And.Contain("CELLS"));
+            Assert.That(App.MessageReporter.Errors, Is.Empty);
+
+            // The report: the notes and the chart; the PDF is written, then handed to the desktop's viewer.
             tests.GenerateReport(new[] { new Chart() }, Path.Combine(folder, "report.pdf"), null, "Notes of the test");
-            Console.WriteLine("AREA NAME " + project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData.GetGridArea().Name);
-            Console.WriteLine(string.Join(Environment.NewLine, App.MessageReporter.Errors));
-            Console.WriteLine(string.Join(Environment.NewLine, Directory.GetFiles(folder)));
-            Console.WriteLine(File.ReadAllText(Path.Combine(folder, "graph.csv")));
-            Console.WriteLine(File.ReadAllText(Path.Combine(folder, "area.csv")).Substring(0, 300));
+            Assert.That(File.ReadAllText(Path.Combine(folder, "report.pdf")), Does.StartWith("%PDF"));
         }
     }
 }
