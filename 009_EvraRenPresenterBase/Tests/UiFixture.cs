@@ -51,9 +51,9 @@ namespace EvraRen.Presenter.Base.Tests
         /// Opens a new project of one scene over the first camera as DomainProjectManager.CreateNewProject does after
         /// it has saved (which needs a licence): the listener is told, then the cameras start.
         /// </summary>
-        internal ProjectUiServices OpenProject(SceneGroupConfigType type = SceneGroupConfigType.Mono)
+        internal ProjectUiServices OpenProject(SceneGroupConfigType type = SceneGroupConfigType.Mono, int cameraCount = 1)
         {
-            var services = Track(DomainServices.Create(Path.Combine(NewFolder(), "ui.mpr"), type));
+            var services = DomainServices.Create(Path.Combine(NewFolder(), "ui.mpr"), type, cameraCount);
             App.ProjectManager.DomainProject = services;
             ((IDomainProjectLifetimeEventListener)App.ProjectManager).OnProjectOpened(services);
             services.TestManager.StartAllCameras();
@@ -125,7 +125,8 @@ namespace EvraRen.Presenter.Base.Tests
         }
 
         /// <summary>
-        /// Closes the open project as DomainProjectManager.CloseProject does: cameras stopped, the listener told.
+        /// Closes the open project as DomainProjectManager.CloseProject does: cameras stopped, the listener told, the
+        /// project's services disposed, its ids and names free again.
         /// </summary>
         internal sealed class ProjectManager : UiProjectLifetimeManagerBase
         {
@@ -145,6 +146,9 @@ namespace EvraRen.Presenter.Base.Tests
                     return;
                 DomainProject.TestManager.StopAllCameras();
                 ((IDomainProjectLifetimeEventListener)this).OnProjectClosing(DomainProject);
+                DomainProject.Dispose();
+                UniqueIdService.Instance.ProjectIdProvider.ResetUniqueIdTypeCounter();
+                UniqueNameRegister.Instance.Reset();
             }
 
             public override bool LoadExistingProject(string path, bool reportSilent = false)
@@ -188,7 +192,7 @@ namespace EvraRen.Presenter.Base.Tests
 
             public void ReportInfo(string infoMessageForUi, string infoMessageForLog) => Add(Infos, infoMessageForUi);
 
-            public void ReportWarning(string warningMessageForUi, string warningMessageForLog) => Add(Warnings, warningMessageForUi);
+            public void ReportWarning(string warningMessageForUi, string warningMessageForLog) => Add(Warnings, warningMessageForUi + warningMessageForLog);
 
             public void ReportWarningSilent(string warningMessageForUi, string warningMessageForLog) => Add(Warnings, warningMessageForUi);
 

@@ -1,6 +1,7 @@
 /* Stand-in for the Windows kernel32.dll functions that the project calls and that stop a job under Mono.
    Built as libkernel32.so into the output folder; the project's own DllImport("kernel32.dll") stays. */
 #include <stdint.h>
+#include <string.h>
 #include <time.h>
 
 static uint32_t execution_state = 0x80000000u; /* ES_CONTINUOUS */
@@ -26,4 +27,10 @@ int32_t QueryPerformanceCounter(int64_t *count)
     clock_gettime(CLOCK_MONOTONIC, &now);
     *count = (int64_t)now.tv_sec * 1000000000LL + now.tv_nsec;
     return 1;
+}
+
+/* CopyMemory (RtlMoveMemory): copies the bytes, the ranges may overlap. */
+void CopyMemory(void *destination, const void *source, uint32_t length)
+{
+    memmove(destination, source, length);
 }

@@ -493,7 +493,7 @@ namespace EvraRen.Presenter.Base.Panels
                 case DataChangeReason.Loaded:
                     MasterView.SetProbesHidden(true);
                     break;
-                case DataChangeReason.ProbesAdded:
+                case DataChangeReason.Added:
                     MasterView.SetProbesHidden(false);
                     break;
             }
