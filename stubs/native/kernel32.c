@@ -34,3 +34,27 @@ void CopyMemory(void *destination, const void *source, uint32_t length)
 {
     memmove(destination, source, length);
 }
+
+/* Job objects (CreateJobObjectW, SetInformationJobObject, AssignProcessToJobObject, CloseHandle of the job): there
+   are none here, so a job is a token that accepts every process and every limit, and ends none of them. */
+static int job_token;
+
+void *CreateJobObjectW(void *attributes, const void *name)
+{
+    return &job_token;
+}
+
+int32_t SetInformationJobObject(void *job, int32_t info_class, void *info, uint32_t length)
+{
+    return 1;
+}
+
+int32_t AssignProcessToJobObject(void *job, void *process)
+{
+    return 1;
+}
+
+int32_t CloseHandle(void *handle)
+{
+    return 1;
+}
