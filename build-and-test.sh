@@ -14,15 +14,28 @@ if [ ${#assemblies[@]} -eq 0 ]; then
 fi
 
 export MONO_IOMAP=all LD_LIBRARY_PATH="$PWD/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
-result="$PWD/TestResult.xml"
-rm -f "$result"
-# In-process (one AppDomain per assembly): the agent processes sometimes lose their remoting link under Mono.
-xvfb-run -a mono "$runner" "${assemblies[@]}" --inprocess --domain=Multiple --result="$result" --noheader
+results="$PWD/TestResults"
+rm -rf "$results"; mkdir -p "$results"
+# One runner process per test assembly, each test run in-process: WinForms under Mono keeps one X
+# connection a process, and the runner's agent processes sometimes lose their remoting link.
+for assembly in "${assemblies[@]}"; do
+  name=$(basename "$assembly" .dll)
+  timeout 1200 xvfb-run -a mono "$runner" "$assembly" --inprocess --result="$results/$name.xml" --noheader
+done
 
-python3 - "$result" <<'PY'
-import sys, xml.etree.ElementTree as ET
-run = ET.parse(sys.argv[1]).getroot()
-passed, failed = int(run.get('passed')), int(run.get('failed'))
+python3 - "$results" "${assemblies[@]}" <<'PY'
+import os, sys, xml.etree.ElementTree as ET
+folder, assemblies = sys.argv[1], sys.argv[2:]
+passed = failed = 0
+for assembly in assemblies:
+    path = os.path.join(folder, os.path.basename(assembly)[:-4] + '.xml')
+    if not os.path.exists(path):
+        print(f"no result for {assembly}")
+        failed += 1
+        continue
+    run = ET.parse(path).getroot()
+    passed += int(run.get('passed'))
+    failed += int(run.get('failed'))
 print(f"{passed} passed, {failed} failed")
 sys.exit(1 if failed or passed == 0 else 0)
 PY
