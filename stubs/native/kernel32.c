@@ -1,6 +1,7 @@
 /* Stand-in for the Windows kernel32.dll functions that the project calls and that stop a job under Mono.
    Built as libkernel32.so into the output folder; the project's own DllImport("kernel32.dll") stays. */
 #include <stdint.h>
+#include <string.h>
 #include <time.h>
 #include <stdio.h>
 #include <sys/sysinfo.h>
@@ -70,5 +71,35 @@ int32_t GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
     status->ullAvailExtendedVirtual = 0;
     status->dwMemoryLoad = status->ullTotalPhys
         ? (uint32_t)(100 - status->ullAvailPhys * 100 / status->ullTotalPhys) : 0;
+    return 1;
+}
+
+/* CopyMemory (RtlMoveMemory): copies the bytes, the ranges may overlap. */
+void CopyMemory(void *destination, const void *source, uint32_t length)
+{
+    memmove(destination, source, length);
+}
+
+/* Job objects (CreateJobObjectW, SetInformationJobObject, AssignProcessToJobObject, CloseHandle of the job): there
+   are none here, so a job is a token that accepts every process and every limit, and ends none of them. */
+static int job_token;
+
+void *CreateJobObjectW(void *attributes, const void *name)
+{
+    return &job_token;
+}
+
+int32_t SetInformationJobObject(void *job, int32_t info_class, void *info, uint32_t length)
+{
+    return 1;
+}
+
+int32_t AssignProcessToJobObject(void *job, void *process)
+{
+    return 1;
+}
+
+int32_t CloseHandle(void *handle)
+{
     return 1;
 }
