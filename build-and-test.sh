@@ -15,7 +15,10 @@ fi
 
 export MONO_IOMAP=all LD_LIBRARY_PATH="$PWD/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 results="$PWD/TestResults"
-rm -rf "$results"; mkdir -p "$results"
+rm -rf "$results"; mkdir -p "$results/home"
+# The tests run with a fresh home folder: the programs keep their settings, presets and Mono's dialog
+# state there, and a run must not depend on what an earlier one left.
+export HOME="$results/home"
 # One runner process per test assembly, each test run in-process: WinForms under Mono keeps one X
 # connection a process, and the runner's agent processes sometimes lose their remoting link.
 for assembly in "${assemblies[@]}"; do

@@ -44,6 +44,7 @@ namespace EvraRen.Domain.Tests
             SettingsLocator.Instance.RegisterSettings(new HiddenSettings());
             // As ApplicationDomainServices does: the testing procedures, whose specimen the measured data reads.
             var appPaths = new AppFilePaths(RegistrationManager.Instance.CurrentMapper);
+            appPaths.PrepareFolders();
             TestingProcedureManager.Instance.Initialize(appPaths.TestingProceduresFolder, appPaths.TestingProcedureFileExtension, TestingProcedure.DefaultName);
         }
 
