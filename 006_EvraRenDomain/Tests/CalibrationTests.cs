@@ -12,7 +12,7 @@ using Sobriety.Geometry;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 4: camera calibration from grids drawn in code, coordinate systems, measurement and thermal calibration.
+    /// Job 4: camera calibration from grids drawn in code, coordinate systems and their scale, measurement and thermal calibration.
     /// </summary>
     [TestFixture]
     public class CalibrationTests : DomainFixture
@@ -106,6 +106,12 @@ namespace EvraRen.Domain.Tests
             Assert.That(mm.Y, Is.EqualTo(-50).Within(1e-6));
             Assert.That(system.ConvertMmToPx(mm).X, Is.EqualTo(200).Within(1e-6));
             Assert.That(system.ConvertPxToMm(10.0), Is.EqualTo(5).Within(1e-6));
+
+            // A new system scaled by a caliper of 30 mm over 100 px, as the caliper's overlay does: 0.3 mm a pixel.
+            var scaled = new CoordinateSystem2D(true);
+            scaled.ChangeDistanceMm(scaled.GetNewCoordinateSystemDistance(30, 100), ScaleFactorDistanceChangedSource.ScaleCaliperNudChange);
+            Assert.That(scaled.DistanceMm, Is.EqualTo(0.3 * scaled.DistancePx).Within(1e-6));
+            Assert.That(scaled.ConvertPxToMm(scaled.PointXPx).DistanceTo(scaled.ConvertPxToMm(scaled.Point0Px)), Is.EqualTo(0.3 * scaled.DistancePx).Within(1e-3));
         }
 
         [Test]

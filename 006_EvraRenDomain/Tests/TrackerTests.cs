@@ -4,8 +4,10 @@ using DigitalImageCorrelation;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Computation.Trackers;
 using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using NUnit.Framework;
@@ -14,7 +16,7 @@ using Sobriety.Geometry;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 5: the marker detector, the width and tensile trackers and the pattern quality rating on drawn images.
+    /// Job 5: the marker detector, the width and tensile trackers, the strain crack detector and the pattern quality rating.
     /// </summary>
     [TestFixture]
     public class TrackerTests : DomainFixture
@@ -95,6 +97,33 @@ namespace EvraRen.Domain.Tests
                     Assert.That(after[i].Y, Is.EqualTo(60).Within(0.2));
                 }
             }
+        }
+
+        /// <summary>
+        /// The crack probe's strain detector: the tip stays at the probe's start until the strain of the grid reaches the
+        /// probe's threshold along its axis, then goes as far along the axis as the strain does.
+        /// </summary>
+        [Test]
+        public void StrainCrackDetectorFollowsTheStrainAlongTheProbesAxis()
+        {
+            var reference = new ReferenceTrackedData();
+            reference.Initialize(null, null, null, null, null);
+            reference.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType.GridArea, new DoublePoint(200, 100), 1);
+            foreach (var vertex in new[] { new DoublePoint(300, 100), new DoublePoint(300, 160), new DoublePoint(200, 160) })
+                reference.PolygonalAreaModifier.AddVertex(PrimitiveType.GridArea, 0, vertex);
+            reference.PolygonalAreaModifier.SetGridSpacing(PrimitiveType.GridArea, 0, 5);
+            var detector = new CtCrackDetector(new ReferenceCrackProbe(new DoublePoint(200, 130), new DoublePoint(300, 130)) { CrackStrainThreshold = 0.5 });
+            DoublePoint Tip(Func<DoublePoint, double> strain)
+            {
+                DeformedGridArea area = new ImageTrackedData(reference, DeformedPrimitiveCategory.CopiedImagePrimitive).GetGridArea();
+                area.Values.Add(GraphDataValueType.GrainStrain, area.GridPoints.Select(p => (double?)strain(p)).ToArray());
+                return detector.DetectCrack(area);
+            }
+
+            Assert.That(Tip(p => 0.1), Is.EqualTo(new DoublePoint(200, 130)));
+            DoublePoint tip = Tip(p => p.X <= 250 ? 0.8 : 0.1);
+            Assert.That(tip.X, Is.InRange(245.0, 250.0));
+            Assert.That(tip.Y, Is.EqualTo(130).Within(1e-9));
         }
 
         [Test]
