@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using DigitalImageCorrelation.Calibrations;
 using EvraRen.Domain.Calibrations;
 using EvraRen.Domain.Computation;
 using EvraRen.Domain.Computation.Computers;
 using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.DataTypes;
 using NUnit.Framework;
 using Sobriety.Geometry;
 
@@ -112,6 +115,47 @@ namespace EvraRen.Domain.Tests
             scaled.ChangeDistanceMm(scaled.GetNewCoordinateSystemDistance(30, 100), ScaleFactorDistanceChangedSource.ScaleCaliperNudChange);
             Assert.That(scaled.DistanceMm, Is.EqualTo(0.3 * scaled.DistancePx).Within(1e-6));
             Assert.That(scaled.ConvertPxToMm(scaled.PointXPx).DistanceTo(scaled.ConvertPxToMm(scaled.Point0Px)), Is.EqualTo(0.3 * scaled.DistancePx).Within(1e-3));
+        }
+
+        [Test]
+        public void CoordinateSystem3DMarkedOnStereoReferenceFramesMapsPointsToItsAxes()
+        {
+            // Two pinhole cameras 20 mm apart look at a speckled plane 1000 mm away: 1 px is 1 mm, the right image is
+            // the left one moved 20 px to the left.
+            var intrinsics = new IntrinsicCameraInfo(new CameraMatrix(1000, 1000, 80, 60), new RadialDistortionCoefficients(0, 0, 0));
+            var calibration = new CalibrationInfo(new[]
+            {
+                new CameraInfo(intrinsics, new ExtrinsicCameraInfo(new Vector3<double>(0, 0, 0), new Vector3<double>(0, 0, 0))),
+                new CameraInfo(intrinsics, new ExtrinsicCameraInfo(new Vector3<double>(0, 0, 0), new Vector3<double>(-20, 0, 0))),
+            }, null, new CalibrationProperties(1, 0));
+            string left = SaveImages(Speckle(), Speckle()), right = SaveImages(Speckle(-20), Speckle(-20));
+            var domain = StartDomain(5, left, right);
+            var services = Track(domain.Create(Path.Combine(NewFolder(), "stereo.mpr"), SceneGroupConfigType.Stereo, 2));
+            var scene = (StereoSceneStorage)services.ProjectStorage.SceneStorages[0];
+            scene.SetCalibration(new CameraCalibration[] { new StereoCameraCalibration(calibration) });
+            using (var leftFrame = Frame(Speckle()))
+            using (var rightFrame = Frame(Speckle(-20)))
+                scene.UpdateLastShownFrames(new[] { leftFrame, rightFrame });
+
+            // As the overlays do: origin and axis ends dragged in the left view, then onto the same spots in the right
+            // one; as the scene setup panel does: activated and enabled.
+            var system = scene.CoordinateSystem.Value;
+            void mark(bool isLeft, double dx) => system.Set2DPoints(isLeft, new DoublePoint(50 + dx, 80),
+                new DoubleLine(new DoublePoint(50 + dx, 80), new DoublePoint(110 + dx, 80)),
+                new DoubleLine(new DoublePoint(50 + dx, 80), new DoublePoint(50 + dx, 30)), true, true);
+            mark(true, 0);
+            mark(false, -20);
+            system.ActivateCoordinateSystem();
+            system.IsEnabled = true;
+
+            // Origin (-30, 20, 1000) in the left camera, X towards +X (60 mm to its end), Y up the image (50 mm).
+            DoublePoint[] mm = system.Convert(new[]
+            {
+                new DoublePoint(-30, 20, 1000), new DoublePoint(30, 20, 1000), new DoublePoint(-30, -30, 1000), new DoublePoint(0, 0, 970),
+            });
+            double[][] expected = { new[] { 0.0, 0, 0 }, new[] { 60.0, 0, 0 }, new[] { 0.0, 50, 0 }, new[] { 30.0, 20, 30 } };
+            for (int i = 0; i < expected.Length; i++)
+                Assert.That(new[] { mm[i].X, mm[i].Y, mm[i].Z }, Is.EqualTo(expected[i]).Within(0.5), $"point {i}");
         }
 
         [Test]
