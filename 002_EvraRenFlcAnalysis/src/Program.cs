@@ -21,7 +21,7 @@ namespace EvraRen.FlcAnalysis
    }
 
 
-   public class Program : ProgramBase
+   public class Program : ProgramBase, IMercuryProgram
    {
       private string _defaultFolder;
       private bool   _disposed;

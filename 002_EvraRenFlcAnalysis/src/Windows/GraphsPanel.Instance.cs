@@ -1,5 +1,3 @@
-using EvraRen.Hardware;
-using EvraRen.UI.Base.Windows;
 using EvraRen.Utilities;
 using System;
 

@@ -129,7 +129,7 @@ namespace EvraRen.FlcAnalysis.Windows
          // found.".
          _flcPresenter.Value.MessageReporter.ReportInfo(Resources.summarizationInfo + ":" +
                                                         Environment.NewLine + Environment.NewLine +
-                                                        aggregatedProjectCount + " " + Resources.foundFlcProjects);
+                                                        aggregatedProjectCount + " " + Resources.foundFlcProjects, null);
       }
 
       #endregion
