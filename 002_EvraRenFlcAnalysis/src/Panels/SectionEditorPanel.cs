@@ -28,11 +28,6 @@ namespace EvraRen.FlcAnalysis.Panels
         private ICursorManager _cursorManager;
         private readonly ImageOverlay _imageOverlay;
         private readonly FlcResultingAreaOverlay _areaOverlay;
-        /// <summary>
-        /// Set while the view writes the values it is given, so that they are not handed back to
-        /// the presenter as edits.
-        /// </summary>
-        private bool _showingData;
 
         private TableLayoutPanel _tableLayoutPanel;
         private FlowLayoutPanel _toolsPanel;
@@ -69,33 +64,12 @@ namespace EvraRen.FlcAnalysis.Panels
 
         private void RegisterUiEvents()
         {
-            _sectionCount.ValueChanged += (s, e) => OnEdited(() => _presenter.Value.SetSectionCount((int)_sectionCount.Value));
-            _sectionSpacing.ValueChanged += (s, e) => OnEdited(() => _presenter.Value.SetSectionSpacingMm((double)_sectionSpacing.Value));
-            _geometry.ValueChanged += (s, e) => OnEdited(() => _presenter.Value.SetGeometryMm((int)_geometry.Value));
+            _sectionCount.ValueChanged += (s, e) => Link.RunEventHandler(() => _presenter.Value.SetSectionCount((int)_sectionCount.Value));
+            _sectionSpacing.ValueChanged += (s, e) => Link.RunEventHandler(() => _presenter.Value.SetSectionSpacingMm((double)_sectionSpacing.Value));
+            _geometry.ValueChanged += (s, e) => Link.RunEventHandler(() => _presenter.Value.SetGeometryMm((int)_geometry.Value));
             _enterCrackLine.CheckedChanged += (s, e) => _areaOverlay.SetEnteringPathsEnabled(_enterCrackLine.Checked);
             _markedFrameBtn.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.ReturnToMarkedFrame());
             _nextFrameBtn.Click += (s, e) => Link.RunEventHandler(() => _presenter.Value.AdvanceToNextFrame());
-        }
-
-        private void OnEdited(Action edit)
-        {
-            if (!_showingData)
-            {
-                Link.RunEventHandler(edit);
-            }
-        }
-
-        private void ShowData(Action show)
-        {
-            _showingData = true;
-            try
-            {
-                show();
-            }
-            finally
-            {
-                _showingData = false;
-            }
         }
 
         #region ISectionEditorView interface
@@ -165,7 +139,7 @@ namespace EvraRen.FlcAnalysis.Panels
 
         public void SetSectionData(IFlcPathInfo pathInfo, IReadOnlySectionParameters sectionParameters)
         {
-            Link?.RunBlocking(() => ShowData(() =>
+            Link?.RunBlocking(() =>
             {
                 _areaOverlay.SetPathInfo(pathInfo);
                 if (pathInfo == null)
@@ -179,7 +153,7 @@ namespace EvraRen.FlcAnalysis.Panels
                     _sectionSpacing.Value = (decimal)sectionParameters.SpacingMm;
                 }
                 _openGLCanvas.RefreshWindow();
-            }));
+            });
         }
 
         public void SetAverageSegmentCount(int count)
@@ -189,7 +163,7 @@ namespace EvraRen.FlcAnalysis.Panels
 
         public void SetGeometryMm(int geometryMm)
         {
-            Link?.RunBlocking(() => ShowData(() => _geometry.Value = geometryMm));
+            Link?.RunBlocking(() => _geometry.Value = geometryMm);
         }
 
         public void RefreshAreaDisplay()

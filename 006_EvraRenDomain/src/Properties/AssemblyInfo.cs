@@ -5,3 +5,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("EvraRen.Presenter.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.FlcAnalysis.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.Presenter.LiteView.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.FlcAnalysis.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.UI.LiteView.Tests")]

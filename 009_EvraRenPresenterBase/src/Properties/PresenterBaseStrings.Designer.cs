@@ -859,7 +859,7 @@ namespace EvraRen.Presenter.Base.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Strain E1.
+        ///   Looks up a localized string similar to Strain E1 curve.
         /// </summary>
         public static string strainE1CurveStr {
             get {
@@ -868,7 +868,7 @@ namespace EvraRen.Presenter.Base.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Strain E2.
+        ///   Looks up a localized string similar to Strain E2 curve.
         /// </summary>
         public static string strainE2CurveStr {
             get {
