@@ -220,18 +220,18 @@ namespace EvraRen.UI.Dialogs
         {
             if (IsPresetChanged())
             {
-                EnhancedDialogResult res = EnhancedDialogResult.OK;
+                EnhancedDialogResult res = EnhancedDialogResult.Ok;
                 if (_selectedPreset != null && _selectedPreset.IsReadOnly)
                 {
-                    _presenter.Value.MessageReporter.ReportWarning(UiStrings.graphConfiguratorReadOnlyPresetModificationCannotBeSaved);
+                    _presenter.Value.MessageReporter.ReportWarning(UiStrings.graphConfiguratorReadOnlyPresetModificationCannotBeSaved, null);
                 }
                 else
                 {
-                    res = _presenter.Value.MessageReporter.ReportWarningYesNo(UiStrings.saveGraphConfiguratorChanges);
+                    res = _presenter.Value.MessageReporter.ReportWarningYesNo(UiStrings.saveGraphConfiguratorChanges, null);
                 }
                 // For a read-only preset the warning replaces the question, so res stays OK and
                 // the update call still runs.
-                if (res == EnhancedDialogResult.YES || res == EnhancedDialogResult.OK)
+                if (res == EnhancedDialogResult.Yes || res == EnhancedDialogResult.Ok)
                 {
                     //calling update changes even if the preset is readonly makes sure we wont try to save it
                     _presenter.Value.UpdateAndSaveChangesIfEditable(_selectedPreset, GetEditedPreset());

@@ -1,6 +1,5 @@
 using EvraRen.Utilities;
 using EvraRen.Domain.Computation;
-using EvraRen.Domain.Computation.Distortion;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
@@ -19,7 +18,6 @@ using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Controls.Overlays;
 using EvraRen.UI.Properties;
-using EvraRen.Utilities.Extensions;
 using EvraRen.Utilities.DomainTools;
 using System;
 using System.Collections.Generic;
@@ -350,7 +348,7 @@ namespace EvraRen.UI.Panels
 
             switch ( Id.SceneType )
             {
-                case SceneGroupConfigType.MonoPx: // cam storage index can`t be > 0
+                case SceneGroupConfigType.Mono: // cam storage index can`t be > 0
                     // The tools presenter is fetched only for mono scene types. For stereo and
                     // stitched stereo it stays null, which is why later uses check it.
                     _toolsPanelPresenter = factory.GetPresenter<ToolsPresenter>();
@@ -360,18 +358,18 @@ namespace EvraRen.UI.Panels
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<MonoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.Px:
+                case SceneGroupConfigType.Stereo:
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStereoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StereoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.StitchedMonoPx:// cam storage index can`t be > 0
+                case SceneGroupConfigType.StitchedMono:// cam storage index can`t be > 0
                     _toolsPanelPresenter = factory.GetPresenter<ToolsPresenter>();
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStitchedMonoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StitchedMonoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
 
-                case SceneGroupConfigType.StitchedPx:
+                case SceneGroupConfigType.StitchedStereo:
                     _presenter = factory.GetPresenter<GLCanvasWithToolsPresenter>() ?? factory.CreatePresenter<GLCanvasWithToolsStitchedStereoPresenter, GLCanvasWithToolsPresenter>();
                     _aoiPresenter = factory.GetPresenter<SceneAoiPresenter>() ?? factory.CreatePresenter<StitchedStereoSceneAoiPresenter, SceneAoiPresenter>();
                     break;
@@ -389,7 +387,7 @@ namespace EvraRen.UI.Panels
                 _coordinateSystem3DOverlay.InitCameraStatus( Id.CamStorageIndex == 0 );
 
                 var is2D = Id.SceneType.IsMono();
-                var isWidthSupported = Id.SceneType == SceneGroupConfigType.MonoPx;
+                var isWidthSupported = Id.SceneType == SceneGroupConfigType.Mono;
                 var areConversionsSupported = Id.SceneType.IsMono();
 
                 _resultingAreaOverlay.ReinitCameraStatus( is2D );
@@ -403,7 +401,7 @@ namespace EvraRen.UI.Panels
                 _scaleCaliperLinesOverlay.ReinitCameraStatus( is2D, isWidthSupported, areConversionsSupported );
 
                 // Parallel vision and all types of software stitching do not support direct manipulation of the coordinate systems.
-                var noCoordManipulation = Id.SceneType == SceneGroupConfigType.StitchedMonoPx;
+                var noCoordManipulation = Id.SceneType == SceneGroupConfigType.StitchedMono;
 
                 // The &= only removes manipulation and never grants it, so a lock set earlier is
                 // kept.
@@ -691,7 +689,7 @@ namespace EvraRen.UI.Panels
             SuspendLayout();
 
             var isMono = Id.SceneType.IsMono();
-            var isThermalDeformed = Id.ProjectType == ProjectType.DthermalDig && Id.IsCameraOrSceneThermal;
+            var isThermalDeformed = Id.ProjectType == ProjectType.ThermalCalibration && Id.IsCameraOrSceneThermal;
             // Restricted UI access hides every tool button when the system settings ask for it.
             var isToolsPanelManipulationRestricted = RegistrationManager.Instance.IsUiAccessRestricted &&
                                                      EvraRen.UI.Base.Properties.Settings.Default.SystemParameters.RestrictedAccessParameters.HideCameraToolsPanel;
@@ -699,8 +697,8 @@ namespace EvraRen.UI.Panels
             _showOpticalAxis.Visible = !isToolsPanelManipulationRestricted;
 
             // The coordinate system button is not offered for stitched stereo scenes or thermal
-            // deformation projects.
-            _showCoordSystemBtn.Visible = Id.SceneType != SceneGroupConfigType.StitchedPx &&
+            // cameras of thermal calibration projects.
+            _showCoordSystemBtn.Visible = Id.SceneType != SceneGroupConfigType.StitchedStereo &&
                                           !isThermalDeformed &&
                                           !isToolsPanelManipulationRestricted;
 
@@ -1291,14 +1289,14 @@ namespace EvraRen.UI.Panels
 
                                            // A default calibration probe or line is created only
                                            // for the first camera, only in a project, and only
-                                           // while the AOI selection is hidden. Deform projects
+                                           // while the AOI selection is hidden. Extensometer calibration projects
                                            // and thermal cameras get a probe (the last argument
                                            // tells which); all others get a line.
                                            if ( Id.CamStorageIndex == 0 &&
                                                 Id.ProjectType != ProjectType.None &&
                                                 !_aoiOverlay.Visible )
                                            {
-                                               if (Id.ProjectType == ProjectType.Deform)
+                                               if (Id.ProjectType == ProjectType.ExtensometerCalibration)
                                                {
                                                    _calibrationProbesOverlay.InitCalibrationProbeIfNecessary(frame.Width, frame.Height, false);
                                                }

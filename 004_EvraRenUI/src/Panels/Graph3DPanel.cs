@@ -156,7 +156,7 @@ namespace EvraRen.UI.Panels
 			_openGLCanvas3D.PropertyChanged += (s, e) => { _openGLCanvas3D.RefreshWindow(); };
 			
 			// set component bg as if this is parent
-			this.SetControlColorSettings();
+			ColorSetupFactory.SetControlColorSettings(this);
 		}
 
 		public void Reinitialize(IPresenterFactory factory)
@@ -479,7 +479,7 @@ namespace EvraRen.UI.Panels
 		{
 			_colorScaleHud.Title = title.ReplaceCanvasUnfriendlyCharacters();
 			_colorScaleHud.Visible = !_hideColorScale && _valuesPresent && _polygonVisibility == PolygonVisibilityType.AreasOnly;
-			_colorScaleHud.RangeType = rangeType;
+			_colorScaleHud.RangeType = (ScaleRangeType)rangeType;
 			// The global range is widened to cover at least the minimum scale length. For example,
 			// a minimum of [-1,1] with a global range of [0,0.2] gives [-1,1].
 			_colorScaleHud.GlobalMin = Math.Min(minResolution.Min, globalRange.Min);
@@ -575,6 +575,11 @@ namespace EvraRen.UI.Panels
 			sphere.Visible = sphereData.Sphere.IsValid;
 			sphere.Radius = (float)sphereData.Sphere.Radius;
 			sphere.SetCenter(sphereData.Sphere.Center.ToPointF3D());
+		}
+
+		private void UpdatePaths(IList<ISelectedPath> paths, DeformedGridArea gridData)
+		{
+			_sectionsOverlay.ShowSectionLines(paths, gridData);
 		}
 
 		private void UpdateInnerPolygonAppearance()
@@ -1049,7 +1054,7 @@ namespace EvraRen.UI.Panels
 		{
 			var customRange = new RangeF(e.MinValue, e.MaxValue);
 			// The hud is not updated here. The new range comes back through the presenter.
-			_presenter.Value.ChangeAreaColorScale(e.RangeType, customRange);
+			_presenter.Value.ChangeAreaColorScale((DataRangeType)e.RangeType, customRange);
 		}
 
 		#endregion Callbacks

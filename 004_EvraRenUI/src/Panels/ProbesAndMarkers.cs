@@ -11,8 +11,6 @@ using EvraRen.Presenter.Panels.Views;
 using EvraRen.UI.Base;
 using EvraRen.UI.Base.Properties;
 using EvraRen.UI.Controls;
-using GroupBox = EvraRen.UI.Controls.GroupBox;
-using TabControl = EvraRen.UI.Controls.TabControl;
 using EvraRen.Domain.DataTypes.Primitives;
 
 namespace EvraRen.UI.Panels
@@ -205,7 +203,7 @@ namespace EvraRen.UI.Panels
                 else
                 {
                     // if no active probe type could be determine use None
-                    successfulChange = this._presenter.Value.SetActivePrimitiveType(PrimitiveType.None);
+                    successfulChange = this._presenter.Value.SetActivePrimitiveType(PrimitiveType.None, false);
                 }
 
                 // When the presenter refuses the change, the button's checked state is flipped

@@ -5,7 +5,6 @@ using FontMercury.Sharp;
 using EvraRen.Domain.Cameras;
 using EvraRen.Domain.Cameras.CameraTypes;
 using EvraRen.Domain.DataTypes.Settings;
-using EvraRen.Domain.DataTypes.SubsystemCounters;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Windows;
@@ -67,12 +66,12 @@ namespace EvraRen.UI.Windows
             SetDownloadControlsEnabled(false);
 
             // sets colors to all controls based on ColorSetupFactory
-            this.SetFormColorSettings();
+            ColorSetupFactory.SetFormColorSettings(this);
         }
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public bool CanClose()

@@ -12,10 +12,10 @@ using System.Windows.Forms;
 using log4net;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Sobriety.Geometry;
+using Color = System.Drawing.Color;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Settings.ExportParameters;
-using EvraRen.Domain.TesterTypes;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.DataTypes;
@@ -251,7 +251,7 @@ namespace EvraRen.UI.Windows
 			// Testing machine items depend on the configured machine, not on the license.
 			bool testingMachineAvailable =
 				(Settings.SystemParameters.TestingMachineParameters.ActiveTestingMachine !=
-				 TestingMachine.None);
+				 EvraRen.Domain.Testers.TestingMachineType.None);
 
 			bool isVirtualextensometerAvailable =
 				lm.GetFeatureBool(LicensedFeature.ExtensometerCalibration);
@@ -494,19 +494,19 @@ namespace EvraRen.UI.Windows
 			#region File menu
 
 			_newRealtimeProjectMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealTimeProject));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeMeasurement));
 			_newExtensometerCalibMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ExtensometerCalibration));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeExtensometerCalibration));
 			_newThermalCalibMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ThermalCalibration));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.RealtimeThermalCalibration));
 			_newFromExistingImagesMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.Images));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingImages));
 			_newFromVideoMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.Video));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingVideos));
 			_newFromExistingProjectMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.ExistingProject));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.FromExistingProject));
 			_newTestingMachineMenuItem.Click +=
-				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.TestingMachine));
+				(s, e) => Link.RunEventHandler(() => CreateNewProject(NewProjectType.TestingMachineController));
 
 			_loadProjectMenuItem.Click += (s, e) => LoadExistingProject();
 			
@@ -566,7 +566,7 @@ namespace EvraRen.UI.Windows
 				var settings = _presenter.Value.PresentationSettings;
 				if (settings == null)
 				{
-					MessageReporter.ReportWarning(UiStrings.presentationSettingsWarning);
+					MessageReporter.ReportWarning(UiStrings.presentationSettingsWarning, null);
 					return;
 				}
 
@@ -581,7 +581,7 @@ namespace EvraRen.UI.Windows
 				// Not sure if this ever happens, but it was checking for this previously.
 				if (_presenter.Value.ComputationSettings == null)
 				{
-					MessageReporter.ReportWarning(UiStrings.computationSettingsWarning);
+					MessageReporter.ReportWarning(UiStrings.computationSettingsWarning, null);
 					return;
 				}
 
@@ -1144,7 +1144,7 @@ namespace EvraRen.UI.Windows
 				if (!RegistrationManager.Instance.CurrentMapper.GetFeatureBool(LicensedFeature.MultipleCameras) &&
 				    args.SelectedCameraConfigs.GroupConfigs.Length > 1)
 				{
-					MessageReporter.ReportWarning(EvraRen.UI.Properties.UiStrings.licenseCameraWarning);
+					MessageReporter.ReportWarning(EvraRen.UI.Properties.UiStrings.licenseCameraWarning, null);
 					return;
 				}
 
@@ -1266,7 +1266,7 @@ namespace EvraRen.UI.Windows
 			var seriesNames = _presenter.Value.GetAvailableGraphSeries();
 			if (seriesNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1296,7 +1296,7 @@ namespace EvraRen.UI.Windows
 			var seriesNames = _presenter.Value.GetAvailableGraphSeries();
 			if (seriesNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1326,7 +1326,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableAreaSectionNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport, null);
 				return;
 			}
 
@@ -1340,7 +1340,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1365,7 +1365,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableAreaSectionNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noAreaSectionsDataToExport, null);
 				return;
 			}
 
@@ -1378,7 +1378,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1403,7 +1403,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableComputedAreaNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1415,7 +1415,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1441,7 +1441,7 @@ namespace EvraRen.UI.Windows
 			var namesList = _presenter.Value.GetAvailableComputedAreaNames();
 			if (namesList.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1472,14 +1472,14 @@ namespace EvraRen.UI.Windows
 			// before the wizard opens.
 			if (!_presenter.Value.TimeSliceMarkSet)
 			{
-				MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+				MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 				return;
 			}
 
 			var areaNames = _presenter.Value.GetAvailableComputedAreaNames();
 			if (areaNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1509,7 +1509,7 @@ namespace EvraRen.UI.Windows
 			var areaNames = _presenter.Value.GetAvailableComputedAreaNames();
 			if (areaNames.Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noFullfieldDataToExport, null);
 				return;
 			}
 
@@ -1521,7 +1521,7 @@ namespace EvraRen.UI.Windows
 					if (parameters.SourceType == AreaExportSourceType.MarkedSlice &&
 					    !_presenter.Value.TimeSliceMarkSet)
 					{
-						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet);
+						MessageReporter.ReportWarning(UiStrings.noTimeSliceMarkSet, null);
 						return;
 					}
 
@@ -1574,7 +1574,7 @@ namespace EvraRen.UI.Windows
 			// A report needs at least one graph series.
 			if (_presenter.Value.GetAvailableGraphSeries().Count == 0)
 			{
-				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport);
+				MessageReporter.ReportWarning(UiStrings.noRecordedDataToExport, null);
 				return;
 			}
 
@@ -1606,7 +1606,7 @@ namespace EvraRen.UI.Windows
 				var filePath = _saveLiteViewShortcut.FileName;
 				if (string.IsNullOrEmpty(filePath))
 				{
-					MessageReporter.ReportWarning(UiStrings.noOutputFile);
+					MessageReporter.ReportWarning(UiStrings.noOutputFile, null);
 					return;
 				}
 
@@ -1622,11 +1622,11 @@ namespace EvraRen.UI.Windows
 				try
 				{
 					FileManager.CreateShortcut(sourceFileName, filePath, iconPath, args);
-					_presenter.Value.MessageReporter.ReportInfo(UiStrings.liteViewShortcutCreated);
+					_presenter.Value.MessageReporter.ReportInfo(UiStrings.liteViewShortcutCreated, null);
 				}
 				catch (Exception ex)
 				{
-					MessageReporter.ReportWarning(UiStrings.liteViewShortcutCreationFailed);
+					MessageReporter.ReportWarning(UiStrings.liteViewShortcutCreationFailed, null);
 					Log.Warn("Failed to create LiteView shortcut!\n" + ex);
 				}
 			}
@@ -1768,7 +1768,7 @@ namespace EvraRen.UI.Windows
 					case Keys.N:
 						if (_newProjectMenuItem.Enabled)
 						{
-							CreateNewProject(NewProjectType.RealTimeProject);
+							CreateNewProject(NewProjectType.RealtimeMeasurement);
 						}
 						break;
 					case Keys.O:
@@ -1799,7 +1799,7 @@ namespace EvraRen.UI.Windows
 
 			// Every key is also passed to the presenter, including keys already handled as
 			// shortcuts.
-			_presenter.Value.ImageRetrievalButtonPossiblyClicked(e.KeyCode);
+			_presenter.Value.ImageRetrievalButtonPossiblyClicked((PresenterKeyCode)e.KeyCode);
 		}
 
 		#region Events
@@ -2372,7 +2372,7 @@ namespace EvraRen.UI.Windows
 			resources.ApplyResources(this._cameraSyncPanel, "_cameraSyncPanel");
 			cameraSyncParameters1.MasterCameraId = "";
 			cameraSyncParameters1.Mode =
-				EvraRen.Domain.Cameras.CameraTypes.CameraSyncMode.FreeRun;
+				EvraRen.Domain.Cameras.CameraTypes.CameraSyncMode.None;
 			this._cameraSyncPanel.CameraSyncParameters = cameraSyncParameters1;
 			this._cameraSyncPanel.Id = null;
 			this._cameraSyncPanel.Link = null;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.GraphData;
-using EvraRen.Domain.DataTypes.Platform;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.DataTypes.Vibrography;
 using EvraRen.Presenter.Base;
@@ -59,7 +58,7 @@ namespace EvraRen.UI.Windows
             WindowState = FormWindowState.Maximized;
         }
 
-        public EnhancedDialogResult ShowModal() => ShowDialog();
+        public EnhancedDialogResult ShowModal() => (EnhancedDialogResult)ShowDialog();
 
         #region IView properties
 
@@ -117,17 +116,17 @@ namespace EvraRen.UI.Windows
             bool dataOk = !data.IsEmpty;
             if (dataOk)
             {
-                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.AmplitudeValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.AmplitudeSequence);
-                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence);
+                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.AmplitudeValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.AmplitudeSequence, false);
+                _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence, false);
                 // The power/energy and octave spectra are recomputed only while those views are
                 // requested, so they match the new FFT.
                 if (_vibrographyGraphs.IsPowerAndEnergyDataRequested)
                 {
-                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.PowerAndEnergy);
+                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.SpectralDensity);
                 }
                 if (_vibrographyGraphs.IsOctaveAnalysisEnabled)
                 {
-                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.OctaveAnalysis);
+                    _presenter.Value.ComputeSpectrumAndShowGraphData(SpectrumType.OctaveBandsSpectrum);
                 }
             }
             // This also runs for empty results, so the picker and the ODS button reflect whether
@@ -150,7 +149,7 @@ namespace EvraRen.UI.Windows
 
         public void UpdateVibrographyData(FftResults data) => Link?.RunBlocking(() =>
         {
-            _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence);
+            _vibrographyGraphs.SetDataPoints(VibrographyGraphType.PhaseValues, _vibrographyGraphs.ActiveSeriesName, data.FrequencySequence, data.PhaseSequence, false);
             _vibrographyGraphs.RefreshShownValues();
         });
 
@@ -271,8 +270,8 @@ namespace EvraRen.UI.Windows
             _vibrographyCanvases.RefreshCanvases();
         });
 
-        private void VibrographyGraphs_PowerAndEnergyDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.PowerAndEnergy);
-        private void VibrographyGraphs_OctaveAnalysisDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.OctaveAnalysis);
+        private void VibrographyGraphs_PowerAndEnergyDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.SpectralDensity);
+        private void VibrographyGraphs_OctaveAnalysisDataRequested(object sender, EventArgs e) => SpectralDataRequested(SpectrumType.OctaveBandsSpectrum);
 
         private void SpectralDataRequested(SpectrumType type) => Link.RunEventHandler(() =>
         {

@@ -13,7 +13,6 @@ using EvraRen.Domain.DataTypes.Settings.ExportParameters;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Controls.ColorSetup;
-using EvraRen.UI.Extensions;
 using EvraRen.UI.Panels;
 using EvraRen.UI.Properties;
 using DigitalImageCorrelation.IO;
@@ -323,7 +322,7 @@ namespace EvraRen.UI.Wizards
             if (GetSelectedValues().Count == 0)
             {
                 e.Cancel = true;
-                _messageReporter.ReportWarning(UiStrings.noDataToExport);
+                _messageReporter.ReportWarning(UiStrings.noDataToExport, null);
             }
         }
 
@@ -334,7 +333,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = string.IsNullOrEmpty(_exportedFilePath.Text);
             if (e.Cancel)
             {
-                _messageReporter.ReportWarning(UiStrings.noOutputFile);
+                _messageReporter.ReportWarning(UiStrings.noOutputFile, null);
             }
         }
 
@@ -375,7 +374,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = string.IsNullOrEmpty(_projectFilePath.Text);
             if (e.Cancel)
             {
-                _messageReporter.ReportWarning(UiStrings.noOutputFile);
+                _messageReporter.ReportWarning(UiStrings.noOutputFile, null);
             }
         }
 

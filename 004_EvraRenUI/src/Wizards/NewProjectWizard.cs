@@ -120,7 +120,7 @@ namespace EvraRen.UI.Wizards
 
         private void CameraLayoutSelector_CameraLayoutChanged(object sender, EventArgs e)
         {
-            var app = ProjectType == NewProjectType.LiveImageBased || ProjectType == NewProjectType.LiveDic;
+            var app = ProjectType == NewProjectType.RealtimeExtensometerCalibration || ProjectType == NewProjectType.RealtimeMeasurement;
 
             if (app)
             {
@@ -145,9 +145,9 @@ namespace EvraRen.UI.Wizards
                 throw new InvalidOperationException("Wizard must be initialized. Call Initialize() method firstly.");
             }
 
-            bool app = ProjectType == NewProjectType.OfflineCameraBased ||
-                       ProjectType == NewProjectType.OfflineImageBased ||
-                       ProjectType == NewProjectType.OfflineDic;
+            bool app = ProjectType == NewProjectType.FromExistingVideos ||
+                       ProjectType == NewProjectType.FromExistingImages ||
+                       ProjectType == NewProjectType.FromExistingProject;
 
             _cameraLayoutPage.NextPage = app ? _timestampPage : _blockingCamerasPage;
         }
@@ -160,7 +160,7 @@ namespace EvraRen.UI.Wizards
             bool check = selectedCameraCount > 0;
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeSelected);
+                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeSelected, null);
             }
 
             if (check)
@@ -205,7 +205,7 @@ namespace EvraRen.UI.Wizards
             bool check = (hs >= 1 && normal == 0) || (hs == 0);
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.highspeedCameraWarrning);
+                _messageReporter?.ReportWarning(UiStrings.highspeedCameraWarrning, null);
             }
 
             return check;
@@ -213,7 +213,7 @@ namespace EvraRen.UI.Wizards
 
         private bool ValidateThermalCalibrationSetup()
         {
-            if (ProjectType != NewProjectType.ThermalCalibration || _availableCameraSetOrNull == null)
+            if (ProjectType != NewProjectType.RealtimeThermalCalibration || _availableCameraSetOrNull == null)
             {
                 return true;
             }
@@ -231,7 +231,7 @@ namespace EvraRen.UI.Wizards
             bool check = okGroupCount == 1 && nonGroupCount == 1;
             if (!check)
             {
-                _messageReporter?.ReportWarning(UiStrings.thermalCalibrationWarning);
+                _messageReporter?.ReportWarning(UiStrings.thermalCalibrationWarning, null);
             }
 
             return check;
@@ -243,7 +243,7 @@ namespace EvraRen.UI.Wizards
             bool ok = allowMultiCam || selectedCameraCount <= 1;
             if (!ok)
             {
-                _messageReporter?.ReportWarning(UiStrings.licenseCameraWarning);
+                _messageReporter?.ReportWarning(UiStrings.licenseCameraWarning, null);
             }
 
             return ok;
@@ -257,7 +257,7 @@ namespace EvraRen.UI.Wizards
             {
                 string msg = UiStrings.camerasSelectionErrorFound + "\n\n\n";
                 errors.ForEach(item => msg += item + "\n\n");
-                _messageReporter?.ReportWarning(msg);
+                _messageReporter?.ReportWarning(msg, null);
             }
 
             return ok;
@@ -287,7 +287,7 @@ namespace EvraRen.UI.Wizards
             e.Cancel = !essentialCameraFound;
             if (!essentialCameraFound)
             {
-                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeChecked);
+                _messageReporter?.ReportWarning(UiStrings.camerasUnitMustBeChecked, null);
             }
         }
 
@@ -301,7 +301,7 @@ namespace EvraRen.UI.Wizards
         {
             if (_timestampSelector.TimestampSource == null)
             {
-                _messageReporter?.ReportWarning(UiStrings.timestampsNotFound);
+                _messageReporter?.ReportWarning(UiStrings.timestampsNotFound, null);
                 e.Cancel = true;
             }
         }
@@ -661,7 +661,7 @@ namespace EvraRen.UI.Wizards
 
         public EnhancedDialogResult ShowModal()
         {
-            return ShowDialog();
+            return (EnhancedDialogResult)ShowDialog();
         }
 
         public void Initialize(IOpenedCameraSet cameraSet, NewProjectType projectType, IHeartBeatProvider beatProvider, IMessageReporter messageReporter)
@@ -680,7 +680,7 @@ namespace EvraRen.UI.Wizards
             _timestampSelector.MessageReporter = messageReporter;
             _cameraLayoutSelector.MessageReporter = messageReporter;
 
-            if (projectType == NewProjectType.TestingMachine)
+            if (projectType == NewProjectType.TestingMachineController)
             {
                 throw new NotSupportedException("NewProjectWizard does not support TestingMachineController project type.");
             }
@@ -738,10 +738,10 @@ namespace EvraRen.UI.Wizards
         {
             get
             {
-                return ProjectType == NewProjectType.LiveImageBased ||
-                       ProjectType == NewProjectType.LiveDic ||
-                       ProjectType == NewProjectType.ThermalCalibration ||
-                       ProjectType == NewProjectType.TestingMachine;
+                return ProjectType == NewProjectType.RealtimeExtensometerCalibration ||
+                       ProjectType == NewProjectType.RealtimeMeasurement ||
+                       ProjectType == NewProjectType.RealtimeThermalCalibration ||
+                       ProjectType == NewProjectType.TestingMachineController;
             }
         }
 

@@ -1,5 +1,5 @@
 using System.Reflection;
 
-// The edition's title, by which the colour setup finds the edition that is loaded (ColorSetupFactory.IsLibraryUsed) and
-// picks its themes.
+// The edition is told by this title: the colour setup (part 013) offers the edition's themes when an assembly titled
+// "Licensing.EvraRen" is loaded.
 [assembly: AssemblyTitle("Licensing.EvraRen")]

@@ -8,7 +8,6 @@ using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Properties;
-using LegacyResX = EvraRen.UI.Base.Properties.Resources;
 using UiStrings = EvraRen.UI.Properties.UiStrings;
 
 namespace EvraRen.UI.Wizards.Controls
@@ -89,7 +88,7 @@ namespace EvraRen.UI.Wizards.Controls
             var tsCount = tss.TimestampCount;
             if (tsCount == 0)
             {
-                MessageReporter.ReportWarning(UiStrings.timestampsNotFound);
+                MessageReporter.ReportWarning(UiStrings.timestampsNotFound, null);
                 _errorProvider.SetError(_timestampFilePath, UiStrings.timestampsNotFound);
                 tss = null;
             }
@@ -110,7 +109,7 @@ namespace EvraRen.UI.Wizards.Controls
             }
             else
             {
-                MessageReporter.ReportInfo(string.Format(string.Format(UiStrings.timestampsFound, tsCount) + " " + UiStrings.timestampsMatchFrameCount, tsCount));
+                MessageReporter.ReportInfo(string.Format(string.Format(UiStrings.timestampsFound, tsCount) + " " + UiStrings.timestampsMatchFrameCount, tsCount), null);
             }
 
             // Sensor import is enabled and pre-checked only for an accepted file with sensor data.
