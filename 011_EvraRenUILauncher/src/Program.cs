@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using EvraRen.UI.Base;
 using EvraRen.UI.Launcher.Properties;
 using EvraRen.Utilities;
-using EvraRen.Utilities.AppTypesEnum;
+using static EvraRen.Utilities.AppTypesEnum;
 
 namespace EvraRen.UI.Launcher
 {
@@ -36,7 +36,7 @@ namespace EvraRen.UI.Launcher
                     mercuryProgram = new UI.Program(silentMode);
                     break;
 
-                case AppType.EvraRenLiteView:
+                case AppType.LiteView:
                     mercuryProgram = new LiteView.Program();
                     break;
 
