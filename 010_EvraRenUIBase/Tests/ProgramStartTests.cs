@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using NUnit.Framework;
 using EvraRen.Utilities;
@@ -54,26 +53,7 @@ namespace EvraRen.UI.Base.Tests
 
         private string RunTrialProgram(string mode)
         {
-            var start = new ProcessStartInfo("mono", "EvraRen.UI.Base.TrialStart.exe " + mode)
-            {
-                WorkingDirectory = TestContext.CurrentContext.TestDirectory,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
-            start.EnvironmentVariables["HOME"] = _home;
-
-            using (var program = Process.Start(start))
-            {
-                var output = program.StandardOutput.ReadToEndAsync();
-                if (!program.WaitForExit(60000))
-                {
-                    program.Kill();
-                    Assert.Fail("The trial program did not end: " + output.Result);
-                }
-
-                Assert.That(program.ExitCode, Is.EqualTo(0), output.Result);
-                return output.Result;
-            }
+            return StartedProcess.Run(TestContext.CurrentContext.TestDirectory, "EvraRen.UI.Base.TrialStart.exe " + mode, _home, 60000);
         }
     }
 }
