@@ -7,3 +7,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("EvraRen.Presenter.LiteView.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.UI.Base.Tests")]
 [assembly: InternalsVisibleTo("EvraRen.UI.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.FlcAnalysis.Tests")]
+[assembly: InternalsVisibleTo("EvraRen.UI.LiteView.Tests")]
