@@ -23,7 +23,12 @@ export HOME="$results/home"
 # connection a process, and the runner's agent processes sometimes lose their remoting link.
 for assembly in "${assemblies[@]}"; do
   name=$(basename "$assembly" .dll)
-  timeout 1200 xvfb-run -a mono "$runner" "$assembly" --inprocess --result="$results/$name.xml" --noheader
+  # Mono's X11 set-up now and then hangs before any test runs: a runner that ends by the timeout is run once more.
+  for try in 1 2; do
+    timeout 300 xvfb-run -a mono "$runner" "$assembly" --inprocess --result="$results/$name.xml" --noheader
+    [ $? -ne 124 ] && break
+    rm -f "$results/$name.xml"
+  done
 done
 
 python3 - "$results" "${assemblies[@]}" <<'PY'
