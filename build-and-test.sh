@@ -37,11 +37,12 @@ folder, assemblies = sys.argv[1], sys.argv[2:]
 passed = failed = 0
 for assembly in assemblies:
     path = os.path.join(folder, os.path.basename(assembly)[:-4] + '.xml')
-    if not os.path.exists(path):
+    try:
+        run = ET.parse(path).getroot()
+    except (OSError, ET.ParseError):
         print(f"no result for {assembly}")
         failed += 1
         continue
-    run = ET.parse(path).getroot()
     passed += int(run.get('passed'))
     failed += int(run.get('failed'))
 print(f"{passed} passed, {failed} failed")
