@@ -25,6 +25,7 @@ namespace EvraRen.Presenter.Base
         protected readonly TView MasterView;
         private readonly ProjectRegistrationHelper _projectRegistrationHelper = new ProjectRegistrationHelper();
         private ProjectUiServices _projectServicesOrNull;
+        private bool _testCursorSet;
 
         protected MasterViewProjectLifetimeAwarePresenterBase(IApplicationUiServices appServices, TView masterView) : base(appServices)
         {
@@ -143,13 +144,14 @@ namespace EvraRen.Presenter.Base
             //display spinner during test is starting
             switch (e.TestState)
             {
-                // The busy cursor is set for start and restart and restored when TestInitialized or TestStopped
-                // arrives in OnTestStateChanged.
+                // The busy cursor is set for start and restart and restored when TestInitialized or TestStopped,
+                // whichever comes first, arrives in OnTestStateChanged.
                 case DomainTestState.TestStarting:
                 case DomainTestState.TestResuming:
                     AppUiServices.ViewFactory.RunOnUiThread(() =>
                     {
                         MasterView.CursorManager.SetTestInProgressCursor();
+                        _testCursorSet = true;
                     });
                     break;
             }
@@ -163,7 +165,11 @@ namespace EvraRen.Presenter.Base
                 case DomainTestState.TestStopped:
                     AppUiServices.ViewFactory.RunOnUiThread(() =>
                     {
-                        MasterView.CursorManager.RestoreCursor();
+                        if (_testCursorSet)
+                        {
+                            _testCursorSet = false;
+                            MasterView.CursorManager.RestoreCursor();
+                        }
                     });
                     break;
             }
