@@ -148,9 +148,10 @@ public static unsafe class SpectrumAnalyzerNaive_API
         return native;
     }
 
+    /// <summary>The lowest measured frequency, one step above the DC term at the spectrum's first element.</summary>
     public static double MinMeasuredFrequency(SpectrumAnalysis_native.SpectrumAnalyzer* native)
     {
-        return 0;
+        return MeasuredFrequenciesStep(native);
     }
 
     public static double MaxMeasuredFrequency(SpectrumAnalysis_native.SpectrumAnalyzer* native)
