@@ -12,7 +12,6 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.Repository;
-using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base;
@@ -91,8 +90,9 @@ namespace EvraRen.UI.Tests
         }
 
         /// <summary>
-        /// The high-speed capture tool, as the camera synchronization panel's presenter opens it, over a project of the
-        /// fake camera, which is no high-speed camera: its presenter refuses the project as the window loads, the error
+        /// The high-speed capture tool, made as the camera synchronization panel's presenter makes it (where the panel
+        /// disables its button and the presenter throws alike without a high-speed camera), over a project of the fake
+        /// camera, which is no high-speed camera: its presenter refuses the project as the window loads, the error
         /// reaches the handler to which the program reports what the UI thread throws (a fatal error: the program shows
         /// it and ends), and the dialog returns.
         /// </summary>

@@ -28,7 +28,9 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     {
                         receiver.AddPrimitive(ReferencePrimitiveBase.CreatePrimitiveAsDecorator(added));
                     }
-                    ChangePrimitive(source, receivers, e.PrimitiveType, e.PrimitiveOrPolygonIndex, e.EndpointOrPointInGroupOrVertexIndex, e.PositionsMm);
+                    // An area is added empty: its polygons follow with AddedPolygonComponent.
+                    if (!(added is ReferencePolygonalArea))
+                        ChangePrimitive(source, receivers, e.PrimitiveType, e.PrimitiveOrPolygonIndex, e.EndpointOrPointInGroupOrVertexIndex, e.PositionsMm);
                     break;
                 case DataChangeReason.AddedPolygonComponent:
                     PolygonComponent component = source.PolygonalAreaModifier.GetOrNull(e.PrimitiveType, e.PrimitiveOrPolygonIndex);
