@@ -33,15 +33,23 @@ namespace dic
                 {
                     var perCamera = new Subset[cameras];
                     perCamera[camera] = Subset.Create(images[camera], cameraPoints[i], templateWidth, templateHeight, AreaOf(areas, camera));
-                    double[] estimate = estimatesToNextCamera?[camera]?[i];
+                    double[][] estimates = estimatesToNextCamera?[camera];
+                    double[] estimate = estimates?[i];
                     if (next >= 0 && estimate != null)
                     {
-                        Point2<float> p = cameraPoints[i];
-                        double w = estimate[6] * p.X + estimate[7] * p.Y + estimate[8];
-                        var q = new Point2<float>(
-                            (float)((estimate[0] * p.X + estimate[1] * p.Y + estimate[2]) / w),
-                            (float)((estimate[3] * p.X + estimate[4] * p.Y + estimate[5]) / w));
-                        perCamera[next] = Subset.Create(images[next], q, templateWidth, templateHeight, AreaOf(areas, next));
+                        perCamera[next] = Subset.Create(images[next], Map(estimate, cameraPoints[i]), templateWidth, templateHeight, AreaOf(areas, next));
+                    }
+                    else if (next >= 0 && estimates != null && perCamera[camera] != null)
+                    {
+                        // A point without an estimate (a grid point) is searched for in the next camera from where
+                        // the estimate of the nearest point that has one puts it.
+                        int nearest = Enumerable.Range(0, cameraPoints.Length).Where(j => estimates[j] != null)
+                            .OrderBy(j => Math.Pow(cameraPoints[j].X - cameraPoints[i].X, 2) + Math.Pow(cameraPoints[j].Y - cameraPoints[i].Y, 2))
+                            .DefaultIfEmpty(-1).First();
+                        Subset search = nearest < 0 ? null : Subset.Create(images[camera], cameraPoints[i], templateWidth, templateHeight, AreaOf(areas, camera));
+                        search?.StartAt(Map(estimates[nearest], cameraPoints[i]));
+                        if (search != null && search.Track(images[next]))
+                            perCamera[next] = Subset.Create(images[next], search.Current.Value, templateWidth, templateHeight, AreaOf(areas, next));
                     }
                     subsets.Add(perCamera);
                 }
@@ -78,6 +86,15 @@ namespace dic
                     .ToArray())
                 .ToArray();
             return Wrap(new SceneTracker(mapper, subsets, requiredShare));
+        }
+
+        /// <summary>The point moved by the estimate (a 3x3 row-major transform).</summary>
+        private static Point2<float> Map(double[] estimate, Point2<float> p)
+        {
+            double w = estimate[6] * p.X + estimate[7] * p.Y + estimate[8];
+            return new Point2<float>(
+                (float)((estimate[0] * p.X + estimate[1] * p.Y + estimate[2]) / w),
+                (float)((estimate[3] * p.X + estimate[4] * p.Y + estimate[5]) / w));
         }
 
         private static Func<double, double, bool> AreaOf(Func<double, double, bool>[] areas, int camera)

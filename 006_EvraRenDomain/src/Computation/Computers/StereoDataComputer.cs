@@ -174,13 +174,13 @@ namespace EvraRen.Domain.Computation.Computers
 
             var pointRegions = new[]
             {
-                _leftReferenceData.GetCorrelablePoints(PrimitiveType.GridRevolution, true),
+                _leftReferenceData.GetCorrelablePoints(PrimitiveType.GridArea, true),
                 null
             };
 
             var computationSettings = SettingsLocator.Instance.GetSettings<ComputationSettings>();
 
-            var estimates = _leftReferenceData.GetCorrelationEstimates(PrimitiveType.GridRevolution);
+            var estimates = _leftReferenceData.GetCorrelationEstimates(PrimitiveType.GridArea);
             DoublePoint[][][] externalBorders = null;
             DoublePoint[][][] internalBorders = null;   // may be used for holes
 
@@ -207,8 +207,8 @@ namespace EvraRen.Domain.Computation.Computers
 
             // Grid points are stored under their own primitive type so they do not overwrite the
             // general correlable points.
-            _leftComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[0], PrimitiveType.GridRevolution);
-            _rightComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[1], PrimitiveType.GridRevolution);
+            _leftComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[0], PrimitiveType.GridArea);
+            _rightComputedImageData.UpdateCorrelablePoints(correlator.ComputedImagePoints[1], PrimitiveType.GridArea);
 
             return correlator;
         }
@@ -343,8 +343,8 @@ namespace EvraRen.Domain.Computation.Computers
             if (_gridCorrelator != null)
             {
                 _gridCorrelator.Correlate(defFrameData);
-                _leftComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[0], PrimitiveType.GridRevolution);
-                _rightComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[1], PrimitiveType.GridRevolution);
+                _leftComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[0], PrimitiveType.GridArea);
+                _rightComputedImageData.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[1], PrimitiveType.GridArea);
             }
         }
 
@@ -370,7 +370,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             if (_gridCorrelator != null)
             {
-                ComputedSceneData.UpdateStandardDeviations(_gridCorrelator.StandardDeviations, PrimitiveType.GridRevolution);
+                ComputedSceneData.UpdateStandardDeviations(_gridCorrelator.StandardDeviations, PrimitiveType.GridArea);
             }
         }
 
