@@ -132,8 +132,6 @@ namespace EvraRen.Domain.DataTypes.Primitives
         [EnumMember] Edge = 36,
         [EnumMember] EllipticArcProbe = 37,
         [EnumMember] FixablePointProbe = 38,
-        [EnumMember] GridProbe = 39,
-        [EnumMember] GridRevolution = 40,
         [EnumMember] HRPointProbe = 41,
         [EnumMember] Handy = 42,
         [EnumMember] HoleEntry = 43,

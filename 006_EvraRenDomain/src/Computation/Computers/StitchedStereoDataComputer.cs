@@ -90,8 +90,8 @@ namespace EvraRen.Domain.Computation.Computers
             // _gridCorrelator stays null. Every later use checks for that null.
             if (gridAreas.Any(item => item == null)) return null;
 
-            DoublePoint[][] refGridPoints = _referenceInfos.Select(item => item.GetCorrelablePoints(PrimitiveType.GridProbe, true)).ToArray();
-            PerspectiveTransformMatrix?[] gridCorrelationEstimates = _referenceInfos[0].GetCorrelationEstimates(PrimitiveType.GridProbe);
+            DoublePoint[][] refGridPoints = _referenceInfos.Select(item => item.GetCorrelablePoints(PrimitiveType.GridArea, true)).ToArray();
+            PerspectiveTransformMatrix?[] gridCorrelationEstimates = _referenceInfos[0].GetCorrelationEstimates(PrimitiveType.GridArea);
 
             DoublePoint[][][] includedPolygonPoints = null;
             DoublePoint[][][] excludedPolygonPoints = null;
@@ -104,7 +104,7 @@ namespace EvraRen.Domain.Computation.Computers
             }
 
             var correlator = new SequenceCorrelator(refGridPoints, gridCorrelationEstimates, refFrames, pointMapper, detachedParameters, includedPolygonPoints, excludedPolygonPoints, isFullCircle);
-            _computedImageData.ForEach((item, id) => item.UpdateCorrelablePoints(correlator.ComputedImagePoints[id], PrimitiveType.GridProbe));
+            _computedImageData.ForEach((item, id) => item.UpdateCorrelablePoints(correlator.ComputedImagePoints[id], PrimitiveType.GridArea));
             return correlator;
         }
         
@@ -178,7 +178,7 @@ namespace EvraRen.Domain.Computation.Computers
             if (_gridCorrelator != null)
             {
                 _gridCorrelator.Correlate(defFrames);
-                _computedImageData.ForEach((item, id) => item.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[id], PrimitiveType.GridProbe));
+                _computedImageData.ForEach((item, id) => item.UpdateCorrelablePoints(_gridCorrelator.ComputedImagePoints[id], PrimitiveType.GridArea));
             }
         }
         
@@ -200,7 +200,7 @@ namespace EvraRen.Domain.Computation.Computers
             ComputedSceneData.UpdateStandardDeviations(_correlator.StandardDeviations);
             if (_gridCorrelator != null)
             {
-                ComputedSceneData.UpdateStandardDeviations(_gridCorrelator.StandardDeviations, PrimitiveType.GridProbe);
+                ComputedSceneData.UpdateStandardDeviations(_gridCorrelator.StandardDeviations, PrimitiveType.GridArea);
             }
         }
 
