@@ -180,12 +180,11 @@ namespace EvraRen.FlcAnalysis.Tests
                 .Then<MainForm>(Step(form =>
                 {
                     seen.Add(State());
-                    // The crack line, dragged over the canvas.
+                    // The crack line, clicked at its start and at its end.
                     Find<CheckBox>("_enterCrackLine").Checked = true;
                     var canvas = Find<Control>("_openGLCanvas");
-                    Mouse(canvas, "OnMouseDown", 60, 50);
-                    Mouse(canvas, "OnMouseMove", 120, 90);
-                    Mouse(canvas, "OnMouseUp", 120, 90);
+                    foreach (var (handler, x, y) in new[] { ("OnMouseDown", 60, 50), ("OnMouseUp", 60, 50), ("OnMouseMove", 120, 90), ("OnMouseDown", 120, 90), ("OnMouseUp", 120, 90) })
+                        Mouse(canvas, handler, x, y);
                     seen.Add(State());
                     Find<NumericUpDown>("_sectionCount").Value = 5;
                     Find<NumericUpDown>("_sectionSpacing").Value = 1.5m;
@@ -226,7 +225,8 @@ namespace EvraRen.FlcAnalysis.Tests
                     form.Close();
                 })));
 
-            Assert.That(peaks, Is.EqualTo(new[] { 0.25, 0.2 }).Within(1e-9));
+            // The measured strains peak above the FLC point (the neck's bump of 0.15).
+            Assert.That(peaks, Is.EqualTo(new[] { 0.4, 0.35 }).Within(1e-9));
             // The crack on both fitted curves, at 12 mm.
             Assert.That(crack, Is.EqualTo(new[] { "12", "12", "Section A", "Section B" }));
         }
@@ -247,8 +247,9 @@ namespace EvraRen.FlcAnalysis.Tests
                     form.Close();
                 })));
 
-            // P1 is open: its sections in red.
-            Assert.That(points, Is.EquivalentTo(new[] { "P1 -0.125 0.25 6 255,0", "P1 -0.1 0.2 6 255,0", "P2 -0.15 0.3 3 0,255" }));
+            // P1 is open: its sections in red; the points averaged per geometry are tagged with their sections' projects.
+            Assert.That(points, Is.EquivalentTo(new[] { "P1 -0.125 0.25 6 255,0", "P1 -0.1 0.2 6 255,0", "P2 -0.15 0.3 3 0,255",
+                "P1,P1 -0.113 0.225 5 51,44", "P2 -0.15 0.3 5 51,44" }));
             Assert.That(curve, Is.EqualTo(new[] { "-0.15 0.3", "-0.1125 0.225" }));
             Assert.That(axes, Is.EquivalentTo(new[] { "Minor strain [%]", "Major strain [%]" }));
         }
@@ -281,9 +282,16 @@ namespace EvraRen.FlcAnalysis.Tests
                     form.AnalyseProjectDataInFolder(_folder);
                     Find<TabControl>("_tabControl").SelectedIndex = 2;
                 }))
-                .Then<MainForm>(Step(form => form.Controls.Find("_flcGraphPanel", true).Single().ContextMenuStrip.Items.Cast<ToolStripItem>()
-                    .Single(item => item.Tag.ToString() == "SaveGraphAs").PerformClick()))
+                // The user's click on the item raises its menu's ItemClicked (Mono's PerformClick raises only the item's Click).
+                .Then<MainForm>(Step(form =>
+                {
+                    var menu = PlotOf("_flcGraphPanel").ContextMenuStrip;
+                    typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[]
+                        { new ToolStripItemClickedEventArgs(menu.Items.Cast<ToolStripItem>().Single(item => item.Tag.ToString() == "SaveGraphAs")) });
+                }))
                 .ThenChooseFile(file)
+                // The picture's size and background, as the chart asks for them.
+                .Then<Form>(dialog => dialog.AcceptButton.PerformClick())
                 .Then<MainForm>(Step(form => form.Close())));
 
             using (var picture = new System.Drawing.Bitmap(file))

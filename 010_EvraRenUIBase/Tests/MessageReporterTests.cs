@@ -45,6 +45,8 @@ namespace EvraRen.UI.Base.Tests
 
                     Assert.That(titleWhileBlocked, Is.EqualTo("Working"));
                     Assert.That(Application.OpenForms.OfType<SimpleProgressDialog>(), Is.Empty);
+                    // The main window, which the modal dialog disabled, can be used again.
+                    Assert.That(mainWindow.Enabled, Is.True);
                     Assert.That(messagesWhileBlocked, Is.EqualTo(0));
                     Assert.That(user.Messages, Is.EqualTo(new[] { UIBaseResources.info + ": Done." }));
                 }

@@ -46,6 +46,9 @@ namespace EvraRen.UI.Base.Services
                         var handle = threadControl.Handle;
                         var dialog = _createDialog();
                         dialog.Title = title;
+                        // The progress dialog refuses the user's closing, and Mono reports the close that setting its
+                        // result makes as the user's: the service's own close goes through.
+                        ((Form)dialog).FormClosing += (s, e) => e.Cancel &= dialog.DialogResult != DialogResult.OK;
                         _dialogThreadControl = threadControl;
                         _dialog = dialog;
                         created.Set();
@@ -73,9 +76,8 @@ namespace EvraRen.UI.Base.Services
                     return;
                 }
 
-                // Disposing ends the modal dialog whatever its closing handler says (the progress dialog refuses closes
-                // that Mono reports as the user's, which setting DialogResult is there).
-                PostToDialog(dialog => dialog.Dispose());
+                // Closing it by its result, not by disposing it, enables again the windows that the modal dialog disabled.
+                PostToDialog(dialog => dialog.DialogResult = DialogResult.OK);
                 thread = _thread;
                 _thread = null;
                 _dialog = null;

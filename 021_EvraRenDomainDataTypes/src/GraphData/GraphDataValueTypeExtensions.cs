@@ -61,6 +61,11 @@ namespace EvraRen.Domain.DataTypes.GraphData
         }
 
         /// <summary>
+        /// Tells whether a kind has its unit in the table (the kinds that the grids compute do).
+        /// </summary>
+        public static bool HasUnit(this GraphDataValueType type) => ValueTypeToCategorizedUnit.ContainsKey(type);
+
+        /// <summary>
         /// Kinds that only make sense with out-of-plane data. TrescaStrain, VonMisesStrain and
         /// their rates are listed here too, so As2D removes them along with the plain Z components.
         /// </summary>

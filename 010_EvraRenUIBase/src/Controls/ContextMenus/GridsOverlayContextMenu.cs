@@ -75,7 +75,7 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
 		#region GridsOverlayContextMenu() constructor
 
 		/// <summary>
-		/// Builds one menu item for every graph value type that is not obsolete, then selectors,
+		/// Builds one menu item for every graph value type that is not obsolete and has a unit, then selectors,
 		/// combo boxes and display toggles; visibility is settled later in Show.
 		/// </summary>
 		public GridsOverlayContextMenu(PrimitiveType primitiveType, OpenGLCanvas2D glCanvas, ReferenceTrackedData referenceDataPx)
@@ -84,10 +84,11 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
 			GraphDataValueType[] graphDataTypes =
 				Enum.GetValues(typeof(GraphDataValueType)).Cast<GraphDataValueType>()
 					.Skip(1) // First item is GraphDataValueType.None
-					.Where(item => !item.IsEnumObsolete())
+					.Where(item => !item.IsEnumObsolete() && item.HasUnit())
 					.ToArray();
 
-			AddNewGraphDataMenuItems(graphDataTypes);
+			// One list: the submenus group the probes' kinds, which are not the grid's.
+			AddNewGraphDataMenuItems(graphDataTypes, Items);
 			AddNewSeparator();
 			AddNewMenuItems((GraphDataSelectorType.VectorColorMap | GraphDataSelectorType.GridScalar | GraphDataSelectorType.VectorGlobal | GraphDataSelectorType.StatsGlobal | GraphDataSelectorType.StatsSubset));
 			AddNewSeparator();
