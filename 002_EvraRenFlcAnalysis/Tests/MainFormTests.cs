@@ -123,7 +123,15 @@ namespace EvraRen.FlcAnalysis.Tests
         private void Run(UserAtTheScreen user)
         {
             using (user)
+            using (var guard = new System.Windows.Forms.Timer { Interval = 30000 })
             {
+                // A window that never comes fails the test instead of holding the run: its windows are closed.
+                guard.Tick += (s, e) =>
+                {
+                    _failure = _failure ?? new TimeoutException("The user's steps did not end.");
+                    Application.OpenForms.Cast<Form>().Reverse().ToList().ForEach(open => open.Close());
+                };
+                guard.Start();
                 _form.ShowDialog();
                 Assert.That(_failure, Is.Null, _failure?.ToString());
                 Assert.That(user.Done, Is.True);
