@@ -23,7 +23,12 @@ export HOME="$results/home"
 # connection a process, and the runner's agent processes sometimes lose their remoting link.
 for assembly in "${assemblies[@]}"; do
   name=$(basename "$assembly" .dll)
-  timeout 1200 xvfb-run -a mono "$runner" "$assembly" --inprocess --result="$results/$name.xml" --noheader
+  # Mono's X11 set-up now and then hangs before any test runs: a runner that ends by the timeout is run once more.
+  for try in 1 2; do
+    timeout 300 xvfb-run -a mono "$runner" "$assembly" --inprocess --result="$results/$name.xml" --noheader
+    [ $? -ne 124 ] && break
+    rm -f "$results/$name.xml"
+  done
 done
 
 python3 - "$results" "${assemblies[@]}" <<'PY'
@@ -32,11 +37,12 @@ folder, assemblies = sys.argv[1], sys.argv[2:]
 passed = failed = 0
 for assembly in assemblies:
     path = os.path.join(folder, os.path.basename(assembly)[:-4] + '.xml')
-    if not os.path.exists(path):
+    try:
+        run = ET.parse(path).getroot()
+    except (OSError, ET.ParseError):
         print(f"no result for {assembly}")
         failed += 1
         continue
-    run = ET.parse(path).getroot()
     passed += int(run.get('passed'))
     failed += int(run.get('failed'))
 print(f"{passed} passed, {failed} failed")
