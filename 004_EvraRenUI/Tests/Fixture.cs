@@ -3,13 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain;
+using EvraRen.Domain.Repository;
+using EvraRen.Domain.Workflow;
 using EvraRen.Domain.Tests;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Services.IO;
+using EvraRen.Presenter.Panels;
+using EvraRen.Presenter.Panels.Views;
 using EvraRen.Presenter.Services;
+using EvraRen.Presenter.Windows.Views;
+using EvraRen.UI.Base;
 using EvraRen.UI.Base.Services;
 using EvraRen.UI.Controls.ColorSetup;
 using EvraRen.UI.Windows;
@@ -85,6 +93,69 @@ namespace EvraRen.UI.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 form.Close();
+        }
+
+        /// <summary>
+        /// Opens the domain's project in the program's project manager, as DomainProjectManager tells it after it
+        /// has saved, and closes it there when the test ends.
+        /// </summary>
+        internal ProjectUiServices OpenInUi(ProjectDomainServices project)
+        {
+            var listener = (IDomainProjectLifetimeEventListener)Services.ProjectManager;
+            listener.OnProjectOpened(project);
+            Track(new Disposer(() => listener.OnProjectClosing(project)));
+            return ((UiProjectLifetimeManagerBase)Services.ProjectManager).ProjectUiServices;
+        }
+
+        /// <summary>
+        /// Shows the window of the project's mono scene as the project manager has WindowManager make the scene's
+        /// group (the scene window, then its camera window on the group's locator), with a fake canvas in place of
+        /// the camera window's, which reads the licence: the fake creates the canvas presenter as the canvas does.
+        /// </summary>
+        internal Form ShowMonoScene(out IGLCanvasWithToolsView canvas)
+        {
+            var container = new SingleObjectContainer<IApplicationUiServices>();
+            container.Register(Services);
+            var form = new MonoSceneForm();
+            var link = new WindowLink(new WindowId(typeof(IMonoSceneView), 0, 1, false, ProjectType.Measurement, SceneGroupConfigType.Mono, 0), form);
+            canvas = Substitute.For<IGLCanvasWithToolsView>();
+            canvas.Id = new WindowId(typeof(ICameraView), 0, 1, false, ProjectType.Measurement, SceneGroupConfigType.Mono, 0);
+            canvas.When(c => c.Reinitialize(Arg.Any<IPresenterFactory>())).Do(c => c.Arg<IPresenterFactory>()
+                .CreatePresenter<GLCanvasWithToolsMonoPresenter, GLCanvasWithToolsPresenter>());
+            var locator = new PresenterLocator(null, container);
+            locator.AddViews(link.Views);
+            locator.AddViews(new IView[] { canvas });
+            link.Initialize(locator);
+            locator.SetRequiredView(canvas);
+            canvas.Reinitialize(locator);
+            locator.SetRequiredView(null);
+            ((WindowManager)Windows).Links.Add(link);
+            var main = new MainWindowPlace();
+            ((WindowManager)Windows).Links.Add(new WindowLink(WindowId.CreateDefaultByType<ICommonApplicationMainView>(), main));
+            form.Show();
+            return form;
+        }
+
+        /// <summary>
+        /// The main window's place in the window manager (MainForm reads the licence): it runs what the presenters
+        /// hand to the UI thread.
+        /// </summary>
+        private sealed class MainWindowPlace : Form, ICommonApplicationMainView
+        {
+            public ICursorManager CursorManager => null;
+            public WindowId Id { get; set; }
+            public IUserInterfaceLink Link { get; set; }
+            public bool VetoWindowClose { get; set; }
+            public void Reinitialize(IPresenterFactory factory) { }
+            public void ReleaseResources() { }
+            public bool CanClose() => true;
+        }
+
+        private sealed class Disposer : IDisposable
+        {
+            private readonly Action _dispose;
+            public Disposer(Action dispose) => _dispose = dispose;
+            public void Dispose() => _dispose();
         }
 
         /// <summary>

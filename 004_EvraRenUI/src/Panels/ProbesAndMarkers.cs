@@ -458,19 +458,19 @@ namespace EvraRen.UI.Panels
             this._excludeThermalArea.Visible = areaSelectionSupported && !isRestrictedMode && this.Id.IsCameraOrSceneThermal;
 
             // This switch must stay after the common settings, because the scene-specific methods
-            // override some of them. Scene3D still gets the 2D entries, but without motion
-            // removal, crack width and PIV. The two combo scene types get the 3D entries. Any
+            // override some of them. A stereo scene still gets the 2D entries, but without motion
+            // removal, crack width and PIV. The two stitched scene types get the 3D entries. Any
             // other scene type throws.
             switch (this.Id.SceneType)
             {
-                case SceneGroupConfigType.Scene2D:
+                case SceneGroupConfigType.Mono:
                     this.Show2DProbesEntries(isMotionRemovalWidthAndPivSupported: true);
                     break;
-                case SceneGroupConfigType.Scene3D:
+                case SceneGroupConfigType.Stereo:
                     this.Show2DProbesEntries(isMotionRemovalWidthAndPivSupported: false);
                     break;
-                case SceneGroupConfigType.SceneCombo2:
-                case SceneGroupConfigType.SceneComboSynchro:
+                case SceneGroupConfigType.StitchedMono:
+                case SceneGroupConfigType.StitchedStereo:
                     this.Show3DProbesEntries();
                     break;
                 default:
