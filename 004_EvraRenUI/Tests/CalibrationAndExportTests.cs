@@ -1,0 +1,109 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EvraRen.Domain;
+using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.GraphData;
+using EvraRen.Domain.DataTypes.Primitives;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Import;
+using EvraRen.Domain.Workflow;
+using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Windows.Views;
+using EvraRen.UI.Controls;
+using EvraRen.UI.Wizards;
+using EvraRen.Utilities;
+using EvraRen.Utilities.DomainTools;
+using NUnit.Framework;
+
+namespace EvraRen.UI.Tests
+{
+    /// <summary>
+    /// Job 4, over a project of a speckle image moved by 1 px a frame, with a point probe in its middle.
+    /// </summary>
+    public class CalibrationAndExportTests : UiFixture
+    {
+        private ProjectDomainServices OpenComputedProject(out ProjectUiServices ui)
+        {
+            var project = ImportProject(StartDomain(10), 10, Speckle(), Speckle(1), Speckle(2));
+            project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData
+                .AddPrimitive(ReferencePrimitiveBase.Create(PrimitiveType.PointProbe, new DoublePoint(80, 60)));
+            ui = OpenInUi(project);
+            bool stopped = false;
+            ui.TestManager.TestStateChanged += (s, e) => stopped |= e.TestState == DomainTestState.RecomputeStopped;
+            project.TestManager.StartRecomputation(false, false);
+            WaitFor(() => stopped, 60000);
+            return project;
+        }
+
+        private static void Next(Form wizard) => User.All<Button>(wizard).Single(b => b.Visible && (b.Text == "Next >" || b.Text == "Finish")).PerformClick();
+
+        /// <summary>
+        /// The export wizard, as the main window shows it for the graph data, takes the series the user adds and the
+        /// file typed: the export of the main window's presenter writes them to CSV, a row a frame. The import wizard
+        /// reads the user's measured-data CSV of loads, which the import tool, as the main window's presenter shows
+        /// it, puts into the frames.
+        /// </summary>
+        [Test]
+        public void ExportWizardWritesTheSeriesToCsv_ImportWizardReadsMeasuredData()
+        {
+            var project = OpenComputedProject(out var ui);
+            var series = project.ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.None).GetAllEnabledGraphDataUnits().Select(u => u.ToString()).ToList();
+            string csv = Path.Combine(NewFolder(), "graph.csv");
+            var parameters = SettingsLocator.Instance.GetSettings<HiddenSettings>().GraphDataCsvExportParameters;
+            using (var wizard = new ExportWizard(Services.MessageReporter, series, parameters))
+            {
+                User.At<ExportWizard>(form =>
+                {
+                    User.Find<Button>(form, "_addAllAvailable").PerformClick();
+                    Next(form);
+                    User.Find<TextBox>(form, "_exportedFilePath").Text = csv;
+                    Next(form);
+                });
+                Assert.That(wizard.ShowDialog(), Is.EqualTo(DialogResult.OK), string.Join(" | ", User.Errors.Concat(Messages)));
+                Assert.That(wizard.GetSelectedValues(), Is.EquivalentTo(series));
+                ui.TestManager.ExportGraphDataToCsv(wizard.OutputFileName, wizard.GetSelectedValues(), parameters, false);
+            }
+            string[] lines = File.ReadAllLines(csv);
+            Assert.That(lines, Has.Length.EqualTo(4), string.Join("\n", lines));
+            Assert.That(lines[0].Split(',').Last(), Does.StartWith("T1 - Displacement"));
+            // The probe follows the image, a pixel (a millimetre, uncalibrated) a frame.
+            Assert.That(lines.Skip(1).Select(line => double.Parse(line.Split(',').Last(), System.Globalization.CultureInfo.InvariantCulture)),
+                Is.EqualTo(new[] { 0, 1, 2 }).Within(0.1));
+
+            string loads = Path.Combine(NewFolder(), "loads.csv");
+            File.WriteAllLines(loads, new[] { "Load", "10", "20", "30" });
+            var import = SettingsLocator.Instance.GetSettings<HiddenSettings>().MeasuredDataImportParameters;
+            using (var wizard = new ImportWizard(import))
+            {
+                User.At<ImportWizard>(form =>
+                {
+                    User.Find<ComboBox>(form, "_selectedMeasuredType").SelectedItem = MeasuredQuantityType.TestingMachineLoadN;
+                    User.Find<NumericUpDownEx>(form, "_measuredValuesCol").Value = 0;
+                    User.ChoosesFile(loads);
+                    User.Find<Button>(form, "_browseUserMeasuredData").PerformClick();
+                    Assert.That(User.Find<TextBox>(form, "_csvFilePreview").Text, Does.Contain("20"));
+                    Next(form);
+                });
+                Assert.That(wizard.ShowDialog(), Is.EqualTo(DialogResult.OK), string.Join(" | ", User.Errors.Concat(Messages)));
+                Assert.That(import.SelectedMeasuredType, Is.EqualTo(MeasuredQuantityType.TestingMachineLoadN));
+
+                var formatter = new CsvFormatter();
+                formatter.SetFieldSeparator(import.CsvFieldSeparator);
+                var importer = new MeasuredDataImporter(project.ProjectStorage.FrameStorage, import.SelectedMeasuredType);
+                importer.LoadCsvFile(wizard.MeasuredDataCsvFile, import.CsvMeasuredValuesColumn, formatter);
+                using (var tool = Windows.CreateWindow<IMeasuredDataImportToolView>(WindowId.CreateDefaultByType<IMeasuredDataImportToolView>()))
+                {
+                    tool.AddImportedData(import.SelectedMeasuredType.GetDescription(), importer.XValues, importer.YValues);
+                    User.At<Form>(form => User.Find<Button>(form, "_proceedBtn").PerformClick(), form => form is IMeasuredDataImportToolView);
+                    Assert.That(tool.ShowModal(), Is.EqualTo(EnhancedDialogResult.Ok), string.Join(" | ", User.Errors.Concat(Messages)));
+                    importer.ImportData(tool.ModalData);
+                }
+            }
+            Assert.That(Enumerable.Range(0, 3).Select(i => project.ProjectStorage.FrameStorage.GetMeasuredData(i).TestingMachineSensorData?.ForceN),
+                Is.EqualTo(new double?[] { 10, 20, 30 }));
+        }
+    }
+}
