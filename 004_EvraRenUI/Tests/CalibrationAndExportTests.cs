@@ -5,17 +5,23 @@ using EvraRen.Domain;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
+using EvraRen.Domain.DataTypes.GraphPresets;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.Workflow;
+using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Dialogs.Views;
+using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
 using EvraRen.UI.Controls;
+using EvraRen.UI.Dialogs;
 using EvraRen.UI.Wizards;
 using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
+using NSubstitute;
 using NUnit.Framework;
 
 namespace EvraRen.UI.Tests
@@ -104,6 +110,52 @@ namespace EvraRen.UI.Tests
             }
             Assert.That(Enumerable.Range(0, 3).Select(i => project.ProjectStorage.FrameStorage.GetMeasuredData(i).TestingMachineSensorData?.ForceN),
                 Is.EqualTo(new double?[] { 10, 20, 30 }));
+        }
+
+        /// <summary>
+        /// The graph configurator, as the graphs panel opens it: the user picks a graph, sets its axes to seconds and
+        /// the probe's millimetres, adds the series of the probe over time and closes the dialog,
+        /// which saves the graph among the presets, with its series. (The graphs panel reads the licence.) The
+        /// preset is stored in the user's documents, as the program keeps them, and deleted again.
+        /// </summary>
+        [Test]
+        public void GraphConfigurator_SavesTheGraphOfTheProbeOverTime()
+        {
+            // As the start does: the program's folders, where the graph presets are kept.
+            new AppFilePaths(RegistrationManager.Instance.CurrentMapper).PrepareFolders();
+            var project = OpenComputedProject(out _);
+            var displacement = project.ProjectStorage.GetReferenceGraphData(ExternalDataBackstopType.None).GetAllEnabledGraphDataUnits()
+                .Single(u => u.PhysicalUnit == GraphPhysicalUnit.Millimeter);
+            Services.MessageReporter.ReportWarningYesNo(null, null).ReturnsForAnyArgs(EnhancedDialogResult.Yes);
+            // A graph the user made before, as yet empty (the build ships no default graphs, without which the dialog
+            // edits nothing).
+            var preset = new GraphPreset { Name = "Probe over time" };
+            GraphPresetManager.Instance.AddGraphPreset(preset);
+            using (var dialog = Windows.CreateWindow<IGraphConfiguratorView>(WindowId.CreateDefaultByType<IGraphConfiguratorView>()))
+            {
+                User.At<Form>(form =>
+                {
+                    User.Find<ListBox>(form, "_activeGraphs").SelectedItem = preset;
+                    User.Find<ComboBox>(form, "_xAxisUnit").SelectedItem = GraphPhysicalUnit.Second;
+                    User.Find<ComboBox>(form, "_yAxisUnit").SelectedItem = GraphPhysicalUnit.Millimeter;
+                    User.Find<ComboBox>(form, "_yAxisCategory").SelectedItem = displacement.Category;
+                    User.At<SelectSeriesDialog>(select =>
+                    {
+                        var lists = User.All<ListBox>(select).ToArray();
+                        lists[0].SelectedIndex = lists[0].Items.Count - 1;
+                        lists[1].SelectedIndex = 0;
+                        User.All<Button>(select).First(b => b.DialogResult == DialogResult.OK).PerformClick();
+                    });
+                    User.Find<Button>(form, "_addSeriesBtn").PerformClick();
+                    User.Find<Button>(form, "_closeBtn").PerformClick();
+                }, form => form is IGraphConfiguratorView);
+                dialog.ShowModal();
+            }
+            preset = GraphPresetManager.Instance.Presets.Single(p => p.Name == "Probe over time");
+            GraphPresetManager.Instance.DeleteGraphPreset(preset);
+            Assert.That(User.Errors, Is.Empty);
+            Assert.That(preset.AxisYCategory, Is.EqualTo(displacement.Category));
+            Assert.That(preset.SeriesDefinitions.Single().YValueIdentifier, Is.EqualTo(displacement.SeriesIdentifier));
         }
     }
 }
