@@ -23,6 +23,7 @@ using EvraRen.Utilities;
 using EvraRen.Utilities.DomainTools;
 using NSubstitute;
 using NUnit.Framework;
+using Sobriety.Geometry;
 
 namespace EvraRen.UI.Tests
 {
@@ -156,6 +157,41 @@ namespace EvraRen.UI.Tests
             Assert.That(User.Errors, Is.Empty);
             Assert.That(preset.AxisYCategory, Is.EqualTo(displacement.Category));
             Assert.That(preset.SeriesDefinitions.Single().YValueIdentifier, Is.EqualTo(displacement.SeriesIdentifier));
+        }
+
+        /// <summary>
+        /// The markers dialog, as the scene window's group operations panel opens it: the user sets the detection to
+        /// round markers without pairing; the panel's detection then finds the two dark dots of the reference frame
+        /// as point probes at their centres.
+        /// </summary>
+        [Test]
+        public void MarkersDialog_SetsTheDetectionThatFindsTheDotsAsProbes()
+        {
+            var dots = new[] { new DoublePoint(50, 40), new DoublePoint(130, 90) };
+            var image = new Matrix<byte>(Height, Width);
+            for (int y = 0; y < Height; y++)
+                for (int x = 0; x < Width; x++)
+                    image[x, y] = (byte)(dots.Any(d => (x - d.X) * (x - d.X) + (y - d.Y) * (y - d.Y) <= 25) ? 20 : 220);
+            var project = ImportProject(StartDomain(10), 10, image);
+            OpenInUi(project);
+            var scene = ShowMonoScene(out _);
+            User.At<Form>(dialog =>
+            {
+                ((ComboBox)User.Find<Control>(dialog, "_markerType")).SelectedItem = MarkerDetectorType.CircleMarker;
+                ((ComboBox)User.Find<Control>(dialog, "_autoPair")).SelectedItem = AutoPairingType.Off;
+                User.Find<Button>(dialog, "_acceptButton").PerformClick();
+            }, form => form is IMarkerDetectorView);
+            // The panel's buttons are check boxes: the user's click.
+            var click = typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            click.Invoke(User.Find<Control>(scene, "_detectionSettings"), new object[] { System.EventArgs.Empty });
+            click.Invoke(User.Find<Control>(scene, "_detectMarkers"), new object[] { System.EventArgs.Empty });
+
+            Assert.That(User.Errors.Concat(Messages), Is.Empty);
+            var found = project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData.FindPrimitivesByType(PrimitiveType.PointProbe)
+                .Select(p => ((ReferencePointProbe)p).Position).ToArray();
+            Assert.That(found, Has.Length.EqualTo(2));
+            foreach (var dot in dots)
+                Assert.That(found.Min(p => p.DistanceTo(dot)), Is.LessThan(1));
         }
     }
 }
