@@ -8,7 +8,9 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.GraphPresets;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Computation;
 using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
@@ -44,6 +46,12 @@ namespace EvraRen.UI.Tests
             WaitFor(() => stopped, 60000);
             return project;
         }
+
+        /// <summary>
+        /// The user's click on a button of a scene panel (some are check boxes, some lie in collapsed groups).
+        /// </summary>
+        private static void Click(Control button) => typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic |
+            System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { System.EventArgs.Empty });
 
         private static void Next(Form wizard) => User.All<Button>(wizard).Single(b => b.Visible && (b.Text == "Next >" || b.Text == "Finish")).PerformClick();
 
@@ -181,10 +189,8 @@ namespace EvraRen.UI.Tests
                 ((ComboBox)User.Find<Control>(dialog, "_autoPair")).SelectedItem = AutoPairingType.Off;
                 User.Find<Button>(dialog, "_acceptButton").PerformClick();
             }, form => form is IMarkerDetectorView);
-            // The panel's buttons are check boxes: the user's click.
-            var click = typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            click.Invoke(User.Find<Control>(scene, "_detectionSettings"), new object[] { System.EventArgs.Empty });
-            click.Invoke(User.Find<Control>(scene, "_detectMarkers"), new object[] { System.EventArgs.Empty });
+            Click(User.Find<Control>(scene, "_detectionSettings"));
+            Click(User.Find<Control>(scene, "_detectMarkers"));
 
             Assert.That(User.Errors.Concat(Messages), Is.Empty);
             var found = project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData.FindPrimitivesByType(PrimitiveType.PointProbe)
@@ -192,6 +198,47 @@ namespace EvraRen.UI.Tests
             Assert.That(found, Has.Length.EqualTo(2));
             foreach (var dot in dots)
                 Assert.That(found.Min(p => p.DistanceTo(dot)), Is.LessThan(1));
+        }
+
+        /// <summary>
+        /// The coordinate system window, as the scene's setup panel opens it after the calibration grid's parameters
+        /// (a board of 9 x 7 squares of 24 mm): the user detects the board in the reference frame, drawn 12 px a
+        /// square, and applies it; the scene's coordinate system then maps pixels to the board's millimetres.
+        /// </summary>
+        [Test]
+        public void CoordinateSystemWindow_DefinesTheSystemFromTheBoardInTheReference()
+        {
+            var board = new Matrix<byte>(Height, Width);
+            for (int y = 0; y < Height; y++)
+                for (int x = 0; x < Width; x++)
+                {
+                    int col = (x - 26) / 12, row = (y - 18) / 12;
+                    board[x, y] = (byte)(x < 26 || y < 18 || col >= 9 || row >= 7 || (col + row) % 2 == 1 ? 220 : 30);
+                }
+            var project = ImportProject(StartDomain(10), 10, board);
+            OpenInUi(project);
+            var scene = ShowMonoScene(out _);
+            User.At<Form>(dialog =>
+            {
+                ((ComboBox)User.Find<Control>(dialog, "_gridType")).SelectedItem = CalibrationGridType.CheckerboardInverse;
+                User.Find<NumericUpDown>(dialog, "_gridWidth").Value = 9;
+                User.Find<NumericUpDown>(dialog, "_gridHeight").Value = 7;
+                User.Find<NumericUpDown>(dialog, "_gridUnitDistance").Value = 24;
+                User.Find<Button>(dialog, "_okButton").PerformClick();
+            }, form => form is ICalibrationParametersView);
+            User.At<Form>(window =>
+            {
+                User.All<ToolStrip>(window).SelectMany(strip => strip.Items.Cast<ToolStripItem>()).Single(item => item.Name == "_detectGrid").PerformClick();
+                User.Find<Button>(window, "_applyBtn").PerformClick();
+            }, form => form is ICoordinateSystemView);
+            Click(User.Find<Control>(scene, "_coordinateSystemBtn"));
+
+            Assert.That(User.Errors.Concat(Messages), Is.Empty);
+            var system = ((IMonoStorage)project.ProjectStorage.SceneStorages[0]).CoordinateSystemsForSelectedPlane[0];
+            Assert.That(system.Status, Is.EqualTo(CoordinateSystem2DStatus.Calibrated));
+            var corner = system.ConvertPxToMm(new DoublePoint(38, 30));
+            var far = system.ConvertPxToMm(new DoublePoint(38 + 7 * 12, 30 + 5 * 12));
+            Assert.That(far.DistanceTo(corner), Is.EqualTo(new DoublePoint(0, 0).DistanceTo(new DoublePoint(168, 120))).Within(2));
         }
     }
 }
