@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using EvraRen.Domain;
+using EvraRen.Domain.Calibrations;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.GraphData;
@@ -54,6 +55,19 @@ namespace EvraRen.UI.Tests
             System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { System.EventArgs.Empty });
 
         private static void Next(Form wizard) => User.All<Button>(wizard).Single(b => b.Visible && (b.Text == "Next >" || b.Text == "Finish")).PerformClick();
+
+        /// <summary>
+        /// The user sets the calibration grid's parameters, when asked, to a board of 9 x 7 squares of the given size
+        /// (the plain chessboard is hidden from the list).
+        /// </summary>
+        private static void SetsTheBoard(int squareMm) => User.At<Form>(dialog =>
+        {
+            ((ComboBox)User.Find<Control>(dialog, "_gridType")).SelectedItem = CalibrationGridType.CheckerboardInverse;
+            User.Find<NumericUpDown>(dialog, "_gridWidth").Value = 9;
+            User.Find<NumericUpDown>(dialog, "_gridHeight").Value = 7;
+            User.Find<NumericUpDown>(dialog, "_gridUnitDistance").Value = squareMm;
+            User.Find<Button>(dialog, "_okButton").PerformClick();
+        }, form => form is ICalibrationParametersView);
 
         /// <summary>
         /// The export wizard, as the main window shows it for the graph data, takes the series the user adds and the
@@ -218,14 +232,7 @@ namespace EvraRen.UI.Tests
             var project = ImportProject(StartDomain(10), 10, board);
             OpenInUi(project);
             var scene = ShowMonoScene(out _);
-            User.At<Form>(dialog =>
-            {
-                ((ComboBox)User.Find<Control>(dialog, "_gridType")).SelectedItem = CalibrationGridType.CheckerboardInverse;
-                User.Find<NumericUpDown>(dialog, "_gridWidth").Value = 9;
-                User.Find<NumericUpDown>(dialog, "_gridHeight").Value = 7;
-                User.Find<NumericUpDown>(dialog, "_gridUnitDistance").Value = 24;
-                User.Find<Button>(dialog, "_okButton").PerformClick();
-            }, form => form is ICalibrationParametersView);
+            SetsTheBoard(24);
             User.At<Form>(window =>
             {
                 User.All<ToolStrip>(window).SelectMany(strip => strip.Items.Cast<ToolStripItem>()).Single(item => item.Name == "_detectGrid").PerformClick();
@@ -239,6 +246,63 @@ namespace EvraRen.UI.Tests
             var corner = system.ConvertPxToMm(new DoublePoint(38, 30));
             var far = system.ConvertPxToMm(new DoublePoint(38 + 7 * 12, 30 + 5 * 12));
             Assert.That(far.DistanceTo(corner), Is.EqualTo(new DoublePoint(0, 0).DistanceTo(new DoublePoint(168, 120))).Within(2));
+        }
+
+        /// <summary>
+        /// A board of 9 x 7 squares of 20 mm as a 320 x 240 pinhole camera of focal length 420 px sees it, turned by
+        /// ax about x and ay about y, its first corner at (tx, ty, tz) mm, 2 x 2 supersampled.
+        /// </summary>
+        private static Matrix<byte> Board(double ax, double ay, double tx, double ty, double tz)
+        {
+            double ca = System.Math.Cos(ax), sa = System.Math.Sin(ax), cb = System.Math.Cos(ay), sb = System.Math.Sin(ay);
+            var image = new Matrix<byte>(240, 320);
+            for (int v = 0; v < 240; v++)
+                for (int u = 0; u < 320; u++)
+                    image[u, v] = (byte)Enumerable.Range(0, 4).Average(s =>
+                    {
+                        // The pixel's ray k * (x, y, 1) meets the board's plane through its corner t.
+                        double x = (u + 0.25 + 0.5 * (s % 2) - 160) / 420, y = (v + 0.25 + 0.5 * (s / 2) - 120) / 420;
+                        double k = (sb * ca * tx - sa * ty + cb * ca * tz) / (sb * ca * x - sa * y + cb * ca);
+                        double qx = k * x - tx, qy = k * y - ty, qz = k - tz;
+                        int col = (int)System.Math.Floor((cb * qx - sb * qz) / 20), row = (int)System.Math.Floor((sb * sa * qx + ca * qy + cb * sa * qz) / 20);
+                        return col < 0 || col >= 9 || row < 0 || row >= 7 ? 210 : (col + row) % 2 == 0 ? 30 : 220;
+                    });
+            return image;
+        }
+
+        /// <summary>
+        /// The calibration window, as the scene's setup panel opens it: the user starts a new calibration (a board of
+        /// 9 x 7 squares of 20 mm), loads the images of the board at four poses in the file dialog, computes and
+        /// applies; the scene's coordinate system then holds the camera's calibration.
+        /// </summary>
+        [Test]
+        public void CalibrationWindow_CalibratesTheCameraFromBoardImagesAndAppliesIt()
+        {
+            string poses = SaveImages(Board(0.3, 0, -90, -70, 460), Board(-0.3, 0.1, -90, -60, 480), Board(0.1, 0.35, -100, -70, 500),
+                Board(-0.2, -0.3, -80, -70, 470));
+            var project = ImportProject(StartDomain(10), 10, Speckle(0, 0, 320, 240));
+            OpenInUi(project);
+            var scene = ShowMonoScene(out _);
+            User.At<Form>(window =>
+            {
+                ToolStripItem item(string name) => User.All<ToolStrip>(window).SelectMany(strip => strip.Items.Cast<ToolStripItem>()).Single(i => i.Name == name);
+                SetsTheBoard(20);
+                item("_startNewCalibration").PerformClick();
+                // Mono's file dialog takes several files as quoted names.
+                User.ChoosesFile(string.Join(" ", Directory.GetFiles(poses).Select(file => "\"" + file + "\"")));
+                item("_loadImagesFromDisk").PerformClick();
+                item("_computeCalibration").PerformClick();
+                // Computed, the calibration can be applied (else the user's error closes the window).
+                var apply = User.Find<Button>(window, "_applyBtn");
+                Assert.That(apply.Enabled, User.Find<ListView>(window, "_frameListView").Items.Count + " images");
+                apply.PerformClick();
+            }, form => form is ICameraCalibrationView);
+            Click(User.Find<Control>(scene, "_cameraCalibration"));
+
+            Assert.That(User.Errors.Concat(Messages), Is.Empty);
+            var calibration = (MonoCameraCalibration)((IMonoStorage)project.ProjectStorage.SceneStorages[0]).CoordinateSystemsForSelectedPlane[0].CameraCalibration;
+            Assert.That(calibration?.ReprojectionError, Is.Not.Null.And.LessThan(0.3));
+            Assert.That(calibration.Calibration.Cameras[0].GetCameraMatrix().FocalLengthX, Is.EqualTo(420).Within(10));
         }
     }
 }

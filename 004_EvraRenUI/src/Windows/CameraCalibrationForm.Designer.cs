@@ -354,7 +354,6 @@ namespace EvraRen.UI.Windows
 			// _applyBtn
 			// 
 			resources.ApplyResources(this._applyBtn, "_applyBtn");
-			this._applyBtn.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this._applyBtn.IconChar = FontMercury.Sharp.IconChar.None;
 			this._applyBtn.IconColor = System.Drawing.Color.Black;
 			this._applyBtn.IconFont = FontMercury.Sharp.IconFont.Auto;
