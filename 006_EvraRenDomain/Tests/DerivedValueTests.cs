@@ -44,10 +44,10 @@ namespace EvraRen.Domain.Tests
         [Test]
         public void VibrographyFindsTheFrequencyAndBandOfASine()
         {
-            // 12.5 cycles per time unit sampled at 0.01 time units: the peak sits in the bin of 12.5.
+            // 12.5 Hz sampled every 10 ms: the peak sits in the bin of 12.5 Hz.
             double[] signal = Enumerable.Range(0, 400).Select(i => 3 * Math.Sin(2 * Math.PI * 12.5 * i * 0.01)).ToArray();
             var computer = new VibrographyComputer();
-            var fft = computer.PerformFft(signal, 0.01);
+            var fft = computer.PerformFft(signal, 10);
             int peak = Array.IndexOf(fft.AmplitudeSequence, fft.AmplitudeSequence.Max());
             Assert.That(fft.FrequencySequence[peak], Is.EqualTo(12.5).Within(fft.FrequencyStep));
             Assert.That(fft.AmplitudeSequence[peak], Is.EqualTo(3).Within(0.3));

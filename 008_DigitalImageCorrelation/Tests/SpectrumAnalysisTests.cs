@@ -18,7 +18,7 @@ namespace DigitalImageCorrelation.Tests
                 .Select(i => random.NextDouble() < 0.2 ? double.NaN : 2 + Math.Sin(2 * Math.PI * 7 * i * 0.01))
                 .ToArray();
 
-            using (var settings = new SpectrumAnalyzerSettings { TimeStep = 0.01, DataLength = data.Length, WindowType = WindowFunctionType.Hanning })
+            using (var settings = new SpectrumAnalyzerSettings { TimeStep = 10, DataLength = data.Length, WindowType = WindowFunctionType.Hanning })
             using (var analyzer = new SpectrumAnalyzer(settings))
             using (FrequencySpectrum spectrum = analyzer.Calculate(data))
             {

@@ -42,7 +42,12 @@ namespace EvraRen.Presenter.Tests
         }
 
         [OneTimeSetUp]
-        public void StartLicenceManager() => RegistrationManager.CreateInstance(new FixedVersion());
+        public void StartLicenceManager()
+        {
+            RegistrationManager.CreateInstance(new FixedVersion());
+            // As the start does: the program's folders, where the presets and filters are kept.
+            new AppFilePaths(RegistrationManager.Instance.CurrentMapper).PrepareFolders();
+        }
 
         [OneTimeTearDown]
         public void StopLicenceManager() => RegistrationManager.DisposeInstance();

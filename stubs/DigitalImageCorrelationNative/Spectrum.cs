@@ -159,9 +159,10 @@ public static unsafe class SpectrumAnalyzerNaive_API
         return (native->Settings.Signal.WindowSize / 2) * MeasuredFrequenciesStep(native);
     }
 
+    /// <summary>In hertz: the time step is in milliseconds, as the vibrography computer passes it.</summary>
     public static double MeasuredFrequenciesStep(SpectrumAnalysis_native.SpectrumAnalyzer* native)
     {
-        return 1 / (native->Settings.Signal.WindowSize * native->Settings.Signal.TimeStep);
+        return 1e3 / (native->Settings.Signal.WindowSize * native->Settings.Signal.TimeStep);
     }
 
     /// <summary>
@@ -173,7 +174,7 @@ public static unsafe class SpectrumAnalyzerNaive_API
         SpectrumAnalysis_native.SpectrumAnalyzerSettings settings = native->Settings;
         int n = settings.Signal.WindowSize;
         int step = settings.Signal.DataStep > 0 ? settings.Signal.DataStep : Math.Max(1, n / 2);
-        double dt = settings.Signal.TimeStep;
+        double dt = settings.Signal.TimeStep / 1e3;
         int bins = n / 2 + 1;
         var power = new double[bins];
         var re = new double[bins];

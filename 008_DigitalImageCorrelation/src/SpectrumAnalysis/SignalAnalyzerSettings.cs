@@ -129,7 +129,7 @@ namespace SpectrumAnalysis
         }
 
         /// <summary>
-        /// Gets or sets the time between samples in seconds.
+        /// Gets or sets the time between samples in milliseconds.
         /// </summary>
         /// <value>The time step.</value>
         public unsafe double TimeStep

@@ -210,9 +210,8 @@ namespace EvraRen.Presenter.Windows {
             }
             // Newton interpolation is working better in this use case.
             double[] inputInterpolated = UnificationResampler.Resample(source, UnificationResampler.Interpolation.Cubic, timeStep, start, end);
-            // The step is passed in seconds, the time between samples that the spectrum analyser takes, so the
-            // spectrum's frequencies are in hertz.
-            fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep)};
+            // The step is passed in milliseconds (seconds times 1000).
+            fftResults = new[] {vibroComputer.PerformFft(inputInterpolated, timeStep * 1.0e3)};
             signalInfo = VibrographyComputer.ComputeSignalInfo(new[] {inputInterpolated});
         }
 
@@ -276,7 +275,7 @@ namespace EvraRen.Presenter.Windows {
             if (inputResampled.All(item => item == null || item.Length == 0)) {
                 return;
             }
-            fftResults = vibroComputer.PerformFft(inputResampled, timeStep);
+            fftResults = vibroComputer.PerformFft(inputResampled, timeStep * 1.0e3);
             signalInfo = VibrographyComputer.ComputeSignalInfo(inputResampled);
         }
 
