@@ -47,8 +47,5 @@ namespace EvraRen.Domain.DataTypes.Settings
         [EnumMember] EdgeMax,
         [EnumMember] GrayCodedMarkers,
         [EnumMember] LineMax,
-        [EnumMember] Lines,
-        [EnumMember] LocalizedEdge,
-        [EnumMember] Point,
     }
 }
