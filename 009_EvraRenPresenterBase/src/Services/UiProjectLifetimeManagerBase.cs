@@ -1,7 +1,11 @@
 using System;
+using System.Globalization;
+using System.Reflection;
+using log4net;
 using EvraRen.Domain;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Workflow;
+using EvraRen.Presenter.Base.Properties;
 using EvraRen.Presenter.Base.Services.UiStates;
 using EvraRen.Utilities;
 
@@ -9,6 +13,8 @@ namespace EvraRen.Presenter.Base.Services
 {
     public abstract class UiProjectLifetimeManagerBase : SingleDisposeThreadInstanceObject, IUiProjectLifetimeManager, IDomainProjectLifetimeEventListener,IUiProjectLifetimeEventProvider
     {
+        private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod()!.DeclaringType!);
+
         private readonly UiStateManager _uiStateManager;
 
         private readonly ProjectUiServices.Factory _projectServicesFactory;
@@ -92,5 +98,28 @@ namespace EvraRen.Presenter.Base.Services
         /// Opens an existing project
         /// </summary>
         public abstract bool LoadExistingProject(string path, bool reportSilent = false);
+
+        /// <summary>
+        /// Logs the error, shows a warning unless silent, and always records an info entry with
+        /// both the localized text and the invariant-culture text.
+        /// </summary>
+        public void ReportNonFatalProjectLoadError(string projectPath, Exception ex, string message, bool reportSilent)
+        {
+            Log.Error(message, ex);
+
+            if (!reportSilent)
+            {
+                this.MessageReporter.ReportWarning(
+                    String.Format(PresenterBaseStrings.failedToLoadProjectStr, projectPath)
+                    + Environment.NewLine + Environment.NewLine + message, null);
+            }
+
+            // The invariant-culture text keeps the recorded message readable regardless of the UI
+            // language; when it cannot be found, an empty string is used.
+            string invariantResourceKey = PresenterBaseStrings.ResourceManager.GetString("failedToLoadProjectStr", CultureInfo.InvariantCulture) ?? string.Empty;
+
+            this.MessageReporter.ReportInfoSilent(String.Format(PresenterBaseStrings.failedToLoadProjectStr, projectPath),
+                String.Format(invariantResourceKey, projectPath));
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -80,7 +79,7 @@ namespace EvraRen.Presenter.FlcAnalysis.Services
                     }
                     catch (Exception ex)
                     {
-                        ReportInvalidProject(projectPath, ex);
+                        ReportNonFatalProjectLoadError(projectPath, ex, Resources.invalidProject, false);
                     }
                     finally
                     {
@@ -123,8 +122,7 @@ namespace EvraRen.Presenter.FlcAnalysis.Services
             catch (Exception ex)
             {
                 _domainProjectManager.CloseProjectIfAny();
-                if (!reportSilent)
-                    ReportInvalidProject(path, ex);
+                ReportNonFatalProjectLoadError(path, ex, Resources.invalidProject, reportSilent);
                 return false;
             }
 
@@ -206,14 +204,6 @@ namespace EvraRen.Presenter.FlcAnalysis.Services
                 referenceArea.IncludedPolygons[0].GridDensity);
             FlcStorage.SelectedPaths = generator.GenerateSections(FlcStorage.CrackLine, FlcStorage.SectionParameters.Count,
                 FlcStorage.SectionParameters.SpacingMm);
-        }
-
-        private void ReportInvalidProject(string projectPath, Exception ex)
-        {
-            Log.Error(Resources.invalidProject, ex);
-            string message = string.Format(PresenterBaseStrings.failedToLoadProjectStr, projectPath);
-            MessageReporter.ReportWarning(message + Environment.NewLine + Environment.NewLine + Resources.invalidProject,
-                string.Format(PresenterBaseStrings.ResourceManager.GetString("failedToLoadProjectStr", CultureInfo.InvariantCulture) ?? string.Empty, projectPath));
         }
 
         private void FlcStorage_GeometryChanged(object sender, EventArgs e)
