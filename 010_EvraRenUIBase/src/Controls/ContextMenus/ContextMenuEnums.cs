@@ -41,13 +41,13 @@ namespace EvraRen.UI.Base.Controls.ContextMenus
         [LocalizedDescription("crackStrainThreshold")] CrackStrainThreshold        = 1 << 22,
         [LocalizedDescription("segments")]              Segments                      = 1 << 23,
         [LocalizedDescription("diameter")] Diameter = 1 << 24,
-        /// <summary>
-        /// Highest bit in use is 29; this enum is int-backed, so at most bit 30 fits without a sign
-        /// change.
-        /// </summary>
         [LocalizedDescription("densityTrg")]          DensityTrg                   = 1 << 25,
         [LocalizedDescription("pointsCount")]         PointsCount                  = 1 << 26,
         [LocalizedDescription("segmentLength")]       SegmentLength                = 1 << 27,
+        /// <summary>
+        /// Highest bit in use is 28; this enum is int-backed, so at most bit 30 fits without a sign
+        /// change.
+        /// </summary>
         [LocalizedDescription("showMixedPoints")]     ShowMixedPoints              = 1 << 28,
     }
 
