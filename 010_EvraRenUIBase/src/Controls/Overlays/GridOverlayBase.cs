@@ -420,7 +420,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 }
                 else
                 {
-                    RefDataPx.ResultingGridModifier.CycleDisplayedDataType(PrimitiveType, null);
+                    RefDataPx.ResultingGridModifier.CycleDisplayedDataType(PrimitiveType);
                 }
             }
         }
