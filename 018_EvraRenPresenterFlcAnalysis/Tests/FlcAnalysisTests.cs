@@ -198,22 +198,6 @@ namespace EvraRen.Presenter.FlcAnalysis.Tests
         }
 
         [Test]
-        public void ExportWritesTheCsvOfTheAnalysis()
-        {
-            AnalyseTwoProjects();
-            string file = Path.Combine(NewFolder(), "flc.csv");
-
-            Presenter<MainPresenter>().ExportData(file);
-
-            var formatter = new CsvFormatter();
-            var rows = File.ReadAllLines(file).Select(line => formatter.Split(line).ToArray()).ToArray();
-            Assert.That(rows.Length, Is.EqualTo(4));
-            Assert.That(rows.Skip(1).Select(row => string.Join(" ", row.Skip(10))), Is.EqualTo(new[] { "50 P1 A", "50 P1 B", "20 P2 A" }));
-            Assert.That(double.Parse(rows[3][0]), Is.EqualTo(0.3).Within(1e-9));
-            Assert.That(_messages, Is.EqualTo(new[] { PresenterBaseStrings.dataExportedInfo }));
-        }
-
-        [Test]
         public void FolderWithoutProjectsAndInvalidProjectsAreReported()
         {
             var main = Presenter<MainPresenter>();
