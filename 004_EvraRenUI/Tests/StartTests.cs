@@ -26,23 +26,13 @@ namespace EvraRen.UI.Tests
         public void TearDown() => Directory.Delete(_home, true);
 
         /// <summary>
-        /// Job 1: EvraRen starts (as UI.Launcher.exe /A:EvraRen starts it) and reaches the licence check, which shows
-        /// its dialog; closed, the program ends.
-        /// </summary>
-        [Test]
-        public void Start_ReachesTheLicenceDialog_AndEndsWhenItIsClosed()
-        {
-            Assert.That(Run(""), Does.Contain("licence dialog: EvraRen" + Environment.NewLine + "ended"));
-        }
-
-        /// <summary>
         /// Job 5: the system settings dialog resets the settings to the factory values, but for the password, and saves
         /// them to the user settings when it closes.
         /// </summary>
         [Test]
         public void SettingsDialog_ResetsAndSavesTheSystemSettings_KeepingThePassword()
         {
-            Assert.That(Run("settings"), Does.Contain("do not auto-save projects: False"));
+            Assert.That(Run(), Does.Contain("do not auto-save projects: False"));
 
             string saved = File.ReadAllText(Directory.GetFiles(_home, "user.config", SearchOption.AllDirectories)[0]);
             Assert.That(saved, Does.Contain("<DoNotAutoSaveProjects>false</DoNotAutoSaveProjects>"));
@@ -50,10 +40,10 @@ namespace EvraRen.UI.Tests
             Assert.That(PasswordHash.ValidatePassword("secret", hash), Is.True);
         }
 
-        private string Run(string mode)
+        private string Run()
         {
             string folder = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../Start/bin/Debug"));
-            var start = new ProcessStartInfo("mono", "EvraRen.UI.Start.exe " + mode)
+            var start = new ProcessStartInfo("mono", "EvraRen.UI.Start.exe")
             {
                 WorkingDirectory = folder,
                 UseShellExecute = false,

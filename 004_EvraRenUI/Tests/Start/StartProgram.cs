@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.LicenseManager;
-using EvraRen.UI.Base.Dialogs;
 using EvraRen.UI.Dialogs;
 using Settings = EvraRen.UI.Base.Properties.Settings;
 using EvraRen.Utilities;
@@ -11,43 +10,17 @@ using EvraRen.Utilities;
 namespace EvraRen.UI.Start
 {
     /// <summary>
-    /// Starts EvraRen as the launcher does for /A:EvraRen (Program.Run with the project file to open). The user at the
-    /// screen: the licence dialog's title is written to standard output and the dialog is closed. With "settings" it
-    /// opens the system settings dialog over the user settings, as the main window's menu does (behind the licence
-    /// check): the user resets the settings to the factory values and closes the dialog, which saves them.
+    /// Opens the system settings dialog over the user settings, as the main window's menu does (behind the licence
+    /// check): the user resets the settings to the factory values and closes the dialog, which saves them. (EvraRen's
+    /// start to its licence dialog is the launcher's test of /A:EvraRen, in 011.)
     /// </summary>
     internal static class StartProgram
     {
         [STAThread]
-        private static int Main(string[] args)
+        private static int Main()
         {
             ThreadAccessChecker.SetCurrentThreadAsMainUiThread();
-            if (args.FirstOrDefault() == "settings")
-            {
-                EditSettings();
-                return 0;
-            }
-
-            var user = new Timer { Interval = 200 };
-            user.Tick += (s, e) =>
-            {
-                var dialog = Application.OpenForms.OfType<SplashScreenTrialDialog>().FirstOrDefault(form => form.Visible);
-                if (dialog != null)
-                {
-                    user.Stop();
-                    Console.WriteLine("licence dialog: " + dialog.Text);
-                    dialog.Close();
-                }
-            };
-            user.Start();
-
-            using (var program = new Program(false))
-            {
-                program.Run(args.FirstOrDefault());
-            }
-
-            user.Dispose();
-            Console.WriteLine("ended");
+            EditSettings();
             return 0;
         }
 
