@@ -207,7 +207,11 @@ namespace EvraRen.Domain.Tests
             }
         }
 
-        protected static string TestersExe => Path.Combine(TestContext.CurrentContext.TestDirectory, "EvraRen.Domain.Testers.exe");
+        /// <summary>
+        /// The testing-machine program beside the running one, as the main program's <c>GetTesters32BExe</c> names it.
+        /// </summary>
+        protected static string TestersExe => Path.Combine(TestContext.CurrentContext.TestDirectory,
+            new AppFilePaths(RegistrationManager.Instance.CurrentMapper).Testers32BProcessExeName);
 
         /// <summary>
         /// Hands on the services of each project the manager opens.
