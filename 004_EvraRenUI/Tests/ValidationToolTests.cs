@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DigitalImageCorrelation.Calibrations;
 using EvraRen.Domain;
 using EvraRen.Domain.Calibrations;
+using EvraRen.Domain.Computation.Geometry;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
@@ -44,7 +45,7 @@ namespace EvraRen.UI.Tests
         /// a grid area is drawn on it (its corners dragged in both views) and the project is recomputed. The user imports a
         /// CSV of FEA nodes every 10 mm on a plane 2 mm nearer, whose value is X / 100: the geometry comparison shows each
         /// measured grid point 2 mm from its node; the value comparison (the geometry one cleared first) shows the measured
-        /// value less the node's.
+        /// value less the node's. A cross section that leaves the grid does not keep the tool from opening.
         /// </summary>
         [Test]
         public void CadFeaValidation_ComparesTheMeasuredGridWithTheImportedNodes()
@@ -74,6 +75,13 @@ namespace EvraRen.UI.Tests
             _project.ProjectStorage.TimeSliceMark = 1;
             var grid = ((DeformedTrackedData)scene.ComputedData[1]).GetGridArea();
             var measured = grid.Values.Get(scene.CameraStorages[0].ReferenceData.GetGridArea().DisplayedDataType);
+            // A cross section drawn past both ends of the grid, committed as the area overlay commits one: the samples
+            // off the grid are null points, which the tool's section series reads as points without a position.
+            double middle = grid.GridPoints.Average(p => p.Y);
+            var section = SimpleSectionGenerator.TransformSectionToPath(new DoubleLine(new DoublePoint(grid.GridPoints.Min(p => p.X) - 10, middle),
+                new DoublePoint(grid.GridPoints.Max(p => p.X) + 10, middle)), grid.GridPoints, grid.Triangles, "A", 100);
+            Assert.That(section.Points, Has.Some.Null.And.Some.Not.Null);
+            scene.CameraStorages[0].ReferenceData.ResultingGridModifier.AddSelectedPath(PrimitiveType.GridArea, section);
 
             string csv = Path.Combine(NewFolder(), "fea.csv");
             File.WriteAllLines(csv, new[] { "X;Y;Z;Value" }.Concat(

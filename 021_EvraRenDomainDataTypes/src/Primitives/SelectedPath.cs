@@ -40,8 +40,8 @@ namespace EvraRen.Domain.DataTypes.Primitives
             double distance = 0;
             foreach (var point in Points)
             {
-                var ids = point.AssociatedGridPoints;
-                if (ids.Any(id => id < 0 || id >= gridData.GridPoints.Length || !gridData.GridPoints[id].IsValid))
+                var ids = point?.AssociatedGridPoints;
+                if (ids == null || ids.Any(id => id < 0 || id >= gridData.GridPoints.Length || !gridData.GridPoints[id].IsValid))
                 {
                     positions.Add(null);
                     continue;
