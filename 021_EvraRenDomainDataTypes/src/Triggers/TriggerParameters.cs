@@ -51,6 +51,8 @@ namespace EvraRen.Domain.DataTypes.Triggers
 			switch (Operator)
 			{
 				case LogicalOperatorType.And:
+				// A trigger of one condition has no operator (Nop): that condition alone decides.
+				case LogicalOperatorType.Nop:
 					// With no conditions, And returns true and Or returns false.
 					return Conditions.All(item => item.Evaluate(graphData));
 

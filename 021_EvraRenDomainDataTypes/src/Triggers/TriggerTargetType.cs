@@ -18,6 +18,5 @@ namespace EvraRen.Domain.DataTypes.Triggers
         [EnumMember]
         [LocalizedDescription(ResourceType.DataTypes, "savingInterval")]
         SavingInterval = 1,
-        [EnumMember] DeformGenerator = 2,
     }
 }

@@ -73,7 +73,7 @@ namespace EvraRen.UI.Controls.Triggers
             // 
             // _effectItem
             // 
-            triggerEffect1.Target = EvraRen.Domain.DataTypes.Triggers.TriggerTargetType.DeformGenerator;
+            triggerEffect1.Target = EvraRen.Domain.DataTypes.Triggers.TriggerTargetType.Fps;
             triggerEffect1.Value = 0D;
             this._effectItem.Effect = triggerEffect1;
             resources.ApplyResources(this._effectItem, "_effectItem");
