@@ -137,6 +137,24 @@ namespace EvraRen.UI.Tests
         }
 
         /// <summary>
+        /// Shows the panel in the main window's place, linked as WindowManager links a window: the panel's presenter is
+        /// made with the link and initialised when the window loads.
+        /// </summary>
+        internal void ShowInMainWindowPlace(Control panel)
+        {
+            var container = new SingleObjectContainer<IApplicationUiServices>();
+            container.Register(Services);
+            var main = new MainWindowPlace();
+            main.Controls.Add(panel);
+            var link = new WindowLink(WindowId.CreateDefaultByType<ICommonApplicationMainView>(), main);
+            var locator = new PresenterLocator(null, container);
+            locator.AddViews(link.Views);
+            link.Initialize(locator);
+            ((WindowManager)Windows).Links.Add(link);
+            main.Show();
+        }
+
+        /// <summary>
         /// The main window's place in the window manager (MainForm reads the licence): it runs what the presenters
         /// hand to the UI thread.
         /// </summary>
