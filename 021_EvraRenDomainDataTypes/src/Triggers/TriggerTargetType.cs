@@ -17,6 +17,6 @@ namespace EvraRen.Domain.DataTypes.Triggers
 
         [EnumMember]
         [LocalizedDescription(ResourceType.DataTypes, "savingInterval")]
-        SavingInterval = 1,
+        SavingInterval = 1
     }
 }
