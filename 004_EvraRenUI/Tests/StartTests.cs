@@ -26,13 +26,21 @@ namespace EvraRen.UI.Tests
         public void TearDown() => Directory.Delete(_home, true);
 
         /// <summary>
-        /// Job 5: the system settings dialog resets the settings to the factory values, but for the password, and saves
-        /// them to the user settings when it closes.
+        /// Job 5: a value of the application parameters is changed in the system settings dialog's grid (one out of its
+        /// range is refused with its message) and saved to the user settings when the dialog closes; the next start
+        /// reads it, and the dialog resets the settings to the factory values, but for the password, and saves them.
         /// </summary>
         [Test]
-        public void SettingsDialog_ResetsAndSavesTheSystemSettings_KeepingThePassword()
+        public void SettingsDialog_EditsInTheGridAndResetsTheSystemSettings_KeepingThePassword()
         {
-            Assert.That(Run(), Does.Contain("do not auto-save projects: False"));
+            string edited = Run("grid");
+            Assert.That(edited, Does.Contain("message: Value must be in the <1; 15> range."));
+            Assert.That(edited, Does.Contain("UI refresh rate when idle: 12"));
+
+            string reset = Run("");
+            Assert.That(reset, Does.Contain("UI refresh rate when idle, loaded: 12"));
+            Assert.That(reset, Does.Contain("UI refresh rate when idle: 5"));
+            Assert.That(reset, Does.Contain("do not auto-save projects: False"));
 
             string saved = File.ReadAllText(Directory.GetFiles(_home, "user.config", SearchOption.AllDirectories)[0]);
             Assert.That(saved, Does.Contain("<DoNotAutoSaveProjects>false</DoNotAutoSaveProjects>"));
@@ -40,10 +48,10 @@ namespace EvraRen.UI.Tests
             Assert.That(PasswordHash.ValidatePassword("secret", hash), Is.True);
         }
 
-        private string Run()
+        private string Run(string arguments)
         {
             string folder = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../Start/bin/Debug"));
-            var start = new ProcessStartInfo("mono", "EvraRen.UI.Start.exe")
+            var start = new ProcessStartInfo("mono", "EvraRen.UI.Start.exe " + arguments)
             {
                 WorkingDirectory = folder,
                 UseShellExecute = false,
