@@ -120,6 +120,7 @@ namespace EvraRen.UI.Dialogs
             {
                Title = UiStrings.exampleBrowserInitalizing
             };
+            _simpleProgressDialog.FormClosing += ProgressDialog_FormClosing;
 
             // The worker is started before ShowDialog, which blocks until
             // BgrWorker_RunWorkerCompleted sets the dialog's DialogResult. If the worker already
@@ -482,6 +483,7 @@ namespace EvraRen.UI.Dialogs
             {
                Title = UiStrings.extractingImages
             };
+            _simpleProgressDialog.FormClosing += ProgressDialog_FormClosing;
 
             _extractFileBgrWorker.RunWorkerAsync();
 
@@ -645,6 +647,13 @@ namespace EvraRen.UI.Dialogs
          _isFormClosing = true;
          ReleaseRemoteBrowser();
          _boldFont.Dispose();
+      }
+
+      private static void ProgressDialog_FormClosing(object sender, FormClosingEventArgs e)
+      {
+         // The progress dialog refuses the user's closing, and Mono reports the close that setting its result
+         // makes as the user's: the browser's own close (by the result OK) goes through.
+         e.Cancel &= ((Form)sender).DialogResult != DialogResult.OK;
       }
 
       private void ExampleList_AfterSelect(object sender, TreeViewEventArgs e)
