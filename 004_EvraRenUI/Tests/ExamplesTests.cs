@@ -1,22 +1,94 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.ExampleBrowser.Tests;
 using EvraRen.LicenseManager;
+using EvraRen.UI.Controls;
 using EvraRen.UI.Dialogs;
 using NUnit.Framework;
 
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 6: the examples browser, as the main window's Examples menu item opens it, lists the examples of its local
-    /// folder when the examples server cannot be reached (of which it warns).
+    /// Job 6: the examples browser, as the main window's Examples menu item opens it, over the examples server of its
+    /// setting; and the examples of its local folder when the server cannot be reached (of which it warns).
     /// </summary>
     public class ExamplesTests : UiFixture
     {
+        /// <summary>
+        /// The tree lists the server's examples of this version, a click on one shows its notes, Download fetches it
+        /// into the examples folder (its images unpacked), and Open closes the browser with the example that the main
+        /// window opens; Download with nothing selected asks for a selection. The progress dialogs close when their
+        /// work ends.
+        /// </summary>
+        [Test]
+        public void ExamplesBrowser_DownloadsTheClickedExampleFromTheServer()
+        {
+            int major = typeof(ExamplesBrowser).Assembly.GetName().Version.Major;
+            var paths = new AppFilePaths(RegistrationManager.Instance.CurrentMapper);
+            string remote = NewFolder(), local = NewFolder();
+            string beamData = Path.Combine(remote, "Bending", "Beams", $"Data_Beam_v{major}");
+            Write(Path.Combine(remote, "Bending", "Beams", $"Beam_v{major}.mpr"), "beam");
+            Write(Path.Combine(beamData, "notes.rtf"), @"{\rtf1 A steel beam in bending.}");
+            using (var zip = ZipFile.Open(Path.Combine(beamData, paths.ExampleImagesArchiveName), ZipArchiveMode.Create))
+            using (var image = new StreamWriter(zip.CreateEntry("image_0.png").Open()))
+                image.Write("picture");
+            Write(Path.Combine(remote, "Tension", $"Coupon_v{major}.mpr"), "coupon");
+            // A project file of another version.
+            Write(Path.Combine(remote, "Tension", $"Old_v{major + 7}.mpr"), "old");
+            var server = Track(new ExamplesServer(remote));
+            var settings = new ExamplesSettings { ExamplesLocalPath = local, Url = server.Uri.AbsoluteUri };
+
+            string[] listed = null;
+            string notes = null;
+            bool stuck = false;
+            User.At<ExamplesBrowser>(browser =>
+            {
+                User.Find<Button>(browser, "_downloadBtn").PerformClick();
+                var tree = User.Find<TreeView>(browser, "_exampleList");
+                listed = Flatten(tree.Nodes).Select(node => node.Text).ToArray();
+                var beam = Flatten(tree.Nodes).First(node => node.Text == "Beam").Bounds;
+                var at = new Point(beam.X + 2, beam.Y + beam.Height / 2);
+                Mouse(tree, "OnMouseDown", at);
+                Mouse(tree, "OnMouseUp", at);
+                notes = User.Find<RichTextBox>(browser, "_descriptionRTF").Text;
+                User.Find<Button>(browser, "_downloadBtn").PerformClick();
+                User.Find<Button>(browser, "_openSelectedBtn").PerformClick();
+            });
+            using (var guard = new Timer { Interval = 20000 })
+            {
+                // A window that does not close fails the test; hiding the windows ends their modal loops, so the run
+                // goes on.
+                guard.Tick += (s, e) =>
+                {
+                    stuck = true;
+                    Application.OpenForms.Cast<Form>().Reverse().ToList().ForEach(form => form.Hide());
+                };
+                guard.Start();
+                using (var browser = new ExamplesBrowser(settings, RegistrationManager.Instance.CurrentMapper, Services.MessageReporter, paths))
+                {
+                    var result = browser.ShowDialog();
+                    Assert.That(stuck, Is.False, "A window did not close.");
+                    Assert.That(result, Is.EqualTo(DialogResult.OK), string.Join(" | ", User.Errors.Concat(Messages)));
+                    Assert.That(listed, Is.EqualTo(new[] { "Bending", "Beams", "Beam", "Tension", "Coupon" }));
+                    Assert.That(notes, Does.Contain("A steel beam in bending."));
+                    Assert.That(Messages, Is.EqualTo(new[] { "Select an example first." }));
+                    string beamFolder = Path.Combine(local, "Bending", "Beams");
+                    Assert.That(File.ReadAllText(Path.Combine(beamFolder, $"Beam_v{major}.mpr")), Is.EqualTo("beam"));
+                    Assert.That(Directory.GetFiles(Path.Combine(beamFolder, $"Data_Beam_v{major}")).Select(Path.GetFileName),
+                        Is.EquivalentTo(new[] { "notes.rtf", "image_0.png" }));
+                    // The main window opens the selected example.
+                    Assert.That(File.ReadAllText(browser.SelectedExampleLocalPath), Is.EqualTo("beam"));
+                }
+            }
+        }
+
         [Test]
         public void ExamplesBrowser_ListsTheLocalExamples_WhenTheServerIsUnreachable()
         {
@@ -40,6 +112,19 @@ namespace EvraRen.UI.Tests
                 Assert.That(Messages, Has.Count.EqualTo(1));
             }
         }
+
+        private static void Write(string path, string content)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, content);
+        }
+
+        /// <summary>
+        /// The user's mouse over a control, in its own coordinates.
+        /// </summary>
+        private static void Mouse(Control control, string handler, Point at) =>
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
 
         private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) =>
             nodes.Cast<TreeNode>().SelectMany(node => new[] { node }.Concat(Flatten(node.Nodes)));
