@@ -41,10 +41,10 @@ namespace EvraRen.UI.Tests
 
         /// <summary>
         /// Two pinhole cameras 20 mm apart (1 px is 1 mm at the plane 1000 mm away) see a speckled plane move 1 mm along X;
-        /// a grid area is drawn on it (its corners dragged in both views) and the project is recomputed. The user imports a
-        /// CSV of FEA nodes every 10 mm on a plane 2 mm nearer, whose value is X / 100: the geometry comparison shows each
-        /// measured grid point 2 mm from its node; the value comparison (the geometry one cleared first) shows the measured
-        /// value less the node's.
+        /// a grid area is drawn on it (its corners dragged in both views) and the project is recomputed. Neither comparison
+        /// can be ticked before a model is imported. The user imports a CSV of FEA nodes every 10 mm on a plane 2 mm nearer,
+        /// whose value is X / 100: the geometry comparison shows each measured grid point 2 mm from its node; the value
+        /// comparison (the geometry one cleared first) shows the measured value less the node's.
         /// </summary>
         [Test]
         public void CadFeaValidation_ComparesTheMeasuredGridWithTheImportedNodes()
@@ -80,10 +80,12 @@ namespace EvraRen.UI.Tests
                 from x in Enumerable.Range(-5, 12) from y in Enumerable.Range(-5, 12)
                 select FormattableString.Invariant($"{10 * x + 1};{10 * y};{-998};{(10 * x + 1) / 100.0}")));
             float[] distances = null, differences = null;
+            bool comparableBeforeImport = true;
             using (var tool = Windows.CreateWindow<ICadFeaValidationToolView>(WindowId.CreateDefaultByType<ICadFeaValidationToolView>()))
             {
                 User.At<CadFeaValidationTool>(form =>
                 {
+                    comparableBeforeImport = new[] { "_compareGeometryChb", "_compareValuesChb" }.Any(name => User.Find<CheckBox>(form, name).Enabled);
                     User.ChoosesFile(csv);
                     User.At<Form>(dialog => dialog.AcceptButton.PerformClick(), f => f.GetType().Name == "CsvModelSettingsDialog");
                     User.Find<Button>(form, "_importBtn").PerformClick();
@@ -97,6 +99,7 @@ namespace EvraRen.UI.Tests
                 tool.ShowModal();
             }
 
+            Assert.That(comparableBeforeImport, Is.False, "a comparison can be ticked before a model is imported");
             Assert.That(distances, Is.Not.Null, string.Join(" | ", User.Errors.Concat(Messages)));
             Assert.That(distances, Has.Length.EqualTo(grid.GridPoints.Length).And.All.EqualTo(2).Within(0.1));
             var expected = grid.GridPoints.Select((p, i) => measured[i] - (10 * Math.Round((p.X - 1) / 10) + 1) / 100).ToArray();
