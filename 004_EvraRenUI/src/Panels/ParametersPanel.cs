@@ -59,6 +59,10 @@ namespace EvraRen.UI.Panels
         public ParametersPanel()
         {
             InitializeComponent();
+            // The template size boxes span column 3, where the designer puts the auto template size buttons beside them;
+            // Mono leaves a control whose cell is taken over the table's first cell, so the buttons take the next column.
+            tableLayoutPanel6.SetColumn(_autoTemplateSize, 4);
+            tableLayoutPanel6.SetColumn(_autoTemplateSizeStereo, 4);
 
             // In the designer only the designer-generated layout is built. Licence, presenter and
             // event wiring need the running application.
