@@ -30,6 +30,14 @@ namespace EvraRen.UI.Controls
             };
             MainCheckBox.FlatAppearance.BorderSize = 0;
             MainCheckBox.CheckedChanged += (s, e) => Collapsed = !MainCheckBox.Checked;
+            // The header grows with its font (the theme's is set after the designer has collapsed the group).
+            MainCheckBox.SizeChanged += (s, e) =>
+            {
+                if (_collapsed)
+                {
+                    Height = MainCheckBox.Height;
+                }
+            };
 
             Controls.Add(WorkingArea);
             Controls.Add(MainCheckBox);
