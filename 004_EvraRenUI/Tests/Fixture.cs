@@ -158,7 +158,7 @@ namespace EvraRen.UI.Tests
         /// The main window's place in the window manager (MainForm reads the licence): it runs what the presenters
         /// hand to the UI thread.
         /// </summary>
-        protected sealed class MainWindowPlace : Form, ICommonApplicationMainView
+        private sealed class MainWindowPlace : Form, ICommonApplicationMainView
         {
             public ICursorManager CursorManager => null;
             public WindowId Id { get; set; }

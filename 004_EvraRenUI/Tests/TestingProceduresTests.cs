@@ -1,13 +1,8 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using EvraRen.Presenter.Base;
-using EvraRen.Presenter.Base.Services;
-using EvraRen.Presenter.Windows.Views;
-using EvraRen.UI.Base;
 using EvraRen.UI.Dialogs;
 using EvraRen.UI.Panels.TestControl;
-using EvraRen.Utilities;
 using FontMercury.Sharp;
 using NUnit.Framework;
 
@@ -23,16 +18,8 @@ namespace EvraRen.UI.Tests
         [Test]
         public void SettingsButton_OpensTheProceduresWithTheirEditorInSight()
         {
-            var window = new MainWindowPlace();
             var panel = new TestingMachineControlPanel();
-            window.Controls.Add(panel);
-            var link = new WindowLink(WindowId.CreateDefaultByType<ICommonApplicationMainView>(), window);
-            var container = new SingleObjectContainer<IApplicationUiServices>();
-            container.Register(Services);
-            var locator = new PresenterLocator(null, container);
-            locator.AddViews(link.Views);
-            link.Initialize(locator);
-            window.Show();
+            ShowInMainWindowPlace(panel);
 
             Rectangle[] parts = null;
             Rectangle client = Rectangle.Empty;

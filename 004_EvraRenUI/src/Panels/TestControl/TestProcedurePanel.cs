@@ -16,7 +16,7 @@ namespace EvraRen.UI.Panels.TestControl
     {
         private readonly TextBox _nameTxt;
         private readonly ErrorProvider _errorProvider;
-        private readonly PropertyGrid _propertyGrid;
+        private readonly RichPropertyDisplay _propertyGrid;
         private readonly TestTerminationPanel _terminationPanel;
         private TestingProcedure _editedProcedure = new TestingProcedure();
 
@@ -24,7 +24,7 @@ namespace EvraRen.UI.Panels.TestControl
         {
             _nameTxt = new TextBox { Dock = DockStyle.Fill };
             _errorProvider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-            _propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, PropertySort = PropertySort.Categorized };
+            _propertyGrid = new RichPropertyDisplay { Dock = DockStyle.Fill };
             _terminationPanel = new TestTerminationPanel { Dock = DockStyle.Bottom };
 
             var nameRow = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 2, AutoSize = true };
@@ -61,7 +61,7 @@ namespace EvraRen.UI.Panels.TestControl
         {
             _editedProcedure = (TestingProcedure)procedure.Clone();
             ProcedureName = procedure.Name;
-            _propertyGrid.SelectedObject = _editedProcedure;
+            _propertyGrid.PropertyObject = _editedProcedure;
             _terminationPanel.LoadSettings(procedure.ChannelSupervision);
         }
 
