@@ -53,6 +53,7 @@ namespace EvraRen.Domain.Testers
 		[System.Runtime.Serialization.DataMember]
 		public TestingMachineCycleParams CycleParameters { get; set; }
 
+		[System.ComponentModel.Browsable(false)]
 		[System.Runtime.Serialization.DataMember]
 		public TestingMachineChannelSupervision ChannelSupervision { get; set; }
 
@@ -75,6 +76,7 @@ namespace EvraRen.Domain.Testers
 			ChannelSupervision = (TestingMachineChannelSupervision)other.ChannelSupervision.Clone();
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		[System.Runtime.Serialization.DataMember]
 		public string Name { get; set; }
 
