@@ -9,8 +9,10 @@ using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.ExampleBrowser.Tests;
 using EvraRen.LicenseManager;
+using EvraRen.Presenter.Base;
 using EvraRen.UI.Controls;
 using EvraRen.UI.Dialogs;
+using NSubstitute;
 using NUnit.Framework;
 
 namespace EvraRen.UI.Tests
@@ -22,10 +24,11 @@ namespace EvraRen.UI.Tests
     public class ExamplesTests : UiFixture
     {
         /// <summary>
-        /// The tree lists the server's examples of this version, a click on one shows its notes, Download fetches it
-        /// into the examples folder (its images unpacked), and Open closes the browser with the example that the main
-        /// window opens; Download with nothing selected asks for a selection. The progress dialogs close when their
-        /// work ends.
+        /// The tree lists the server's examples of this version, a click on one shows its notes, Open on it (not yet
+        /// downloaded) asks to download it and, answered No, leaves the browser open; Download then fetches it into the
+        /// examples folder (its images unpacked), Refresh lists the examples again, and Open on another one, answered
+        /// Yes, downloads it and closes the browser with the example that the main window opens; Download with
+        /// nothing selected asks for a selection. The progress dialogs close when their work ends.
         /// </summary>
         [Test]
         public void ExamplesBrowser_DownloadsTheClickedExampleFromTheServer()
@@ -40,10 +43,14 @@ namespace EvraRen.UI.Tests
             using (var image = new StreamWriter(zip.CreateEntry("image_0.png").Open()))
                 image.Write("picture");
             Write(Path.Combine(remote, "Tension", $"Coupon_v{major}.mpr"), "coupon");
+            // Its data folder, which the download fetches with every example.
+            Directory.CreateDirectory(Path.Combine(remote, "Tension", $"Data_Coupon_v{major}"));
             // A project file of another version.
             Write(Path.Combine(remote, "Tension", $"Old_v{major + 7}.mpr"), "old");
             var server = Track(new ExamplesServer(remote));
             var settings = new ExamplesSettings { ExamplesLocalPath = local, Url = server.Uri.AbsoluteUri };
+            Services.MessageReporter.AskYesNoQuestion(null).ReturnsForAnyArgs(new CustomDialogResult<EnhancedDialogResult>(EnhancedDialogResult.No, false),
+                new CustomDialogResult<EnhancedDialogResult>(EnhancedDialogResult.Yes, false));
 
             string[] listed = null;
             string notes = null;
@@ -53,12 +60,19 @@ namespace EvraRen.UI.Tests
                 User.Find<Button>(browser, "_downloadBtn").PerformClick();
                 var tree = User.Find<TreeView>(browser, "_exampleList");
                 listed = Flatten(tree.Nodes).Select(node => node.Text).ToArray();
-                var beam = Flatten(tree.Nodes).First(node => node.Text == "Beam").Bounds;
-                var at = new Point(beam.X + 2, beam.Y + beam.Height / 2);
-                Mouse(tree, "OnMouseDown", at);
-                Mouse(tree, "OnMouseUp", at);
+                void Click(string example)
+                {
+                    var bounds = Flatten(tree.Nodes).First(node => node.Text == example).Bounds;
+                    var at = new Point(bounds.X + 2, bounds.Y + bounds.Height / 2);
+                    Mouse(tree, "OnMouseDown", at);
+                    Mouse(tree, "OnMouseUp", at);
+                }
+                Click("Beam");
                 notes = User.Find<RichTextBox>(browser, "_descriptionRTF").Text;
+                User.Find<Button>(browser, "_openSelectedBtn").PerformClick();
                 User.Find<Button>(browser, "_downloadBtn").PerformClick();
+                User.Find<Button>(browser, "_refreshBtn").PerformClick();
+                Click("Coupon");
                 User.Find<Button>(browser, "_openSelectedBtn").PerformClick();
             });
             using (var guard = new Timer { Interval = 20000 })
@@ -79,12 +93,13 @@ namespace EvraRen.UI.Tests
                     Assert.That(listed, Is.EqualTo(new[] { "Bending", "Beams", "Beam", "Tension", "Coupon" }));
                     Assert.That(notes, Does.Contain("A steel beam in bending."));
                     Assert.That(Messages, Is.EqualTo(new[] { "Select an example first." }));
+                    Services.MessageReporter.Received(2).AskYesNoQuestion("This example is not downloaded yet. Do you want to download it?");
                     string beamFolder = Path.Combine(local, "Bending", "Beams");
                     Assert.That(File.ReadAllText(Path.Combine(beamFolder, $"Beam_v{major}.mpr")), Is.EqualTo("beam"));
                     Assert.That(Directory.GetFiles(Path.Combine(beamFolder, $"Data_Beam_v{major}")).Select(Path.GetFileName),
                         Is.EquivalentTo(new[] { "notes.rtf", "image_0.png" }));
                     // The main window opens the selected example.
-                    Assert.That(File.ReadAllText(browser.SelectedExampleLocalPath), Is.EqualTo("beam"));
+                    Assert.That(File.ReadAllText(browser.SelectedExampleLocalPath), Is.EqualTo("coupon"));
                 }
             }
         }

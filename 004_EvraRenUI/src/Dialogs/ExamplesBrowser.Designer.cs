@@ -120,7 +120,6 @@ namespace EvraRen.UI.Dialogs
          // 
          resources.ApplyResources(this._openSelectedBtn, "_openSelectedBtn");
          this.tableLayoutPanel2.SetColumnSpan(this._openSelectedBtn, 3);
-         this._openSelectedBtn.DialogResult = System.Windows.Forms.DialogResult.OK;
          this._openSelectedBtn.IconChar = FontMercury.Sharp.IconChar.None;
          this._openSelectedBtn.IconColor = System.Drawing.Color.Black;
          this._openSelectedBtn.IconFont = FontMercury.Sharp.IconFont.Auto;

@@ -525,11 +525,11 @@ namespace EvraRen.UI.Dialogs
             }
          }
 
-         if (!canOpen)
+         if (canOpen)
          {
-            // The open button has DialogResult OK, so the form would close after the click;
-            // resetting it to None makes FormClosing cancel the close.
-            DialogResult = DialogResult.None;
+            // The open button carries no DialogResult (Mono would close the form by it before this
+            // handler runs), so the browser closes here only with an example to open.
+            DialogResult = DialogResult.OK;
          }
       }
 
@@ -635,15 +635,6 @@ namespace EvraRen.UI.Dialogs
 
       private void ExamplesDownloader_FormClosing(object sender, FormClosingEventArgs e)
       {
-         // Buttons whose click handler sets DialogResult to None (OpenSelectedExample on failure)
-         // end up here; cancelling the close keeps the browser open instead of returning without a
-         // downloadable project.
-         if (DialogResult == DialogResult.None)
-         {
-            e.Cancel = true;
-            return;
-         }
-
          _isFormClosing = true;
          ReleaseRemoteBrowser();
          _boldFont.Dispose();
