@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -41,12 +42,21 @@ namespace EvraRen.UI.Tests
 
             // "Add trigger", then its condition "if T1 - displacement in X >= 2" and its effect "saving interval 5".
             User.All<Button>(panel).Single().PerformClick();
+            Assert.That(User.All<GroupBox>(panel).Single().Text, Is.EqualTo("Trigger #1"));
             var condition = User.All<ConditionItem>(panel).Single();
             var series = User.Find<ComboBox>(condition, "_graphDataCmb").Items.OfType<PrimitiveGraphDataSeriesIdentifier>()
                 .Single(item => item.ValueType == GraphDataValueType.DisplacementInX);
             User.Find<ComboBox>(condition, "_graphDataCmb").SelectedItem = series;
             User.Find<ComboBox>(condition, "_comparisonTypeCmb").SelectedItem = ValueComparisonType.GreaterOrEqual;
-            User.Find<NumericUpDown>(condition, "_valueNum").Value = 2;
+            // A condition row is wider than its trigger: the user scrolls the trigger's rows to their end, sees the threshold
+            // box within each control that holds it, and types the threshold.
+            var rows = (ScrollableControl)condition.Parent;
+            rows.AutoScrollPosition = new Point(rows.DisplayRectangle.Width, 0);
+            var threshold = User.Find<NumericUpDown>(condition, "_valueNum");
+            var box = threshold.RectangleToScreen(threshold.ClientRectangle);
+            for (Control holder = threshold.Parent; holder != panel.Parent; holder = holder.Parent)
+                Assert.That(holder.RectangleToScreen(holder.ClientRectangle).Contains(box), $"threshold box at {box} out of {holder.Name}'s sight");
+            threshold.Text = "2";
             var effect = User.All<EffectItem>(panel).Single();
             User.Find<ComboBox>(effect, "_targetCmb").SelectedItem = TriggerTargetType.SavingInterval;
             User.Find<NumericUpDown>(effect, "_valueNum").Value = 5;

@@ -45,6 +45,9 @@ namespace EvraRen.UI.Controls.Triggers
         {
             _addConditionBtn.Click += (s, e) => AddCondition();
             _removeTriggerBtn.Click += RemoveTriggerBtn_Click;
+            // Mono shows a panel's scroll bars only from a layout after its handle exists, and the rows were laid out
+            // before it.
+            _flowLayout.HandleCreated += (s, e) => _flowLayout.PerformLayout();
         }
 
         /// <summary>
