@@ -1,6 +1,9 @@
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DigitalImageCorrelation.IO;
 using EvraRen.Domain;
 using EvraRen.Domain.Calibrations;
 using EvraRen.Domain.DataTypes;
@@ -16,6 +19,7 @@ using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.Workflow;
 using EvraRen.LicenseManager;
 using EvraRen.Presenter.Base;
+using EvraRen.Presenter.Base.DataTypes;
 using EvraRen.Presenter.Dialogs.Views;
 using EvraRen.Presenter.Services;
 using EvraRen.Presenter.Windows.Views;
@@ -246,6 +250,34 @@ namespace EvraRen.UI.Tests
             var corner = system.ConvertPxToMm(new DoublePoint(38, 30));
             var far = system.ConvertPxToMm(new DoublePoint(38 + 7 * 12, 30 + 5 * 12));
             Assert.That(far.DistanceTo(corner), Is.EqualTo(new DoublePoint(0, 0).DistanceTo(new DoublePoint(168, 120))).Within(2));
+        }
+
+        /// <summary>
+        /// The save video dialog, as the scene's canvas opens it by its Save video button (here by the fake canvas's
+        /// presenter, with a stand-in for the canvas's pictures, as the canvas reads the licence): the user chooses the
+        /// video's file in the file dialog and presses OK; the video of the three frames is written there.
+        /// </summary>
+        [Test]
+        public void SaveVideoDialog_WritesTheVideoOfTheFramesToTheChosenFile()
+        {
+            OpenInUi(ImportProject(StartDomain(10), 10, Speckle(), Speckle(1), Speckle(2)));
+            ShowMonoScene(out _);
+            var pictures = Substitute.For<IDisplayedCanvasImageProvider>();
+            pictures.GetDisplayedImageSize.Returns(new Size(Width, Height));
+            pictures.AcquireDisplayedImage(false).Returns(c => new Bitmap(Width, Height, PixelFormat.Format24bppRgb));
+            string video = Path.Combine(NewFolder(), "frames.avi");
+            User.At<SaveVideoDialog>(dialog =>
+            {
+                User.ChoosesFile(video);
+                User.Find<Button>(dialog, "_chooseVideoFile").PerformClick();
+                User.Find<Button>(dialog, "_okBtn").PerformClick();
+            });
+            CanvasPresenter.Value.SaveVideoSequence(pictures);
+
+            WaitFor(() => File.Exists(video) || Messages.Any(), 30000);
+            Assert.That(User.Errors.Concat(Messages), Is.Empty);
+            using (var reader = new VideoReader(video))
+                Assert.That(reader.FrameCount, Is.EqualTo(3));
         }
 
         /// <summary>

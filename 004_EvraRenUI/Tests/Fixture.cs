@@ -108,6 +108,11 @@ namespace EvraRen.UI.Tests
         }
 
         /// <summary>
+        /// The presenter of the fake canvas of <see cref="ShowMonoScene"/>, which the canvas's buttons call.
+        /// </summary>
+        internal Lazy<GLCanvasWithToolsPresenter> CanvasPresenter;
+
+        /// <summary>
         /// Shows the window of the project's mono scene as the project manager has WindowManager make the scene's
         /// group (the scene window, then its camera window on the group's locator), with a fake canvas in place of
         /// the camera window's, which reads the licence: the fake creates the canvas presenter as the canvas does.
@@ -120,7 +125,7 @@ namespace EvraRen.UI.Tests
             var link = new WindowLink(new WindowId(typeof(IMonoSceneView), 0, 1, false, ProjectType.Measurement, SceneGroupConfigType.Mono, 0), form);
             canvas = Substitute.For<IGLCanvasWithToolsView>();
             canvas.Id = new WindowId(typeof(ICameraView), 0, 1, false, ProjectType.Measurement, SceneGroupConfigType.Mono, 0);
-            canvas.When(c => c.Reinitialize(Arg.Any<IPresenterFactory>())).Do(c => c.Arg<IPresenterFactory>()
+            canvas.When(c => c.Reinitialize(Arg.Any<IPresenterFactory>())).Do(c => CanvasPresenter = c.Arg<IPresenterFactory>()
                 .CreatePresenter<GLCanvasWithToolsMonoPresenter, GLCanvasWithToolsPresenter>());
             var locator = new PresenterLocator(null, container);
             locator.AddViews(link.Views);

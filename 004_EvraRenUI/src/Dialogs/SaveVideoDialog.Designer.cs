@@ -68,7 +68,6 @@ namespace EvraRen.UI.Dialogs
             // 
             // _okBtn
             // 
-            this._okBtn.DialogResult = System.Windows.Forms.DialogResult.OK;
             resources.ApplyResources(this._okBtn, "_okBtn");
             this._okBtn.IconChar = FontMercury.Sharp.IconChar.None;
             this._okBtn.IconColor = System.Drawing.Color.Black;

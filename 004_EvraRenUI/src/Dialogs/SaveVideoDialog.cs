@@ -316,11 +316,13 @@ namespace EvraRen.UI.Dialogs
         {
             Link.RunEventHandler(() =>
             {
-                // Filled here so the data is ready when ShowModal returns OK; Cancel leaves
-                // ModalData unchanged.
+                // The OK button carries no DialogResult (Mono would close the dialog by it before
+                // this handler runs), so the dialog closes with OK here, once ModalData is filled;
+                // Cancel leaves ModalData unchanged.
                 ModalData = new SaveVideoInfo(VideoFilePath,
                     RangeStart, RangeEnd, Fps, FrameStep, OnlyComputedFrames,
                     RecordBackwards, Format);
+                DialogResult = DialogResult.OK;
             });
         }
     }
