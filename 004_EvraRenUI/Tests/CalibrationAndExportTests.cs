@@ -255,7 +255,8 @@ namespace EvraRen.UI.Tests
         /// <summary>
         /// The save video dialog, as the scene's canvas opens it by its Save video button (here by the fake canvas's
         /// presenter, with a stand-in for the canvas's pictures, as the canvas reads the licence): the user chooses the
-        /// video's file in the file dialog and presses OK; the video of the three frames is written there.
+        /// video's file in the file dialog (OK is disabled until then) and presses OK; the video of the three frames is
+        /// written there.
         /// </summary>
         [Test]
         public void SaveVideoDialog_WritesTheVideoOfTheFramesToTheChosenFile()
@@ -266,8 +267,10 @@ namespace EvraRen.UI.Tests
             pictures.GetDisplayedImageSize.Returns(new Size(Width, Height));
             pictures.AcquireDisplayedImage(false).Returns(c => new Bitmap(Width, Height, PixelFormat.Format24bppRgb));
             string video = Path.Combine(NewFolder(), "frames.avi");
+            bool okBeforeChoosing = true;
             User.At<SaveVideoDialog>(dialog =>
             {
+                okBeforeChoosing = User.Find<Button>(dialog, "_okBtn").Enabled;
                 User.ChoosesFile(video);
                 User.Find<Button>(dialog, "_chooseVideoFile").PerformClick();
                 User.Find<Button>(dialog, "_okBtn").PerformClick();
@@ -275,6 +278,7 @@ namespace EvraRen.UI.Tests
             CanvasPresenter.Value.SaveVideoSequence(pictures);
 
             WaitFor(() => File.Exists(video) || Messages.Any(), 30000);
+            Assert.That(okBeforeChoosing, Is.False, "OK before a file is chosen");
             Assert.That(User.Errors.Concat(Messages), Is.Empty);
             using (var reader = new VideoReader(video))
                 Assert.That(reader.FrameCount, Is.EqualTo(3));
