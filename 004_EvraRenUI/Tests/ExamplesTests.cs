@@ -26,8 +26,8 @@ namespace EvraRen.UI.Tests
         /// <summary>
         /// The tree lists the server's examples of this version, a click on one shows its notes, Open on it (not yet
         /// downloaded) asks to download it and, answered No, leaves the browser open; Download then fetches it into the
-        /// examples folder (its images unpacked), Refresh lists the examples again, and Open on another one, answered
-        /// Yes, downloads it and closes the browser with the example that the main window opens; Download with
+        /// examples folder (its images unpacked), Refresh lists the examples again (the local source box keeps its place),
+        /// and Open on another one, answered Yes, downloads it and closes the browser with the example that the main window opens; Download with
         /// nothing selected asks for a selection. The progress dialogs close when their work ends.
         /// </summary>
         [Test]
@@ -54,6 +54,8 @@ namespace EvraRen.UI.Tests
 
             string[] listed = null;
             string notes = null;
+            Rectangle afterRefresh = Rectangle.Empty, chooseAfterRefresh = Rectangle.Empty;
+            int columnAfterRefresh = 0;
             bool stuck = false;
             User.At<ExamplesBrowser>(browser =>
             {
@@ -72,6 +74,11 @@ namespace EvraRen.UI.Tests
                 User.Find<Button>(browser, "_openSelectedBtn").PerformClick();
                 User.Find<Button>(browser, "_downloadBtn").PerformClick();
                 User.Find<Button>(browser, "_refreshBtn").PerformClick();
+                var localSource = User.Find<TextBox>(browser, "_localSource");
+                var row = (TableLayoutPanel)localSource.Parent;
+                afterRefresh = localSource.Bounds;
+                columnAfterRefresh = row.GetColumnWidths()[row.GetColumn(localSource)] - localSource.Margin.Horizontal;
+                chooseAfterRefresh = User.Find<Button>(browser, "_chooseLocalSource").Bounds;
                 Click("Coupon");
                 User.Find<Button>(browser, "_openSelectedBtn").PerformClick();
             });
@@ -92,6 +99,9 @@ namespace EvraRen.UI.Tests
                     Assert.That(result, Is.EqualTo(DialogResult.OK), string.Join(" | ", User.Errors.Concat(Messages)));
                     Assert.That(listed, Is.EqualTo(new[] { "Bending", "Beams", "Beam", "Tension", "Coupon" }));
                     Assert.That(notes, Does.Contain("A steel beam in bending."));
+                    // Refresh themes the shown browser again; the local source box keeps its column's width beside its button.
+                    Assert.That(afterRefresh.Width, Is.EqualTo(columnAfterRefresh).And.GreaterThan(100));
+                    Assert.That(chooseAfterRefresh.IntersectsWith(afterRefresh), Is.False, $"{chooseAfterRefresh} over {afterRefresh}");
                     Assert.That(Messages, Is.EqualTo(new[] { "Select an example first." }));
                     Services.MessageReporter.Received(2).AskYesNoQuestion("This example is not downloaded yet. Do you want to download it?");
                     string beamFolder = Path.Combine(local, "Bending", "Beams");
