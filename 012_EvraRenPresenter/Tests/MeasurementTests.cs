@@ -22,7 +22,7 @@ namespace EvraRen.Presenter.Tests
         /// (its licensed feature RunTest), so the domain records it from the fake camera, which replays a speckle
         /// image moved by 0, 3 and 6 px; the main window's measurement panel follows the test and stops it, the
         /// seek panel learns the recorded frames and seeks them, and the canvas shows the tracked point moved by
-        /// the image's shift in each frame.
+        /// the image's shift in each computed frame.
         /// </summary>
         [Test]
         public void MeasurementFromTheFakeCameraIsSeekedAndItsPointFollowsTheImage()
@@ -42,7 +42,10 @@ namespace EvraRen.Presenter.Tests
 
             Assert.That(ProjectServices.TestManager.StartLiveTest(false, false), Is.False);
             LiveProject.TestManager.StartLiveTest(false, false);
-            WaitFor(() => Project.FrameStorage.Count >= 6);
+            // A frame that comes while the previous one is computed is recorded but not computed (the computation
+            // buffer holds one frame), so the test runs until four frames are computed.
+            var images = Project.SceneStorages[0].CameraStorages[0].ComputedImageData;
+            WaitFor(() => Enumerable.Range(0, images.Count).Count(frame => images[frame] != null) >= 4);
             Assert.That(Views.Presenter<MeasurementPresenter>().LiveTestRunning, Is.True);
             Assert.That(ProjectServices.TestManager.StopLiveTest(false, false), Is.True);
             WaitFor(() => !ProjectServices.TestManager.LiveTestRunning);
@@ -52,14 +55,17 @@ namespace EvraRen.Presenter.Tests
             int count = Project.FrameStorage.Count;
             WaitFor(() => seek.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SetFrameSeekerLength" && (int)c.GetArguments()[0] == count));
 
-            var shifts = Enumerable.Range(1, count - 1).Select(frame =>
+            var shifts = Enumerable.Range(1, count - 1).Where(frame => images[frame] != null).Select(frame =>
             {
                 ImageTrackedData shown = null;
                 canvas.When(c => c.ShowDeformedTrackedData(Arg.Any<ImageTrackedData>(), Arg.Any<GraphFrameData>())).Do(c => shown = c.Arg<ImageTrackedData>());
                 Views.Presenter<SeekPanelPresenter>().SeekToFrame(frame, true);
                 seek.Received().SetFrameSeekerPosition(frame, false);
                 Assert.That(shown, Is.Not.Null, "frame " + frame);
-                var moved = shown.GetRenderablePointProbes().Single().Position;
+                return shown.GetRenderablePointProbes().Single().Position;
+            }).Where(moved => moved.IsValid).Select(moved =>
+            {
+                // The frame whose computation the stop cancelled has its point untracked.
                 Assert.That(moved.Y, Is.EqualTo(start.Y).Within(0.2));
                 return moved.X - start.X;
             }).ToArray();
