@@ -26,9 +26,10 @@ namespace EvraRen.UI.Tests
         /// <summary>
         /// The tree lists the server's examples of this version, a click on one shows its notes, Open on it (not yet
         /// downloaded) asks to download it and, answered No, leaves the browser open; Download then fetches it into the
-        /// examples folder (its images unpacked), Refresh lists the examples again (the local source box keeps its place),
-        /// and Open on another one, answered Yes, downloads it and closes the browser with the example that the main window opens; Download with
-        /// nothing selected asks for a selection. The progress dialogs close when their work ends.
+        /// examples folder (its images unpacked), Refresh lists the examples again (the local source box keeps its
+        /// place), and Open on another one, answered Yes, downloads it and closes the browser with the example that the
+        /// main window opens; Download with nothing selected asks for a selection. The progress dialogs close when their
+        /// work ends.
         /// </summary>
         [Test]
         public void ExamplesBrowser_DownloadsTheClickedExampleFromTheServer()
@@ -99,7 +100,8 @@ namespace EvraRen.UI.Tests
                     Assert.That(result, Is.EqualTo(DialogResult.OK), string.Join(" | ", User.Errors.Concat(Messages)));
                     Assert.That(listed, Is.EqualTo(new[] { "Bending", "Beams", "Beam", "Tension", "Coupon" }));
                     Assert.That(notes, Does.Contain("A steel beam in bending."));
-                    // Refresh themes the shown browser again; the local source box keeps its column's width beside its button.
+                    // Refresh themes the shown browser again; the local source box keeps its column's width beside its
+                    // button.
                     Assert.That(afterRefresh.Width, Is.EqualTo(columnAfterRefresh).And.GreaterThan(100));
                     Assert.That(chooseAfterRefresh.IntersectsWith(afterRefresh), Is.False, $"{chooseAfterRefresh} over {afterRefresh}");
                     Assert.That(Messages, Is.EqualTo(new[] { "Select an example first." }));
