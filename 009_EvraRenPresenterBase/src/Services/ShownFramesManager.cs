@@ -156,8 +156,9 @@ namespace EvraRen.Presenter.Base.Services
             lock (_thisLock)
             {
                 // Live preview frames are ignored while a test or recomputation writes stored
-                // frames, so that stored data is not overwritten on screen.
-                if (_testManager.LiveTestRunning || _testManager.RecomputationRunning || !this.CameraSetOrNull!.IsRunning)
+                // frames, so that stored data is not overwritten on screen, and once disposal has
+                // begun: a frame already on its way may come after the project closed its cameras.
+                if (IsDisposed || _testManager.LiveTestRunning || _testManager.RecomputationRunning || !this.CameraSetOrNull!.IsRunning)
                 {
                     return;
                 }

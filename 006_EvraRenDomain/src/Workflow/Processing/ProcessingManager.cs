@@ -370,12 +370,12 @@ internal class ProcessingManager : IDisposable
     private void FrameRecorder_Finished(object sender, EventArgs e)
     {
         // Reset waits for pending computations and disposes the computers before listeners are
-        // told the test is finished.
+        // told the test is finished; a listener may then close the project and its camera set.
         _liveDataComputer.RequestReset();
         TurnLightsOffIfNeeded();
+        _projectStorage.CameraSet.StopAllDueToCameraDisconnectionHandler -= StopLiveTest;
         LiveTestRunning = false;
         LiveTestFinished?.Invoke(this, EventArgs.Empty);
-        _projectStorage.CameraSet.StopAllDueToCameraDisconnectionHandler -= StopLiveTest;
     }
 
     /// <summary>
