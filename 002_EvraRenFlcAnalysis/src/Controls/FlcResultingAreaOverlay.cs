@@ -65,6 +65,7 @@ namespace EvraRen.FlcAnalysis.Controls
             // Switching input off mid-entry commits the half-drawn line instead of dropping it.
             if (!value && _enteringCrackLine)
             {
+                _enteringCrackLine = false;
                 CommitCrackLine();
             }
         }
