@@ -84,6 +84,7 @@ namespace EvraRen.Utilities
                 return;
             }
 
+            try {
             var raiseNewEvent = false;
             var raiseStopped = false;
             bool isLastcall;
@@ -129,7 +130,9 @@ namespace EvraRen.Utilities
                 Finished?.Invoke(sender, EventArgs.Empty);
             }
 
-            Interlocked.Exchange(ref _handlerIsRunning, 0);
+            } finally {
+                Interlocked.Exchange(ref _handlerIsRunning, 0);
+            }
         }
 
         private void InactivityTimer_NextTick(object sender, EventArgs e) {

@@ -101,5 +101,25 @@ namespace EvraRen.Utilities.Tests
             Assert.AreEqual(2, _numberOfPauses);
             Assert.AreEqual(1, _numberOfFinishes);
         }
+
+        [Test]
+        public void PublishingGoesOnAfterASubscriberThrew()
+        {
+            using (var batcher = new BatchEventPublisher<EventArgs>())
+            {
+                var calls = 0;
+                batcher.NewEvent += (sender, e) =>
+                {
+                    if (++calls == 1)
+                    {
+                        throw new InvalidOperationException();
+                    }
+                };
+                batcher.StartAsync();
+                Assert.Throws<InvalidOperationException>(() => batcher.PublishEvent(this, EventArgs.Empty));
+                batcher.PublishEvent(this, EventArgs.Empty);
+                Assert.AreEqual(2, calls);
+            }
+        }
     }
 }
