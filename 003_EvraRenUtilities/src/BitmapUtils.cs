@@ -26,7 +26,7 @@ namespace EvraRen.Utilities
         /// Copies raw bytes with no type or bounds checking; callers must size both regions
         /// themselves.
         /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "CopyMemory")]
+        [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
         private static extern void CopyMemory(IntPtr destination, IntPtr source, uint byteLength);
 
         /// <summary>

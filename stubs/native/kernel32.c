@@ -74,8 +74,8 @@ int32_t GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
     return 1;
 }
 
-/* CopyMemory (RtlMoveMemory): copies the bytes, the ranges may overlap. */
-void CopyMemory(void *destination, const void *source, uint32_t length)
+/* RtlMoveMemory (CopyMemory): copies the bytes, the ranges may overlap. */
+void RtlMoveMemory(void *destination, const void *source, uint32_t length)
 {
     memmove(destination, source, length);
 }
