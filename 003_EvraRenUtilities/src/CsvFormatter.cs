@@ -83,7 +83,7 @@ namespace EvraRen.Utilities
 
         private static string Unescape(string s)
         {
-            if (s.StartsWith(QuoteCharacter) && s.EndsWith(QuoteCharacter))
+            if (s.Length >= 2 && s.StartsWith(QuoteCharacter) && s.EndsWith(QuoteCharacter))
             {
                 s = s.Substring(1, s.Length - 2);
 
@@ -96,12 +96,41 @@ namespace EvraRen.Utilities
 
         public string Join(IEnumerable<string> fields)
         {
-            return string.Join(this.FieldSeparatorChar.ToString(), fields.Select(Escape));
+            return string.Join(this.FieldSeparatorChar.ToString(), fields.Select(EscapeField));
         }
 
         public IEnumerable<string> Split(string line)
         {
-            return line.Split(this.FieldSeparatorChar).Select(Unescape);
+            return SplitQuoted(line).Select(Unescape);
+        }
+
+        private string EscapeField(string s)
+        {
+            s = Escape(s);
+            if (!s.StartsWith(QuoteCharacter) && s.IndexOf(this.FieldSeparatorChar) > -1)
+                s = QuoteCharacter + s + QuoteCharacter;
+            return s;
+        }
+
+        private IEnumerable<string> SplitQuoted(string line)
+        {
+            var fields = new List<string>();
+            char separator = this.FieldSeparatorChar;
+            int start = 0;
+            bool inQuotes = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                char c = line[i];
+                if (c == '"')
+                    inQuotes = !inQuotes;
+                else if (c == separator && !inQuotes)
+                {
+                    fields.Add(line.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            fields.Add(line.Substring(start));
+            return fields;
         }
 
         private static char GetFieldSeparatorChar(CsvFieldSeparator separator)

@@ -51,5 +51,13 @@ namespace EvraRen.Utilities.Tests
             // One header plus 977 data rows.
             Assert.AreEqual(978, lineNumber);
         }       
+
+        [Test]
+        public void FieldHoldingTheSeparatorSurvivesJoinAndSplit()
+        {
+            var formatter = new CsvFormatter();
+            var fields = new[] { "1;5", "mm" };
+            Assert.That(formatter.Split(formatter.Join(fields)), Is.EqualTo(fields));
+        }
     }
 }
