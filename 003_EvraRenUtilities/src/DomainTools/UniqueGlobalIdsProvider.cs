@@ -175,10 +175,10 @@ namespace EvraRen.Utilities.DomainTools
         /// <param name="reader">XML reader.</param>
         public void ReadXml(System.Xml.XmlReader reader)
         {
-            // <Dict/> has no child nodes, and reading further would consume the following sibling
-            // content.
+            // <Dict/> has no child nodes, so the element is consumed and nothing more is read.
             if (reader.IsEmptyElement == true)
             {
+                reader.Read();
                 return;
             }
             var keyConverter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(SystemUniqueIdType));
@@ -186,11 +186,12 @@ namespace EvraRen.Utilities.DomainTools
             {
                 throw new InvalidOperationException();
             }
-            // Reads until the closing element named after this class, so the XML element must
-            // carry the class name. The closing tag is left as the current node, not consumed.
+            // Reads until the closing element at the depth of the opening element, whatever its
+            // name. The closing tag is consumed after the loop.
+            int depth = reader.Depth;
             while (reader.Read() &&
                    !(reader.NodeType == System.Xml.XmlNodeType.EndElement &&
-                     reader.LocalName == GetType().Name))
+                     reader.Depth == depth))
             {
                 // Only nodes carrying a Key attribute are used; other nodes and whitespace are
                 // skipped.
@@ -211,6 +212,7 @@ namespace EvraRen.Utilities.DomainTools
                     this[(SystemUniqueIdType)keyValue] = valueInt;
                 }
             }
+            reader.ReadEndElement();
         }
 
         /// <summary>
