@@ -93,6 +93,10 @@ namespace EvraRen.Utilities {
             if (disposing) {
                 // Dispose of managed resources
                 Stop();
+            } else if (_nativeTimerId != 0) {
+                // Release the native timer
+                timeKillEvent(_nativeTimerId);
+                _nativeTimerId = 0;
             }
             _disposed = true;
         }
