@@ -12,8 +12,8 @@ namespace EvraRen.Utilities
     public static class MetaDataExtensions
     {
         /// <summary>
-        /// Cache keyed by the boxed enum value; it is filled lazily and never cleared, and it is
-        /// not synchronized, so concurrent first calls to GetDescription can race on Add.
+        /// Cache keyed by the boxed enum value; it is filled lazily and never cleared, and every
+        /// access to it is made under a lock on the dictionary itself.
         /// </summary>
         private static readonly Dictionary<Enum, string> EnumToDescription = new Dictionary<Enum, string>();
 
@@ -76,11 +76,12 @@ namespace EvraRen.Utilities
 
             // Values are cached per boxed value, so two enum types sharing a numeric value stay
             // separate because Enum equality also compares the type.
-            if (EnumToDescription.ContainsKey(value))
+            bool cached;
+            lock (EnumToDescription)
             {
-                result = EnumToDescription[value];
+                cached = EnumToDescription.TryGetValue(value, out result);
             }
-            else
+            if (!cached)
             {
                 var type = value.GetType();
                 // Undefined values, including combined flag values, have no name, so null is
@@ -109,9 +110,12 @@ namespace EvraRen.Utilities
                         }
                     }
                 }
-                // Add rather than the indexer, so a concurrent insert of the same key throws
-                // ArgumentException.
-                EnumToDescription.Add(value, result);
+                // The indexer rather than Add, so a concurrent insert of the same key stores the
+                // same result instead of throwing.
+                lock (EnumToDescription)
+                {
+                    EnumToDescription[value] = result;
+                }
             }
             return result;
         }
