@@ -41,6 +41,8 @@ namespace EvraRen.Utilities
             }
             else
             {
+                if (!process.HasExited)
+                    process.Kill();
                 process.Dispose();
                 return null;
             }
