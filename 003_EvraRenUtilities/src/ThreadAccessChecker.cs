@@ -40,6 +40,7 @@ namespace EvraRen.Utilities
     /// </summary>
     private static int _mainUiManagedThreadId = NotDefinedUiThreadId;
     private readonly int _creationManagedThreadId;
+    private readonly ThreadAccessCheckerMode _mode;
     /// <summary>
     /// Volatile, so a TurnCheckOff on one thread is seen by Check on another.
     /// </summary>
@@ -60,6 +61,7 @@ namespace EvraRen.Utilities
         throw new InvalidEnumArgumentException();
       }
       _creationManagedThreadId = Thread.CurrentThread.ManagedThreadId;
+      _mode = mode;
     }
 
     /// <summary>
@@ -101,13 +103,19 @@ namespace EvraRen.Utilities
 
     /// <summary>
     /// Verifies that the thread (which is currently executing this method) is the one,
-    /// which was identified at the constructor (<see cref="ThreadAccessChecker(ThreadAccessCheckerMode)"/>).
+    /// which was identified at the constructor (<see cref="ThreadAccessChecker(ThreadAccessCheckerMode)"/>),
+    /// or the main UI thread for <see cref="ThreadAccessCheckerMode.RequireMainUiThread"/>.
     /// </summary>
     [Conditional("DEBUG")]
     public void Check()
     {
       if (!_isActive)
         return;
+      if (_mode == ThreadAccessCheckerMode.RequireMainUiThread)
+      {
+        CheckUiThread();
+        return;
+      }
       if (Thread.CurrentThread.ManagedThreadId != _creationManagedThreadId)
       {
         throw new InvalidOperationException("Can only be called on the thread which originally created the object.");
