@@ -562,9 +562,9 @@ namespace EvraRen.UI.Controls.Overlays
             {
                 // A negative node id means the whole polygon was dragged. The overlay's node
                 // positions are already moved, so the full vertex list is read back from them
-                // instead of an offset being applied. These positions are passed on without
-                // mm-to-px conversion, unlike the single-node path.
-                DoublePoint[] offset = ((MonoAreaOverlay) sender).ColoredPolygons[e.PolygonId].Nodes.Select(node => new DoublePoint(node.Position)).ToArray();
+                // instead of an offset being applied. These positions are converted from mm to
+                // px when needed, like the single-node path.
+                DoublePoint[] offset = ((MonoAreaOverlay) sender).ColoredPolygons[e.PolygonId].Nodes.Select(node => ConvertMmToPxIfNeeded(node.Position)).ToArray();
                 RefDataPx.PolygonalAreaModifier.MoveVertices(PrimitiveType, actualPolygonId, offset); // not going to check for validity of nodes as this can be invalid moves
             }
         }
