@@ -28,7 +28,11 @@ namespace EvraRen.UI.Controls.Triggers
         {
             this._targetCmb.SelectedIndexChanged += this.TargetCmb_SelectedIndexChanged;
             // Each scene has its own fps range, so changing scene reloads the limits and value.
-            this._sceneNum.ValueChanged += (s, e) => this.UpdateFpsControls();
+            this._sceneNum.ValueChanged += (s, e) =>
+            {
+                if (TriggerTargetType.Fps.Equals(this._targetCmb.SelectedItem))
+                    this.UpdateFpsControls();
+            };
         }
 
         public void SetDomainFps(DecimalValueAndRange[] sceneFps)
@@ -62,8 +66,8 @@ namespace EvraRen.UI.Controls.Triggers
                 // Setting the target fires SelectedIndexChanged, which resets the value and scene.
                 // Value and scene must therefore be applied after it.
                 this._targetCmb.SelectedItem = value.Target;
-                this._valueNum.SetValueSafely((decimal) value.Value);
                 this._sceneNum.SetValueSafely(value.SceneIndex);
+                this._valueNum.SetValueSafely((decimal) value.Value);
             }
         }
 
@@ -90,6 +94,8 @@ namespace EvraRen.UI.Controls.Triggers
                 case TriggerTargetType.Fps:
                     this._valueNum.DecimalPlaces = this._fpsDecimals;
                     this._sceneNum.Value = 0;
+                    if (this._sceneFps != null)
+                        this._sceneNum.Maximum = this._sceneFps.Length - 1;
                     this.UpdateFpsControls();
                     break;
                 case TriggerTargetType.SavingInterval:
