@@ -74,22 +74,38 @@ namespace EvraRen.UI.Controls.Triggers
             }
             set
             {
-                // Rows are only added, never removed, so a value with fewer conditions than shown
-                // rows leaves extra rows, and indexing below may then read past value.Conditions.
+                // Rows are added or removed until they match value.Conditions; the designer's first
+                // row always stays.
                 while (_flowLayout.Controls.OfType<ConditionItem>().Count() < value.Conditions.Count)
                 {
                     AddCondition();
+                }
+
+                while (_flowLayout.Controls.OfType<ConditionItem>().Count() > Math.Max(1, value.Conditions.Count))
+                {
+                    ConditionItem_RemoveConditionPressed(_flowLayout.Controls.OfType<ConditionItem>().Last(), EventArgs.Empty);
                 }
 
                 // Raised after the rows exist so every operator assignment below skips the
                 // broadcast handler.
                 _syncInProgress = true;
 
-                _flowLayout.Controls.OfType<ConditionItem>().ForEach((item, id) => item.Condition = value.Conditions[id]);
-                _flowLayout.Controls.OfType<AndOrItem>().ForEach(item => item.Operator = value.Operator);
-                _flowLayout.Controls.OfType<EffectItem>().Single().Effect = value.Effect;
-
-                _syncInProgress = false;
+                try
+                {
+                    _flowLayout.Controls.OfType<ConditionItem>().ForEach((item, id) =>
+                    {
+                        if (id < value.Conditions.Count)
+                        {
+                            item.Condition = value.Conditions[id];
+                        }
+                    });
+                    _flowLayout.Controls.OfType<AndOrItem>().ForEach(item => item.Operator = value.Operator);
+                    _flowLayout.Controls.OfType<EffectItem>().Single().Effect = value.Effect;
+                }
+                finally
+                {
+                    _syncInProgress = false;
+                }
             }
         }
 
