@@ -297,7 +297,7 @@ namespace EvraRen.UI.Controls {
                 // No log of dimensions allowed. Must to be transformed to dimensionless quantity - ratio of one amplitude to maximum amplitude.
                 // Select absolute value - graph is not presenting the phase information.
                 // Set the lowest decibel number to avoid the Minus Infinity values out of the selected graph range.
-                return values.Select(item => Math.Max(LowestDecibelValue, 10d * Math.Log10(item / refValue))).ToArray();
+                return values.Select(item => Math.Max(LowestDecibelValue, 20d * Math.Log10(item / refValue))).ToArray();
             }
 
             // Phase values are in units of π, so the unshifted range is -1..1. Both the offset and
@@ -487,7 +487,7 @@ namespace EvraRen.UI.Controls {
             // stems. The logarithmic base stays above zero, where a log axis is defined.
             _graphAmplitude.BaseValue = isDecibelsFormat ? LowestDecibelValue : isLogarithmicFormat ? LogGraphBaseValue : 0.0;
             _graphAmplitude.SetAxisXType(IsOctaveAnalysisEnabled ? AxisType.Category : AxisType.Linear);
-            if (IsOctaveAnalysisEnabled) {
+            if (IsOctaveAnalysisEnabled && _frequencyOctaveValues != null) {
                 _graphAmplitude.AddAxisXCustomLabels(_frequencyOctaveValues.Select(item => StringConversions.ToStringInUi(item)).ToArray());
             }
             // Decibel values are already logarithmic, so they use a linear axis.
@@ -524,7 +524,7 @@ namespace EvraRen.UI.Controls {
 
             _graphPower.SetAxisTitles(xTitle, yTitle);
             _graphPower.SetAxisXType(IsOctaveAnalysisEnabled ? AxisType.Category : AxisType.Linear);
-            if (IsOctaveAnalysisEnabled) {
+            if (IsOctaveAnalysisEnabled && _frequencyOctaveValues != null) {
                 _graphPower.AddAxisXCustomLabels(_frequencyOctaveValues.Select(item => StringConversions.ToStringInUi(item)).ToArray());
             }
         }
@@ -537,7 +537,7 @@ namespace EvraRen.UI.Controls {
 
             _graphEnergy.SetAxisTitles(xTitle, yTitle);
             _graphEnergy.SetAxisXType(IsOctaveAnalysisEnabled ? AxisType.Category : AxisType.Linear);
-            if (IsOctaveAnalysisEnabled) {
+            if (IsOctaveAnalysisEnabled && _frequencyOctaveValues != null) {
                 _graphEnergy.AddAxisXCustomLabels(_frequencyOctaveValues.Select(item => StringConversions.ToStringInUi(item)).ToArray());
             }
         }
@@ -567,7 +567,7 @@ namespace EvraRen.UI.Controls {
             // Each band owns the frequencies up to the midpoint between it and the next band. With
             // bands at 1, 2 and 4 Hz the midpoints are 1.5 and 3, so 2.5 Hz maps to index 1. A
             // frequency above the last midpoint is returned unchanged.
-            if (IsOctaveAnalysisEnabled) {
+            if (IsOctaveAnalysisEnabled && _frequencyOctaveValues != null) {
                 // Set annotation line in the middle of an interval.
                 for (var i = 0; i < _frequencyOctaveValues.Length - 1; i++) {
                     var freq1 = _frequencyOctaveValues[i];
@@ -718,8 +718,9 @@ namespace EvraRen.UI.Controls {
 
                         case VibrographyContextMenuActionType.CopyGraphToClipboard:
                             // _activeGraph is set only by a graph's Enter event, so the copy and
-                            // save actions act on the last graph that received focus.
-                            _activeGraph.CopyToClipboard();
+                            // save actions act on the last graph that received focus, or on the
+                            // graph the menu was opened on while none has.
+                            (_activeGraph ?? _vibrographyContextMenu.SourceControl as IChart)?.CopyToClipboard();
                             break;
 
                         case VibrographyContextMenuActionType.SaveGraphAs:
@@ -727,7 +728,7 @@ namespace EvraRen.UI.Controls {
                             _vibrographyContextMenu.Close();
 
                             if (_saveChartAsFile.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-                                _activeGraph.SaveToFile(_saveChartAsFile.FileName);
+                                (_activeGraph ?? _vibrographyContextMenu.SourceControl as IChart)?.SaveToFile(_saveChartAsFile.FileName);
                             }
                             break;
 
