@@ -203,7 +203,7 @@ namespace EvraRen.UI.Dialogs
                 {
                     index--;
                 }
-                UpdateSelectedPreset(_presenter.Value.GraphPresets[index]);
+                UpdateSelectedPreset(index >= 0 ? _presenter.Value.GraphPresets[index] : null);
             }
         }
 
@@ -251,7 +251,7 @@ namespace EvraRen.UI.Dialogs
             {
                 // Rebinding before selecting makes a newly created or imported preset appear in
                 // the list so it can be selected.
-                _activeGraphs.DataSource = _presenter.Value.GraphPresets;
+                PopulateGraphPresetList(_presenter.Value.GraphPresets);
                 _selectedPreset = preset;
                 _activeGraphs.SelectedItem = _selectedPreset;
                 if (_selectedPreset != null)
