@@ -109,8 +109,9 @@ namespace EvraRen.UI.Dialogs
             _coordinateGridView.RowsRemoved += (s, e) => Link.RunEventHandler(() =>
             {
                 // Entries after the removed one shift down, so the same index is removed RowCount
-                // times. For example, removing 2 rows at index 3 removes _oldNames[3] twice.
-                for (int i = 0; i < e.RowCount; ++i)
+                // times. For example, removing 2 rows at index 3 removes _oldNames[3] twice. The
+                // new-row placeholder has no entry (Mono removes it when it rebinds the grid).
+                for (int i = 0; i < e.RowCount && e.RowIndex < _oldNames.Count; ++i)
                 {
                     _oldNames.RemoveAt(e.RowIndex);
                 }
@@ -147,13 +148,13 @@ namespace EvraRen.UI.Dialogs
         /// </summary>
         public void AddPointProbes(IReadOnlyList<string> names)
         {
-            _oldNames.AddRange(names);
             int rowCount = names.Count;
 
             _coordinateGridView.Rows.Add(rowCount);
             for (int i = 0; i < rowCount; ++i)
             {
                 _coordinateGridView.Rows[i].Cells[0].Value = names[i];
+                _oldNames[i] = names[i];
             }
         }
 
@@ -185,7 +186,7 @@ namespace EvraRen.UI.Dialogs
 
                     _coordinateGridView.Rows.Add();
                     _coordinateGridView.Rows[targetIndex].Cells[0].Value = pair.Name;
-                    _oldNames.Add(pair.Name);
+                    _oldNames[targetIndex] = pair.Name;
                 }
 
                 // With invalid coordinates the name is still merged, but the X, Y and Z cells keep
