@@ -51,11 +51,11 @@ namespace EvraRen.UI.Dialogs
         }
 
         /// <summary>
-        /// OK is enabled while at least one of the two boxes has text.
+        /// OK is enabled while both boxes have text.
         /// </summary>
         private void UpdateUiState()
         {
-            _okButton.Enabled = !string.IsNullOrWhiteSpace(_measuredLength.Text) || !string.IsNullOrWhiteSpace(_realLength.Text);
+            _okButton.Enabled = !string.IsNullOrWhiteSpace(_measuredLength.Text) && !string.IsNullOrWhiteSpace(_realLength.Text);
         }
 
         private void FocusMeasuredLength()
