@@ -601,6 +601,12 @@ namespace EvraRen.UI.Panels
                         _chartServices.RemoveAt(removedTabIndex);
                     }
                 }
+
+                // Rebuilt in tab order so each preset sits at its tab's index, with a placeholder
+                // for the area cross-section tab.
+                _presetOfVisibleAndHiddenGraphs = _graphsTabControl.GetAllTabPages()
+                    .Select(tab => allPresets.FirstOrDefault(preset => preset.Name.Equals(tab.Text)) ?? new GraphPreset())
+                    .ToList();
             });
         }
 
