@@ -1,10 +1,14 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.Settings;
 using EvraRen.Domain.Repository;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Dialogs.Views;
+using EvraRen.UI.Panels;
+using EvraRen.Utilities.DomainTools;
 using NUnit.Framework;
 
 namespace EvraRen.UI.Tests
@@ -42,6 +46,23 @@ namespace EvraRen.UI.Tests
                 Assert.That(data.Select(pair => new[] { pair.Coordinates.X, pair.Coordinates.Y, pair.Coordinates.Z }),
                     Is.EqualTo(new[] { new double[] { 1, 2, 3 }, new double[] { 4, 5, 6 }, new double[] { 7, 8, 9 } }));
             }
+        }
+
+        /// <summary>
+        /// The point filtering panel over an open project: the filter type that the user picks reaches the settings.
+        /// </summary>
+        [Test]
+        public void PointFilterType_PickedInThePanel_IsStoredInTheSettings()
+        {
+            var domain = StartDomain(10, SaveImages(Speckle(), Speckle(1)));
+            OpenInUi(Track(domain.Create(Path.Combine(NewFolder(), "live.mpr"), SceneGroupConfigType.Mono)));
+            var panel = new PointFilteringPanel { Dock = DockStyle.Fill };
+            ShowInMainWindowPlace(panel);
+
+            User.Find<ComboBox>(panel, "_filterTypeCmb").SelectedItem = FilterType.GaussianSmoothing;
+
+            Assert.That(SettingsLocator.Instance.GetSettings<ComputationSettings>().PointFilteringParameters.FilterType,
+                Is.EqualTo(FilterType.GaussianSmoothing), string.Join(" | ", Messages));
         }
     }
 }

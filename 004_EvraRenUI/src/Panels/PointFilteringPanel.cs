@@ -65,16 +65,20 @@ namespace EvraRen.UI.Panels
 
         private void RegisterUiEvents()
         {
-            if (_presenter == null || _presenter.Value == null)
-                return;
-
-            _filterTypeCmb.SelectedIndexChanged += (s, e) => Link.RunEventHandler(() =>
+            _filterTypeCmb.SelectedIndexChanged += (s, e) => Link?.RunEventHandler(() =>
             {
+                if (_presenter == null || _presenter.Value == null)
+                    return;
                 _presenter.Value.SetPointFilterType((FilterType)_filterTypeCmb.SelectedItem);
                 UpdateControlsAvailability();
             });
             if (_windowSizeNum != null)
-                _windowSizeNum.ValueChanged += (s, e) => Link.RunEventHandler(() => _presenter.Value.SetFilteredTimeWindowSize((double)_windowSizeNum.Value));
+                _windowSizeNum.ValueChanged += (s, e) => Link?.RunEventHandler(() =>
+                {
+                    if (_presenter == null || _presenter.Value == null)
+                        return;
+                    _presenter.Value.SetFilteredTimeWindowSize((double)_windowSizeNum.Value);
+                });
         }
 
         private void UpdateControlsAvailability()
