@@ -66,10 +66,11 @@ namespace EvraRen.UI.Panels
             }
 
             // With exactly one value, it is preselected so the export needs no user action. It
-            // also stays in the available list.
+            // is moved out of the available list.
             if (availableValues.Count == 1)
             {
                 _selectedValues.Items.Add(availableValues[0]);
+                _availableValues.Items.RemoveAt(0);
             }
         }
 
