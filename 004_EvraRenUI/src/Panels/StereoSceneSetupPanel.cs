@@ -45,8 +45,7 @@ public partial class StereoSceneSetupPanel : UserControl, IStereoSceneSetupPanel
         _customCoordSystem.CheckedChanged += (s, e) => Link.RunEventHandler(() =>
         {
             _presenter.Value.EnableCoordinateSystem = _customCoordSystem.Checked;
-            _detectCoordSystem.Enabled = _customCoordSystem.Checked;
-            _motionRemoval.Enabled = _customCoordSystem.Checked;
+            UpdateControlsEnabled();
         });
 
         _motionRemoval.CheckedChanged += (s, e) => Link.RunEventHandler(() => _presenter.Value.MotionRemoval = _motionRemoval.Checked);
