@@ -215,8 +215,8 @@ namespace EvraRen.UI.Panels.TestControl
         }
         private void TestingMachineControlPanel_MouseWheel(object sender, MouseEventArgs e)
         {
-            // The wheel moves the crosshead only while the mouse wheel toggle is checked.
-            if (!_moveByMouseWheel.Checked) return;
+            // The wheel moves the crosshead only while the mouse wheel toggle is checked and enabled.
+            if (!_moveByMouseWheel.Checked || !_moveByMouseWheel.Enabled) return;
             var digital = ModifierKeys != Keys.Control;
             // Only the sign of the wheel delta is used. Each wheel event gives one step, however
             // far the wheel turned.
@@ -225,8 +225,9 @@ namespace EvraRen.UI.Panels.TestControl
         }
         private void ActiveProcedure_SelectedValueChanged(object sender, EventArgs e)
         {
-            // SelectedItem is null when the list is empty, and then reading procedure.Name throws.
+            // SelectedItem is null when the list is empty, and then there is nothing to select.
             var procedure = (TestingProcedure)_activeProcedure.SelectedItem;
+            if (procedure == null) return;
             _presenter.Value.ProcedureManager.ActiveProcedure = procedure;
             _presenter.Value.SetActiveProcedureName(procedure.Name);
         }
