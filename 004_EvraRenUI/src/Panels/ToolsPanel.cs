@@ -204,7 +204,7 @@ namespace EvraRen.UI.Panels
                     });
 		        }
             }
-            else if (CoordinateSystem != null)
+            else if (CoordinateSystem != null && !double.IsNaN(CoordinateSystem.ScaleCaliperDistanceMm))
 		    {
                 _distanceNud.Value = (decimal) CoordinateSystem.ScaleCaliperDistanceMm;
 		    }
