@@ -90,6 +90,22 @@ namespace EvraRen.UI.Tests
         }
 
         /// <summary>
+        /// The Campbell diagram of the vibrography tool, before any data is shown: the user picks the logarithmic
+        /// amplitude axis from its context menu, which is then the one checked.
+        /// </summary>
+        [Test]
+        public void CampbellDiagram_TakesTheAmplitudeAxisBeforeAnyData()
+        {
+            using (var diagram = new Panels.VibrographyCampbellDiagram())
+            {
+                var logarithmic = diagram.ContextMenuStrip.Items.OfType<ToolStripMenuItem>()
+                    .SelectMany(item => item.DropDownItems.OfType<ToolStripMenuItem>()).Single(item => item.Tag?.ToString() == "Logarithmic");
+                logarithmic.PerformClick();
+                Assert.That(logarithmic.Checked, Is.True);
+            }
+        }
+
+        /// <summary>
         /// The high-speed capture tool, made as the camera synchronization panel's presenter makes it (where the panel
         /// disables its button and the presenter throws alike without a high-speed camera), over a project of the fake
         /// camera, which is no high-speed camera: its presenter refuses the project as the window loads, the error

@@ -209,7 +209,7 @@ namespace EvraRen.UI.Panels
         {
             PresentationSettings presentationSettings = SettingsLocator.Instance.GetSettings<PresentationSettings>();
             var graphParams = presentationSettings.GraphParameters;
-            var formatedYValues = results[0].FrequencySequence.Select(item =>
+            var formatedYValues = results[0].FrequencySequence.Skip(1).Select(item =>
                 item.FormatValue(graphParams.NumberOfDecimalPlacesInScale,
                     graphParams.UseExactNumberOfDecimalPlacesInScale,
                     graphParams.UseSuperExponentialFormat)).ToArray();
@@ -221,6 +221,9 @@ namespace EvraRen.UI.Panels
             // Stored first so that UpdateColorAxisTitle, called below, builds the title for the
             // new axis type.
             _selectedAmplitudeAxisType = axisType;
+            // Before any data the chart has no colour scale to change; SetData applies the stored
+            // axis type.
+            if (_selectedGraphDataUnit == null) return;
             switch (axisType)
             {
                 case AmplitudeAxisType.Logarithmic:
