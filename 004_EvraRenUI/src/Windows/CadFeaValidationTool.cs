@@ -315,9 +315,9 @@ namespace EvraRen.UI.Windows
 
                 for (int i = 0; i < frames.Length; i++)
                 {
-                    // The texture in slot 0 is passed in to be updated. The object returned is
-                    // disposed once it has been set on the polygon.
-                    using (var texture = OpenGLCanvasHelper.GetOrUpdateStandaloneTexture(frames[i], polygon.ImageTextures[0]))
+                    // The texture in the frame's own slot is passed in to be updated. The object
+                    // returned is disposed once it has been set on the polygon.
+                    using (var texture = OpenGLCanvasHelper.GetOrUpdateStandaloneTexture(frames[i], polygon.ImageTextures[i]))
                         polygon.SetImageTexture(texture, i);
                 }
 
@@ -904,6 +904,8 @@ namespace EvraRen.UI.Windows
                     _presenter.Value.RestoreValues();
                     ClearCorrespondences();
                 }
+
+                _openGLCanvas3D.RefreshWindow();
             });
         }
 
