@@ -475,10 +475,9 @@ namespace EvraRen.UI.Windows
 				var calibrationCountPerSet = _presenter.Value.CameraCountPerCalibration;
 				// Rounds the row index down to the first row of its group. Example: with 2 cameras
 				// per calibration, row 5 gives 5 / 2 * 2 = 4, so rows 4 and 5 are set together. A
-				// count of zero throws, and the whole group's rows must already exist or the index
-				// is out of range.
+				// count of zero throws, and rows of the group not yet added are skipped.
 				var groupStart = index / calibrationCountPerSet * calibrationCountPerSet;
-				Enumerable.Range(groupStart, calibrationCountPerSet).ForEach(i =>
+				Enumerable.Range(groupStart, Math.Min(calibrationCountPerSet, _frameListView.Items.Count - groupStart)).ForEach(i =>
 					_frameListView.Items[i].Checked = status);
 			});
 		}
