@@ -325,7 +325,7 @@ namespace EvraRen.UI.Windows
             _editCoordinates.Click += (s, e) =>
                 Link.RunEventHandler(() =>
                 {
-                    var keypoints = GetKeypoints(0, _currentCameraIndex, false);
+                    var keypoints = GetKeypoints(_currentPlane, _currentCameraIndex, false);
                     _presenter.Value.EditCoordinateData(_currentCameraIndex, keypoints);
                 });
 
