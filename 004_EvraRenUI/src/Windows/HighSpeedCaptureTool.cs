@@ -175,6 +175,9 @@ namespace EvraRen.UI.Windows
 
             _triggerChb.CheckedChanged += (s, e) => Link.RunEventHandler(() =>
             {
+                if (!_triggerChb.Checked)
+                    return;
+
                 _triggerChb.Checked = true;
                 _triggeredLbl.Visible = true;
 
