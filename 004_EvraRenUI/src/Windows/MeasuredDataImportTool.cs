@@ -455,6 +455,10 @@ namespace EvraRen.UI.Windows
 
                 // Chosen positions are snapped to the nearest existing x value and then converted
                 // to array indexes.
+                if (_allXMeasuredData.Length == 0)
+                {
+                    return;
+                }
                 int measuredStart = FindNearestIndex(_allXMeasuredData, measuredStartIndex);
                 int measuredEnd = FindNearestIndex(_allXMeasuredData, measuredEndIndex);
 
