@@ -147,7 +147,7 @@ namespace EvraRen.UI.Wizards.Controls
                         return true;
                     }
                 }
-                else if (preview.ImportedImageOrVideoFile!.Equals(testedPreview.ImportedImageOrVideoFile, StringComparison.Ordinal))
+                else if (string.Equals(preview.ImportedImageOrVideoFile, testedPreview.ImportedImageOrVideoFile, StringComparison.Ordinal))
                 {
                     return true;
                 }
