@@ -294,7 +294,7 @@ namespace EvraRen.UI.Wizards
         private void TimestampPage_Initialize(object sender, WizardPageInitEventArgs e)
         {
             bool fov = _cameraLayoutSelector.IsNecessaryToSpecifyFieldOfView();
-            _blockingCamerasPage.IsFinishPage = !fov;
+            _timestampPage.IsFinishPage = !fov;
         }
 
         private void TimestampPage_Commit(object sender, WizardPageConfirmEventArgs e)
