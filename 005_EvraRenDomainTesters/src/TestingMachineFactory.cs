@@ -171,6 +171,11 @@ namespace EvraRen.Domain.Testers
         private void CreateTestingMachineServiceHost<T>(string addressStr, T testingMachine)
             where T : ITestingMachine
         {
+            var previousTestingMachine = _testingMachine as IDisposable;
+            if (previousTestingMachine != null)
+            {
+                previousTestingMachine.Dispose();
+            }
             // Stored before opening so a device that fails to host is still disposed by Shutdown.
             _testingMachine = testingMachine;
 
@@ -191,6 +196,7 @@ namespace EvraRen.Domain.Testers
                 // cleanly; clearing the field lets a later create call succeed.
                 _testingMachineServiceHost.Abort();
                 _testingMachineServiceHost = null;
+                throw;
             }
         }
 
