@@ -513,7 +513,7 @@ namespace EvraRen.Domain.Computation.Computers
             var BTS = this.Values.Get(GraphDataValueType.BiaxialTrueStress);
             // EPS adds the elastic part 2*sigma*(1-nu)/E to the thickness strain. Both inputs must
             // be non-null for a point to get a value.
-            var newValues = thicknessStrain.Zip(BTS, (s3, bts) => s3 == null || bts == null ? null : s3.Value + ((2 * bts.Value * (1 - this._constantProvider.PoissonRatio)) / this._constantProvider.YoungsModulusMPa)).ToArray();
+            var newValues = thicknessStrain.Zip(BTS, (s3, bts) => s3 == null || bts == null ? null : s3.Value + (((2 * bts.Value * (1 - this._constantProvider.PoissonRatio)) / this._constantProvider.YoungsModulusMPa) * this.GetStrainRatio(multiplier: true))).ToArray();
             this.Values.Add(GraphDataValueType.StrainE3Plastic, newValues);
             this.Averages.Add(GraphDataValueType.StrainE3Plastic, newValues.Where(value => value.HasValue && !double.IsInfinity(value.Value)).Average());
         }
