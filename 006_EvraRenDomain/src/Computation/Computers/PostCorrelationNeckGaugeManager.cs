@@ -18,7 +18,7 @@ namespace EvraRen.Domain.Computation.Computers
         private readonly bool _selectShortest;
         private readonly SectionSelectionMode _selectionMode;
 
-        private int _shortestLineIndex;
+        private int _shortestLineIndex = -1;
 
         public PostCorrelationNeckGaugeManager(DeformedNeckGauge referenceGaugeMm)
         {
