@@ -110,10 +110,10 @@ namespace EvraRen.Domain.Computation.Computers
                 throw new ArgumentException("The lengths of refPointsPx and excludedTemplateBoundaries must match!");
             }
 
-            // The point count comes from the first camera only; every other non-null camera array
-            // is assumed to be at least as long, since it is indexed by the same point index
-            // below.
-            int pointCount = refPointsPx[0]?.Length ?? 0;
+            // The point count comes from the first non-null camera array only; every other non-null
+            // camera array is assumed to be at least as long, since it is indexed by the same point
+            // index below.
+            int pointCount = refPointsPx.FirstOrDefault(item => item != null)?.Length ?? 0;
             for (int i = 0; i < pointCount; i++)
             {
                 // A point may be valid in at most one camera, which lets the flattened tracker
