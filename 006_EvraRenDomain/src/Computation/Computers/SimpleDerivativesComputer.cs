@@ -28,6 +28,7 @@ namespace EvraRen.Domain.Computation.Computers
         private readonly bool _keepReferenceValueAsPrevious;
         private readonly GraphDataValueType _accelerationGraphType;
         private double _previousTime;
+        private readonly double _referenceTime;
         private IReadOnlyList<double?> _previousValues, _previousVelocities;
 
         public SimpleDerivativesComputer(IReadOnlyList<double?> referenceValues, GraphDataValueType velocityGraphType,
@@ -40,6 +41,7 @@ namespace EvraRen.Domain.Computation.Computers
             // Initial velocities are all null, so the first acceleration is null for every item.
             _previousVelocities = new double?[referenceValues.Count];
             _previousTime = referenceTime;
+            _referenceTime = referenceTime;
             VelocityGraphType = velocityGraphType;
             _accelerationGraphType = accelerationGraphType;
         }
@@ -52,10 +54,11 @@ namespace EvraRen.Domain.Computation.Computers
             // Equal times give a zero timeDiff and thus infinite or NaN results; a null on either
             // side gives null.
             double timeDiff = currentTime - _previousTime;
+            double valueTimeDiff = currentTime - (_keepReferenceValueAsPrevious ? _referenceTime : _previousTime);
             // Zip stops at the shorter list, so a count change drops trailing items. Example: prev
             // 2.0, curr 5.0, times 1.0 to 1.5 give velocity 6.0.
             double?[] currentVelocities = currentValues.Zip(_previousValues, (curr, prev) => 
-                (curr - prev) / timeDiff).ToArray();
+                (curr - prev) / valueTimeDiff).ToArray();
             valuesTable.Add(VelocityGraphType, currentVelocities);
             // Average over nullable values skips nulls and returns null when all are null.
             averagesTable.Add(VelocityGraphType, currentVelocities.Average());
