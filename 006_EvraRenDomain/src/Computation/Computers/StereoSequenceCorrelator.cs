@@ -70,10 +70,10 @@ namespace EvraRen.Domain.Computation.Computers
 
             var points = leftRefPoints.ToArrayOfPoint2F();
 
-            // Estimates are kept only for valid left points, so this array can be shorter than
-            // leftRefPoints; the matching between cameras gets the filtered list.
+            // Estimates are kept only for valid left points and cleared for the others, so this
+            // array keeps one entry per left point for the matching between cameras.
             var estimates = rightRefEstimates
-                .Where((item, id) => leftRefPoints[id].IsValid)
+                .Select((item, id) => leftRefPoints[id].IsValid ? item : null)
                 .Select(item => item.ToDicTransformation(false))
                 .ToArray();
 
