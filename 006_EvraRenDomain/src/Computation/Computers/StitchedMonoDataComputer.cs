@@ -171,20 +171,15 @@ namespace EvraRen.Domain.Computation.Computers
 
             // pointsPx holds only the non-thermal views, while _tempRanges and _frameResolutions
             // index every view. j therefore counts only the filtered arrays, and frameIndex is
-            // advanced past thermal views to find the matching resolution. This pairing is right
-            // only when the thermal views come after the non-thermal ones; otherwise j also
-            // selects the wrong _tempRanges entry.
+            // advanced past thermal views to find the matching resolution.
             for (int i = 0; i < pointsPx[0].Length; i++)
             {
                 bool isInFrame = false;
                 int frameIndex = 0;
                 for (int j = 0; j < pointsPx.Length; j++)
                 {
-                    if (_tempRanges[j] != null)
-                    {
+                    while (_tempRanges[frameIndex] != null)
                         frameIndex++;
-                        continue;
-                    }
                     var p = pointsPx[j][i];
                     var frameSize = _frameResolutions[frameIndex++];
 
@@ -293,10 +288,10 @@ namespace EvraRen.Domain.Computation.Computers
             {
                 if (_tempRanges[i] != null)
                     continue;
-                // pointIndex is one shared counter across all trackers and views. It increments
-                // once per tracker per non-thermal view, so the trackers' ComputedImagePoints must
+                // pointIndex counts the non-thermal views, so the trackers' ComputedImagePoints must
                 // line up with this order.
-                var tensileTrackedPoints = _tensileTrackers.SelectMany(item => item.ComputedImagePoints[pointIndex++]).ToArray();
+                var viewIndex = pointIndex++;
+                var tensileTrackedPoints = _tensileTrackers.SelectMany(item => item.ComputedImagePoints[viewIndex]).ToArray();
 
                 _computedImageData[i].UpdateCorrelablePoints(tensileTrackedPoints, PrimitiveType.DetectedChainProbe);
             }
