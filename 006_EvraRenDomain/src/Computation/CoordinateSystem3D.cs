@@ -714,6 +714,10 @@ namespace EvraRen.Domain.Computation
         {
             if (IsActive)
             {
+                // The rotation is cleared without rebuilding the keypoints, so freshly computed
+                // 3D points are not replaced by ones derived from the old converted axes.
+                _rotationInZAxisDeg = 0.0;
+                UpdateRotationMatrix();
                 DeactivateCoordinateSystem();
             }
             // An invalid system and a custom-point system both stay deactivated here, with default
@@ -724,8 +728,8 @@ namespace EvraRen.Domain.Computation
                 return;
             }
             // The world axes are derived from XAxis3D and YAxis3D, and rotated keypoints would
-            // fold the rotation into them a second time. The rotation is cleared first, by
-            // DeactivateCoordinateSystem above or by the RotationInZAxisDeg setter.
+            // fold the rotation into them a second time. The rotation is cleared first, above
+            // or by the RotationInZAxisDeg setter.
             if (_rotationMatrix != Transformation3D.CreateIndetity())
             {
                 throw new InvalidOperationException(
