@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Utilities.Contracts;
@@ -67,9 +68,9 @@ namespace EvraRen.Domain.Computation
 					writer.WriteLine();
 					writer.Write("      ");
 					DoublePoint pt = points[i];
-					// Numbers are formatted with the current culture; a comma decimal separator
-					// would mix with the list separators.
-					writer.Write("{0}, {1}, {2}", pt.X, pt.Y, pt.Z);
+					// Numbers are formatted with the invariant culture so the decimal separator
+					// never mixes with the list separators.
+					writer.Write(string.Format(CultureInfo.InvariantCulture, "{0}, {1}, {2}", pt.X, pt.Y, pt.Z));
 				}
 				writer.WriteLine(" ]");
 			}
@@ -181,7 +182,7 @@ namespace EvraRen.Domain.Computation
 						writer.WriteLine("         dt: d");
 						// Only eight coefficients are stored; the ninth matrix element is written
 						// as a fixed 1.
-						var strData = string.Format("{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, 1",
+						var strData = string.Format(CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, 1",
 							tr.Data[0], tr.Data[1], tr.Data[2],
 							tr.Data[3], tr.Data[4], tr.Data[5],
 							tr.Data[6], tr.Data[7]);
