@@ -85,13 +85,12 @@ namespace EvraRen.Domain.Computation.Expressions
             if (loadedExpr == null)
                 throw new System.ArgumentException("Specified expression cannot be loaded.");
             var loadedCategorizedUnit = new CategorizedGraphPhysicalUnit(loadedExpr.Unit, loadedExpr.Category);
-            AddExpression(loadedExpr.Name, loadedExpr.ExprStr, loadedExpr.IsVariable, loadedCategorizedUnit, isActive);
+            var addedExpr = AddExpression(loadedExpr.Name, loadedExpr.ExprStr, loadedExpr.IsVariable, loadedCategorizedUnit, isActive);
             // recompile the expression to account for imported variables (an already made variable might have been imported)
             string[] availableVariables = loadedExpr.IsVariable ? new string[0] : GetAvailableVariableNames();
-            // The loaded instance is compiled and returned, which may differ from the instance
-            // added to the presets.
-            loadedExpr.Compile(_projectStorage, availableVariables, true);
-            return loadedExpr;
+            // The instance added to the presets is compiled and returned.
+            addedExpr.Compile(_projectStorage, availableVariables, true);
+            return addedExpr;
         }
 
         public override ValueExpression LoadFromFile(string filePath)
