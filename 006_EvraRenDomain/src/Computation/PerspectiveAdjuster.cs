@@ -109,7 +109,8 @@ namespace EvraRen.Domain.Computation
                 return;
             }
 
-            var realPruned3DPoints = PointCoordinatesMm.PruneToPoint3().ToArray();
+            var realPruned3DPoints = PointCoordinatesMm.Select((DoublePoint point, int id) =>
+                (validPointsPx[id].IsValid ? point : DoublePoint.Invalid)).PruneToPoint3().ToArray();
 
             // The offset is passed negated, so a plane at +planeOffsetMm is handed over as
             // -planeOffsetMm.
