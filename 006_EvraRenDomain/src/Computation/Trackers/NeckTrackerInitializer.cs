@@ -403,8 +403,8 @@ namespace EvraRen.Domain.Computation.Trackers
             // Steps run along the section direction, which is perpendicular to the measured line's
             // axis.
             var unitDirectionOnLine = measuredLine.LineDirection == Direction.Horizontal
-                ? new DoublePoint(1, 0)
-                : new DoublePoint(0, 1);
+                ? new DoublePoint(0, 1)
+                : new DoublePoint(1, 0);
 
             var pointForEstimatingBaseLine = new PointF[validCrossSections.Count * 2];
 
@@ -419,7 +419,7 @@ namespace EvraRen.Domain.Computation.Trackers
                 pointForEstimatingBaseLine[2 * i + 1] = new PointF((float)pointOnLine.X, (float)pointOnLine.Y);
             }
 
-            if (measuredLine.LineDirection == Direction.Horizontal)
+            if (measuredLine.LineDirection == Direction.Vertical)
             {
                 // Coordinates are swapped so the regression sees a function that stays finite for
                 // this orientation; TransposableLineEquation undoes the swap.
