@@ -70,7 +70,7 @@ namespace EvraRen.Domain.Repository
         }
 
         /// <summary>
-        /// Directory.Delete without recursion needs an empty folder, so it throws if files remain.
+        /// Directory.Delete with recursion removes the folder together with any files that remain.
         /// </summary>
         public void CleanComputedData(bool keepSceneDataDirectory)
         {
@@ -85,7 +85,7 @@ namespace EvraRen.Domain.Repository
             if (keepSceneDataDirectory)
                 FileManager.DeleteFolderContent(sceneDataDir);
             else
-                Directory.Delete(sceneDataDir);
+                Directory.Delete(sceneDataDir, true);
         }
 
         public void SaveComputedDataFile(List<RealTrackedData> sceneComputedData, List<ImageTrackedData>[] cameraComputedData, ReferencePolygonalArea[] referenceAreas)
