@@ -244,7 +244,7 @@ namespace EvraRen.Domain.Repository.Export
 
         /// <summary>
         /// Writes image coordinates, scene coordinates and one dataset per selected value type for
-        /// the named area. Each is written for every scene whose first camera's reference data
+        /// the named area. Each is written for the first scene whose first camera's reference data
         /// contains a primitive with that name.
         /// </summary>
         public void ExportAreaToHdf5(string selectedAreaName, string filePath, Hdf5ExportParameters parameters)
@@ -302,8 +302,8 @@ namespace EvraRen.Domain.Repository.Export
                     foreach (var valueType in polygonalArea.SelectedValueTypes)
                     {
                         // Value-type datasets go to the file root under a name built from the
-                        // description and quantity. If a second scene also contains the area,
-                        // H5D.create meets names that already exist.
+                        // description and quantity. Only one scene is written, so each name is
+                        // created once.
                         var name = $"{valueType.GetDescription()} {valueType.GetValueQuantityDescription()}";
 
                         H5DataTypeId dataType = H5T.vlenCreate(H5T.H5Type.NATIVE_DOUBLE);
@@ -351,6 +351,10 @@ namespace EvraRen.Domain.Repository.Export
                         H5S.close(dataspace);
                         H5T.close(dataType);
                     }
+
+                    // The dataset names are fixed at the file root, so only the first scene
+                    // containing the area is written.
+                    break;
                 }
             }
 
