@@ -2,13 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using EvraRen.Domain.Cameras;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Repository;
 using EvraRen.Domain.Testers;
 using EvraRen.Domain.Workflow;
 using EvraRen.Utilities;
+using EvraRen.Utilities.DomainTools;
 using NUnit.Framework;
 
 namespace EvraRen.Domain.Tests
@@ -44,6 +47,33 @@ namespace EvraRen.Domain.Tests
 
             WaitFor(tests, DomainTestState.RecomputeStopped, () => tests.StartRecomputation(false, false));
             Assert.That(storage.SceneStorages[0].ComputedData.Count(item => item != null), Is.EqualTo(storage.FrameStorage.Count));
+        }
+
+        [Test]
+        public void KeepingTheFirstAndLastFrameGivesTheFirstFrameBackAsTheFirst()
+        {
+            var domain = StartDomain(10, SaveImages(Speckle(), Speckle(2), Speckle(4)));
+            var services = Track(domain.Create(Path.Combine(NewFolder(), "live.mpr"), SceneGroupConfigType.Mono));
+            var storage = services.ProjectStorage;
+            storage.ReInitialize();
+            var parameters = SettingsLocator.Instance.GetSettings<HiddenSettings>().LiveTestParameters;
+            var runMode = parameters.RunMode;
+            parameters.RunMode = LiveTestRunMode.KeepFirstAndLastFrame;
+            try
+            {
+                var frames = (FrameStorage)storage.FrameStorage;
+                for (int i = 0; i < 2; i++)
+                    using (var frame = Frame(Speckle(4 * i)))
+                        frames.TryAddFrameData(new MeasuredData(new CameraFrameInfo(i, DateTime.Now, i)), new[] { frame }, false);
+                frames.WaitForBufferToEmpty();
+                using (var first = frames.GetFrameData(0))
+                using (var expected = Frame(Speckle()))
+                    Assert.That(first[0].Value.Data, Is.EqualTo(expected.Value.Data));
+            }
+            finally
+            {
+                parameters.RunMode = runMode;
+            }
         }
 
         [Test]

@@ -515,10 +515,11 @@ namespace EvraRen.Domain.Repository
             {
                 RemoveCachedFrameDataIfAny();
                 _cachedFrameData = cameraFrameData.Copy();
-                // In keep-first-and-last mode an unforced moment replaces slot 1 instead of being
-                // appended, so the cache index points at the last existing slot rather than the
-                // next one. With three moments stored, the index becomes 2 instead of 3.
-                _indexOfCachedFrameData = !keepsOnlyLastFrame || forceSaving ? _data.Count : _data.Count - 1;
+                // Once two moments are stored, in keep-first-and-last mode an unforced moment
+                // replaces slot 1 instead of being appended, so the cache index points at the last
+                // existing slot rather than the next one. With three moments stored, the index
+                // becomes 2 instead of 3.
+                _indexOfCachedFrameData = _data.Count <= 1 || !keepsOnlyLastFrame || forceSaving ? _data.Count : _data.Count - 1;
             }
 
             string[] framePaths = null;
