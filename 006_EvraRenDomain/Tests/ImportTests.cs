@@ -37,5 +37,15 @@ namespace EvraRen.Domain.Tests
             // A range of no width is refused.
             Assert.Throws<MeasuredDataImporterException>(() => importer.ImportData(new MeasuredDataImportParams { MeasuredDataStartIndex = 2, MeasuredDataEndIndex = 2, ImportedDataEndIndex = 2 }));
         }
+
+        [Test]
+        public void AShortCsvLineKeepsThePlaceOfItsValue()
+        {
+            string csv = Path.Combine(NewFolder(), "force.csv");
+            File.WriteAllLines(csv, new[] { "time;force", "0;100", "1", "2;300" });
+            var importer = new MeasuredDataImporter(null, MeasuredQuantityType.TestingMachineLoadN);
+            importer.LoadCsvFile(csv, 1, new CsvFormatter());
+            Assert.That(importer.YValues, Is.EqualTo(new double[] { 100, double.NaN, 300 }));
+        }
     }
 }

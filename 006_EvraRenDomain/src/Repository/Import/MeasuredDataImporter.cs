@@ -55,8 +55,8 @@ namespace EvraRen.Domain.Repository.Import
 
 				while ((lineParts = reader.ParseLineTrimmed()) != null)
 				{
-					// Lines too short for the column add no value at all, which shifts every later
-					// value one position earlier.
+					// Lines too short for the column add a NaN placeholder, so later values keep
+					// their positions.
 					if (lineParts.Length > valueColumnIndex)
 					{
 						double value = lineParts[valueColumnIndex].ConvertToDefault<double>(out bool isConvertable);
@@ -69,7 +69,11 @@ namespace EvraRen.Domain.Repository.Import
 						}
 					}
 					else
+					{
+						if (index > 0)
+							values.Add(double.NaN);
 						isContainsIncorrectableIndexes = true;
+					}
 					index++;
 				}
 			} // end of using
