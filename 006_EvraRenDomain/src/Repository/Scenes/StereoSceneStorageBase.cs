@@ -275,6 +275,7 @@ namespace EvraRen.Domain.Repository.Scenes
 
         public override void Dispose()
         {
+            SettingsLocator.Instance.GetSettings<ComputationSettings>().PropertyChanged -= ComputationSettings_PropertyChanged;
             _referenceDataAggregator?.Dispose();
             _measuringDataAggregator?.Dispose();
             base.Dispose();
