@@ -93,6 +93,11 @@ namespace EvraRen.Domain.Workflow
                 {
                     Thread.Sleep(1000);
 
+                    if (this.InterruptRequested)
+                    {
+                        return;
+                    }
+
                     int progress = 50;
                     foreach (ChronosCamera camera in chronosCameras)
                     {
@@ -190,8 +195,11 @@ namespace EvraRen.Domain.Workflow
                         Buffer.BlockCopy(imgData.Data, 0, images[camNum].Value.Data, 0, imgData.Width * imgData.Height);
                     }
 
-                    MeasuredData measurementRecord = new MeasuredData(timingInfo, 0);
-                    this._projectStorage.TryAddFrameStorageData(measurementRecord, images, true, true);
+                    if (images.All(img => img != null))
+                    {
+                        MeasuredData measurementRecord = new MeasuredData(timingInfo, 0);
+                        this._projectStorage.TryAddFrameStorageData(measurementRecord, images, true, true);
+                    }
 
                     if (images != null)
                     {
