@@ -87,6 +87,7 @@ namespace EvraRen.Domain.Workflow
         {
             _testManager.StopLiveTest(_testingMachineAutoStart, true);
             _timer.Stop();
+            _recordingPaused = true;
         }
 
         private void Timer_NextTick(object sender, EventArgs e)
