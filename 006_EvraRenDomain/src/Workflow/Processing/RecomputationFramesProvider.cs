@@ -46,7 +46,7 @@ internal class RecomputationFramesProvider : BackgroundRunner, IFramesProvider
         // An interrupt stops between frames; the current frame is completed first.
         for (var i = 0; i < frameIndices.Length && InterruptRequested == false; i++)
         {
-            var batchFinished = GetBatchFinishedFlag(frameIndices[i], reversed);
+            var batchFinished = i == frameIndices.Length - 1 || GetBatchFinishedFlag(frameIndices[i], reversed);
 
             FramesAdded?.Invoke(this,
                 new FramesAddedEventArgs(frameIndices[i], batchFinished, false));
