@@ -63,9 +63,10 @@ namespace EvraRen.Domain.Workflow.Processing
 
         private void FrameProvider_FramesAdded(object sender, FramesAddedEventArgs e)
         {
-            // Skips the frame when every scene has at least one camera without computed data for
-            // it, because a scene needs all its cameras' results to be processed.
-            if (_projectStorage.SceneStorages.All(sceneStorage => sceneStorage.CameraStorages.Any(camStorage => camStorage.ComputedImageData[e.Index] == null)))
+            // Skips the frame when any scene with reference data has at least one camera without
+            // computed data for it, because a scene needs all its cameras' results to be processed.
+            // A scene without reference data is never computed, so it is left out.
+            if (_projectStorage.SceneStorages.Any(sceneStorage => !sceneStorage.ReferenceEmpty && sceneStorage.CameraStorages.Any(camStorage => camStorage.ComputedImageData[e.Index] == null)))
                 return;
 
             // Frame handling, cancel and reset all go through this lock so a cancel takes effect
