@@ -554,6 +554,7 @@ namespace EvraRen.UI.Charts
                     using (MemoryStream m = new MemoryStream())
                     {
                         ExportChartToPngStream(m, dlgSaveImage.ImageParameters);
+                        m.Position = 0;
                         using (Image cscImg = Image.FromStream(m))
                         {
                             Clipboard.SetImage(cscImg);
