@@ -80,6 +80,20 @@ namespace EvraRen.UI.Charts.Tests
         }
 
         [Test]
+        public void LineChartOfNegativeValuesKeepsItsHighestPointWithinTheAbsoluteMaximum()
+        {
+            var chart = new TestLineChart();
+            using (Form form = ChartHost.Show(chart))
+            {
+                chart.AddPoint("force", 0, -300);
+                chart.AddPoint("force", 1, -200);
+                chart.AdjustAxisAbsoluteMinMaxToDataRange();
+
+                Assert.That(chart.AxisY.AbsoluteMaximum, Is.GreaterThan(-200));
+            }
+        }
+
+        [Test]
         public void StemChartDrawsStemsFromItsBaseValue()
         {
             var chart = new TestStemChart { BaseValue = -2 };

@@ -218,10 +218,10 @@ namespace EvraRen.UI.Charts
 			double minXValue = xValues.Length > 1 ? xValues.Min() : double.MinValue;
 			double maxXValue = xValues.Length > 1 ? xValues.Max() : double.MaxValue;
 			double minYValue = yValues.Length > 1 ? yValues.Min() : double.MinValue;
-			// The 0.5% headroom multiplies the value, so it lowers a negative maximum: a top of
-			// -200 becomes -201. With fewer than two distinct Y values the product of
-			// double.MaxValue and 1.005 overflows to positive infinity.
-			double maxYValue = (yValues.Length > 1 ? yValues.Max() : double.MaxValue) *  1.005;
+			// The 0.5% headroom is added on the magnitude of the value, so it raises a negative
+			// maximum too: a top of -200 becomes -199. With fewer than two distinct Y values the
+			// bound stays at double.MaxValue.
+			double maxYValue = yValues.Length > 1 ? yValues.Max() + Math.Abs(yValues.Max()) * 0.005 : double.MaxValue;
 
 			// A fixed axis limit set by SetAxisXAutoScale (not NaN) takes priority over the data
 			// range, so absolute and visible limits agree.
