@@ -138,9 +138,7 @@ namespace EvraRen.UI.Charts
                 bool visibility = IsSeriesVisible(series, visibilityFlags);
                 series.IsVisible = visibility;
 
-                ScatterSeries highlightedPoint = _highlightedPoints.FirstOrDefault(item => item.Tag == series);
-
-                if (highlightedPoint != null) {
+                foreach (ScatterSeries highlightedPoint in _highlightedPoints.Where(item => item.Tag == series)) {
                     bool highlightedPointVisibility = PlotModel.Series.Contains(highlightedPoint);
                     if (visibility && !highlightedPointVisibility) {
                         PlotModel.Series.Add(highlightedPoint);
@@ -216,9 +214,12 @@ namespace EvraRen.UI.Charts
                 SetDefaultBrokenLineStyle(lineSeries);
             }
 
-            // Only Spline sets an interpolation algorithm here.
+            // Only Spline uses an interpolation algorithm here. Other types clear it.
             if (type == SeriesType.Spline) {
                 lineSeries.InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline;
+            }
+            else {
+                lineSeries.InterpolationAlgorithm = null;
             }
         }
 
