@@ -249,7 +249,11 @@ namespace SpectrumAnalysis
 
         internal virtual void cleanUp()
         {
-            SignalAnalyzerSettingsNaive_API.Cleanup(m_native);
+            if (m_native != null)
+            {
+                SignalAnalyzerSettingsNaive_API.Cleanup(m_native);
+                m_native = null;
+            }
         }
     }
 }
