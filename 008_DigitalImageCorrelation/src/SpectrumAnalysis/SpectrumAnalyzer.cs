@@ -83,7 +83,7 @@ namespace SpectrumAnalysis
         /// </summary>
         private unsafe static SpectrumAnalysis_native.AdvancedNdftAnalyzer* Create(int numberOfAnalyzedPhases)
         {
-            if (numberOfAnalyzedPhases % 2 == 1)
+            if (numberOfAnalyzedPhases % 2 == 0)
                 throw new ArgumentException("numberOfAnalyzedPhases must be odd.");
 
             if (numberOfAnalyzedPhases < 4)
