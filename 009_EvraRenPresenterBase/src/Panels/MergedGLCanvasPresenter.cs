@@ -503,7 +503,7 @@ namespace EvraRen.Presenter.Base.Panels
 
         /// <summary>
         /// A negative index means no frame is shown; together with an unlocked reference frame this
-        /// draws the reference with templates, otherwise the deformed data for the index.
+        /// draws the reference with templates, otherwise the deformed data for a non-negative index.
         /// </summary>
         private void RefreshShownData()
         {
@@ -514,7 +514,7 @@ namespace EvraRen.Presenter.Base.Panels
             {
                 ShowReferenceDataWithTemplatesAndRefreshCanvasOnUiThread();
             }
-            else
+            else if (frameIndex >= 0)
             {
                 MasterView.RunOnUiThread(() =>
                 {
