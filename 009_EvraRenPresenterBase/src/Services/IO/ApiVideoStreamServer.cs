@@ -57,7 +57,7 @@ namespace EvraRen.Presenter.Base.Services.IO {
     }
 
     public void Stop() {
-      if (IsRunning) {
+      if (_projectHelper != null) {
         ServerStop();
         _projectHelper.Dispose();
         _projectHelper = null;
