@@ -130,10 +130,10 @@ namespace EvraRen.Presenter.Base.Services.IO {
 			} else {
 				_valueBuffer += received.ToString();
 				double? value = StringConversions.ConvertToNullable<double>(_valueBuffer);
-				// A buffer that parses to zero, such as "0", is discarded, so the next digits
-				// start a fresh buffer. For example, "05" is read as 5.
+				// A buffer that parses to zero, such as "0", is kept, so a following decimal
+				// point or digits extend it. For example, "05" is read as 5 and "0.5" as 0.5.
 				if (value == 0d) {
-					_valueBuffer = string.Empty;
+					_parsedValue = value;
 					return;
 				}
 				if (value.HasValue) {
