@@ -499,6 +499,11 @@ namespace EvraRen.Presenter.Base.Services.IO
             // it counts as existing.
             if (String.IsNullOrEmpty(probeId)) { return true; }
 
+            if (ProjectStorageOrNull is null)
+            {
+                throw new InvalidOperationException("No project is currently open!");
+            }
+
             for (int i = 0; i < ProjectStorageOrNull.SceneStorages.Count; i++)
             {
                 if (sceneId.HasValue
