@@ -103,7 +103,15 @@ namespace EvraRen.Presenter.Base.Services.IO
 
                     try
                     {
-                        _testingMachineManager.ControlableTestingMachineOrNull.SetValue(unit.DataValue.Value, testingMachineUserValue.SensorType);
+                        var testingMachine = _testingMachineManager.ControlableTestingMachineOrNull;
+                        if (testingMachine == null)
+                        {
+                            Log.Warn("Testing Machine output service stopped sending. Testing Machine is not connected.");
+                            ChangeServiceState(ServiceState.Error, PresenterBaseStrings.testingMachineOutputServiceStartError);
+                            _isRunning = false;
+                            return;
+                        }
+                        testingMachine.SetValue(unit.DataValue.Value, testingMachineUserValue.SensorType);
                         DataCounter++;
                     }
                     catch (FaultException<TestingMachineFault> e1)
