@@ -552,6 +552,10 @@ namespace EvraRen.Presenter.Base.Services
             // this point has no effect on the new export.
             Task.Run(() =>
             {
+                string temporaryVideoFile = null;
+
+                try
+                {
                 _messageReporter.ReportInfoSilent(PresenterBaseStrings.videoSequenceExporting, null);
                 PrepareForVideoSaving();
 
@@ -565,10 +569,8 @@ namespace EvraRen.Presenter.Base.Services
                 // The temporary name keeps the target extension, so the video format chosen from
                 // the target path applies unchanged to the temporary file. A new Guid per call
                 // keeps parallel or repeated exports from sharing a temporary file.
-                var temporaryVideoFile = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}{ext}");
+                temporaryVideoFile = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid():N}{ext}");
 
-                try
-                {
                     using (var writer = new VideoWriter(temporaryVideoFile, videoFormat, saveVideoInfo.Fps,
                         new Size2<int>(imageSize.Width, imageSize.Height)))
                     {
@@ -628,9 +630,14 @@ namespace EvraRen.Presenter.Base.Services
                     }
 
                     // The move happens only after the writer is disposed, so the file is closed
-                    // and complete when it appears at the destination. File.Move throws if the
-                    // destination already exists; the catch block then deletes the temporary file
-                    // and reports a warning, leaving any existing destination file untouched.
+                    // and complete when it appears at the destination. An existing destination
+                    // file is replaced, as its overwrite has already been confirmed; if the move
+                    // fails, the catch block deletes the temporary file and reports a warning.
+                    if (File.Exists(saveVideoInfo.VideoFilePath))
+                    {
+                        File.Delete(saveVideoInfo.VideoFilePath);
+                    }
+
                     File.Move(temporaryVideoFile, saveVideoInfo.VideoFilePath);
 
                     var infoMsgForLog = PresenterBaseStrings.ResourceManager.GetString("videoSequenceExportedto", CultureInfo.InvariantCulture);
