@@ -201,7 +201,9 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     // With the origin off screen, the lattice is anchored near the canvas centre,
                     // snapped down to a whole step; with a 5 mm step, a centre at 12.3 mm becomes
                     // 10 mm.
-                    var centerMm = CoordinateSystem.ConvertPxToMm(_canvasSize * 0.5);
+                    var centerMm = CoordinateSystem.ConvertPxToMm(new DoublePoint(
+                                _canvasTopLeft.X + _canvasSize.X * 0.5,
+                                _canvasTopLeft.Y + _canvasSize.Y * 0.5));
                     //to start from the nearest positions
                     originMm = new DoublePoint(
                                 Math.Floor(centerMm.X / stepMm) * stepMm,
@@ -381,8 +383,8 @@ namespace EvraRen.UI.Base.Controls.Overlays
                         {
                             limitingMmList.RemoveAt(j);
                             dstLimitingIndices.Add(i);
-                            // Shifts the axis index when a matched line lies at or before it.
-                            if (axisIndex >= i)
+                            // Shifts the axis index when a matched line was inserted at or before it.
+                            if (axisIndex >= i && dstSkipIndices.Contains(i))
                             {
                                 ++axisIndex;
                             }
