@@ -111,7 +111,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 
         public void OnScaleCaliperRemoved()
         {
-            ScaleCaliperRemoved(null, EventArgs.Empty);
+            ScaleCaliperRemoved?.Invoke(null, EventArgs.Empty);
         }
 
         private void SwitchColors()
