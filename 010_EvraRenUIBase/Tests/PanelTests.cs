@@ -3,16 +3,20 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using EvraRen.Domain.Computation;
 using EvraRen.Domain.DataTypes.IO;
 using EvraRen.Presenter.Base;
 using EvraRen.Presenter.Base.Services;
 using EvraRen.Presenter.Base.Tests;
 using EvraRen.UI.Base.Panels;
+using EvraRen.UI.Base.Controls.Overlays;
 using EvraRen.UI.Base.Services;
 using EvraRen.UI.Base.Wizards;
 using EvraRen.Utilities;
 using NUnit.Framework;
+using OpenGLCanvas2DLib;
 
 namespace EvraRen.UI.Base.Tests
 {
@@ -87,6 +91,21 @@ namespace EvraRen.UI.Base.Tests
                 Assert.That(listed.ServiceParameters, Is.InstanceOf<TestingMachineOutputServiceParameters>());
                 Assert.That(App.IoServiceManager.Services, Is.EqualTo(new[] { listed }));
                 window.Close();
+            }
+        }
+
+        [Test]
+        public void MergedImageOverlayLaysTheGridOverAFrameUnder100PxHigh()
+        {
+            var system = new CoordinateSystem2D(true);
+            system.RescaleToFrameAndReset(80, 60);
+            using (var canvas = new OpenGLCanvas2D())
+            {
+                var overlay = new MergedImageOverlay(canvas);
+                overlay.SetCameraCount(1);
+                overlay.FrameResolutions = new[] { new Size(80, 60) };
+
+                Assert.That(Task.Run(() => overlay.UpdateCoordinateSystem(0, system)).Wait(10000), Is.True);
             }
         }
     }

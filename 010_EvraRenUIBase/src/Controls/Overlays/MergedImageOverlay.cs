@@ -154,10 +154,10 @@ namespace EvraRen.UI.Base.Controls.Overlays
                 return;
             }
 
-            // Width and Height are ints, so the division by QualityFactor truncates before the
-            // ratio is applied: a 1920x1080 frame gives 1080 / 100 = 10 px, and the step is 10 *
-            // PxToMmRatio mm. Frames under 100 px on their short side give a step of zero.
-            var stepLength = (Math.Min(frameResolution.Width, frameResolution.Height)) / QualityFactor * coordSystem.PxToMmRatio;
+            // The division by QualityFactor is done in floating point before the ratio is applied:
+            // a 1920x1080 frame gives 1080 / 100 = 10.8 px, and the step is 10.8 * PxToMmRatio mm.
+            // Frames under 100 px on their short side give a step below one pixel.
+            var stepLength = (Math.Min(frameResolution.Width, frameResolution.Height)) / (double)QualityFactor * coordSystem.PxToMmRatio;
 
             // Integer rounding up of the half size: width 1920 gives 960, width 1921 gives 961.
             var centralPixelX = (frameResolution.Width + 1) / 2;
