@@ -114,9 +114,9 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     if (SectionsOverlay.Lines.Last().StartMarker.HitTest(Location))
                     {
                         // Clicking back on the start abandons the line; this clears every line in
-                        // SectionsOverlay, not just the last one, and leaves EnteringPrimitive
-                        // set.
+                        // SectionsOverlay, not just the last one, and clears EnteringPrimitive.
                         SectionsOverlay.Lines.Clear();
+                        RefDataPx.EnteringPrimitive = false;
                         return;
                     }
 
