@@ -115,8 +115,9 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     if (SectionsOverlay.Lines.Last().StartMarker.HitTest(Location))
                     {
                         // Clicking back on the start abandons entry by clearing all lines in
-                        // SectionsOverlay; EnteringPrimitive stays set.
+                        // SectionsOverlay and clearing EnteringPrimitive.
                         SectionsOverlay.Lines.Clear();
+                        RefDataPx.EnteringPrimitive = false;
                         return;
                     }
 
