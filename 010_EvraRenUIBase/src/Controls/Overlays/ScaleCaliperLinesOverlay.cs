@@ -191,7 +191,10 @@ namespace EvraRen.UI.Base.Controls.Overlays
                     {
                         overlayCaliperLine.MiddleLabel = (scaleCaliperDistance.DataValue?.ToStringInUi() ?? "?") + " mm; " + scaleCaliperLine.Line.Length.ToStringInUi() + " px";
 
-                        CoordinateSystem.RefreshCaliperLineParameters((double)scaleCaliperDistance.DataValue, scaleCaliperLine);
+                        if (scaleCaliperDistance.DataValue != null)
+                        {
+                            CoordinateSystem.RefreshCaliperLineParameters((double)scaleCaliperDistance.DataValue, scaleCaliperLine);
+                        }
                     }
                 }
 
