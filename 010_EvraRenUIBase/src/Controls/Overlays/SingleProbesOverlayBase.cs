@@ -194,13 +194,13 @@ namespace EvraRen.UI.Base.Controls.Overlays
                             compositeMarker.RepositionWidthMarkers();
                             // Writes the new handles back so the reference data holds a valid
                             // width line next time.
-                            RefDataPx.ChangeProbeWidthLine(PrimitiveType, probeIndex, compositeMarker.FirstWidthMarker.Position, compositeMarker.SecondWidthMarker.Position);
+                            RefDataPx.ChangeProbeWidthLine(PrimitiveType, probeIndex, ConvertMmToPxIfNeeded(compositeMarker.FirstWidthMarker.Position, null), ConvertMmToPxIfNeeded(compositeMarker.SecondWidthMarker.Position, null));
                         }
                     }
                     else
                     {
                         compositeMarker.RepositionWidthMarkers();
-                        RefDataPx.ChangeProbeWidthLine(PrimitiveType, probeIndex, compositeMarker.FirstWidthMarker.Position, compositeMarker.SecondWidthMarker.Position);
+                        RefDataPx.ChangeProbeWidthLine(PrimitiveType, probeIndex, ConvertMmToPxIfNeeded(compositeMarker.FirstWidthMarker.Position, null), ConvertMmToPxIfNeeded(compositeMarker.SecondWidthMarker.Position, null));
                     }
                 }
                 else
