@@ -100,9 +100,9 @@ namespace EvraRen.UI.Base.Controls.Overlays
 			ReferenceSurface[] refSurfaces = RefDataPx.GetSurfaces();
 			IPolygon[] isPolygons = TrackedDataPxOrMm?.GetRenderableSurfaces();
 
-			// The reference surfaces set the count; the renderable polygons are indexed in
+			// The reference surfaces set the count, or zero when no tracked data is loaded; the renderable polygons are indexed in
 			// parallel, so both arrays must have the same order and at least as many entries.
-			int polygonCount = refSurfaces.Length;
+			int polygonCount = isPolygons != null ? refSurfaces.Length : 0;
 
 			for (int iSurface = 0; iSurface < polygonCount; iSurface++)
 			{
@@ -278,7 +278,7 @@ namespace EvraRen.UI.Base.Controls.Overlays
 			else
 			{
 				// Line-piece dragging => update vertices directly
-				DoublePoint[] newVertices = Overlay.ColoredPolygons[e.PolygonId].Nodes.Select(node => new DoublePoint(node.Position)).ToArray();
+				DoublePoint[] newVertices = Overlay.ColoredPolygons[e.PolygonId].Nodes.Select(node => ConvertMmToPxIfNeeded(node.Position)).ToArray();
 				RefDataPx.PolygonalAreaModifier.MoveVertices(PrimitiveType, e.PolygonId, newVertices);
 			}
 		}
