@@ -294,7 +294,7 @@ namespace EvraRen.UI.Base.Services
         private WindowLink[] GetWindowLinks(params WindowId[] ids)
         {
             // find all found links
-            var firstLinks = ids.Select(GetWindowLinkById).ToArray();
+            var firstLinks = ids.Select(GetWindowLinkById).OfType<WindowLink>().ToArray();
 
             // add links and find more links if they belong to already found group links
             var secondLinks = new List<WindowLink>();
