@@ -59,9 +59,9 @@ namespace EvraRen.Presenter.Panels
 
         private void ShowCrossSectionDataInGraph(int momentIndex, int sectionIndex)
         {
-            // With no frames there is nothing to index into ComputedData, so the previous graph is
-            // left untouched.
-            if (ProjectStorageOrNull.FrameStorage.Count == 0) return;
+            // With no frames, or no frame shown, there is nothing to index into ComputedData, so
+            // the previous graph is left untouched.
+            if (ProjectStorageOrNull.FrameStorage.Count == 0 || momentIndex < 0) return;
 
             MasterView.ClearGraph();
 
@@ -158,11 +158,11 @@ namespace EvraRen.Presenter.Panels
                         values.Add(currentGlobalRange.Max);
                     }
 
-                    // Stops at the first scene that has a grid but no selected value types; later
-                    // scenes do not widen the range.
+                    // A scene that has a grid but no selected value types is skipped; later
+                    // scenes still widen the range.
                     if (values.Count.Equals(0))
                     {
-                        break;
+                        continue;
                     }
 
                     if (values.Min() < fullRange.Min)
