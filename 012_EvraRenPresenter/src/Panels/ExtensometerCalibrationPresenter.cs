@@ -296,15 +296,17 @@ namespace EvraRen.Presenter.Panels
 
         public void SaveCalibrationToAllProjects()
         {
-            // The selected scene's calibration is written under every scene's file name, so all
-            // scenes in the other projects receive the same calibration.
-            MeasurementCalibration calibration = ProjectStorageOrNull.SceneStorages[_selectedSceneIndex].ExtensometerCalibration;
+            // Each scene's calibration is written under that scene's file name; scenes without a
+            // calibration are not written.
 
             string projectDirPath = ProjectStorageOrNull.FilePaths.ProjectDirPath;
             bool logMessageSilent = false;
             foreach (ISceneStorage sceneStorage in ProjectStorageOrNull.SceneStorages)
             {
                 string filename = Path.GetFileName(sceneStorage.FilePaths.GetExtensometerCalibrationXmlFilePath());
+                MeasurementCalibration calibration = sceneStorage.ExtensometerCalibration;
+                if (calibration == null)
+                    continue;
 
                 foreach (string projectDataDirName in Directory.EnumerateDirectories(projectDirPath))
                 {
