@@ -888,6 +888,13 @@ namespace EvraRen.Presenter.Panels
             }
             else
             {
+                // With the lock on and no shown frame, the reference frame's computed data is shown.
+                if (frameIndex < 0)
+                {
+                    frameIndex = ProjectStorage.ReferenceFrameIndexOrNegative;
+                    if (frameIndex < 0) return;
+                }
+
                 var dataMm = SceneStorage.GetGraphData(frameIndex);
                 foreach (var view in Views)
                 {
