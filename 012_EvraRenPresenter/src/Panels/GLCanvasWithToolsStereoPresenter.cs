@@ -207,6 +207,7 @@ namespace EvraRen.Presenter.Panels
 					Views.ForEach(item =>
 					{
 						item.UpdateCoordinateSystem3DVisibilityAndInteractivity();
+						item.SetCoordinateSystemBtnEnabled(_coordinateSystem3D.Value.IsEnabled);
 						item.SetCoordinateSystemBtnChecked(_coordinateSystem3D.Value.IsShown);
 					});
 					break;
