@@ -109,6 +109,9 @@ namespace EvraRen.Presenter.Panels
         /// </summary>
         private void Define3DCoordinateSystem(NameCoordinatesPair[] validCoordinateData)
         {
+            // Keep only names that every camera holds a probe for
+            validCoordinateData = validCoordinateData.Where(data => SceneStorage.CameraStorages.All(storage => storage.ReferenceData.GetPointProbes().Any(item => item.Name == data.Name))).ToArray();
+
             // Check if we have enough valid points
             if (validCoordinateData.Length < 4)
             {
@@ -125,9 +128,8 @@ namespace EvraRen.Presenter.Panels
             // Find the probes that correspond to the names and sort by names
             ReferencePointProbe[] probeDataPxCam0 = SceneStorage.CameraStorages[0].ReferenceData.GetPointProbes().Where(item => validCoordinateData.Any(data => data.Name == item.Name)).OrderBy(item => item.Name).ToArray();
             // Both cameras' probe lists are filtered and ordered by name, so element i of each
-            // array pairs with element i of the ordered names and coordinates. This only holds
-            // while camera 0 and camera 1 hold the same probe names; a name missing from one
-            // camera shifts the pairing.
+            // array pairs with element i of the ordered names and coordinates. Names missing from
+            // either camera were dropped above, so the pairing holds.
             ReferencePointProbe[] probeDataPxCam1 = SceneStorage.CameraStorages[1].ReferenceData.GetPointProbes().Where(item => validCoordinateData.Any(data => data.Name == item.Name)).OrderBy(item => item.Name).ToArray();
 
             // Define the coordinate system
