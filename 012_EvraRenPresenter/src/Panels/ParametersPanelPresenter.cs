@@ -46,6 +46,7 @@ namespace EvraRen.Presenter.Panels
     protected override void OnWindowClose()
     {
       ProjectStorage.DataCleared -= this.ProjectStorage_DataCleared;
+      SceneStorage.DetachedParametersChanged -= this.SceneStorage_DetachedParametersChanged;
       _presentationSettings.PropertyChanged -= this.PresentationSettings_PropertyChanged;
       _computationSettings.PropertyChanged -= this.ComputationSettings_PropertyChanged;
       ShownFramesManager.ShownFrames -= this.ShownFramesManager_ShownFrames;
