@@ -72,6 +72,15 @@ namespace EvraRen.Presenter.Tests
             // Each frame is one of the three images, the reference any of them.
             Assert.That(shifts.Select(s => Math.Abs(s / 3 - Math.Round(s / 3))), Has.All.LessThan(0.1), string.Join(", ", shifts));
             Assert.That(shifts.Select(s => Math.Round(s)).Distinct().Count(), Is.GreaterThan(1), string.Join(", ", shifts));
+
+            // Stop after a pause goes back to the reference frame.
+            var player = Views.Presenter<SeekPanelPresenter>();
+            player.SeekToFrame(count - 1, true);
+            player.PlayerPlayStart();
+            player.PlayerPause();
+            seek.ClearReceivedCalls();
+            player.PlayerStopAndSeekToReference();
+            WaitFor(() => seek.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SetFrameSeekerPosition" && (int)c.GetArguments()[0] == Project.ReferenceFrameIndexOrNegative));
         }
     }
 }

@@ -29,6 +29,7 @@ namespace EvraRen.Presenter.Panels
 
 		private bool _isBackplayActive;
 		private bool _isBidirectionalLoopActive;
+		private bool _isPaused;
 		private bool _isReferenceChanging;
 		private PresentationSettings _presentationSettings;
 		private PeriodicThreadTimer _timer;
@@ -304,6 +305,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			TestManagerOrNull.PrepareForSeekerPlaying();
 			_isBackplayActive = false;
+			_isPaused = false;
 			// The fps setting may have changed since the last play, so the period is recomputed on
 			// every start.
 			_timer.ChangeInterval(TimerPeriodMs);
@@ -314,6 +316,7 @@ namespace EvraRen.Presenter.Panels
 		{
 			TestManagerOrNull.PrepareForSeekerPlaying();
 			_isBackplayActive = true;
+			_isPaused = false;
 			_timer.ChangeInterval(TimerPeriodMs);
 			_timer.Start();
 		}
@@ -322,14 +325,16 @@ namespace EvraRen.Presenter.Panels
 		{
 			_timer.Stop();
 			TestManagerOrNull.FinalizeSeekerPlaying();
+			_isPaused = true;
 		}
 
 		public void PlayerStopAndSeekToReference()
 		{
-			// Does nothing unless playback is running, so an idle seeker keeps its position.
-			if (!_timer.IsRunning)
+			// Does nothing unless playback is running or paused, so an idle seeker keeps its position.
+			if (!_timer.IsRunning && !_isPaused)
 				return;
 
+			_isPaused = false;
 			PlayerStop();
 			SeekToReference();
 		}
