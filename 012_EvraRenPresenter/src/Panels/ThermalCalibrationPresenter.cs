@@ -105,7 +105,7 @@ namespace EvraRen.Presenter.Panels
             // Get all thermal calibration units from the project storage.
             var loopStep = ProjectStorageOrNull.ReferenceFrameIndexOrNegative <= ProjectStorageOrNull.EndFrameIndexOrNegative ? 1 : -1;
             for (int i = ProjectStorageOrNull.ReferenceFrameIndexOrNegative;
-                i <= ProjectStorageOrNull.EndFrameIndexOrNegative;
+                loopStep > 0 ? i <= ProjectStorageOrNull.EndFrameIndexOrNegative : i >= ProjectStorageOrNull.EndFrameIndexOrNegative;
                 i += loopStep)
             {
                 var calibrationUnit = GetThermalCalibrationUnit(i);
