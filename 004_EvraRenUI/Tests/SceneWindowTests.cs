@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EvraRen.Domain.DataTypes;
+using EvraRen.Domain.DataTypes.Geometry;
+using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.UI.Controls;
+using NSubstitute;
 using NUnit.Framework;
 
 namespace EvraRen.UI.Tests
@@ -47,6 +50,27 @@ namespace EvraRen.UI.Tests
                 Assert.That(menu.ClientRectangle.Contains(inMenu), group.Name + " lies outside the menu");
                 Assert.That(side.ClientRectangle.Contains(InSide()), group.Name + " cannot be scrolled to");
             }
+        }
+
+        /// <summary>
+        /// The user clicks Clear all in the tools of the mono scene window, whose grid area holds a drawn cross section:
+        /// the section is gone.
+        /// </summary>
+        [Test]
+        public void ToolsClearAll_RemovesTheCrossSectionsOfTheGridArea()
+        {
+            var domain = StartDomain(10, SaveImages(Speckle(), Speckle(1)));
+            var project = Track(domain.Create(Path.Combine(NewFolder(), "sections.mpr"), SceneGroupConfigType.Mono));
+            var reference = project.ProjectStorage.SceneStorages[0].CameraStorages[0].ReferenceData;
+            reference.PolygonalAreaModifier.AddPolygonComponent(PrimitiveType.GridArea, new DoublePoint(50, 30), 4);
+            reference.ResultingGridModifier.AddSelectedPath(PrimitiveType.GridArea, Substitute.For<ISelectedPath>());
+            OpenInUi(project);
+            var scene = ShowMonoScene(out _);
+
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(User.Find<Button>(scene, "_clearAllBtn"), new object[] { EventArgs.Empty });
+            Application.DoEvents();
+
+            Assert.That(reference.GetGridArea().SelectedPaths, Is.Null, string.Join(" | ", User.Errors.Concat(Messages)));
         }
     }
 }

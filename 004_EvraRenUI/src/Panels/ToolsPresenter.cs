@@ -285,14 +285,14 @@ namespace EvraRen.Presenter.Panels
             {
                 _refDataPx.SetActivePrimitiveType(PrimitiveType.None, false);
 
-                _refDataPx.ResultingGridModifier.ClearSelectedPaths(PrimitiveType.CrossSectionLine);
+                _refDataPx.ResultingGridModifier.ClearSelectedPaths(PrimitiveType.GridArea);
             }
 
             if (_refDataPx.GetThermalGridArea() != null)
             {
                 _refDataPx.SetActivePrimitiveType(PrimitiveType.None, false);
 
-                _refDataPx.ResultingGridModifier.ClearSelectedPaths(PrimitiveType.ThermalCrossSectionLinePx);
+                _refDataPx.ResultingGridModifier.ClearSelectedPaths(PrimitiveType.ThermalGridArea);
             }
         }
 
