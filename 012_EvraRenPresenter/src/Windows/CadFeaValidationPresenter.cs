@@ -267,10 +267,11 @@ namespace EvraRen.Presenter.Windows
                     return;
                 }
 
-                // Unlike the CSV import, the STL, VTK and PamStamp imports do not reset
+                // Like the CSV import, the STL, VTK and PamStamp imports reset
                 // _correspondences.
                 _importedModel = new FeaModelData(stlDocument);
                 MasterView.SetImportedPolygon(_importedModel);
+                _correspondences = null;
             });
         }
 
@@ -288,6 +289,7 @@ namespace EvraRen.Presenter.Windows
 
                     _importedModel = new FeaModelData(model);
                     MasterView.SetImportedPolygon(_importedModel);
+                    _correspondences = null;
                 }
                 catch (Exception )
                 {
@@ -310,6 +312,7 @@ namespace EvraRen.Presenter.Windows
                     var model = parser.Parse(filePath);
                     _importedModel = new FeaModelData(model);
                     MasterView.SetImportedPolygon(_importedModel);
+                    _correspondences = null;
                 }
                 catch (Exception )
                 {
