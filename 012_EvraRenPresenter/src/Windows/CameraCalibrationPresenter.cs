@@ -87,10 +87,17 @@ namespace EvraRen.Presenter.Windows
         }
 
         /// <summary>
-        /// The timer is not stopped or detached here.
+        /// The timer is stopped, detached and disposed here.
         /// </summary>
         protected override void OnWindowClose()
         {
+            if (_automaticCalibrationImageTimer != null)
+            {
+                _automaticCalibrationImageTimer.Enabled = false;
+                _automaticCalibrationImageTimer.Tick -= AutomaticImageCaptureTimer_Tick;
+                _automaticCalibrationImageTimer.Dispose();
+                _automaticCalibrationImageTimer = null;
+            }
             ResetView();
             _info = null;
             ShownFramesManager.ShownFrames -= ShownFramesManager_ShownFrames;
@@ -385,6 +392,7 @@ namespace EvraRen.Presenter.Windows
                 MultiCalibrationGroup.Index = i;
                 AddCameraCalibrationImagesFromDisk(calibrationCalibrationFileNames[i].ToArray(), false);
             }
+            SetCurrentCalibrationIndex(0);
         }
 
         public void StartNewCalibration()
