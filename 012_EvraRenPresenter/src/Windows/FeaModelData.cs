@@ -101,10 +101,11 @@ namespace EvraRen.Presenter.Windows
                     this.Positions[prunedIndexByOriginalIndex[i]] = scenePositions[i];
                     this.Values[prunedIndexByOriginalIndex[i]] = values[i].GetValueOrDefault();
 
-                    // Texture coordinates come from the first group whose reference position is
-                    // valid for this vertex, which may differ from the image group that made it
-                    // valid above.
-                    var j = groupedReferencePositions.IndexOfFirst((item) => item[i].IsValid);
+                    // Texture coordinates come from the first group whose reference and image
+                    // positions are both valid for this vertex, or else from the first group whose
+                    // image position is valid.
+                    var imageGroups = Enumerable.Range(0, groupedImagePositions.Length).Where(g => groupedImagePositions[g][i].IsValid).ToArray();
+                    var j = imageGroups.Where(g => groupedReferencePositions[g][i].IsValid).DefaultIfEmpty(imageGroups[0]).First();
                     var imagePositions = groupedImagePositions[j];
                     var size = frameSizes[j];
                     // Pixel positions are divided by the frame size to give 0..1 coordinates, e.g.
