@@ -375,6 +375,7 @@ namespace EvraRen.Presenter.Windows
                     SceneCameraOrNull.Cameras[i].Aoi = new Rectangle(Point.Empty, _aoiMaxSizes[i]);
                 }
 
+                TestManager.StartAllCameras();
                 _cameraPanelView.SetAoiSelectionActiveButtonChecked(true);
                 return;
             }
