@@ -184,8 +184,7 @@ namespace EvraRen.Presenter.Windows {
             signalInfo = null;
             IEnumerable<double?> sourceDouble = GetSubsetOfGraphData(subsetStart, subsetEnd).
                                                 Select(item => item.GetEnabledGraphDataUnit(dataUnit.SeriesName)).
-                                                Where(item => item != null).
-                                                Select(item => item.DataValue);
+                                                Select(item => item?.DataValue);
             IFrameStorage frameStorage = ProjectStorageOrNull.FrameStorage;
             // Index is offset by subsetStart so each value is paired with the timestamp of its own
             // frame; frames without a value are dropped here, after the index is fixed.
