@@ -128,6 +128,7 @@ namespace EvraRen.UI.Windows
                     // add the selected item by default   
                     if (colors.Where(c=>((Color)c).Name==colorname).SingleOrDefault()==null)
                     colors.Insert (0, Color.FromArgb ((int)CurrentColorSettings.GetPropertyValueByName (CurrentColorSettings, name)));
+                    con.SelectedIndexChanged -= colorComboBox_SelectedIndexChanged;
                     // set data source
                     con.DataSource = colors;
                     //make methods to use to draw the combobox item
@@ -138,8 +139,10 @@ namespace EvraRen.UI.Windows
                     con.DrawItem += colorComboBox_DrawItem;
                     // set combobox properties
                     SetStandardCombobox (con);
+                    // select the stored color; an unnamed color is already first in the list
+                    if (!string.IsNullOrEmpty (colorname))
+                        con.SelectedValue = colorname;
                     // make event selia
-                    con.SelectedIndexChanged -= colorComboBox_SelectedIndexChanged;
                     // Attached after the data source is set, so binding the new list does not fire
                     // this handler for this combobox itself; other handlers still rely on
                     // _isInitializing.
