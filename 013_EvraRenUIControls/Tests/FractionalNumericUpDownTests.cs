@@ -35,5 +35,15 @@ namespace EvraRen.UI.Controls.Tests
                 Assert.Throws<System.ArgumentOutOfRangeException>(() => upDown.Value = -1M);
             }
         }
+
+        [Test]
+        public void FractionalNumericUpDownTakesATinyFraction()
+        {
+            using (var upDown = new FractionalNumericUpDown())
+            {
+                upDown.Value = 1e-10M;
+                Assert.That(upDown.Value, Is.GreaterThan(0M));
+            }
+        }
     }
 }

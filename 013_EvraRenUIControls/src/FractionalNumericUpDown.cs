@@ -382,7 +382,7 @@ namespace EvraRen.UI.Controls
             else if(actualValue > 0M) {                             // "-(1/value-2)", as the raw value has inverted semantics
                 // Inverts value = 1/(2-r) to get r = 2 - 1/value; for example, 0.25 gives 2-4 =
                 // -2.
-                return (int)(Math.Round(-(1M / actualValue - 2M)));
+                return (int)Math.Max(Math.Round(-(1M / actualValue - 2M)), DefaultRawValue + 1M);
             }
             else {                                                  // if(actualValue == 0M)
                 return DefaultRawValue;
