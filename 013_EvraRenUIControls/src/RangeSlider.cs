@@ -286,8 +286,16 @@ namespace EvraRen.UI.Controls
 
                     // Each assignment goes through the RangeStart and RangeEnd setters, so each
                     // one is range-checked and raises its own RangeChanged.
-                    RangeStart += shift;
-                    RangeEnd += shift;
+                    if (shift > 0)
+                    {
+                        RangeEnd += shift;
+                        RangeStart += shift;
+                    }
+                    else
+                    {
+                        RangeStart += shift;
+                        RangeEnd += shift;
+                    }
                     // Integer division rounds the half width down, so with an odd width the value
                     // lands left of the exact centre. Example: range 10..15 gives value 12.
                     value = RangeStart + rangeWidth / 2;
@@ -529,6 +537,7 @@ namespace EvraRen.UI.Controls
                     case Keys.Left:
                     case Keys.Right:
                     case Keys.Up:
+                        _lastPressedKey = Keys.None;
                         ValueChangedOnKeyUp?.Invoke(this, EventArgs.Empty);
                         break;
                     default:
