@@ -77,7 +77,7 @@ namespace EvraRen.UI.Controls
             }
             else if (kevent.KeyCode.Equals(Keys.Apps))
             {
-                if (Control.MouseButtons == 0 && !_isSplitMenuVisible)
+                if (Control.MouseButtons == 0 && !_isSplitMenuVisible && _mSplitMenuStrip != null)
                 {
                     ShowContextMenuStrip();
                 }
