@@ -91,7 +91,7 @@ namespace EvraRen.Domain.FlcAnalysis.ProjectAggregation
             int coordinatesStepIndex = projectStorage.TimeSliceMark.Value;
             foreach (ISceneStorage sceneStorage in projectStorage.SceneStorages)
             {
-                var refArea = (ReferencePolygonalArea) sceneStorage.CameraStorages[0].ReferenceData.GetGridArea();
+                var refArea = sceneStorage.CameraStorages[0].ReferenceData.GetGridArea() as ReferencePolygonalArea;
                 // Null when the reference area is not polygonal, which then fails the length
                 // comparison below and skips the scene.
                 int? availableFlcData = refArea?.GlobalRanges.GetValueTypes()
