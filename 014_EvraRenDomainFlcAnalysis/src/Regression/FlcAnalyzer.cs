@@ -318,6 +318,12 @@ namespace EvraRen.Domain.FlcAnalysis.Regression
             if (Math.Abs(leftEdge - rightEdge) < 2)
             {
                 innerEdge = leftEdge;
+
+                // The accepted point must also carry the minor strain, since the width reads it.
+                if (data.MinorTrueStrains[innerEdge] == null)
+                {
+                    return FlcAnalysisResult.FailedToFindInnerBoundaryForRegression;
+                }
             }
             else
             {
