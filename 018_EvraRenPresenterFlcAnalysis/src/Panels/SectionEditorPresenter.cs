@@ -205,7 +205,7 @@ namespace EvraRen.Presenter.FlcAnalysis.Panels
             // A path of n points has n-1 segments. Paths with 5 and 8 points average (4+7)/2 =
             // 5.5, shown as 6 by banker's rounding in Math.Round... 5.5 rounds to 6. No paths
             // gives 0.
-            var averageCount = FlcStorage.SelectedPaths?.Average(item => item.Points.Count - 1) ?? 0;
+            var averageCount = FlcStorage.SelectedPaths?.Select(item => item.Points.Count - 1).DefaultIfEmpty(0).Average() ?? 0;
             View.SetAverageSegmentCount((int)Math.Round(averageCount));
         }
 
