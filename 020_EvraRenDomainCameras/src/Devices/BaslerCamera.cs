@@ -164,6 +164,7 @@ namespace EvraRen.Domain.Cameras.Devices
                         ContinueCameraRequests = true;
                         IsRunning = true;
                         // This branch reopens the camera and adds the ImageGrabbed handler again.
+                        Camera.StreamGrabber.ImageGrabbed -= StreamGrabber_ImageGrabbed;
                         Camera.StreamGrabber.ImageGrabbed += StreamGrabber_ImageGrabbed;
                         Camera.StreamGrabber.Start(GrabStrategy.OneByOne, GrabLoop.ProvidedByStreamGrabber);
                     }
@@ -267,6 +268,7 @@ namespace EvraRen.Domain.Cameras.Devices
                 if (Camera.Parameters[PLCamera.ChunkSelector].TrySetValue(PLCamera.ChunkSelector.Framecounter))
                 {
                     Camera.Parameters[PLCamera.ChunkEnable].SetValue(true);
+                    _framecounterChunkAvailable = true;
                 }
                 else if (Camera.Parameters[PLCamera.ChunkSelector].TrySetValue(PLCamera.ChunkSelector.FrameID))
                 {
@@ -277,6 +279,7 @@ namespace EvraRen.Domain.Cameras.Devices
                     Camera.Parameters[PLCamera.ChunkEnable].SetValue(true);
                     Camera.Parameters[PLCamera.CounterSelector].SetValue(PLCamera.CounterSelector.Counter1);
                     Camera.Parameters[PLCamera.CounterEventSource].SetValue(PLCamera.CounterEventSource.FrameStart);
+                    _counterValueChunkAvailable = true;
                 }
             }
 
