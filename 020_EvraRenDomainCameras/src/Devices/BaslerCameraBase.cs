@@ -470,7 +470,7 @@ namespace EvraRen.Domain.Cameras.Devices
             {
                 // Full configuration runs on first open, or when reopening during a reconnect, so
                 // settings a power cycle lost are applied again.
-                if (!ContinueCameraRequests || IsReconnecting)
+                if (ContinueCameraRequests || IsReconnecting)
                 {
                     // Configure for Continuous Acquisition
                     Configuration.AcquireContinuous(sender, e);
