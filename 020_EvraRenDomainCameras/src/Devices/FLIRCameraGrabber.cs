@@ -150,13 +150,13 @@ namespace EvraRen.Domain.Cameras.Devices
                 if (sum > threshold)
                 {
                     // If the low and high cuts meet, maxValue - minValue can be zero or negative,
-                    // and the multiplier becomes infinite or negative.
+                    // and the multiplier is then set to zero.
                     maxValue = (ushort)(i - 1);
                     break;
                 }
             }
 
-            double multiplier = byte.MaxValue / (double)(maxValue - minValue);
+            double multiplier = maxValue > minValue ? byte.MaxValue / (double)(maxValue - minValue) : 0.0;
             // The output buffer is reused across frames and reallocated only when the pixel count
             // changes.
             if (FrameData == null || FrameData.Length != data.Length)
