@@ -570,6 +570,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
     internal class ChronosCameraGrabber : BackgroundRunner
     {
         bool _stop;
+        volatile int _generation;
 
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         private string Ip { get; set; }
@@ -600,6 +601,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             int rawFrameSize = width * height * 3 / 2; // YUV 4:2:0 format (12 bits per pixel)
 
             _stop = false;
+            int generation = ++_generation;
 
             await Task.Run(() => {
                 using (System.Diagnostics.Process ffmpeg = new System.Diagnostics.Process {
@@ -621,14 +623,14 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
                             // Read blocks, so a stop takes effect only after the next data arrives
                             // or the stream ends.
-                            if (_stop) break;
+                            if (_stop || generation != _generation) break;
                             int result = ffmpeg.StandardOutput.BaseStream.Read(frameBuffer, bytesRead, rawFrameSize - bytesRead);
                             if (result == 0)
                                 break; // Stream ended
                             bytesRead += result;
                         }
                         
-                        if (_stop) return;
+                        if (_stop || generation != _generation) return;
 
                         // A partial frame is dropped and reading goes on; zero bytes means the
                         // stream ended.
