@@ -243,9 +243,8 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             var oReq = (HttpWebRequest)WebRequest.Create(endPoint);
             oReq.Method = "POST";
             oReq.ContentType = "application/json";
-            // ContentLength is the character count, which equals the byte count only for ASCII
-            // JSON; non-ASCII text in values such as file names would mismatch the length.
-            oReq.ContentLength = content.Length;
+            // ContentLength is the UTF-8 byte count, matching what the StreamWriter writes.
+            oReq.ContentLength = Encoding.UTF8.GetByteCount(content);
             // The request body is written outside the try, so connection failures here propagate
             // to the caller instead of being logged and turned into null.
             using (var writer = new StreamWriter(oReq.GetRequestStream()))
@@ -536,9 +535,9 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             long hOffset = (long)res["hOffset"];
             long vRes = (long)res["vRes"];
             long hRes = (long)res["hRes"];
-            // X comes from vOffset and Y from hOffset; SetAoi writes them back the same way, so
-            // the pair round-trips consistently.
-            return new Rectangle((int)vOffset, (int)hOffset, (int)hRes, (int)vRes);
+            // X comes from hOffset and Y from vOffset. SetAoi takes them the other way round (X as
+            // vOffset), and the Aoi setter swaps them to match.
+            return new Rectangle((int)hOffset, (int)vOffset, (int)hRes, (int)vRes);
         }
         internal static void SetAoi(string ip, Rectangle aoi)
         {
