@@ -73,6 +73,8 @@ namespace PhSharp
 
         public static HRESULT PhSetUseCase(IntPtr cineHandle, UseCase useCase) => HRESULT.ERR_InvalidCine;
 
+        public static HRESULT PhDestroyCine(IntPtr cineHandle) => HRESULT.ERR_InvalidCine;
+
         /// <summary>The image range is the wrapper's own ImRange, which the calling code declares.</summary>
         public static HRESULT PhGetCineImage<TImRange>(IntPtr cineHandle, ref TImRange range, IntPtr buffer, uint bufferSize, ref IH header)
             where TImRange : struct => HRESULT.ERR_InvalidCine;

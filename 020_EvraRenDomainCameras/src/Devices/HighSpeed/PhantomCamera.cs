@@ -249,6 +249,11 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Marshal.FreeHGlobal(_recordData);
                 _recordData = IntPtr.Zero;
             }
+            if (_recordCineHandle != IntPtr.Zero)
+            {
+                PhFile.PhDestroyCine(_recordCineHandle);
+                _recordCineHandle = IntPtr.Zero;
+            }
         }
 
         #endregion CameraBase Members
@@ -332,6 +337,11 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Thread.Sleep(10);
             }
 
+            if (_recordCineHandle != IntPtr.Zero)
+            {
+                PhFile.PhDestroyCine(_recordCineHandle);
+                _recordCineHandle = IntPtr.Zero;
+            }
             PhFile.PhNewCineFromCamera((int)_cameraNumber, 1, ref _recordCineHandle).CheckError();
 
             PhFile.PhGetCineInfo(_recordCineHandle, CineInfo.GCI_FIRSTIMAGENO, out int firstImage).CheckError();
