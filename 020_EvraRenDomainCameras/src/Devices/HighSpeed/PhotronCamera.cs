@@ -222,7 +222,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 {
                     if (ValidError(error))
                         throw new PhotronCameraException("PDC_GetMemShutterSpeedFps failed!", error);
-                    return new DecimalValueAndRange { Value = shutterSpeed };
+                    return new DecimalValueAndRange { Value = (decimal)(1.0 / shutterSpeed * 1000) };
                 }
 
                 if (PhotronSdk.PDC_GetShutterSpeedFps(_cameraInfo.DeviceNo, ChildNo, out shutterSpeed, out error) == (uint)PdcReturnCode.PDC_SUCCESS)
@@ -335,12 +335,12 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             if (_variableFunctionSupported)
             {
                 uint imageWidth, imageHeight, xPos, yPos;
-                if (PhotronSdk.PDC_GetVariableChannelInfo(_cameraInfo.DeviceNo, ChildNo, out fps, out imageWidth, out imageHeight, out xPos, out yPos, out error) == (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
+                if (PhotronSdk.PDC_GetVariableChannelInfo(_cameraInfo.DeviceNo, ChildNo, out fps, out imageWidth, out imageHeight, out xPos, out yPos, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                     throw new PhotronCameraException("PDC_GetVariableChannelInfo failed!", error);
             }
             else
             {
-                if (PhotronSdk.PDC_GetRecordRate(_cameraInfo.DeviceNo, ChildNo, out fps, out error) == (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
+                if (PhotronSdk.PDC_GetRecordRate(_cameraInfo.DeviceNo, ChildNo, out fps, out error) != (uint)PdcReturnCode.PDC_SUCCESS && ValidError(error))
                     throw new PhotronCameraException("PDC_GetRecordRate failed!", error);
             }
 
@@ -710,10 +710,12 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 uint maxFrames, error, status;
 
-                // Retries with no delay until PDC_GetMaxFrames succeeds; an SDK that keeps failing
-                // blocks the caller here.
+                // Retries with no delay while PDC_GetMaxFrames fails without an error code; a
+                // failure with an error code throws.
                 while (PhotronSdk.PDC_GetMaxFrames(_cameraInfo.DeviceNo, ChildNo, out maxFrames, out status, out error) != (uint)PdcReturnCode.PDC_SUCCESS)
                 {
+                    if (ValidError(error))
+                        throw new PhotronCameraException("PDC_GetMaxFrames failed!", error);
                 }
 
                 if (ValidError(error))
