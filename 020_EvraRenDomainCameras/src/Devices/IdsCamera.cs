@@ -482,9 +482,9 @@ namespace EvraRen.Domain.Cameras.Devices {
                 if(result != Status.SUCCESS) {
                     throw new IdsCameraException("IDSCamera: Timing.PixelClock.GetList() failed!", result);
                 }
-                // Picks the last list entry at or above the clipped value. The result depends on
-                // the order of the list, and Last throws if there is no such entry.
-                result = _camera.Timing.PixelClock.Set(pixelClockList.Last(value => pixelClockClipped <= value));
+                // Picks the smallest list entry at or above the clipped value, whatever the order
+                // of the list, and Min throws if there is no such entry.
+                result = _camera.Timing.PixelClock.Set(pixelClockList.Where(value => pixelClockClipped <= value).Min());
                 if(result != Status.SUCCESS) {
                     throw new IdsCameraException("IDSCamera: Timing.PixelClock.Set() failed!", result);
                 }
