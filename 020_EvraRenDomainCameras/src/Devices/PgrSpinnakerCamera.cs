@@ -21,6 +21,7 @@ namespace EvraRen.Domain.Cameras.Devices
         readonly IManagedCamera _camera;
         PointGreyImageEventListener _imageEventListener;
         Thread _chunkModeDisableThread;
+        readonly object _chunkModeLock = new object();
         int _frameCount;
         DecimalValueAndRange? _proxyFps;
         LineSelectorEnums? _outputLine;
@@ -43,10 +44,15 @@ namespace EvraRen.Domain.Cameras.Devices
             // The flag is cleared first so the capture handler drops frames that arrive while
             // acquisition is being stopped.
             IsRunning = false;
-            if (_chunkModeDisableThread != null)
+            Thread chunkModeDisableThread;
+            lock (_chunkModeLock)
             {
-                _chunkModeDisableThread.Join();
+                chunkModeDisableThread = _chunkModeDisableThread;
                 _chunkModeDisableThread = null;
+            }
+            if (chunkModeDisableThread != null)
+            {
+                chunkModeDisableThread.Join();
             }
             _camera.EndAcquisition();
         }
@@ -474,10 +480,18 @@ namespace EvraRen.Domain.Cameras.Devices
         private void ImageEventListener_ChunkDataInvalid(object sender, EventArgs e)
         {
             // This runs on the image event callback. Stopping and restarting acquisition from that
-            // callback thread is avoided by doing it on a separate thread. OnRequestStop joins
+            // callback thread is avoided by doing it on a separate thread. Only one such thread
+            // runs at a time, and none starts once a stop is requested. OnRequestStop joins
             // this thread before calling EndAcquisition, so the two do not overlap.
-            _chunkModeDisableThread = new Thread(DisableChunkMode);
-            _chunkModeDisableThread.Start();
+            lock (_chunkModeLock)
+            {
+                if (!IsRunning || (_chunkModeDisableThread != null && _chunkModeDisableThread.IsAlive))
+                {
+                    return;
+                }
+                _chunkModeDisableThread = new Thread(DisableChunkMode);
+                _chunkModeDisableThread.Start();
+            }
         }
 
         private void DisableChunkMode()
