@@ -86,7 +86,10 @@ namespace EvraRen._Domain.Aravis.FLIR_Atlas
             using (var input = new AForge.Imaging.Filters.Grayscale(0.299, 0.587, 0.113).Apply(crop))
             {
               // One byte per pixel, so a 640x480 image copies 307200 bytes.
-              Marshal.Copy(input.ImageData, frame.Value.Data, 0, width * height);
+              for (int y = 0; y < height; y++)
+              {
+                Marshal.Copy(input.ImageData + y * input.Stride, frame.Value.Data, y * width, width);
+              }
             }
           }
           finally
