@@ -258,8 +258,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new TIRBG_String[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new TIRBG_String[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_STRING);
             aTextPtr = (TIRBG_String)Marshal.PtrToStructure(tmpPtr, typeof(TIRBG_String));
             GCHdl.Free();
@@ -298,9 +298,9 @@ public class TIRBgrabLib
 			x.Text = pString;
 			x.Len = 128;
 
-			GCHandle GCHdl = GCHandle.Alloc(x);
+			GCHandle GCHdl = GCHandle.Alloc(x, GCHandleType.Pinned);
         
-			tmpPtr = (IntPtr)GCHdl;
+			tmpPtr = GCHdl.AddrOfPinnedObject();
 			UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_STRING);
 			
             // aTextPtr.Text starts out pointing at the unmanaged buffer allocated above, not at
@@ -319,8 +319,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new TIRBG_IdxString[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new TIRBG_IdxString[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_IDXString);
             aValue = (TIRBG_IdxString)Marshal.PtrToStructure(tmpPtr, typeof(TIRBG_IdxString));
             GCHdl.Free();
@@ -335,8 +335,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new int[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new int[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.WriteInt32(tmpPtr, aValue);
             UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0x40000004);
             GCHdl.Free();
@@ -350,8 +350,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new int[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new int[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0x40000004);
             aValue = Marshal.ReadInt32(tmpPtr);
             GCHdl.Free();
@@ -365,8 +365,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new Int64[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new Int64[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.WriteInt64(tmpPtr, aValue);
             UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0x50000008);
             GCHdl.Free();
@@ -380,8 +380,8 @@ public class TIRBgrabLib
         if (bIsInit == true)
         {
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(new Int64[1]);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(new Int64[1], GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0x50000008);
             aValue = Marshal.ReadInt64(tmpPtr);
             GCHdl.Free();
@@ -398,8 +398,8 @@ public class TIRBgrabLib
             // tmpPtr.
             Single[] MyStruct = new Single[1] { aValue };
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(MyStruct);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.Copy(MyStruct, 0, tmpPtr, 1);
             UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0xA0000004);
             GCHdl.Free();
@@ -414,8 +414,8 @@ public class TIRBgrabLib
         {
             Single[] MyStruct = new Single[1] { 0 };
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(MyStruct);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0xA0000004);
             // Marshal.Copy copies the single value back from tmpPtr after the call, and the array
             // element is then returned.
@@ -433,8 +433,8 @@ public class TIRBgrabLib
         {
             double[] MyStruct = new double[1] { aValue };
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(MyStruct);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.Copy(MyStruct, 0, tmpPtr, 1);
             UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0xB0000008);
             GCHdl.Free();
@@ -449,8 +449,8 @@ public class TIRBgrabLib
         {
             double[] MyStruct = new double[1] { 0 };
             IntPtr tmpPtr;
-            GCHandle GCHdl = GCHandle.Alloc(MyStruct);
-            tmpPtr = (IntPtr)GCHdl;
+            GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
+            tmpPtr = GCHdl.AddrOfPinnedObject();
             UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0xB0000008);
             Marshal.Copy(tmpPtr, MyStruct, 0, 1);
             aValue = MyStruct[0];
