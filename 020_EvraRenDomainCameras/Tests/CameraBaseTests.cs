@@ -76,5 +76,18 @@ namespace EvraRen.Domain.Cameras.Tests
             Assert.That(computer.ComputeNewExposure(10.4, frame, null, 40), Is.Null);
             Assert.That(computer.ComputeNewExposure(10.5, frame, null, 40), Is.EqualTo(40 * 130 / 255.0).Within(1e-9));
         }
+
+        /// <summary>
+        /// An auto-function area that lies outside the frame has no pixels to measure, so the
+        /// current exposure is kept.
+        /// </summary>
+        [Test]
+        public void AutoExposureComputerKeepsExposureForAreaOutsideFrame()
+        {
+            var computer = new AutoExposureComputer(0.01, 5000);
+            var frame = new CameraFrameData(4, 2);
+
+            Assert.That(computer.ComputeNewExposure(10, frame, new Rectangle(10, 10, 2, 2), 40), Is.EqualTo(40));
+        }
     }
 }

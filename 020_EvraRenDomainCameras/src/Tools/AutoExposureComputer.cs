@@ -62,6 +62,8 @@ namespace EvraRen.Domain.Cameras.Tools
                 }
             }
 
+            if (intensityCount == 0)
+                return currentExposureMs;  // No pixels to measure, keep the current exposure
             var averageIntensity = intensitySum / intensityCount;
             // Handle the total dead case
             if (averageIntensity < 1.0)
