@@ -448,7 +448,7 @@ namespace EvraRen.Domain.DataTypes.Geometry
         /// </summary>
         /// <param name="pt">Second point</param>
         /// <returns>distance between two points</returns>
-        public double DistanceTo(DoublePoint pt) => (pt - this).Length();
+        public double DistanceTo(DoublePoint pt) => IsValid && pt.IsValid ? (pt - this).Length() : double.NaN;
 
         /// <summary>
         /// Returns X coordinate as nullable value. If the point is invalid, null is returned.
@@ -700,7 +700,7 @@ namespace EvraRen.Domain.DataTypes.Geometry
         /// Points that are equal within the tolerance may hash differently, so hash lookups by
         /// nearby coordinates can fail.
         /// </summary>
-        public override int GetHashCode() => 3 * IsValid.GetHashCode() +
+        public override int GetHashCode() => !IsValid ? 0 : 3 * IsValid.GetHashCode() +
                 5 * X.GetHashCode() +
                 11 * Y.GetHashCode() +
                 13 +
@@ -763,7 +763,11 @@ namespace EvraRen.Domain.DataTypes.Geometry
         /// <param name="angleRad">angle in radians (optimized for angles close to zero)</param>
         public DoublePoint Rotate(double angleRad)
         {
-            // Z is dropped and the result is always valid, even when this point is invalid.
+            // Z is dropped; an invalid point gives Invalid.
+            if (!IsValid)
+            {
+                return Invalid;
+            }
             var cosinus = Math.Cos(angleRad);
             var sinus = Math.Sin(angleRad);
             var x = X * cosinus - Y * sinus;
@@ -786,8 +790,8 @@ namespace EvraRen.Domain.DataTypes.Geometry
         /// </summary>
         public DoublePoint Rotate(double angleRad, DoublePoint pivot, double distance)
         {
-            // An invalid point or pivot makes v invalid, but Rotate marks it valid again, so the
-            // result becomes a valid point.
+            // An invalid point or pivot makes v invalid, and Rotate keeps it invalid, so the
+            // result is invalid too.
             var v = this - pivot;
             v = v.Rotate(angleRad);
             return v.GetNormalized() * distance + pivot;
