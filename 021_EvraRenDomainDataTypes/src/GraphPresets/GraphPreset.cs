@@ -159,9 +159,9 @@ namespace EvraRen.Domain.DataTypes.GraphPresets
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Hashes the list by reference while Equals compares its contents, so two equal
-            // presets with separate lists usually hash differently. A null Name throws here.
-            return 3 + 5 * Name.GetHashCode() + 7 * SeriesDefinitions.GetHashCode()
+            // Hashes the list by its count, which presets equal by Equals always share. A null
+            // Name throws here.
+            return 3 + 5 * Name.GetHashCode() + 7 * SeriesDefinitions.Count
                 + 11 * AxisXUnit.GetHashCode() + 13 * AxisYUnit.GetHashCode()
                 + 17 * AxisXCategory.GetHashCode() + 19 * AxisYCategory.GetHashCode()
                 + 23 * this.Properties.GetHashCode();
