@@ -449,7 +449,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                                       ReferenceNeckGauge refInfo, int widthLineId,
                                       GraphDataSelectorType selectorType)
     {
-      var widthLine = widthLineId >= 0 ? WidthLines[widthLineId] : DoubleLine.Invalid;
+      var widthLine = widthLineId >= 0 && widthLineId < WidthLines.Length ? WidthLines[widthLineId] : DoubleLine.Invalid;
       var descriptor = (widthLineId < 0) ? null : widthLineId.GenerateLabelFromId();
 
       //MarkPattern Aligner might detect a width line later and the distance is to be calculated again at the next measurement,
