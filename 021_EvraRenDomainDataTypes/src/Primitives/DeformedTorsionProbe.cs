@@ -16,15 +16,10 @@ namespace EvraRen.Domain.DataTypes.Primitives
     [DataContract(Name = "TrP")]
     public sealed class DeformedTorsionProbe : DeformedPrimitiveBase, ILine, ISingleWidthLine, IWidthTrackable
     {
-        private readonly double _diameterMm;
-
         internal DeformedTorsionProbe(ReferenceTorsionProbe refProbe,
             DeformedPrimitiveCategory primitiveCategory)
         {
             IsWidthTracked = refProbe.IsWidthTracked;
-            // The diameter is captured once at creation. Later changes to the reference do not
-            // reach this instance, and deserialization leaves it at 0.
-            _diameterMm = refProbe.DiameterMm;
 
             if (primitiveCategory == DeformedPrimitiveCategory.CopiedImagePrimitive)
             {
@@ -128,7 +123,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             }
             // Shift over radius gives the sine of the twist. For example, 2.5 mm on a 10 mm
             // diameter gives 0.5, so w1 = π/2 − acos(0.5) = 30°.
-            var l1Normalized = l1 / (0.5 * _diameterMm);
+            var l1Normalized = l1 / (0.5 * refPrimitive.DiameterMm);
             // Clamped to [-1, 1] so that shifts larger than the radius give ±90° instead of NaN
             // from Acos.
             var w1 = Math.PI / 2 - Math.Acos(Math.Min(Math.Max(l1Normalized, -1), 1));
@@ -140,7 +135,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             {
                 l2 = -l2;
             }
-            var l2Normalized = l2 / (0.5 * _diameterMm);
+            var l2Normalized = l2 / (0.5 * refPrimitive.DiameterMm);
             var w2 = Math.PI / 2 - Math.Acos(Math.Min(Math.Max(l2Normalized, -1), 1));
             var w2Deg = UnitConverter.RadToDeg(w2);
 
