@@ -360,7 +360,14 @@ namespace EvraRen.Domain.DataTypes.Primitives
             // relies on every list sharing the same order.
             CommonSource.IncludedPolygonAdded += (sender, args) => _includedPolygons.Add(new PolygonComponent(args.Polygon));
             CommonSource.IncludedPolygonRemovedAt += (sender, args) => _includedPolygons.RemoveAt(args.Index);
+            CommonSource.GridDataChanged += (sender, args) =>
+            {
+                _cachedGridPoints = null;
+                _cachedOffsetLocalTriangles = null;
+            };
         }
+
+        private event EventHandler GridDataChanged;
 
         private event EventHandler<IncludedPolygonAddedEventArgs> IncludedPolygonAdded;
 
@@ -550,11 +557,14 @@ namespace EvraRen.Domain.DataTypes.Primitives
             // reset.
             current.VectorVisibilityFlags = null;
 
-            // Only this instance's GridPoints and OffsetLocalTriangles caches are cleared. Other
-            // decorators keep their own per-instance caches, and those caches are not cleared
-            // here.
+            // This instance's and the common source's GridPoints and OffsetLocalTriangles caches
+            // are cleared here. Other decorators clear their own per-instance caches through the
+            // GridDataChanged event.
             _cachedGridPoints = null;
             _cachedOffsetLocalTriangles = null;
+            CommonSource._cachedGridPoints = null;
+            CommonSource._cachedOffsetLocalTriangles = null;
+            CommonSource.GridDataChanged?.Invoke(CommonSource, EventArgs.Empty);
             CommonSource._cachedTriangles = null;
             CommonSource._cachedVectorVisibilityFlags = null;
         }
