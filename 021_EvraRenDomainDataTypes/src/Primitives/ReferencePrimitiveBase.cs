@@ -461,7 +461,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
                 PrimitiveType.CaliperLine => new ImageCaliperLine((ImageCaliperLine)primitiveToDecorate),
                 PrimitiveType.ScaleCaliperLine => new ImageScaleCaliperLine((ImageScaleCaliperLine)primitiveToDecorate),
                 PrimitiveType.TorsionProbe => new ReferenceTorsionProbe((ReferenceTorsionProbe)primitiveToDecorate),
-                PrimitiveType.ThermalGridArea => new ReferenceThermalGridArea(),
+                PrimitiveType.ThermalGridArea => new ReferenceThermalGridArea((ReferenceThermalGridArea)primitiveToDecorate),
                 _ => throw new InvalidOperationException("This primitive cannot be decorated."),
             };
         }
