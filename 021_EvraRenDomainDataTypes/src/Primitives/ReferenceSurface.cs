@@ -168,6 +168,8 @@ namespace EvraRen.Domain.DataTypes.Primitives
         [OnDeserialized]
         void OnValuesDeserialized(StreamingContext context)
         {
+            if (!IsDecorator)
+                _polygon.VerticesChanged += (sender, args) => _triangles = null;
             if (!IsDecorator && (_legacyTensorType != EnhancedTensorType.None))
             {
                 Polygon.TensorType = _legacyTensorType.IsEnumObsolete() ? EnhancedTensorType.LagrangianFinite : _legacyTensorType;
