@@ -72,5 +72,23 @@ namespace EvraRen.Domain.DataTypes.Tests
             Assert.IsFalse(TypeDescriptor.GetProperties(typeof(FullFieldMeasurementParameters))[nameof(FullFieldMeasurementParameters.ComputeAllValues)].IsBrowsable);
             Assert.IsTrue(TypeDescriptor.GetProperties(typeof(ApplicationParameters))[nameof(ApplicationParameters.RequestPassword)].IsBrowsable);
         }
+
+        [Test]
+        public void StoredPostProcessingParametersLoadAsStored()
+        {
+            var serializer = new DataContractSerializer(typeof(PresentationSettings));
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, new PresentationSettings());
+                string xml = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+                Assert.That(xml, Does.Contain("<VectorDensity>1</VectorDensity>"));
+                xml = xml.Replace("<VectorDensity>1</VectorDensity>", "<VectorDensity>0</VectorDensity>");
+                using (var stored = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+                {
+                    var loaded = (PresentationSettings)serializer.ReadObject(stored);
+                    Assert.AreEqual(0, loaded.PostProcessingParameters.VectorDensity);
+                }
+            }
+        }
     }
 }

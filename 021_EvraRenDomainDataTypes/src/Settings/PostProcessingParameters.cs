@@ -9,6 +9,7 @@ namespace EvraRen.Domain.DataTypes.Settings
 {
 	using Settings = EvraRen.Domain.DataTypes.Properties.Settings;
 
+    [DataContract]
     public class PostProcessingParameters : MemberwiseEqualityAndClonableObject
     {
         public PostProcessingParameters()
