@@ -20,6 +20,8 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             // Set here and cleared only at the end of the method, so the add and remove below run
             // as one complex operation.
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             // Look the source up before anything is added or removed, while its type and index
             // still refer to it.
@@ -42,8 +44,11 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 throw new InvalidOperationException("ConvertToRigidProbe - PrimitiveType");
             }
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         /// <summary>
@@ -53,6 +58,8 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         public void ConvertToPointProbe(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             if (type == PrimitiveType.RigidPlaneProbe || type == PrimitiveType.PointGroup)
@@ -72,8 +79,11 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             }
 
             ReferenceData.RemovePrimitive(type, primitiveIndex);
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         /// <summary>
@@ -83,6 +93,8 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
         public void ConvertToPointProbes(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             switch (type)
@@ -259,13 +271,18 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             // The source is removed whichever branch ran and however many adds succeeded. Any
             // unsupported type has already thrown before reaching this.
             ReferenceData.RemovePrimitive(type, primitiveIndex);
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         public void ConvertToLineProbe(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             if (type == PrimitiveType.ChainProbe || type == PrimitiveType.PolylineProbe || type == PrimitiveType.TorsionProbe || type == PrimitiveType.NeckGauge ||
@@ -302,13 +319,18 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 throw new InvalidOperationException("ConvertToLineProbe - PrimitiveType");
             }
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         public void ConvertToChainProbe(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             if (type == PrimitiveType.LineProbe || type == PrimitiveType.PolylineProbe || type == PrimitiveType.TorsionProbe)
@@ -343,13 +365,18 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 throw new InvalidOperationException("ConvertToChainProbe - PrimitiveType");
             }
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         public void ConvertToPolylineProbe(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             if (type == PrimitiveType.LineProbe || type == PrimitiveType.ChainProbe || type == PrimitiveType.TorsionProbe)
@@ -394,13 +421,18 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 throw new InvalidOperationException("ConvertToPolylineProbe - PrimitiveType");
             }
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
 
         public void ConvertToNeckGauge(PrimitiveType type, int primitiveIndex)
         {
             ReferenceData.SetComplexOperationInProgress(true);
+            try
+            {
 
             var toBeConverted = ReferenceData.FindPrimitiveByTypeIndex(type, primitiveIndex);
             if (type == PrimitiveType.LineProbe || type == PrimitiveType.TorsionProbe)
@@ -437,8 +469,11 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 throw new InvalidOperationException("ConvertToNeckGauge - PrimitiveType");
             }
-
-            ReferenceData.SetComplexOperationInProgress(false);
+            }
+            finally
+            {
+                ReferenceData.SetComplexOperationInProgress(false);
+            }
         }
     }
 }
