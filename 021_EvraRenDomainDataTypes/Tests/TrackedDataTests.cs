@@ -58,6 +58,16 @@ namespace EvraRen.Domain.DataTypes.Tests
         }
 
         [Test]
+        public void PairingTwoPointProbesThatTheLicenceRefusesAsALineKeepsBothProbes()
+        {
+            var reference = ReferenceWithProbesAndArea(out _);
+
+            Assert.IsFalse(reference.GroupingModifier.PairProbes(0, 1));
+            CollectionAssert.AreEquivalent(new[] { new DoublePoint(10, 20), new DoublePoint(30, 40) }, reference.GetPointProbes().Select(p => p.Position));
+            CollectionAssert.IsEmpty(reference.GetLineProbes());
+        }
+
+        [Test]
         public void ComputedAreaSavesAndLoadsItsGridValuesAndVectors()
         {
             var reference = ReferenceWithProbesAndArea(out _);

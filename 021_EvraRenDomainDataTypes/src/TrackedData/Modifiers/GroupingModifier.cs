@@ -135,9 +135,6 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             // after the first removal.
             int id1 = idStart > idEnd ? idStart : idEnd;
             int id2 = idStart > idEnd ? idEnd : idStart;
-            ReferenceData.SetComplexOperationInProgress(true);
-            ReferenceData.RemovePrimitive(PrimitiveType.PointProbe, id1);
-            ReferenceData.RemovePrimitive(PrimitiveType.PointProbe, id2);
 
             var line = (ReferenceLineProbe)ReferencePrimitiveBase.Create(PrimitiveType.LineProbe, new[] {probe1.Position, probe2.Position});
             // Decorator probes carry no estimate of their own; the others are expected to hold
@@ -146,7 +143,16 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                 line.SetEstimate(0, probe1.Estimates.Single());
             if (!probe2.IsDecorator)
                 line.SetEstimate(1, probe2.Estimates.Single());
-            ReferenceData.AddPrimitive(line);
+            ReferenceData.SetComplexOperationInProgress(true);
+            ReferenceData.RemovePrimitive(PrimitiveType.PointProbe, id1);
+            ReferenceData.RemovePrimitive(PrimitiveType.PointProbe, id2);
+            if (!ReferenceData.AddPrimitive(line))
+            {
+                ReferenceData.AddPrimitive(probe1);
+                ReferenceData.AddPrimitive(probe2);
+                ReferenceData.SetComplexOperationInProgress(false);
+                return false;
+            }
             ReferenceData.SetComplexOperationInProgress(false);
 
             return true;
@@ -180,7 +186,13 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                 // probesToGroup order.
                 if (probesToGroup[i].Estimates.Count > 0) probeGrp.SetEstimate(i, probesToGroup[i].Estimates[0]);
             }
-            ReferenceData.AddPrimitive(probeGrp);
+            if (!ReferenceData.AddPrimitive(probeGrp))
+            {
+                foreach (var probe in probesToGroup)
+                    ReferenceData.AddPrimitive(probe);
+                ReferenceData.SetComplexOperationInProgress(false);
+                return false;
+            }
 
             ReferenceData.SetComplexOperationInProgress(false);
             return true;
@@ -199,6 +211,9 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                 if (currentArea == null || !currentArea.UserDefinedGridPoints || currentArea.LocalGridPoints.Length == 0)
                     return false;
             }
+
+            var newArea = currentArea != null && currentArea.UserDefinedGridPoints ? null : (ReferencePolygonalArea)ReferencePrimitiveBase.Create(areaType, Array.Empty<DoublePoint>());
+            var estimates = newArea == null || newArea is ReferenceGridArea ? probesToGroup.Select(item => item.Estimates.Single()).ToArray() : null;
 
             ReferenceData.SetComplexOperationInProgress(true);
 
@@ -229,13 +244,13 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
 
             if (currentArea == null)
             {
-                currentArea = (ReferencePolygonalArea)ReferencePrimitiveBase.Create(areaType, Array.Empty<DoublePoint>());
+                currentArea = newArea;
                 currentArea.UserDefinedGridPoints = true;
                 if (currentArea is ReferenceGridArea gridArea)
                 {
-                    // Every grouped probe must hold exactly one estimate, or Single throws.
+                    // Every grouped probe must hold exactly one estimate, or Single throws above.
                     gridArea.SetOrAppendGridPointEstimates(
-                        probesToGroup.Select(item => item.Estimates.Single()).ToArray()
+                        estimates
                     );
                 }
 
@@ -310,7 +325,6 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                 }
 
 
-                var estimates = probesToGroup.Select(item => item.Estimates.Single()).ToArray();
                 var pointsAll = probesToGroup.Select(p => p.Position).ToArray();
                 if (currentArea is ReferenceGridArea grid)
                     grid.SetOrAppendGridPointEstimates(estimates);
