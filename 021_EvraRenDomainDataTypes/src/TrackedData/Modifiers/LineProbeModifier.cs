@@ -64,6 +64,8 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                     _polylineProbeModifier.ToggleFreeEdit(lineProbeIndex);
                 }
             }
+
+            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Other, PrimitiveType.None, -1, -1, null));
         }
 
         /// <summary>
