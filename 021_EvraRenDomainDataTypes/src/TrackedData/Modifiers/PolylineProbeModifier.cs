@@ -36,7 +36,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
 
             // The segment count is the whole number of gauge lengths that best fits the current
             // line, at least one. Example: length 47 with gauge 10 rounds to 5 segments.
-            int dividerCount = (int)Math.Round(lineOriginalPx.Length / gaugeLength);
+            int dividerCount = (int)Math.Round(new DoubleLine(_pointConverter.ConvertPxToMm(lineOriginalPx.StartPoint), _pointConverter.ConvertPxToMm(lineOriginalPx.EndPoint)).Length / gaugeLength);
             dividerCount = dividerCount < 1 ? 1 : dividerCount;
 
             // N segments need N - 1 interior dividers.
