@@ -50,8 +50,8 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
 
             shearProbe.Move(firstBladeStartLocationPx, firstBladeEndLocationPx, secondBladeStartNewPx, secondBladeEndNewPx);
 
-            // The event reports AngleProbe, not ShearProbe, as the primitive type.
-            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.AngleProbe, shearProbeIndex));
+            // The event reports ShearProbe as the primitive type.
+            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.ShearProbe, shearProbeIndex));
         }
 
         public void ChangeSecondBlade(int shearProbeIndex, DoublePoint secondBladeStartLocationPx, DoublePoint secondBladeEndLocationPx)
@@ -78,7 +78,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
 
             shearProbe.Move(firstBladeStartNewPx, firstBladeEndNewPx, secondBladeStartLocationPx, secondBladeEndLocationPx);
 
-            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.AngleProbe, shearProbeIndex));
+            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.ShearProbe, shearProbeIndex));
         }
 
         public void SetAngle(int shearProbeIndex, double angleDeg)
@@ -111,7 +111,7 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
 
             shearProbe.Move(firstBladeStartNewPx, firstBladeEndNewPx, secondBladeStartNewPx, secondBladeEndNewPx);
 
-            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.AngleProbe, shearProbeIndex));
+            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Moved, PrimitiveType.ShearProbe, shearProbeIndex));
         }
     }
 }
