@@ -65,8 +65,11 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
                     // The toggle is given only the index, not the type. No change event is raised
                     // here, so any notification depends on the toggle.
                     _polylineProbeModifier.ToggleFreeEdit(torsionProbeIndex);
+                    return;
                 }
             }
+
+            ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.Other, PrimitiveType.None, -1, -1, null));
         }
 
         /// <summary>
