@@ -80,5 +80,18 @@ namespace EvraRen.Domain.DataTypes.Tests
             Assert.AreEqual(Properties.DataTypes.linRegressRangeMaxError, error.Message);
             Assert.AreEqual(LinearRegressionComputationalMode.DataRange, regression.Mode);
         }
+
+        [Test]
+        public void SpectraAverageWhenTheReferenceSpectrumIsEmpty()
+        {
+            var empty = new Vibrography.FftResults(new double[0], new double[0], new double[0], 0, 0, 0);
+            var first = new Vibrography.FftResults(new[] { 1.0, 2.0 }, new[] { 2.0, 4.0 }, new[] { 0.25, 0.5 }, 1, 2, 1);
+            var second = new Vibrography.FftResults(new[] { 1.0, 2.0 }, new[] { 4.0, 8.0 }, new[] { 0.25, 0.5 }, 1, 2, 1);
+
+            var average = new Vibrography.FftResults(new[] { empty, first, second }, 0);
+
+            CollectionAssert.AreEqual(new[] { 3.0, 6.0 }, average.AmplitudeSequence);
+            Assert.That(average.PhaseSequence, Is.EqualTo(new[] { 0.25, 0.5 }).Within(1e-9));
+        }
     }
 }

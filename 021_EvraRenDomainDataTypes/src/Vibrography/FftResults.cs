@@ -94,8 +94,8 @@ namespace EvraRen.Domain.DataTypes.Vibrography
 				var isXZero = Math.Abs(phaseSumPoints[i].X) <= double.Epsilon;
 				var phaseRadAvg = isXZero ? 0 : Math.Atan2(phaseSumPoints[i].Y, phaseSumPoints[i].X);
 				// Subtracts a reference spectrum's phase, e.g. avg 0.5pi minus reference 0.25pi
-				// gives 0.25 after saturation. That reference is read even if it is null or empty.
-				if (zeroValueIndex != -1)
+				// gives 0.25 after saturation. A null or empty reference is skipped.
+				if (zeroValueIndex != -1 && !IsNullOrEmpty(manyResults[zeroValueIndex]))
 				{
 					var zeroValue = manyResults[zeroValueIndex].PhaseSequence[i];
 					phaseRadAvg -= zeroValue * Math.PI;
