@@ -109,10 +109,13 @@ namespace EvraRen.Domain.DataTypes.Vibrography
 				// Bin centre: the upper edge minus half a bin, e.g. range 0..100 Hz with 4 bins
 				// gives 12.5, 37.5, 62.5, 87.5.
 				freqSeq[i] = freqRanges[i] - freqValue / 2.0;
-				// A bin that receives no samples divides by zero and yields NaN. Phases are
+				// A bin that receives no samples keeps zero amplitude and phase. Phases are
 				// averaged linearly here, not circularly.
-				amplSeq[i] /= freqBinCounters[i];
-				phaseSeq[i] /= freqBinCounters[i];
+				if (freqBinCounters[i] > 0)
+				{
+					amplSeq[i] /= freqBinCounters[i];
+					phaseSeq[i] /= freqBinCounters[i];
+				}
 			}
 
 			return new FftResults(freqSeq, amplSeq, phaseSeq, freqSeq.Min(), freqSeq.Max(), freqValue);
