@@ -53,6 +53,29 @@ namespace EvraRen.Domain.Testers.Tests
         }
 
         [Test]
+        public void AnAcknowledgeOneByteShortDoesNotBlockLaterPackets()
+        {
+            using (var device = new DeviceLoopback())
+            using (var tensoamp = new TensoampControl())
+            {
+                var readings = new List<TensoampValueReceivedEventArgs>();
+                var errors = new List<string>();
+                tensoamp.ValueReceived += (sender, e) => readings.Add(e);
+                tensoamp.ErrorReceived += (sender, e) => errors.AddRange(e.Message);
+                Open(tensoamp, device, "Tensoamp 1.2");
+
+                device.Write(0x43, 0x69, 0x00, EndOfPacket);
+                device.Write(0x43, 0x66, 0x00, 0x01, EndOfPacket);
+                // A reading whose value bytes hold end-of-packet bytes and a packet id.
+                device.Write(0x52, 1, EndOfPacket, 0x52, EndOfPacket, EndOfPacket);
+                device.Read();
+
+                CollectionAssert.AreEqual(new[] { "PacketID [0x66] - 0x0001 - Maximum voltage exceeded" }, errors);
+                CollectionAssert.AreEqual(new byte[] { 1 }, readings.Select(item => item.Channel));
+            }
+        }
+
+        [Test]
         public void DigiGaugeSendsSamplesAndRefusesOtherDevices()
         {
             using (var device = new DeviceLoopback())

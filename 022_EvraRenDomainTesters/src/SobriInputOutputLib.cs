@@ -51,6 +51,11 @@ namespace EvraRen.Domain.Testers
 
 			return (arr.Count - 1) == Length;
 		}
+
+		/// <summary>
+		/// True when the array is longer than a fixed-length packet, so it can never match.
+		/// </summary>
+		public virtual bool IsOverrun(IReadOnlyList<byte> arr) => Length >= 0 && arr.Count - 1 > Length;
 	}
 
 	/// <summary>
@@ -80,6 +85,8 @@ namespace EvraRen.Domain.Testers
 			// this throws.
 			return (arr.Count - 1) % Length == 0;
 		}
+
+		public override bool IsOverrun(IReadOnlyList<byte> arr) => false;
 	}
 
 	/// <summary>
@@ -281,6 +288,31 @@ namespace EvraRen.Domain.Testers
 			ErrorReceived?.Invoke(this, args);
 		}
 
+		private bool TryProcessTrailingPacket()
+		{
+			// A packet that follows an end-of-packet byte kept as data is framed on its own, so
+			// the buffer can resynchronise after a malformed packet.
+			for (var i = 1; i < _buffer.Count - 1; i++)
+			{
+				if (_buffer[i] != EndOfPacket)
+				{
+					continue;
+				}
+
+				var tail = _buffer.Skip(i + 1).ToList();
+				var tailActioner = PacketActions.Find(packet => packet.Id == tail[0]);
+
+				if (tailActioner != null && tailActioner.IsInArray(tail))
+				{
+					tailActioner.ProcessPacketDataAction(tail.ToArray());
+					_buffer.Clear();
+					return true;
+				}
+			}
+
+			return false;
+		}
+
 		private void ReleaseDeviceIfAny()
 		{
 			if (_ioWrapper != null)
@@ -319,7 +351,7 @@ namespace EvraRen.Domain.Testers
 					actioner.ProcessPacketDataAction(_buffer.ToArray());
 					_buffer.Clear();
 				}
-				else
+				else if (!actioner.IsOverrun(_buffer) || !TryProcessTrailingPacket())
 				{
 					_buffer.Add(e.Message);
 				}
