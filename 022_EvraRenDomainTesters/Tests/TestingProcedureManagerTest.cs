@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using EvraRen.Utilities;
 using NUnit.Framework;
 
@@ -37,6 +38,15 @@ namespace EvraRen.Domain.Testers.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Test]
+        public void AProcedureStoredWithAZeroCycleFrequencyLoadsWithTheDefaultFrequency()
+        {
+            string xml = ObjectSerializer<TestingProcedure>.Serialize(new TestingProcedure { Name = "Cycle" });
+            xml = Regex.Replace(xml, "Frequency>1<", "Frequency>0<");
+
+            Assert.AreEqual(1.0, ObjectSerializer<TestingProcedure>.DeserializeFromString(xml).CycleParameters.Frequency);
         }
     }
 }

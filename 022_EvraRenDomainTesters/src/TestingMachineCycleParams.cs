@@ -123,7 +123,7 @@ namespace EvraRen.Domain.Testers
             {
                 // Zero is rejected, presumably because a period is derived from the frequency;
                 // negative values still pass the check.
-                if (Math.Abs(value) < double.Epsilon)
+                if (Math.Abs(value) < double.Epsilon && !_isDeserializing)
                 {
                     throw new ArgumentException("Frequency must be non-zero.");
                 }
@@ -137,6 +137,12 @@ namespace EvraRen.Domain.Testers
         /// which skips the constructor, still starts at 1.0.
         /// </summary>
         private double _frequency = 1.0;
+
+        /// <summary>
+        /// True while DataContract deserialization fills the members, so a stored zero frequency
+        /// can be loaded and then reset in the deserialized hook.
+        /// </summary>
+        private bool _isDeserializing;
 
         /// <summary>
         /// Gets or sets offset.
@@ -226,6 +232,12 @@ namespace EvraRen.Domain.Testers
 
         #region overrides and event callbacks
 
+        [OnDeserializing]
+        private void OnValuesDeserializing(StreamingContext context)
+        {
+            _isDeserializing = true;
+        }
+
         /// <summary>
         /// DataContract deserialization does not run the constructor, so defaults that the
         /// constructor would set are restored here.
@@ -233,6 +245,7 @@ namespace EvraRen.Domain.Testers
         [OnDeserialized]
         private void OnValuesDeserialized(StreamingContext context)
         {
+            _isDeserializing = false;
             // reset invalid value
             if (Math.Abs(Frequency) < double.Epsilon)
             {
