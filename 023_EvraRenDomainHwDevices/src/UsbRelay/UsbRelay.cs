@@ -59,14 +59,20 @@ namespace EvraRen.Domain.HwDevices.UsbRelay
         {
             if (_communication != null)
             {
-                if (_communication.IsOpen)
+                try
                 {
-                    // Outputs are switched off before the port is released so the hardware is not
-                    // left energised.
-                    _communication.SetStateToAllOutputs(false);
+                    if (_communication.IsOpen)
+                    {
+                        // Outputs are switched off before the port is released so the hardware is not
+                        // left energised.
+                        _communication.SetStateToAllOutputs(false);
+                    }
                 }
-                _communication.ReleaseDeviceIfAny();
-                _communication = null;
+                finally
+                {
+                    _communication.ReleaseDeviceIfAny();
+                    _communication = null;
+                }
             }
         }
     }
