@@ -42,6 +42,11 @@ namespace EvraRen.Domain.HwDevices.UsbRelay
                         _buffer.Clear();
                         return res;
                     }
+                    else if (_buffer.Count > packetLength + UsbRelayMessageFormat.HeaderSize)
+                    {
+                        _buffer.Clear();
+                        return UsbParserResult.GetErrorResult("Invalid packet length.");
+                    }
                     else
                     {
                         return UsbParserResult.GetParsingResult();
