@@ -151,7 +151,12 @@ namespace SpectrumAnalysis
         /// </summary>
         internal override unsafe void cleanUp()
         {
-            SpectrumAnalyzerSettingsNaive_API.Cleanup(this.m_nativeSpectrumSettings);
+            if (this.m_nativeSpectrumSettings != null)
+            {
+                SpectrumAnalyzerSettingsNaive_API.Cleanup(this.m_nativeSpectrumSettings);
+                this.m_nativeSpectrumSettings = null;
+                m_native = null;
+            }
         }
     }
 }
