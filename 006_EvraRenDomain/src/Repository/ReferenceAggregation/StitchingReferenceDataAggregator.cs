@@ -293,7 +293,7 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
                     break;
             }
 
-            // RVI-11144 fix to prevent from entering a grid as the first primitive on import of a thermo camera rectangle
+            // Prevents entering a grid as the first primitive on import of a thermo camera rectangle
             if (_startsWithThermalCamera && sender.ActivePrimitiveType == PrimitiveType.GridArea)
             {
                 // This runs after the switch for every property change, so the first view can

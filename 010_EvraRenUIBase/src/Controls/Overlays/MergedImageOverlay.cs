@@ -164,14 +164,14 @@ namespace EvraRen.UI.Base.Controls.Overlays
             var centralPixelY = (frameResolution.Height + 1) / 2;
 
             var centralPointMm = coordSystem.ConvertPxToMm(new DoublePoint(centralPixelX, centralPixelY));
-            // See SCI-16928 CAMERA_CAL: Fist move in test can be in “camera plane” while we are calculating shifting steps in opposite camera direction
+            // Camera calibration: the first move in test can be in “camera plane” while we are calculating shifting steps in opposite camera direction
             // Should Do: center point ICS and View-port plane points +1 pixel in X, and +1 pixel in Y directions.
             // To compute step dimension
             // Point ICS + =1 pixel X ICS - Point ICS
             var camCenterExactMm = coordSystem.ConvertPxToMm(new DoublePoint(
                 centralPixelX + 1,
-                coordSystem.CameraCalibration != null && coordSystem.CameraCalibrationActive && //  SCI-14346-4: adding check if the center point is out of the good pixel area.
-                Math.Max(centralPixelX, centralPixelY) < Math.Sqrt(2 * Math.Pow(Math.Min(centralPixelX, centralPixelY), 2)) ? // SCI-17429-4 Camera cal: AoV issue - sqrt((Width/2)^2 + (Height/2)^2) in the formula 
+                coordSystem.CameraCalibration != null && coordSystem.CameraCalibrationActive && // checks whether the center point is out of the good pixel area.
+                Math.Max(centralPixelX, centralPixelY) < Math.Sqrt(2 * Math.Pow(Math.Min(centralPixelX, centralPixelY), 2)) ? // angle of view: sqrt((Width/2)^2 + (Height/2)^2) in the formula
                          centralPixelY + 1 : centralPixelY));
 
             // The camera plane is the camera orthogonal axix to compute the pixel size and steps along X and Y-axes.
