@@ -1094,7 +1094,7 @@ namespace EvraRen.UI.Windows
 						.GetAllControls((Control)viewElement, ColorSetupFactory.ControlList);
 				}
 			}
-			ColorSetupFactory.ControlList = ColorSetupFactory.ControlList.ToList().Distinct().ToList();
+			ColorSetupFactory.ControlList = ColorSetupFactory.ControlList.Distinct().ToList();
 
 			Link?.RunBlocking(() =>
 			{

@@ -158,7 +158,7 @@ namespace EvraRen.UI.Windows
         {
             // Duplicates are removed so a control listed twice is not bound and subscribed twice
             // in the loop below.
-            ControlList = ControlList.ToList ().Distinct ().ToList ();
+            ControlList = ControlList.Distinct ().ToList ();
             foreach (Control control in ControlList)
             {
                 if (IsColorComboBox (control))
@@ -199,7 +199,7 @@ namespace EvraRen.UI.Windows
         private void InitFontFamilyComboBoxes ()
         {
             // Duplicates are removed for the same reason as in InitAllColorComboboxes.
-            ControlList = ControlList.ToList ().Distinct ().ToList ();
+            ControlList = ControlList.Distinct ().ToList ();
             foreach (Control control in ControlList)
             {
                 if (IsFontFanilyComboBox (control))
@@ -290,7 +290,7 @@ namespace EvraRen.UI.Windows
         private void InitNumericUpDowns ()
         {
             // Duplicates are removed so each control receives one ValueChanged subscription.
-            ControlList = ControlList.ToList ().Distinct ().ToList ();
+            ControlList = ControlList.Distinct ().ToList ();
             foreach (Control control in ControlList)
             {
                 if (control is NumericUpDown)

@@ -367,7 +367,7 @@ namespace EvraRen.UI.Windows
                 }
             }
 
-            ControlList = ControlList.ToList().Distinct().ToList().ToList();
+            ControlList = ControlList.Distinct().ToList();
         }
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace EvraRen.UI.Windows
             // Distinct drops references collected more than once, since the walk appends to the
             // existing ControlList. Each control then appears once when text and colours are
             // assigned.
-            ControlList = ControlList.ToList().Distinct().ToList().ToList();
+            ControlList = ControlList.Distinct().ToList();
 
             // The order below matters. The theme is set first, then the combo boxes get their
             // items and fonts. Labels, numeric ranges and check boxes follow, and selections come
