@@ -107,7 +107,7 @@ namespace EvraRen.UI.Panels
                     _presenter.Value.SetAutoShutterEnabled(_autoShutterChb.Checked);
                 });
             };
-            _gainISO.ValueChanged += (s, e) => { Link.RunEventHandler(() => { _presenter.Value.SetGainIso((decimal)_gainISO.Value); }); };
+            _gainISO.ValueChanged += (s, e) => { Link.RunEventHandler(() => { _presenter.Value.SetGainIso(_gainISO.Value); }); };
             _autoGainChb.CheckedChanged += (s, e) =>
             {
                 Link.RunEventHandler(() =>
@@ -200,7 +200,7 @@ namespace EvraRen.UI.Panels
         private decimal GetDisplayedShutterValueInMilliseconds()
         {
             // Uses the unit from settings, which the unit selector saves before redisplaying.
-            return ConvertDisplayUnitToMilliseconds((decimal)_shutterValue.Value, GetConfiguredShutterDisplayUnit());
+            return ConvertDisplayUnitToMilliseconds(_shutterValue.Value, GetConfiguredShutterDisplayUnit());
         }
 
         private void UpdateAoiFrameSize()
@@ -367,15 +367,15 @@ namespace EvraRen.UI.Panels
                 }
                 if (_gainISO.Enabled)
                 {
-                    _gainISO.Minimum = (decimal)props.GainIso.Minimum;
-                    _gainISO.Maximum = (decimal)props.GainIso.Maximum;
-                    _gainISO.SetValueSafely((decimal)props.GainIso.Value);
+                    _gainISO.Minimum = props.GainIso.Minimum;
+                    _gainISO.Maximum = props.GainIso.Maximum;
+                    _gainISO.SetValueSafely(props.GainIso.Value);
                 }
                 // Minimum and Maximum are set before Value so the new value is checked against the
                 // new range.
-                _setFPS.Minimum = (decimal)props.Fps.Minimum;
-                _setFPS.Maximum = (decimal)props.Fps.Maximum;
-                _setFPS.Value = (decimal)props.Fps.Value;
+                _setFPS.Minimum = props.Fps.Minimum;
+                _setFPS.Maximum = props.Fps.Maximum;
+                _setFPS.Value = props.Fps.Value;
                 _highSnr.Items.Clear();
                 if (props.HighSnr.RangeItems != null)
                 {
@@ -540,7 +540,7 @@ namespace EvraRen.UI.Panels
         {
             Link?.RunBlocking(() =>
             {
-                _startStopCamera.Text = cameraRunning ? (string)UiStrings.liveCameraStopStr : (string)UiStrings.liveCameraRunStr;
+                _startStopCamera.Text = cameraRunning ? UiStrings.liveCameraStopStr : UiStrings.liveCameraRunStr;
                 _startStopCamera.BackColor = cameraRunning ? Color.LightCoral : Color.SkyBlue;
                 _lightOnOff.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.Lights);
                 _shutterValue.Enabled = currentFeatures.HasFlag(CameraSupportedFeature.ShutterMs);

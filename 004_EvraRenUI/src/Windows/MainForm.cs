@@ -174,11 +174,11 @@ namespace EvraRen.UI.Windows
 		{
 			// Other processes post these messages to this window. Both are also passed on to
 			// base.WndProc. The cast is needed because Message.Msg is an int.
-			if (m.Msg == (int) Program.ShowWindowMessage)
+			if (m.Msg == Program.ShowWindowMessage)
 			{
 				ShowWindow();
 			}
-			else if (m.Msg == (int) Program.LoadProjectMessage)
+			else if (m.Msg == Program.LoadProjectMessage)
 			{
 				LoadProjectFromMemoryMappedFile();
 			}
