@@ -94,7 +94,7 @@ namespace EvraRen.Presenter.Panels
             // Section drawing needs a successful computation whose reference result has a grid
             // area.
             View.SetAreaSectionEnabled(SceneStorage.ComputationSucceeded &&
-                                       ((DeformedTrackedData)SceneStorage.ReferenceComputedData).GetGridArea() != null);
+                                       SceneStorage.ReferenceComputedData.GetGridArea() != null);
         }
 
         private void CoordinateSystem_PropertyChanged(object sender, CoordinateSystem2DPropertyName name)
@@ -320,7 +320,7 @@ namespace EvraRen.Presenter.Panels
             // Enabled only when the shown frame has computed data and the reference result has a
             // grid.
             View.SetAreaSectionEnabled(SceneStorage.ComputedData[e.FrameIndexOrNegative] != null &&
-                                       ((DeformedTrackedData)SceneStorage.ReferenceComputedData).GetGridArea() != null);
+                                       SceneStorage.ReferenceComputedData.GetGridArea() != null);
         }
 
         private void MeasuringDataPx_PropertyChanged(object sender, ReferenceTrackedDataPropertyName name)

@@ -84,7 +84,7 @@ namespace EvraRen.UI.Windows
         private ICursorManager _cursorManager;
 
         public ICursorManager CursorManager =>
-            _cursorManager ?? (_cursorManager = new CursorManager((System.Windows.Forms.Form) this));
+            _cursorManager ?? (_cursorManager = new CursorManager(this));
 
         public WindowId Id { get; set; }
         public IUserInterfaceLink Link { get; set; }

@@ -196,7 +196,7 @@ namespace EvraRen.UI.Windows {
             base.OnShown(e);
 
             // fix to make screen refresh when main window is opened
-            var content = _dockContainer.Documents.FirstOrDefault() as DockableForm;
+            var content = _dockContainer.Documents.FirstOrDefault();
             content?.Activate();
         }
 
