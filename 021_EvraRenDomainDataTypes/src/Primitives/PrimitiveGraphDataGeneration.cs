@@ -19,8 +19,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             return typesToGet.Select(graphType =>
             {
                 var valForTypeInfo = value.GetGraphDataValue(graphType);
-                var result = new PrimitiveGraphDataUnit(valForTypeInfo, graphType, sourcePrimitive, sourcePointPx, selectorType, selectorDescriptor);
-                return result;
+                return new PrimitiveGraphDataUnit(valForTypeInfo, graphType, sourcePrimitive, sourcePointPx, selectorType, selectorDescriptor);
              }
             ).ToArray();
         }
@@ -34,8 +33,7 @@ namespace EvraRen.Domain.DataTypes.Primitives
             return typesToGet.Select(graphType =>
             {
                 var valForTypeInfo = value.GetGraphDataValue(graphType);
-                var result = new PrimitiveGraphDataUnit(valForTypeInfo, graphType, sourcePrimitive, sourceLinePx, selectorType, selectorDescriptor);
-                return result;
+                return new PrimitiveGraphDataUnit(valForTypeInfo, graphType, sourcePrimitive, sourceLinePx, selectorType, selectorDescriptor);
             }
             ).ToArray();
         }
@@ -185,9 +183,8 @@ namespace EvraRen.Domain.DataTypes.Primitives
             // A zero reference length divides as a double, so this gives infinity or NaN, not an
             // exception.
             var deltaLineStrainRatio = deltaLineVectorLength / refLineVector.NullableLength();
-            const double _1 = 1;
 
-            return _1 + deltaLineStrainRatio;
+            return 1 + deltaLineStrainRatio;
         }
 
 
