@@ -102,9 +102,7 @@ namespace EvraRen.UI.Launcher
 
         static string ParseToolSpecificArguments(string[] args)
         {
-            string argumentValue = GetArgumentValue(args, "/T");
-
-            return argumentValue;
+            return GetArgumentValue(args, "/T");
         }
 
         /// <summary>
