@@ -103,14 +103,12 @@ namespace EvraRen.Domain.DataTypes
 
         private string[][] ExtractAllCameraIds()
         {
-            // The cast assumes every live camera info is a DeviceCameraIdAndType; any other kind
-            // throws InvalidCastException.
-            return this.GroupConfigs.Select(item => item.CameraInfos.Select(info => ((DeviceCameraIdAndType)info).CameraId).ToArray()).ToArray();
+            return this.GroupConfigs.Select(item => item.CameraInfos.Select(info => info.CameraId).ToArray()).ToArray();
         }
 
         private string[] ExtractUniqueCameraIds()
         {
-            return this.GroupConfigs.SelectMany(item => item.CameraInfos.Select(info => ((DeviceCameraIdAndType)info).CameraId))
+            return this.GroupConfigs.SelectMany(item => item.CameraInfos.Select(info => info.CameraId))
                        .Distinct()
                        .ToArray();
         }
