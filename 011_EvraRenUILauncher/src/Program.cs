@@ -50,7 +50,7 @@ namespace EvraRen.UI.Launcher
             }
 
             mercuryProgram.Run(inputDirOrFilePath, toolSpecificArguments);
-            ((IDisposable)mercuryProgram).Dispose();
+            mercuryProgram.Dispose();
         }
 
         static void ShowHelpIfNeeded(string[] args)
