@@ -835,7 +835,7 @@ namespace EvraRen.Domain.Repository
         {
             if (CameraSet != null)
             {
-                ((IDisposable)CameraSet).Dispose();
+                CameraSet.Dispose();
                 CameraSet = null;
             }
         }

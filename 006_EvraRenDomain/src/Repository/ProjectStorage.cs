@@ -990,10 +990,7 @@ namespace EvraRen.Domain.Repository
 						for (int j = 0; j < SceneStorages[i].CameraStorages.Count; j++)
 						{
 							DeviceCameraInfo info = FrameStorage.GetCameraInfo(i, j);
-							// Every camera here is assumed to support an AOI; an unexpected camera
-							// type throws and is only logged, leaving the rest of the infos
-							// unchanged.
-							IPropertyCameraWithAoi paCamera = (IPropertyCameraWithAoi)paCameras.Cameras[j];
+							IPropertyCameraWithAoi paCamera = paCameras.Cameras[j];
 							info.Aoi = paCamera.Aoi;
 							if (paCamera.SupportedFeaturesWhenOpen.HasFlag(CameraSupportedFeature.AutoFunctionAoi))
 								info.AutoFunctionAoi = paCamera.AutoFunctionAoi;

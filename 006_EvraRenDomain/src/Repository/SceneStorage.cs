@@ -271,9 +271,8 @@ namespace EvraRen.Domain.Repository
             if (calibrationAxis == MeasurementCalibrationAxis.Z && !IsExtensometerCalibrationZAxisAllowed)
                 throw new ArgumentException("The extensometer calibration cannot be defined in the Z-axis!");
 
-            // Single() throws unless the reference holds exactly one calibration probe, and the
-            // cast throws unless ReferenceComputedData is a DeformedTrackedData.
-            var calibrationProbe = ((DeformedTrackedData)ReferenceComputedData).GetCalibrationProbes().Single();
+            // Single() throws unless the reference holds exactly one calibration probe.
+            var calibrationProbe = ReferenceComputedData.GetCalibrationProbes().Single();
             var calibrationUnits = new List<MeasurementCalibrationUnit>();
             for (int i = 0; i < measuredDisplacements.Length; i++)
             {

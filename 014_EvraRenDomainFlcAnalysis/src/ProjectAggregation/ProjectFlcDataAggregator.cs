@@ -102,7 +102,7 @@ namespace EvraRen.Domain.FlcAnalysis.ProjectAggregation
                 if (availableFlcData == GraphDataValueTypeExtensions.FlcStrains.Length && 
                     sceneStorage.ComputedData[coordinatesStepIndex] != null)
                 {
-                    DeformedGridArea gridArea = ((DeformedTrackedData) sceneStorage.ComputedData[coordinatesStepIndex]).GetGridArea();
+                    DeformedGridArea gridArea = sceneStorage.ComputedData[coordinatesStepIndex].GetGridArea();
                     if (gridArea != null)
                     {
                         string projectName = projectStorage.FilePaths.ProjectFileName;

@@ -58,8 +58,7 @@ namespace EvraRen.Domain.Computation.Computers
 
             _computedImageData = refInfos.Select(item => new ImageTrackedData(item, DeformedPrimitiveCategory.EmptyImagePrimitive)).ToArray();
             _coordinateSystems = coordinateSystems;
-            // Height is cast to int, while Width is used as it is.
-            _frameResolutions = refFrames.Select(item => new Size(item.Value.Width, (int)item.Value.Height)).ToArray();
+            _frameResolutions = refFrames.Select(item => new Size(item.Value.Width, item.Value.Height)).ToArray();
             _referenceInfos = refInfos;
             _tempRanges = tempRanges ?? throw new ArgumentNullException("tempRanges");
             _thermalCalibration = thermalCalibration;

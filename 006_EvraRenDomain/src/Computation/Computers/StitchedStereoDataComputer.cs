@@ -97,10 +97,8 @@ namespace EvraRen.Domain.Computation.Computers
             DoublePoint[][][] excludedPolygonPoints = null;
             if (SettingsLocator.Instance.GetSettings<ComputationSettings>().FullFieldMeasurementParameters.ClipTemplateToBoundaries)
             {
-                // The cast assumes each grid area is a ReferencePolygonalArea when clipping is
-                // enabled; any other area type throws InvalidCastException here.
-                includedPolygonPoints = gridAreas.Select(gridArea => ((ReferencePolygonalArea)gridArea).IncludedPolygons.Select(item => item.Vertices.ToArray()).ToArray()).ToArray();
-                excludedPolygonPoints = gridAreas.Select(gridArea => ((ReferencePolygonalArea)gridArea).ExcludedPolygons.Select(item => item.Vertices.ToArray()).ToArray()).ToArray();
+                includedPolygonPoints = gridAreas.Select(gridArea => gridArea.IncludedPolygons.Select(item => item.Vertices.ToArray()).ToArray()).ToArray();
+                excludedPolygonPoints = gridAreas.Select(gridArea => gridArea.ExcludedPolygons.Select(item => item.Vertices.ToArray()).ToArray()).ToArray();
             }
 
             var correlator = new SequenceCorrelator(refGridPoints, gridCorrelationEstimates, refFrames, pointMapper, detachedParameters, includedPolygonPoints, excludedPolygonPoints, isFullCircle);

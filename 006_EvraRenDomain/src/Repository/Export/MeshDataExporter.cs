@@ -92,7 +92,7 @@ namespace EvraRen.Domain.Repository.Export
 					// Triangles and vertices are filled only for the areas having results.
 					if (scene.ComputedData[i] != null)
 					{
-						var computedGridArea = (ComputedPolygonArea)((DeformedTrackedData)scene.ComputedData[i]).AllPrimitives[refPrimIndex];
+						var computedGridArea = (ComputedPolygonArea)scene.ComputedData[i].AllPrimitives[refPrimIndex];
 						ExtractTrianglesAndVertices(triangleIndices, vertices, refGridArea, computedGridArea);
 						ExtractValues(values, computedGridArea);
 					}
@@ -174,7 +174,7 @@ namespace EvraRen.Domain.Repository.Export
 
 				List<Gen3DVector> vertices = new List<Gen3DVector>();
 				List<uint> triangleIndices = new List<uint>();
-				var computedGridArea = (ComputedPolygonArea)((DeformedTrackedData)scene.ComputedData[frameIndex]).AllPrimitives[refPrimIndex];
+				var computedGridArea = (ComputedPolygonArea)scene.ComputedData[frameIndex].AllPrimitives[refPrimIndex];
 				ExtractTrianglesAndVertices(triangleIndices, vertices, (ReferencePolygonalArea)referenceAreas[refPrimIndex], computedGridArea);
 
 				var stlParser = new StlParser();

@@ -101,12 +101,12 @@ namespace EvraRen.Domain.Repository.ReferenceAggregation
             else if (primitiveType == PrimitiveType.GridArea)
             {
                 actualSender = ReferenceData.First(item =>
-                    ((ReferencePolygonalArea) item.GetGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.GridArea, primitiveOrPolygonIndex).GridDataIndex);
+                    item.GetGridArea().GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.GridArea, primitiveOrPolygonIndex).GridDataIndex);
             }
             else if(primitiveType == PrimitiveType.ThermalGridArea)
             {
                 actualSender = ReferenceData.First(item =>
-                            ((ReferencePolygonalArea) item.GetThermalGridArea()).GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.ThermalGridArea, primitiveOrPolygonIndex).GridDataIndex);
+                            item.GetThermalGridArea().GridDataIndex == item.PolygonalAreaModifier.GetOrNull(PrimitiveType.ThermalGridArea, primitiveOrPolygonIndex).GridDataIndex);
             }
 
             int destinationIndex = ReferenceData.IndexOfFirst(item => item == actualSender);
