@@ -164,8 +164,7 @@ namespace EvraRen.ExampleBrowser
 
         private string GetProjectFilePath(string relativePath, string projectFileName)
         {
-            var file = Path.Combine(_rootFolderPath, relativePath, projectFileName);
-            return file;
+            return Path.Combine(_rootFolderPath, relativePath, projectFileName);
         }
 
 

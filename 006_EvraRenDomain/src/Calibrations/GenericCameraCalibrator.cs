@@ -59,9 +59,7 @@ public class GenericCameraCalibrator : IDisposable {
     public bool[] AddImages(CameraFrameData[] frames) {
         var mats = frames.Select(a => a.AsMatrix()).ToArray();
 
-        var flags = _calibrator.AddImages(mats);
-
-        return flags;
+        return _calibrator.AddImages(mats);
     }
 
     public bool CanCompute(bool[] flags) {
@@ -73,9 +71,7 @@ public class GenericCameraCalibrator : IDisposable {
     /// view is selected.
     /// </summary>
     public CameraCalibration Compute(bool[] flags) {
-        var calibration = _calibrator.Compute(flags);
-
-        return calibration;
+        return _calibrator.Compute(flags);
     }
 }
 }

@@ -96,8 +96,7 @@ public class StereoCameraCalibration : CameraCalibration {
         // the cameras.
         targetViews.AddTargetPose(new[] { leftGrid, rightGrid });
 
-        var calib = DicCalibrations.CalibrateCameras(cmtxs, targetViews);
-        return calib;
+        return DicCalibrations.CalibrateCameras(cmtxs, targetViews);
     }
 }
 }

@@ -128,8 +128,7 @@ namespace EvraRen.Domain.Computation.Computers
                 alpha = 1.0;
             }
 
-            double result = ((1 - alpha) * _extensions[leftIndex]) + (alpha * _extensions[rightIndex]);
-            return result;
+            return ((1 - alpha) * _extensions[leftIndex]) + (alpha * _extensions[rightIndex]);
         }
     }
 }

@@ -69,14 +69,12 @@ namespace EvraRen.Domain.Computation.Trackers
 
         private double GetInsidePointY(double relativeLocation)
         {
-            var y = (1.0 - relativeLocation) * Line.StartPoint.Y + relativeLocation * Line.EndPoint.Y;
-            return y;
+            return (1.0 - relativeLocation) * Line.StartPoint.Y + relativeLocation * Line.EndPoint.Y;
         }
 
         private double GetInsidePointX(double relativeLocation)
         {
-            var x = (1.0 - relativeLocation) * Line.StartPoint.X + relativeLocation * Line.EndPoint.X;
-            return x;
+            return (1.0 - relativeLocation) * Line.StartPoint.X + relativeLocation * Line.EndPoint.X;
         }
     }
 }
