@@ -347,9 +347,9 @@ namespace EvraRen.Domain.Computation.Computers
             {
                 var curPointsPx = imagePoints[i];
                 var converter = pointConverters[i];
-                var curImrr = frameResolutions[i];
+                var curFrameResolution = frameResolutions[i];
                 var filterByFrame = curPointsPx
-                                    .Select(item => item.IsValid && item.X >= 0 && item.X < curImrr.Width && item.Y >= 0 && item.Y < curImrr.Height)
+                                    .Select(item => item.IsValid && item.X >= 0 && item.X < curFrameResolution.Width && item.Y >= 0 && item.Y < curFrameResolution.Height)
                                     .ToArray();
 
                 var curPointsMm = converter.ConvertPxToMm(curPointsPx);
