@@ -25,7 +25,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Base.Tests
 {
     /// <summary>
-    /// Jobs 5 and 6: the canvas presenters of a scene, and the video their dialog saves.
+    /// The canvas presenters of a scene, and the video their dialog saves.
     /// </summary>
     [TestFixture]
     public class CanvasTests : UiFixture

@@ -25,7 +25,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Base.Tests
 {
     /// <summary>
-    /// Job 4: the services panel adds, starts, stops and deletes I/O services; the API server answers over loopback;
+    /// The services panel adds, starts, stops and deletes I/O services; the API server answers over loopback;
     /// the digital, analog (DigiGauge) and DOLI outputs send what their formatters make of the computed values.
     /// </summary>
     [TestFixture]

@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Base.Tests
 {
     /// <summary>
-    /// Job 1: the locator fills a presenter's constructor from the views registered with it.
+    /// The locator fills a presenter's constructor from the views registered with it.
     /// </summary>
     [TestFixture]
     public class PresenterLocatorTests : UiFixture

@@ -7,7 +7,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Base.Tests
 {
     /// <summary>
-    /// Job 3: the UI state follows the project's lifetime, the test's states and the workflow.
+    /// The UI state follows the project's lifetime, the test's states and the workflow.
     /// </summary>
     [TestFixture]
     public class UiStateManagerTests : UiFixture

@@ -18,7 +18,7 @@ using NUnit.Framework;
 namespace EvraRen.Presenter.Base.Tests
 {
     /// <summary>
-    /// Job 2: a live test on the fake camera is paused, resumed and stopped, recomputed, exported and reported.
+    /// A live test on the fake camera is paused, resumed and stopped, recomputed, exported and reported.
     /// </summary>
     [TestFixture]
     public class UiTestManagerTests : UiFixture

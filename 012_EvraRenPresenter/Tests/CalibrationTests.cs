@@ -43,7 +43,7 @@ namespace EvraRen.Presenter.Tests
         }
 
         /// <summary>
-        /// Job 4: the scene setup panel calibrates the camera from images of the drawn board at several poses
+        /// The scene setup panel calibrates the camera from images of the drawn board at several poses
         /// (calibration dialog: new calibration, images from disk, computed, applied) and defines the coordinate
         /// system from the board in the reference frame (coordinate system dialog: grid detected, applied).
         /// </summary>

@@ -15,7 +15,7 @@ namespace EvraRen.Presenter.Tests
     public class CameraTests : PresenterFixture
     {
         /// <summary>
-        /// Job 3: in a stereo scene over two fake cameras, the canvases show the cameras' live frames, the camera
+        /// In a stereo scene over two fake cameras, the canvases show the cameras' live frames, the camera
         /// panel shows and sets the cameras' frame rate and stops them, and the synchronization panel offers the
         /// cameras' sync modes and switches master/slave sync on.
         /// </summary>

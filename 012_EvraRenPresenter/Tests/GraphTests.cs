@@ -22,7 +22,7 @@ namespace EvraRen.Presenter.Tests
     public class GraphTests : PresenterFixture
     {
         /// <summary>
-        /// Job 7: over a computed project of a speckle image moved by 1 px a frame, the graph configurator adds a
+        /// Over a computed project of a speckle image moved by 1 px a frame, the graph configurator adds a
         /// graph of the point probe's displacement over time, which the graphs panel then draws with a point per
         /// frame; the custom series dialog adds a series twice the time; the export writes both to CSV. The graph
         /// and the series are stored in the user's documents, as the program keeps them, and removed again.

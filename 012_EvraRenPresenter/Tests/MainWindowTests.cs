@@ -13,7 +13,7 @@ namespace EvraRen.Presenter.Tests
     public class MainWindowTests : PresenterFixture
     {
         /// <summary>
-        /// Job 1, as far as it runs without a licence: the main window's presenter reads the licence's customer as
+        /// As far as it runs without a licence: the main window's presenter reads the licence's customer as
         /// soon as its window opens, and creating and saving a project read the licence too. So the project is
         /// written as the domain writes it, and the project manager that the main window's commands call opens it,
         /// closes it and opens it again; the recent files keep it first and drop a file that is gone; the version

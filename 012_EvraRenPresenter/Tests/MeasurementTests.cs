@@ -18,7 +18,7 @@ namespace EvraRen.Presenter.Tests
     public class MeasurementTests : PresenterFixture
     {
         /// <summary>
-        /// Job 6, behind the licence check: the main window's start of a measurement is refused without a licence
+        /// Behind the licence check: the main window's start of a measurement is refused without a licence
         /// (its licensed feature RunTest), so the domain records it from the fake camera, which replays a speckle
         /// image moved by 0, 3 and 6 px; the main window's measurement panel follows the test and stops it, the
         /// seek panel learns the recorded frames and seeks them, and the canvas shows the tracked point moved by

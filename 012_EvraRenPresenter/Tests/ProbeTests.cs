@@ -21,7 +21,7 @@ namespace EvraRen.Presenter.Tests
     public class ProbeTests : PresenterFixture
     {
         /// <summary>
-        /// Job 5, behind the licence check: in a mono scene, the probes panel picks the probe type that the canvas
+        /// Behind the licence check: in a mono scene, the probes panel picks the probe type that the canvas
         /// draws; the group operations panel, its detection set to round markers in the marker dialog, finds the
         /// two dark dots of the reference frame as point probes at their centres; the canvas may then add no more
         /// point probes, and no line or polyline probe (the licence's limits without a licence: two point probes,

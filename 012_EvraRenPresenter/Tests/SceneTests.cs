@@ -13,7 +13,7 @@ namespace EvraRen.Presenter.Tests
     public class SceneTests : PresenterFixture
     {
         /// <summary>
-        /// Job 2: opening a project of a mono and a stereo scene, the project manager opens a window group per scene
+        /// Opening a project of a mono and a stereo scene, the project manager opens a window group per scene
         /// (scene window, a camera window per camera, the stereo scene's 3D graph), docks and shows them, and their
         /// presenters show the scenes' state; opened again, the groups are reused.
         /// </summary>

@@ -20,7 +20,7 @@ namespace EvraRen.Presenter.Tests
     public class ToolTests : PresenterFixture
     {
         /// <summary>
-        /// Job 8: the batch recomputation opens each project of its list and, behind the licence check (the licensed
+        /// The batch recomputation opens each project of its list and, behind the licence check (the licensed
         /// feature Recompute), reports that it could not recompute it, and that the missing one would not load; over
         /// a computed project whose speckle image swings at 2.5 Hz (40 frames at 20 fps), the vibrography tool finds
         /// the probe's spectrum peak at 2.5 Hz; the measured-data import tool shows the project's series and takes
