@@ -125,8 +125,7 @@ namespace EvraRen.Presenter.Panels
             DoublePoint? point;
             if (_monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration != null && _monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibrationActive)
             {
-                var data = _monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration.GetOpticalCenterPx(0);
-                point = data;
+                point = _monoStorage.CoordinateSystemsForSelectedPlane[0].CameraCalibration.GetOpticalCenterPx(0);
             }
             else if (SceneCameraOrNull != null)
             {

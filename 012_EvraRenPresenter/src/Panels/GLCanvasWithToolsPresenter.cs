@@ -270,8 +270,7 @@ namespace EvraRen.Presenter.Panels
             }
 
             var bwFrame = frame.AsMatrix();
-            var blurrinessCoeffs = BlurMetricComputer.ComputeFocusedPixelsMask(bwFrame, BlurMetricComputer.DefaultMaxEdgeLength, BlurMetricComputer.DefaultMinEdgeGradient);
-            return blurrinessCoeffs;
+            return BlurMetricComputer.ComputeFocusedPixelsMask(bwFrame, BlurMetricComputer.DefaultMaxEdgeLength, BlurMetricComputer.DefaultMinEdgeGradient);
         }
 
         public void SaveVideoSequence(IDisplayedCanvasImageProvider imageProvider)

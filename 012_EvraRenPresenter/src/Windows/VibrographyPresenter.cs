@@ -250,8 +250,7 @@ namespace EvraRen.Presenter.Windows {
             // grid gives null for the missing points.
             double?[][] input = new double?[dataCount][];
             for (int i = 0; i < dataCount; i++) {
-                double?[] subtracted = fullFieldValues.Select(a => i < a.Length ? (double?) a[i] : null).ToArray();
-                input[i] = subtracted;
+                input[i] = fullFieldValues.Select(a => i < a.Length ? (double?) a[i] : null).ToArray();
             }
             Point2<double>[][] interpolated = VibrographyComputer.UnifyFullfieldData(timestamps.ToArray(), input);
             Point2<double>[][] validValues = interpolated.Where(item => item != null && item.Length != 0).ToArray();

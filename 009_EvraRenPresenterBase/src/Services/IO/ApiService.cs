@@ -96,8 +96,7 @@ namespace EvraRen.Presenter.Base.Services.IO
         {
             // Asks for all values to be sent, because clients request data rather than choosing
             // channels.
-            var values = new GenericServiceValues { ServiceId = Id, SendAll = true };
-            return values;
+            return new GenericServiceValues { ServiceId = Id, SendAll = true };
         }
 
         protected override void OnProjectStorageComputedDataSet(Object sender, FramesEventArgs e)
