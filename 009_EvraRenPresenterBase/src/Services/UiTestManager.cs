@@ -167,9 +167,8 @@ namespace EvraRen.Presenter.Base.Services
             foreach (var sceneStorage in ProjectStorage.SceneStorages)
             {
                 // Only the first camera storage of each scene is changed; this assumes every scene
-                // has at least one camera and that its reference data is ReferenceTrackedData,
-                // otherwise the cast throws.
-                var refData = (ReferenceTrackedData) sceneStorage.CameraStorages[0].ReferenceData;
+                // has at least one camera.
+                var refData = sceneStorage.CameraStorages[0].ReferenceData;
                 refData.IsProbePairingActive = false;
                 refData.SetActivePrimitiveType(PrimitiveType.None, false);
                 sceneStorage.CameraStorages[0].ImageMeasuringData.SetActivePrimitiveType(PrimitiveType.None, false);

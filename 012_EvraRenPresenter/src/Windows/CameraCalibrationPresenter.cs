@@ -704,7 +704,7 @@ namespace EvraRen.Presenter.Windows
             // Clones are stored in the scene so later edits in this window do not change the
             // applied calibration. Every group must have a calibration here, which the Apply state
             // ensures.
-            var calibrations = MultiCalibrationGroup.Items.Select(o => (object)o.Calibration.Clone()).Cast<CameraCalibration>().ToArray();
+            var calibrations = MultiCalibrationGroup.Items.Select(o => o.Calibration.Clone()).Cast<CameraCalibration>().ToArray();
             SceneStorage.SetCalibration(calibrations);
 
             string calibrationFileName = string.Empty;
