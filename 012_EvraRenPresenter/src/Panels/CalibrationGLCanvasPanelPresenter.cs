@@ -75,9 +75,9 @@ namespace EvraRen.Presenter.Panels
             var refDataRects = LoadRefDataPx();
             // Each side falls back separately, so a stored array with fewer than two entries
             // throws here rather than defaulting.
-            var refDataLeft  = refDataRects?[0] ?? new ReferenceTrackedData();
+            var refDataLeft  = refDataRects?[LeftId] ?? new ReferenceTrackedData();
             refDataLeft.Initialize(null, null, null, null, null);
-            var refDataRight = refDataRects?[1] ?? new ReferenceTrackedData();
+            var refDataRight = refDataRects?[RightId] ?? new ReferenceTrackedData();
             refDataRight.Initialize(null, null, null, null, null);
 
             // The aggregator has to exist before RefreshFrames, because RefreshFrames passes the
