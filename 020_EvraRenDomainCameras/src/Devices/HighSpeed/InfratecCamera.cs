@@ -61,7 +61,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             serialNumber = GetParamLong(211);
             MaxFrameSize = new Size((int)GetParamLong(280), (int)GetParamLong(281));
             uint result1;
-            if ((result1 = IRBgrabLib.GetDeviceTypeNames()) == 0x10000001)
+            if ((result1 = IRBgrabLib.GetDeviceTypeNames()) == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 cameraName = string.Join(" ", IRBgrabLib.strDeviceTypes).Replace("\0", "").Trim();
                 Log.Info("Setting device: " + cameraName);
@@ -258,7 +258,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             Console.WriteLine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location));
             var assemblyLocation = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             result = IRBgrabLib.InitLibrary();
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("InitLib version " + GetLibraryVersion().Replace("\0", "") + " succeed");
                 return true;
@@ -273,7 +273,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         public bool UnLoadLibrary()
         {
             uint result = IRBgrabLib.UnInitLibrary();
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("UnInitLib succeed");
                 return true;
@@ -289,7 +289,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             byte[] szVersion = new byte[32];
             uint result = IRBgrabLib.GetVersion(szVersion, szVersion.Length);
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 return Encoding.UTF8.GetString(szVersion);
             }
@@ -306,7 +306,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             // device; on the first call hDevHandle is IntPtr.Zero.
             IRBgrabLib.FreeDevice(hDevHandle);
             result = IRBgrabLib.CreateDevice(ref hDevHandle, cameraId);
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("CreateDevice succeed");
                 result2 = IRBgrabLib.SetOnNewFrameCallback(hDevHandle, this);
@@ -314,7 +314,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 // opens add duplicate subscriptions and each frame is handled once per
                 // subscription.
                 IRBgrabLib.OnNewFrame += NewFrameArrived;
-                if (result2 == 0x10000001)
+                if (result2 == TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     Log.Info("CreateDevice succeed, CallBack succeed");
                 }
@@ -328,7 +328,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("CreateDevice Error: " + TIRBG_RET.ToMessage(result));
             }
 
-            if (result == 0x10000001 && result2 == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS && result2 == TIRBG_RET.IRBG_RET_SUCCESS)
                 return true;
             else
                 return false;
@@ -338,7 +338,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             uint result;
             result = IRBgrabLib.FreeDevice(hDevHandle);
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("FreeDevice succeed");
             }
@@ -347,7 +347,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("FreeDevice Error: " + TIRBG_RET.ToMessage(result));
             }
 
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -357,7 +357,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             uint result = IRBgrabLib.SearchDevices(hDevHandle, ref iDevCount);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("DevCnt: " + iDevCount.ToString());
             }
@@ -373,7 +373,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             uint result;
             result = IRBgrabLib.Connect(hDevHandle);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("Connect succeed");
             }
@@ -381,7 +381,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("Connect Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -392,7 +392,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             uint result;
             result = IRBgrabLib.Disconnect(hDevHandle);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("Disconnect succeed");
             }
@@ -400,7 +400,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("Disconnect Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -410,7 +410,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             uint result = IRBgrabLib.Startgrab(hDevHandle, 0);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("StartGrab succeed");
             }
@@ -418,7 +418,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("StartGrab Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -427,7 +427,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             uint result = IRBgrabLib.Stopgrab(hDevHandle);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("StopGrab succeed");
             }
@@ -435,7 +435,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("StopGrab Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -468,7 +468,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
             result = IRBgrabLib.setParamInt32(hDevHandle, 111, para);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("RemoteWindow succeed");
             }
@@ -476,7 +476,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("RemoteWindow Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -507,7 +507,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             // Same mapping as RemoteWindow, applied to parameter 113.
             result = IRBgrabLib.setParamInt32(hDevHandle, 113, para);
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("LiveWindow succeed");
             }
@@ -515,7 +515,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 Log.Info("LiveWindow Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -557,16 +557,16 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 else
                     iDataType = 3;
 
-                if (IRBgrabLib.GetData(hDevHandle, iDataType, ref hData) != 0x10000001)
+                if (IRBgrabLib.GetData(hDevHandle, iDataType, ref hData) != TIRBG_RET.IRBG_RET_SUCCESS)
                     return;
 
                 try
                 {
-                    if (IRBgrabLib.GetDimension(hData, ref w, ref h, ref f) != 0x10000001)
+                    if (IRBgrabLib.GetDimension(hData, ref w, ref h, ref f) != TIRBG_RET.IRBG_RET_SUCCESS)
                         return;
 
                     // Get the image data
-                    if (IRBgrabLib.GetDataPtr(hData, ref pData, ref iDataSize) != 0x10000001)
+                    if (IRBgrabLib.GetDataPtr(hData, ref pData, ref iDataSize) != TIRBG_RET.IRBG_RET_SUCCESS)
                         return;
 
                     // frame_id counts frames whose data and dimensions were read successfully;
@@ -597,7 +597,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                     {
                         if (iBytesPerPixel != 2)
                             return;
-                        if (IRBgrabLib.GetDigitalValues(hData, ref runningMin, ref runningMax) != 0x10000001)
+                        if (IRBgrabLib.GetDigitalValues(hData, ref runningMin, ref runningMax) != TIRBG_RET.IRBG_RET_SUCCESS)
                             return;
 
                         // Linear stretch of the frame's raw range onto 0..255. Example: min 1000
@@ -702,11 +702,11 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             uint result;
             result = IRBgrabLib.GetIRValues(handle, ref minv, ref maxv, ref avg, ref stddev);
 
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("GetIRValues Error: " + TIRBG_RET.ToMessage(result));
             }
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
 
             return true;
@@ -729,7 +729,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             // Code 0x80000002 is logged once per parameter number; all other errors are logged on
             // every call.
-            if (code == 0x80000002) // do not report errors about unsupported params  more than once
+            if (code == TIRBG_RET.IRBG_RET_NOT_SUPPORTED) // do not report errors about unsupported params  more than once
             {
                 if (!unsuportedParamNumbers.Contains(paramNumber))
                 {
@@ -754,7 +754,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 uint result = IRBgrabLib.getParamInt32(hDevHandle, paramNumber, ref value);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -774,7 +774,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 var result = IRBgrabLib.getParamSingle(hDevHandle, paramNumber, ref value);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -793,7 +793,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 var result = IRBgrabLib.getParamDouble(hDevHandle, paramNumber, ref value);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -812,7 +812,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 var result = IRBgrabLib.getParamInt64(hDevHandle, paramNumber, ref value);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -831,7 +831,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             {
                 var result = IRBgrabLib.getParamString(hDevHandle, paramNumber, ref str);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -855,7 +855,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 tibStr.Len = 128;
                 var result = IRBgrabLib.getParamTibrgString(hDevHandle, paramNumber, ref tibStr);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -881,7 +881,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 idxStr.Index = 0;
                 var result = IRBgrabLib.getParamIdxString(hDevHandle, paramNumber, ref idxStr);
 
-                if (result != 0x10000001)
+                if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     HandleGetParamError(paramNumber, result);
                 }
@@ -896,7 +896,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             // The preset failure code makes an exception thrown by the native call be reported as
             // a failed set.
-            uint result = 0x80000001;
+            uint result = TIRBG_RET.IRBG_RET_ERROR;
             try
             {
                 result = IRBgrabLib.setParamInt32(hDevHandle, paramNumber, paramData);
@@ -906,7 +906,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("SetParamInt catch");
             }
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("Set " + TIRBG.ToMessage(paramNumber) + " to " + paramData.ToString() + " succeeded");
             }
@@ -915,7 +915,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("SetParam Error: " + TIRBG_RET.ToMessage(result));
             }
 
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
            
            return true;
@@ -923,7 +923,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
         public bool SetParamFloat(int paramNumber, float paramData)
         {
-            uint result = 0x80000001;
+            uint result = TIRBG_RET.IRBG_RET_ERROR;
             try
             {
                 result = IRBgrabLib.setParamSingle(hDevHandle, paramNumber, paramData);
@@ -933,7 +933,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("SetParamFloat catch");
             }
 
-            if (result == 0x10000001)
+            if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
                 Log.Info("Set " + TIRBG.ToMessage(paramNumber) + " to " + paramData.ToString() + " succeeded");
             }
@@ -942,7 +942,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 Log.Info("SetParam Error: " + TIRBG_RET.ToMessage(result));
             }
 
-            if (result != 0x10000001)
+            if (result != TIRBG_RET.IRBG_RET_SUCCESS)
                 return false;
             
             return true;
