@@ -58,8 +58,8 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             ConnectCamera();
             // These values are read while connected; if a read fails, GetParam returns 0, which
             // gives a zero MaxFrameSize or serial number.
-            serialNumber = GetParamLong(211);
-            MaxFrameSize = new Size((int)GetParamLong(280), (int)GetParamLong(281));
+            serialNumber = GetParamLong(TIRBG.IRBG_PARAM_Camera_SerialNum);
+            MaxFrameSize = new Size((int)GetParamLong(TIRBG.IRBG_PARAM_Sensor_Width), (int)GetParamLong(TIRBG.IRBG_PARAM_Sensor_Height));
             uint result1;
             if ((result1 = IRBgrabLib.GetDeviceTypeNames()) == TIRBG_RET.IRBG_RET_SUCCESS)
             {
@@ -119,17 +119,17 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         protected override DecimalValueAndRange GetFps()
         {
             var range = new DecimalValueAndRange();
-            range.Value = GetParamInt(240);
+            range.Value = GetParamInt(TIRBG.IRBG_PARAM_Framerate_Hz);
             // The minimum is fixed at 0.1, but SetFpsToCamera truncates to a whole number, so
             // values below 1 are sent as 0.
             range.Minimum = 0.1m;
-            range.Maximum = GetParamInt(241);
+            range.Maximum = GetParamInt(TIRBG.IRBG_PARAM_Framerate_Max);
             return range;
         }
         /// <summary>
         /// Decimal.ToInt32 drops the fractional part: 29.9 is sent as 29.
         /// </summary>
-        protected override void SetFpsToCamera(decimal fps) => SetParamInt(240, Decimal.ToInt32(fps));
+        protected override void SetFpsToCamera(decimal fps) => SetParamInt(TIRBG.IRBG_PARAM_Framerate_Hz, Decimal.ToInt32(fps));
 
         #endregion
 
@@ -211,14 +211,14 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             get
             {
-                return GetParamFloat(706);
+                return GetParamFloat(TIRBG.IRBG_PARAM_IRBcorr_SimpleEps);
             }
             set
             {
                 // Values are clamped to 0.1..1.1 before being written, so 1.5 is stored as 1.1;
                 // the event fires even if the write fails.
                 var newValue = (Math.Min(Math.Max(value, EmissivityTransmissivityMin), EmissivityTransmissivityMax));
-                SetParamFloat(706, (float)newValue);
+                SetParamFloat(TIRBG.IRBG_PARAM_IRBcorr_SimpleEps, (float)newValue);
                 InfraPropertyChanged?.Invoke(this, InfraCameraPropertyName.Emissivity);
             }
         }
@@ -227,12 +227,12 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
         {
             get
             {
-                return GetParamFloat(707);
+                return GetParamFloat(TIRBG.IRBG_PARAM_IRBcorr_SimpleTau);
             }
             set
             {
                 var newValue = (Math.Min(Math.Max(value, EmissivityTransmissivityMin), EmissivityTransmissivityMax));
-                SetParamFloat(707, (float)newValue);
+                SetParamFloat(TIRBG.IRBG_PARAM_IRBcorr_SimpleTau, (float)newValue);
                 InfraPropertyChanged?.Invoke(this, InfraCameraPropertyName.Transmittance);
             }
         }
@@ -466,7 +466,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                     break;
             }
 
-            result = IRBgrabLib.setParamInt32(hDevHandle, 111, para);
+            result = IRBgrabLib.setParamInt32(hDevHandle, TIRBG.IRBG_PARAM_RemoteWindow, para);
 
             if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
@@ -505,7 +505,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             }
 
             // Same mapping as RemoteWindow, applied to parameter 113.
-            result = IRBgrabLib.setParamInt32(hDevHandle, 113, para);
+            result = IRBgrabLib.setParamInt32(hDevHandle, TIRBG.IRBG_PARAM_LiveWindow, para);
 
             if (result == TIRBG_RET.IRBG_RET_SUCCESS)
             {
@@ -553,9 +553,9 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                 // any other value requests type 3, which is scaled from 32-bit float Kelvin
                 // values.
                 if (getdata_IRBGType == 1)
-                    iDataType = 2;
+                    iDataType = TIRBG.IRBG_MEMOBJ_IR_DIGITFRAME;
                 else
-                    iDataType = 3;
+                    iDataType = TIRBG.IRBG_MEMOBJ_TEMPERATURES;
 
                 if (IRBgrabLib.GetData(hDevHandle, iDataType, ref hData) != TIRBG_RET.IRBG_RET_SUCCESS)
                     return;
@@ -577,9 +577,9 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                     Data_grabbed_width = Convert.ToInt32(w);
                     Data_grabbed_hight = Convert.ToInt32(h);
 
-                    if (f == 0x70000002) // TIRBG_gray16
+                    if (f == TIRBG.IRBG_DATATYPE_UINT16) // TIRBG_gray16
                         iBytesPerPixel = 2;
-                    else if (f == 0xa0000004) // TIRBG_radiometric
+                    else if (f == TIRBG.IRBG_DATATYPE_SINGLE) // TIRBG_radiometric
                         iBytesPerPixel = 4;
 
                     // imagedata size
@@ -593,7 +593,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
 
                     float fPix_col_LUT_fakt;
 
-                    if (iDataType == 2)
+                    if (iDataType == TIRBG.IRBG_MEMOBJ_IR_DIGITFRAME)
                     {
                         if (iBytesPerPixel != 2)
                             return;
@@ -640,7 +640,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
                         }
                         catch { return; }
                     }
-                    else if (iDataType == 3)
+                    else if (iDataType == TIRBG.IRBG_MEMOBJ_TEMPERATURES)
                     {
                         if (iBytesPerPixel != 4)
                             return;
