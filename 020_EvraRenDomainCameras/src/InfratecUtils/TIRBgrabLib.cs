@@ -95,7 +95,7 @@ public class TIRBgrabLib
         {
             return irbgrab_dll_version(aDLLversion, aMaxLen);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 InitLibrary()
@@ -114,19 +114,19 @@ public class TIRBgrabLib
             if (sFileIter == CurrentLocation + "\\" + "irbgrab" + DLLExt + ".dll")
             {
                 UInt32 uiRetVal = irbgrab_dll_init();
-                if (uiRetVal == 0x10000001)
+                if (uiRetVal == TIRBG_RET.IRBG_RET_SUCCESS)
                 {
                     bIsInit = true;
                 }
                 return uiRetVal;
             }
         }
-        return 0x80000003;
+        return TIRBG_RET.IRBG_RET_NOT_FOUND;
     }
 
     public UInt32 UnInitLibrary()
     {
-        UInt32 uiRetVal = 0x10000001;
+        UInt32 uiRetVal = TIRBG_RET.IRBG_RET_SUCCESS;
 
         if (bIsInit == true)
         {
@@ -146,7 +146,7 @@ public class TIRBgrabLib
         byte[] tmpStrDeviceNames = new byte[1048576];
         UInt32 uiRetVal = irbgrab_dll_devicetypenames(tmpStrDeviceNames, tmpStrDeviceNames.Length);
         // On failure strDeviceTypes keeps whatever it held before.
-        if (uiRetVal == 0x10000001)
+        if (uiRetVal == TIRBG_RET.IRBG_RET_SUCCESS)
         {
             string strDeviceNames = System.Text.Encoding.UTF8.GetString(tmpStrDeviceNames);
             strDeviceTypes = strDeviceNames.Split(';');
@@ -171,7 +171,7 @@ public class TIRBgrabLib
             aHandle = tmpHandle;
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 FreeDevice(IntPtr aHandle)
@@ -180,7 +180,7 @@ public class TIRBgrabLib
         {
             return  irbgrab_dev_free(aHandle);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 SearchDevices(IntPtr aHandle, ref int aDeviceCount )
@@ -192,7 +192,7 @@ public class TIRBgrabLib
             aDeviceCount = tmpDeviceCount;
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 Connect(IntPtr aHandle)
@@ -202,7 +202,7 @@ public class TIRBgrabLib
             byte[] tmpConnectString = System.Text.Encoding.ASCII.GetBytes("");
             return irbgrab_dev_connect(aHandle, tmpConnectString);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 Disconnect(IntPtr aHandle)
@@ -211,7 +211,7 @@ public class TIRBgrabLib
         {
             return irbgrab_dev_disconnect(aHandle);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 Startgrab(IntPtr aHandle, int aStreamIndex)
@@ -220,7 +220,7 @@ public class TIRBgrabLib
         {
             return irbgrab_dev_startgrab(aHandle, aStreamIndex);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 Stopgrab(IntPtr aHandle)
@@ -230,7 +230,7 @@ public class TIRBgrabLib
             // Only stream 0 is stopped, whatever index was passed to Startgrab.
             return irbgrab_dev_stopgrab(aHandle, 0);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 setParam(IntPtr aHandle, int aWhat, IntPtr aDataPtr, uint aDatatype)
@@ -239,7 +239,7 @@ public class TIRBgrabLib
         {
             return irbgrab_dev_setparam(aHandle, aWhat, aDataPtr, aDatatype);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParam(IntPtr aHandle, int aWhat, ref IntPtr aDataPtr, uint aDatatype)
@@ -250,7 +250,7 @@ public class TIRBgrabLib
             // Only the memory it points to can be written.
             return irbgrab_dev_getparam(aHandle, aWhat, aDataPtr, aDatatype);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamString(IntPtr aHandle, int aWhat, ref TIRBG_String aTextPtr )
@@ -265,7 +265,7 @@ public class TIRBgrabLib
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamString(IntPtr aHandle, int aWhat, ref string aTextPtr)
@@ -280,7 +280,7 @@ public class TIRBgrabLib
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamTibrgString(IntPtr aHandle, int aWhat, ref TIRBG_String aTextPtr )
@@ -311,7 +311,7 @@ public class TIRBgrabLib
 			return uiRetVal;
 		}
 
-	    return 0x80000001;
+	    return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamIdxString(IntPtr aHandle, int aWhat, ref TIRBG_IdxString aValue)
@@ -327,7 +327,7 @@ public class TIRBgrabLib
             return uiRetVal;
         }
 
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 setParamInt32(IntPtr aHandle, int aWhat, Int32 aValue)
@@ -338,11 +338,11 @@ public class TIRBgrabLib
             GCHandle GCHdl = GCHandle.Alloc(new int[1], GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.WriteInt32(tmpPtr, aValue);
-            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0x40000004);
+            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_INT32);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamInt32(IntPtr aHandle, int aWhat, ref Int32 aValue)
@@ -352,12 +352,12 @@ public class TIRBgrabLib
             IntPtr tmpPtr;
             GCHandle GCHdl = GCHandle.Alloc(new int[1], GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
-            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0x40000004);
+            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_INT32);
             aValue = Marshal.ReadInt32(tmpPtr);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 setParamInt64(IntPtr aHandle, int aWhat, Int64 aValue)
@@ -368,11 +368,11 @@ public class TIRBgrabLib
             GCHandle GCHdl = GCHandle.Alloc(new Int64[1], GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.WriteInt64(tmpPtr, aValue);
-            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0x50000008);
+            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_INT64);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamInt64(IntPtr aHandle, int aWhat, ref Int64 aValue)
@@ -382,12 +382,12 @@ public class TIRBgrabLib
             IntPtr tmpPtr;
             GCHandle GCHdl = GCHandle.Alloc(new Int64[1], GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
-            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0x50000008);
+            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_INT64);
             aValue = Marshal.ReadInt64(tmpPtr);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 setParamSingle(IntPtr aHandle, int aWhat, Single aValue)
@@ -401,11 +401,11 @@ public class TIRBgrabLib
             GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.Copy(MyStruct, 0, tmpPtr, 1);
-            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0xA0000004);
+            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_SINGLE);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamSingle(IntPtr aHandle, int aWhat, ref Single aValue)
@@ -416,7 +416,7 @@ public class TIRBgrabLib
             IntPtr tmpPtr;
             GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
-            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0xA0000004);
+            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_SINGLE);
             // Marshal.Copy copies the single value back from tmpPtr after the call, and the array
             // element is then returned.
             Marshal.Copy(tmpPtr, MyStruct, 0, 1);
@@ -424,7 +424,7 @@ public class TIRBgrabLib
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 setParamDouble(IntPtr aHandle, int aWhat, double aValue)
@@ -436,11 +436,11 @@ public class TIRBgrabLib
             GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
             Marshal.Copy(MyStruct, 0, tmpPtr, 1);
-            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, 0xB0000008);
+            UInt32 uiRetVal = irbgrab_dev_setparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_DOUBLE);
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 getParamDouble(IntPtr aHandle, int aWhat, ref double aValue)
@@ -451,13 +451,13 @@ public class TIRBgrabLib
             IntPtr tmpPtr;
             GCHandle GCHdl = GCHandle.Alloc(MyStruct, GCHandleType.Pinned);
             tmpPtr = GCHdl.AddrOfPinnedObject();
-            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, 0xB0000008);
+            UInt32 uiRetVal = irbgrab_dev_getparam(aHandle, aWhat, tmpPtr, TIRBG.IRBG_DATATYPE_DOUBLE);
             Marshal.Copy(tmpPtr, MyStruct, 0, 1);
             aValue = MyStruct[0];
             GCHdl.Free();
             return uiRetVal;
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     /// <summary>
@@ -501,7 +501,7 @@ public class TIRBgrabLib
         {
             return irbgrab_dev_getdata(aHandle, aWhat, ref aMemHandle);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetDimension(IntPtr aMemHandle, ref uint aWidth, ref uint aHeight, ref uint aPixelDataType)
@@ -510,7 +510,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_getdimension(aMemHandle, ref aWidth, ref aHeight, ref aPixelDataType);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetDataPtr(IntPtr aMemHandle, ref IntPtr aDataPtr, ref int aDataByteSize)
@@ -519,7 +519,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_getdataptr(aMemHandle, ref aDataPtr, ref aDataByteSize);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetDigitalValues(IntPtr aMemHandle, ref UInt16 aDigValMin, ref UInt16 aDigValMax)
@@ -528,7 +528,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_getdigitalvalues(aMemHandle, ref aDigValMin, ref aDigValMax);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetIRValues(IntPtr aMemHandle, ref Single aTempMin, ref Single aTempMax, ref Single aTempAvg, ref Single aStdDev)
@@ -537,7 +537,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_getirvalues(aMemHandle, ref aTempMin, ref aTempMax, ref aTempAvg, ref aStdDev);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetHeaderPtr(IntPtr aMemHandle, ref IntPtr aHeaderPtr, ref int aHeaderByteSize)
@@ -546,7 +546,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_getheaderptr(aMemHandle, ref aHeaderPtr, ref aHeaderByteSize);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     public UInt32 GetTimeStamp(IntPtr aMemHandle, ref double aTimeStamp)
@@ -555,7 +555,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_gettimestamp(aMemHandle, ref aTimeStamp);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 
     /// <summary>
@@ -569,7 +569,7 @@ public class TIRBgrabLib
         {
             return irbgrab_mem_free(ref aMemHandle);
         }
-        return 0x80000001;
+        return TIRBG_RET.IRBG_RET_ERROR;
     }
 }
 }
