@@ -621,7 +621,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             uint error;
             uint mode;
             // Device numbers and external channel numbers start at 1 in these SDK calls.
-            if (PhotronSdk.PDC_GetCamMode(_cameraInfo.DeviceNo, 1, out mode, out error) == (uint)PdcReturnCode.PDC_FAILED && ValidError(error))
+            if (PhotronSdk.PDC_GetCamMode(_cameraInfo.DeviceNo, ChildNo, out mode, out error) == (uint)PdcReturnCode.PDC_FAILED && ValidError(error))
                 throw new PhotronCameraException("PDC_GetCamMode failed!", error);
 
             //Mode settings Step2
