@@ -209,10 +209,9 @@ namespace EvraRen.Domain.Cameras.Devices
             if (_serialNumber == 0)
                 _serialNumber = IPC2.GetSerialNumber(IpcIndex);
 
-            // This uses index 0 directly, not IpcIndex; both are 0 here.
-            if (IPC2.GetIPCMode(0) != 1)
+            if (IPC2.GetIPCMode(IpcIndex) != 1)
             {
-                if (IPC2.SetIPCMode(0, 1) != 0)
+                if (IPC2.SetIPCMode(IpcIndex, 1) != StatusOk)
                     Log.Warn("IPC2.SetIPCMode() failed!");
             }
 
