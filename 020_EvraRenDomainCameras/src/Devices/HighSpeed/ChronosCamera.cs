@@ -390,13 +390,13 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             set {
                 // Sizes are rounded down to the sensor increment, then clamped. For example,
                 // increment 32, width 650, range 192..1280 gives 640.
-                var xNew = Math.Max(Math.Min((int)(value.Width / _sensorHIncrement) * _sensorHIncrement, _sensorHMax), _sensorHMin); // width
-                var yNew = Math.Max(Math.Min((int)(value.Height / _sensorVIncrement) * _sensorVIncrement, _sensorVMax), _sensorVMin);   // height
+                var xNew = Math.Max(Math.Min((value.Width / _sensorHIncrement) * _sensorHIncrement, _sensorHMax), _sensorHMin); // width
+                var yNew = Math.Max(Math.Min((value.Height / _sensorVIncrement) * _sensorVIncrement, _sensorVMax), _sensorVMin);   // height
 
                 // Offsets are rounded down and capped so offset + size stays within the sensor.
                 // For example, X 700 with width 640 and max 1280 gives 640.
-                var xNewOffset = Math.Min(((int)(value.X / _sensorHIncrement) * _sensorHIncrement), _sensorHMax-xNew); // width
-                var yNewOffset = Math.Min(((int)(value.Y / _sensorVIncrement) * _sensorVIncrement), _sensorVMax-yNew);
+                var xNewOffset = Math.Min(((value.X / _sensorHIncrement) * _sensorHIncrement), _sensorHMax-xNew); // width
+                var yNewOffset = Math.Min(((value.Y / _sensorVIncrement) * _sensorVIncrement), _sensorVMax-yNew);
 
                 Rectangle aoi = new Rectangle { Width = xNew, Height = yNew, Y = xNewOffset, X = yNewOffset };
                 CronosCameraAPI.SetAoi(Ip, aoi);
