@@ -151,7 +151,7 @@ namespace EvraRen.UI.Controls.ColorSetup
             {
                 if (item is CollapsibleGroupControl i)
                 {
-                    ((IconCheckBox)i.MainCheckBox).AutoSize = false;
+                    i.MainCheckBox.AutoSize = false;
                     i.ImageAlign = ContentAlignment.MiddleLeft;
                     i.TextAlign = ContentAlignment.MiddleCenter;
                     i.ImageSize = CurrentColorSettings.MenuSideIconSize;
@@ -160,7 +160,7 @@ namespace EvraRen.UI.Controls.ColorSetup
                     i.BackColor = Color.FromArgb(CurrentColorSettings.MenuSideBackColor);
                     i.MainCheckBox.FlatAppearance.CheckedBackColor = Color.FromArgb(CurrentColorSettings.MenuSideBackColorChecked);
                     var newFont1 = new Font(CurrentColorSettings.MenuSideFontFamily, CurrentColorSettings.MenuSideFontSize);
-                    ((IconCheckBox)i.MainCheckBox).AutoSize = true;
+                    i.MainCheckBox.AutoSize = true;
                     foreach (Control c in i.Controls)
                     {
                         if (c is IconCheckBox)
@@ -315,8 +315,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconButton)item).TextAlign = ContentAlignment.MiddleCenter;
                         ((IconButton)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconButton)item).AutoSize = true;
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     //DATAPANELS SEEKPANEL
                     if (((IconButton)item).Tag.ToString() == "SeekPanelButton")
@@ -332,8 +332,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconButton)item).ImageAlign = ContentAlignment.MiddleLeft;
                         ((IconButton)item).TextAlign = ContentAlignment.MiddleCenter;
                         ((IconButton)item).TextImageRelation = TextImageRelation.Overlay;
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     //UVSHOWHIDEMENU
                     if (((IconButton)item).Tag.ToString() == "ShowSidePanel")
@@ -352,8 +352,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconButton)item).ImageAlign = ContentAlignment.MiddleCenter;
                         ((IconButton)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconButton)item).AutoSize = true;
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     //GRAPH
                     if (((IconButton)item).Tag.ToString() == "GraphButton")
@@ -366,8 +366,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconButton)item).ImageAlign = ContentAlignment.MiddleCenter;
                         ((IconButton)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconButton)item).AutoSize = true;
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
 
                     // These steps run for every tagged button, whatever its tag group.
@@ -425,7 +425,7 @@ namespace EvraRen.UI.Controls.ColorSetup
                     ((IconCheckBox)item).FlatAppearance.CheckedBackColor = Color.FromArgb(CurrentColorSettings.IconButtonBackgroundColorChecked);
                     // The size and colours are set before the tag blocks, so the tag-specific
                     // sizes below override the generic IconButtonIconSize.
-                    SetupIconCheckBoxSizeAndColor((Control)item, Color.FromArgb(CurrentColorSettings.IconButtonIconColor), CurrentColorSettings.IconButtonIconSize);
+                    SetupIconCheckBoxSizeAndColor(item, Color.FromArgb(CurrentColorSettings.IconButtonIconColor), CurrentColorSettings.IconButtonIconSize);
                     // Tags that are not strings get the generic layout. String tags rely on the
                     // group blocks that follow.
                     if (!(((IconCheckBox)item).Tag is string))
@@ -467,8 +467,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconCheckBox)item).TextAlign = ContentAlignment.MiddleCenter;
                         ((IconCheckBox)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconCheckBox)item).AutoSize = true;
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     //DATAPANELS SEEKPANEL
                     if (((IconCheckBox)item).Tag.ToString() == "SeekPanelButton")
@@ -481,15 +481,15 @@ namespace EvraRen.UI.Controls.ColorSetup
                         item.Font = newFont1;
                         ((IconCheckBox)item).ForeColor = Color.FromArgb(CurrentColorSettings.IconButtonForegroundLabelColor);
                         ((IconCheckBox)item).BackColor = Color.FromArgb(CurrentColorSettings.IconButtonBackgroundColor);
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
 
                     //SIDEMENU MAIN
                     if (((IconCheckBox)item).Tag.ToString() == "SideMenuMain")
                     {
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
 
                     //CANVASBTNS
@@ -501,8 +501,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconCheckBox)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconCheckBox)item).AutoSize = true;
                         ((IconCheckBox)item).FlatAppearance.CheckedBackColor = Color.FromArgb(CurrentColorSettings.CanvasIconButtonBackgroundColorChecked);
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     //GRAPH
                     if (((IconCheckBox)item).Tag.ToString() == "GraphButton")
@@ -513,8 +513,8 @@ namespace EvraRen.UI.Controls.ColorSetup
                         ((IconCheckBox)item).TextImageRelation = TextImageRelation.Overlay;
                         ((IconCheckBox)item).AutoSize = true;
                         ((IconCheckBox)item).FlatAppearance.CheckedBackColor = Color.FromArgb(CurrentColorSettings.GraphIconButtonBackgroundColorChecked);
-                        ((Control)item).Paint -= control_Paint;
-                        ((Control)item).Paint += control_Paint;
+                        item.Paint -= control_Paint;
+                        item.Paint += control_Paint;
                     }
                     // These steps are shared by all tagged icon check boxes.
                     SetIconCheckBoxBorderSize(item, CurrentColorSettings.IconButtonForegroundBorderSize);
@@ -875,7 +875,7 @@ namespace EvraRen.UI.Controls.ColorSetup
                 {
                     // The size is set first, and the fixed 20 below overrides it when there is no
                     // glyph.
-                    SetupIconCheckBoxSizeAndColor((Control)item, Color.FromArgb(CurrentColorSettings.IconButtonIconColor), CurrentColorSettings.IconButtonIconSize);
+                    SetupIconCheckBoxSizeAndColor(item, Color.FromArgb(CurrentColorSettings.IconButtonIconColor), CurrentColorSettings.IconButtonIconSize);
                     // When there is no glyph, AutoSize stays off until the layout lines below are
                     // set.
                     if (((IconCheckBox)item).IconChar == 0)
