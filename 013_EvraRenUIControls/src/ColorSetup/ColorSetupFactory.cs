@@ -1382,7 +1382,7 @@ namespace EvraRen.UI.Controls.ColorSetup
             }
             SetControlsDefaultColors(ControlList, CurrentColorSettings);
             {
-                var groupboxes = ControlList.Where(c => c is GroupBox).Select(c => c).ToList();
+                var groupboxes = ControlList.Where(c => c is GroupBox).ToList();
                 SetGroupBoxes(groupboxes);
                 RemoveFromControllist(groupboxes);
             }
@@ -1390,7 +1390,7 @@ namespace EvraRen.UI.Controls.ColorSetup
                 // Buttons with a non-empty tag are handled first. Their removal keeps them out of
                 // the untagged pass below.
                 var iconbuttons = ControlList.Where(c => c is IconButton && ((IconButton)c).Tag != null
-                                                                          && !string.IsNullOrEmpty((((IconButton)c).Tag).ToString())).Select(c => c).ToList();
+                                                                          && !string.IsNullOrEmpty((((IconButton)c).Tag).ToString())).ToList();
                 SetIconButtonsTagged(iconbuttons);
                 RemoveFromControllist(iconbuttons); ;
             }
@@ -1398,127 +1398,127 @@ namespace EvraRen.UI.Controls.ColorSetup
                 // An empty-string tag also matches controls of any type here.
                 // SetIconButtonsUntagged then skips them because the Tag is not null, but they are
                 // still removed and get no later type-specific pass.
-                var iconbuttons = ControlList.Where(c => (c is IconButton && c.Tag == null) || (c.Tag != null && c.Tag.ToString() == string.Empty)).Select(c => c).ToList();
+                var iconbuttons = ControlList.Where(c => (c is IconButton && c.Tag == null) || (c.Tag != null && c.Tag.ToString() == string.Empty)).ToList();
                 SetIconButtonsUntagged(iconbuttons);
                 RemoveFromControllist(iconbuttons);
             }
             {
                 var checkboxes = ControlList.Where(c => (c is IconCheckBox || c is IconStandardCheckBox) && c.Tag != null
-                                                                          && !string.IsNullOrEmpty(c.Tag.ToString())).Select(c => c).ToList();
+                                                                          && !string.IsNullOrEmpty(c.Tag.ToString())).ToList();
                 SetIconCheckBoxesTagged(checkboxes);
                 RemoveFromControllist(checkboxes);
             }
             {
                 // Like the button selection, an empty-string tag matches any control type, and
                 // those controls are removed unstyled.
-                var iconbuttons = ControlList.Where(c => ((c is IconCheckBox || c is IconStandardCheckBox) && c.Tag == null) || (c.Tag != null && c.Tag.ToString() == string.Empty)).Select(c => c).ToList();
+                var iconbuttons = ControlList.Where(c => ((c is IconCheckBox || c is IconStandardCheckBox) && c.Tag == null) || (c.Tag != null && c.Tag.ToString() == string.Empty)).ToList();
                 SetIconCheckBoxesUntagged(iconbuttons);
                 RemoveFromControllist(iconbuttons);
             }
             {
-                var collpasiblegroups = ControlList.Where(c => (c is CollapsibleGroupControl)).Select(c => c).ToList();
+                var collpasiblegroups = ControlList.Where(c => (c is CollapsibleGroupControl)).ToList();
                 SetSideMenuMain(collpasiblegroups);
                 RemoveFromControllist(collpasiblegroups);
             }
             {
                 // The match on "main" in the name is not case-sensitive.
-                var mainsplittcontainers = ControlList.Where(c => c is SplitContainer && c.Name.ToLower().Contains("main")).Select(c => c).ToList();
+                var mainsplittcontainers = ControlList.Where(c => c is SplitContainer && c.Name.ToLower().Contains("main")).ToList();
                 SetSideMenuWidth(mainsplittcontainers);
                 RemoveFromControllist(mainsplittcontainers);
             }
             {
                 // Tab controls are only repainted and stay in the list for later passes.
-                var tabcontrols = ControlList.Where(c => (c is EnhancedTabControl)).Select(c => c).ToList();
+                var tabcontrols = ControlList.Where(c => (c is EnhancedTabControl)).ToList();
                 SetTabControls(tabcontrols);
             }
             {
-                var treeviews = ControlList.Where(c => c is TreeView).Select(c => c).ToList();
+                var treeviews = ControlList.Where(c => c is TreeView).ToList();
                 SetTreeViews(treeviews);
                 RemoveFromControllist(treeviews);
             }
             {
-                var listboxlist = ControlList.Where(c => c is ListBox).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is ListBox).ToList();
                 SetListBoxes(listboxlist);
                 RemoveFromControllist(listboxlist);
             }
 
             {
-                var listboxlist = ControlList.Where(c => c is PropertyGrid).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is PropertyGrid).ToList();
                 SetPropertyGrids(listboxlist);
                 RemoveFromControllist(listboxlist);
             }
             {
-                var listviewlist = ControlList.Where(c => c is ListView).Select(c => c).ToList();
+                var listviewlist = ControlList.Where(c => c is ListView).ToList();
                 SetListViews(listviewlist);
                 RemoveFromControllist(listviewlist);
             }
             {
                 // MenuStrip derives from ToolStrip, so it is handled before the ToolStripEx pass.
-                var listboxlist = ControlList.Where(c => c is MenuStrip).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is MenuStrip).ToList();
                 SetTopMenu(listboxlist);
                 RemoveFromControllist(listboxlist);
             }
             {
-                var toolstrips = ControlList.Where(c => c is ToolStripEx).Select(c => c).ToList();
+                var toolstrips = ControlList.Where(c => c is ToolStripEx).ToList();
                 SetToolStripExs(toolstrips);
                 RemoveFromControllist(toolstrips);
             }
             {
-                var textboxes = ControlList.Where(c => c is TextBox).Select(c => c).ToList();
+                var textboxes = ControlList.Where(c => c is TextBox).ToList();
                 SetTextBoxes(textboxes);
                 RemoveFromControllist(textboxes);
             }
             {
-                var textboxes = ControlList.Where(c => c is RichTextBox).Select(c => c).ToList();
+                var textboxes = ControlList.Where(c => c is RichTextBox).ToList();
                 SetRichTextBoxes(textboxes);
                 RemoveFromControllist(textboxes);
             }
             {
-                var combos = ControlList.Where(c => c is ComboBox).Select(c => c).ToList();
+                var combos = ControlList.Where(c => c is ComboBox).ToList();
                 SetComboBoxes(combos);
                 RemoveFromControllist(combos);
             }
             {
-                var nuds = ControlList.Where(c => c is NumericUpDown).Select(c => c).ToList();
+                var nuds = ControlList.Where(c => c is NumericUpDown).ToList();
                 SetNumericUpDowns(nuds);
                 RemoveFromControllist(nuds);
             }
             {
-                var puds = ControlList.Where(c => c is NumericPairUpDown).Select(c => c).ToList();
+                var puds = ControlList.Where(c => c is NumericPairUpDown).ToList();
                 SetNumericPairUpDowns(puds);
                 RemoveFromControllist(puds);
             }
             {
-                var datagrids = ControlList.Where(c => c is DataGridView).Select(c => c).ToList();
+                var datagrids = ControlList.Where(c => c is DataGridView).ToList();
                 SetDataGrids(datagrids);
                 RemoveFromControllist(datagrids);
             }
             {
                 // Labels come after most passes, so a Label subclass that was taken by an earlier
                 // pass is not restyled here.
-                var labels = ControlList.Where(c => c is Label).Select(c => c).ToList();
+                var labels = ControlList.Where(c => c is Label).ToList();
                 SetLabels(labels);
                 RemoveFromControllist(labels);
             }
             {
-                var labels = ControlList.Where(c => c is StatusStrip).Select(c => c).ToList();
+                var labels = ControlList.Where(c => c is StatusStrip).ToList();
                 SetStatusLabels(labels);
                 RemoveFromControllist(labels);
             }
             {
                 // IconCheckBoxes that were not taken by the earlier passes are skipped inside
                 // SetCheckBoxes.
-                var checkboxes = ControlList.Where(c => c is CheckBox).Select(c => c).ToList();
+                var checkboxes = ControlList.Where(c => c is CheckBox).ToList();
                 SetCheckBoxes(checkboxes);
                 RemoveFromControllist(checkboxes);
             }
             {
-                var splitters = ControlList.Where(c => c is Splitter).Select(c => c).ToList();
+                var splitters = ControlList.Where(c => c is Splitter).ToList();
                 SetSplitters(splitters);
                 RemoveFromControllist(splitters);
             }
             {
-                var radios = ControlList.Where(c => c is RadioButton).Select(c => c).ToList();
+                var radios = ControlList.Where(c => c is RadioButton).ToList();
                 SetRadioButtons(radios);
                 RemoveFromControllist(radios);
             }
@@ -1687,61 +1687,61 @@ namespace EvraRen.UI.Controls.ColorSetup
             SetControlsDefaultColors(ControlList, CurrentColorSettings);
             //ICONBUTTONS MAIN FORM
             {
-                var iconbuttons = ControlList.Where(c => c is IconButton).Select(c => c).ToList();
+                var iconbuttons = ControlList.Where(c => c is IconButton).ToList();
                 SetIconButtonsUntagged(iconbuttons);
                 SetIconButtonsTagged(iconbuttons);
             }
             {
-                var iconbuttons = ControlList.Where(c => c is IconCheckBox||c is IconStandardCheckBox).Select(c => c).ToList();
+                var iconbuttons = ControlList.Where(c => c is IconCheckBox||c is IconStandardCheckBox).ToList();
                 SetIconCheckBoxesUntagged(iconbuttons);
                 SetIconCheckBoxesTagged(iconbuttons);
             }
             {
-                var collpasiblegroups = ControlList.Where(c => (c is CollapsibleGroupControl)).Select(c => c).ToList();
+                var collpasiblegroups = ControlList.Where(c => (c is CollapsibleGroupControl)).ToList();
                 SetSideMenuMain(collpasiblegroups);
             }
             {
-                var mainsplittcontainers = ControlList.Where(c => c is SplitContainer && c.Name.ToLower().Contains("main")).Select(c => c).ToList();
+                var mainsplittcontainers = ControlList.Where(c => c is SplitContainer && c.Name.ToLower().Contains("main")).ToList();
                 SetSideMenuWidth(mainsplittcontainers);
             }
             {
-                var treeviews = ControlList.Where(c => c is TreeView).Select(c => c).ToList();
+                var treeviews = ControlList.Where(c => c is TreeView).ToList();
                 SetTreeViews(treeviews);
             }
             {
-                var listboxlist = ControlList.Where(c => c is ListBox).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is ListBox).ToList();
                 SetListBoxes(listboxlist);
             }
             {
-                var listboxlist = ControlList.Where(c => c is PropertyGrid).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is PropertyGrid).ToList();
                 SetPropertyGrids(listboxlist);
             }
             {
-                var listboxlist = ControlList.Where(c => c is ListView).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is ListView).ToList();
                 SetListViews(listboxlist);
             }
             {
-                var listboxlist = ControlList.Where(c => c is MenuStrip).Select(c => c).ToList();
+                var listboxlist = ControlList.Where(c => c is MenuStrip).ToList();
                 SetTopMenu(listboxlist);
             }
             {
-                var toolstrips = ControlList.Where(c => c is ToolStripEx).Select(c => c).ToList();
+                var toolstrips = ControlList.Where(c => c is ToolStripEx).ToList();
                 SetToolStripExs(toolstrips);
             }
             {
-                var textboxes = ControlList.Where(c => c is TextBox).Select(c => c).ToList();
+                var textboxes = ControlList.Where(c => c is TextBox).ToList();
                 SetTextBoxes(textboxes);
             }
             {
-                var textboxes = ControlList.Where(c => c is RichTextBox).Select(c => c).ToList();
+                var textboxes = ControlList.Where(c => c is RichTextBox).ToList();
                 SetRichTextBoxes(textboxes);
             }
             {
-                var datagrids = ControlList.Where(c => c is DataGridView).Select(c => c).ToList();
+                var datagrids = ControlList.Where(c => c is DataGridView).ToList();
                 SetDataGrids(datagrids);
             }
             {
-                var labels = ControlList.Where(c => c is Label).Select(c => c).ToList();
+                var labels = ControlList.Where(c => c is Label).ToList();
                 SetLabels(labels);
             }
         }
