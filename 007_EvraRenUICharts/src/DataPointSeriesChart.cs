@@ -345,9 +345,8 @@ namespace EvraRen.UI.Charts
 		/// <returns>Integer chart has data points</returns>
 		public virtual int GetTotalPoints()
 		{
-			var pointCount = PlotModel.Series.OfType<DataPointSeries>()
+			return PlotModel.Series.OfType<DataPointSeries>()
 				.SelectMany(item => item.Points.Where(point => point.IsDefined())).ToList().Count;
-			return pointCount;
 		}
 
 		public override void Clear(bool resetAxes = true)

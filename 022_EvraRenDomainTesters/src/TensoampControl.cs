@@ -273,8 +273,7 @@ namespace EvraRen.Domain.Testers
 			var fs = 16777216d;
 			// Maps the 2^24 code span onto the input range: -0x800000 gives -10 V, 0 gives 0 V,
 			// 0x7FFFFF gives just under +10 V, assuming RangeVolts is 20 and RangeLowVolts is -10.
-			var voltage = ((double)(valueRaw - InputRawRangeMin)) / fs * InputRange.RangeVolts + InputRange.RangeLowVolts;
-			return voltage;
+			return ((double)(valueRaw - InputRawRangeMin)) / fs * InputRange.RangeVolts + InputRange.RangeLowVolts;
 		}
 
 		private void OnAcknowledgeConfigurationReceived(byte[] message)
