@@ -698,8 +698,7 @@ namespace EvraRen.Domain.Testers
         {
             // Every command carries CmdId first. The second id, reportId, is the slot that fixes
             // where the sensor appears in "gre".
-            var reportId2 = CmdId; // rename for better read ability
-            var msg = GetFormatedMessage("rs {0} {1} {2} {3}", reportId2, reportId, sensorName, 4);
+            var msg = GetFormatedMessage("rs {0} {1} {2} {3}", CmdId, reportId, sensorName, 4);
             SendCommand(msg);
         }
 
