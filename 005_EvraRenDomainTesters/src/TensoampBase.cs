@@ -92,7 +92,7 @@ namespace EvraRen.Domain.Testers
         {
             // Only hardware channels 0 to 3 count as active; others stay configured but are never
             // sampled.
-            return Params.GetChannels().Where(ch => ch.ChannelNumber >= 0 && ch.ChannelNumber < 4);
+            return Params.GetChannels().Where(ch => ch.ChannelNumber >= 0 && ch.ChannelNumber < TensoampControl.ChannelCount);
         }
 		
         protected override void DisposeManagedResources()
