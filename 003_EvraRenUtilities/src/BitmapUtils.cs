@@ -157,9 +157,7 @@ namespace EvraRen.Utilities
         {
             Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
 
-            BitmapData result = bitmap.LockBits(rect, lockMode, bitmap.PixelFormat);
-
-            return result;
+            return bitmap.LockBits(rect, lockMode, bitmap.PixelFormat);
         }
     }
 }

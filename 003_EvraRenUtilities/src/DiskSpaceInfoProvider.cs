@@ -52,9 +52,7 @@ namespace EvraRen.Utilities
             if (_driveInfo != null && _driveInfo.IsReady)
             {
                 // Integer division truncates: 1.5 MB free reports as 1.
-                var availableFreeSpaceInMB = (int) (_driveInfo.AvailableFreeSpace/(long) (1024*1024));
-
-                return availableFreeSpaceInMB;
+                return (int) (_driveInfo.AvailableFreeSpace/(long) (1024*1024));
             }
 
             return null;

@@ -25,8 +25,7 @@ namespace DigitalImageCorrelation.PatternFinding
         {
             // The center defaults to the middle of the image in normalized coordinates, (0.5,
             // 0.5).
-            Point2<float> point = new Point2<float>(0.5f, 0.5f);
-            this._center = point;
+            this._center = new Point2<float>(0.5f, 0.5f);
         }
 
         /// <summary>
