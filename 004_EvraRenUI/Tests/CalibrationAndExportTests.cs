@@ -35,7 +35,7 @@ using Sobriety.Geometry;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 4, over a project of a speckle image moved by 1 px a frame, with a point probe in its middle.
+    /// Over a project of a speckle image moved by 1 px a frame, with a point probe in its middle.
     /// </summary>
     public class CalibrationAndExportTests : UiFixture
     {

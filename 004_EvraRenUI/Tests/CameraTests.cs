@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 3, in the mono scene window over the fake camera, which replays a speckle image moved by 0, 3 and 6 px:
+    /// In the mono scene window over the fake camera, which replays a speckle image moved by 0, 3 and 6 px:
     /// the camera panel's run button starts the live view, whose frames the canvas gets from the camera, and its
     /// frame rate box sets the camera's rate; a measurement, which the main window's start would refuse without a
     /// licence (RunTest), is recorded in the domain and played back with the scene's seek panel: the canvas gets the

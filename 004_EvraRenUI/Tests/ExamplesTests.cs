@@ -18,7 +18,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 6: the examples browser, as the main window's Examples menu item opens it, over the examples server of its
+    /// The examples browser, as the main window's Examples menu item opens it, over the examples server of its
     /// setting; and the examples of its local folder when the server cannot be reached (of which it warns).
     /// </summary>
     public class ExamplesTests : UiFixture

@@ -21,7 +21,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 2: the new project wizard, as the main window's presenter shows it for a real-time project, offers the
+    /// The new project wizard, as the main window's presenter shows it for a real-time project, offers the
     /// fake camera; the user drops it into a mono group and finishes: the wizard gives a mono scene of that camera,
     /// whose project opens in the scene window and is saved, closed and opened again. The stereo scene, of two cameras,
     /// is a licensed feature of the wizard, which refuses it here (no licence).

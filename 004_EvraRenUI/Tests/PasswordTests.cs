@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 5: the password is changed in its dialog (as the main window's presenter asks for it and stores it), then
+    /// The password is changed in its dialog (as the main window's presenter asks for it and stores it), then
     /// the login form that the start shows when a password is set accepts that password only.
     /// </summary>
     public class PasswordTests : UiFixture

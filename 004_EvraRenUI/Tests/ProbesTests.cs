@@ -14,7 +14,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 4, the probes dialog: the 3D positions of the point probes are loaded from a coordinates file into the
+    /// The probes dialog: the 3D positions of the point probes are loaded from a coordinates file into the
     /// probes of the same name (the file's other points join them), as the stereo calibration asks for them.
     /// </summary>
     public class ProbesTests : UiFixture

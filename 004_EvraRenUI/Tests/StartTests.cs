@@ -26,7 +26,7 @@ namespace EvraRen.UI.Tests
         public void TearDown() => Directory.Delete(_home, true);
 
         /// <summary>
-        /// Job 5: a value of the application parameters is changed in the system settings dialog's grid (one out of its
+        /// A value of the application parameters is changed in the system settings dialog's grid (one out of its
         /// range is refused with its message) and saved to the user settings when the dialog closes; the next start
         /// reads it, and the dialog resets the settings to the factory values, but for the password, and saves them.
         /// </summary>

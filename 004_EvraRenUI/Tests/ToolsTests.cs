@@ -24,7 +24,7 @@ using NUnit.Framework;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 6: the tools as the main window's Tools menu (and the camera synchronization panel) open them: the same form
+    /// The tools as the main window's Tools menu (and the camera synchronization panel) open them: the same form
     /// with its presenter, made by the window manager over a project that the test opens in the project manager as the
     /// domain hands it on.
     /// </summary>

@@ -25,7 +25,7 @@ using Sobriety.Geometry;
 namespace EvraRen.UI.Tests
 {
     /// <summary>
-    /// Job 6: the CAD/FEA validation tool as the Tools menu opens it (the same form with its presenter, made by the window
+    /// The CAD/FEA validation tool as the Tools menu opens it (the same form with its presenter, made by the window
     /// manager) over a computed stereo project that the project manager holds.
     /// </summary>
     public class ValidationToolTests : UiFixture

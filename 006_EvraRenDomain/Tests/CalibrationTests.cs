@@ -15,7 +15,7 @@ using Sobriety.Geometry;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 4: camera calibration from grids drawn in code, coordinate systems and their scale, measurement and thermal calibration.
+    /// Camera calibration from grids drawn in code, coordinate systems and their scale, measurement and thermal calibration.
     /// </summary>
     [TestFixture]
     public class CalibrationTests : DomainFixture

@@ -19,7 +19,7 @@ using Sobriety.Geometry;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 3: tracking, triangulation, strain, stress and derivatives.
+    /// Tracking, triangulation, strain, stress and derivatives.
     /// </summary>
     [TestFixture]
     public class ComputationTests : DomainFixture

@@ -15,7 +15,7 @@ using NUnit.Framework;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 6: user formulas, value filters, vibrography spectra, linear regression and RANSAC.
+    /// User formulas, value filters, vibrography spectra, linear regression and RANSAC.
     /// </summary>
     [TestFixture]
     public class DerivedValueTests : DomainFixture

@@ -16,7 +16,7 @@ using NUnit.Framework;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 8: graph data exported to CSV and HDF5 (read back through the HDF5 library), an area's mesh to VTK.
+    /// Graph data exported to CSV and HDF5 (read back through the HDF5 library), an area's mesh to VTK.
     /// </summary>
     [TestFixture]
     public class ExportTests : DomainFixture

@@ -8,7 +8,7 @@ using NUnit.Framework;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 7: an image sequence imported into a new project with FPS timestamps; measured data read from a CSV file.
+    /// An image sequence imported into a new project with FPS timestamps; measured data read from a CSV file.
     /// </summary>
     [TestFixture]
     public class ImportTests : DomainFixture

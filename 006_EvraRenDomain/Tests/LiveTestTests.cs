@@ -17,7 +17,7 @@ using NUnit.Framework;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 2: a live test records the fake camera's frames and computes them; a recomputation computes them again.
+    /// A live test records the fake camera's frames and computes them; a recomputation computes them again.
     /// </summary>
     [TestFixture]
     public class LiveTestTests : DomainFixture

@@ -13,7 +13,7 @@ using NUnit.Framework;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 1: projects are created, saved, closed, opened and copied.
+    /// Projects are created, saved, closed, opened and copied.
     /// </summary>
     [TestFixture]
     public class ProjectTests : DomainFixture

@@ -16,7 +16,7 @@ using Sobriety.Geometry;
 namespace EvraRen.Domain.Tests
 {
     /// <summary>
-    /// Job 5: the marker detector, the width and tensile trackers, the strain crack detector and the pattern quality rating.
+    /// The marker detector, the width and tensile trackers, the strain crack detector and the pattern quality rating.
     /// </summary>
     [TestFixture]
     public class TrackerTests : DomainFixture

@@ -12,7 +12,7 @@ namespace EvraRen.UI.Launcher.Tests
     public class LauncherTests
     {
         /// <summary>
-        /// Jobs 1 and 2: the launcher's Main (Tests/Start, in a process of its own with a home folder of its own) starts
+        /// The launcher's Main (Tests/Start, in a process of its own with a home folder of its own) starts
         /// the program that /A names to its licence dialog, which the user closes; /? shows the usage first, and an
         /// application that names no program shows the usage and ends.
         /// </summary>
@@ -30,7 +30,7 @@ namespace EvraRen.UI.Launcher.Tests
         }
 
         /// <summary>
-        /// Job 3: the switches as the launcher reads them: a value follows its switch with or without colons, quotes
+        /// The switches as the launcher reads them: a value follows its switch with or without colons, quotes
         /// around the input are dropped, the application is named in any case, and only "/S" itself sets silent mode.
         /// </summary>
         [Test]

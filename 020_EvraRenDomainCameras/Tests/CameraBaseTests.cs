@@ -11,7 +11,7 @@ namespace EvraRen.Domain.Cameras.Tests
     public class CameraBaseTests : FakeCameraFixture
     {
         /// <summary>
-        /// Job 3: the library's null camera delivers frames without image data, with rising ids.
+        /// The library's null camera delivers frames without image data, with rising ids.
         /// </summary>
         [Test]
         public void NullCameraDeliversEmptyFrames()
@@ -33,7 +33,7 @@ namespace EvraRen.Domain.Cameras.Tests
         }
 
         /// <summary>
-        /// Job 3: with an area of interest the camera delivers only that part of each frame, and auto
+        /// With an area of interest the camera delivers only that part of each frame, and auto
         /// shutter scales the exposure by 130 over the part's mean grey, at most once per half second.
         /// </summary>
         [Test]

@@ -10,7 +10,7 @@ namespace EvraRen.Domain.Cameras.Tests
     public class CameraFakeTests : FakeCameraFixture
     {
         /// <summary>
-        /// Job 1: with RegularFake active, the library creates a fake camera that replays the folder's
+        /// With RegularFake active, the library creates a fake camera that replays the folder's
         /// images in name order, over and over, as frames with rising ids and times; a name "Nms" sets
         /// the shutter before its frame is raised.
         /// </summary>

@@ -10,7 +10,7 @@ namespace EvraRen.Domain.Cameras.Tests
     public class CameraLibraryTests : FakeCameraFixture
     {
         /// <summary>
-        /// Job 4: with real brands active and no device connected, the library holds no camera: a
+        /// With real brands active and no device connected, the library holds no camera: a
         /// brand whose finder lists none adds nothing, a brand whose device cannot be reached is
         /// reported with its library name and suggestion, and opening all cameras gives no set.
         /// </summary>

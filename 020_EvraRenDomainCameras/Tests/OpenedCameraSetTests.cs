@@ -8,7 +8,7 @@ namespace EvraRen.Domain.Cameras.Tests
     public class OpenedCameraSetTests : FakeCameraFixture
     {
         /// <summary>
-        /// Job 2: a set opened for two fake cameras starts them, and the multi-frame source merges
+        /// A set opened for two fake cameras starts them, and the multi-frame source merges
         /// their frames taken at the same index into one multi-frame, in camera order; StopAll stops
         /// both.
         /// </summary>

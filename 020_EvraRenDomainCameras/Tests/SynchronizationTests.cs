@@ -9,7 +9,7 @@ namespace EvraRen.Domain.Cameras.Tests
     public class SynchronizationTests : FakeCameraFixture
     {
         /// <summary>
-        /// Job 5: the first timestamp passes as it is; later ones continue from the last corrected one
+        /// The first timestamp passes as it is; later ones continue from the last corrected one
         /// by the mean time per frame since the first; a frame id not above the first one is refused.
         /// </summary>
         [Test]
@@ -27,7 +27,7 @@ namespace EvraRen.Domain.Cameras.Tests
         }
 
         /// <summary>
-        /// Job 5: the synchronized set offers the modes all its cameras support, stops running cameras
+        /// The synchronized set offers the modes all its cameras support, stops running cameras
         /// before it switches sync on or off, and reports the rate of its slowest camera.
         /// </summary>
         [Test]
