@@ -43,9 +43,7 @@ namespace EvraRen.UI.Panels {
             AddNewMenuItem(Graph3DContextMenuActionType.ViewSurfacesSlashAreas).Enabled = false;
         }
         public void UpdateDisplayedValueItems(ReferencePolygonalArea referenceInfo) {
-            // The cast assumes GlobalRanges is a TableOfResultsBase<RangeF>; any other runtime
-            // type throws InvalidCastException before the menu is touched.
-            GraphDataValueType[] valueTypes = ((TableOfResultsBase<RangeF>) referenceInfo.GlobalRanges).GetValueTypes();
+            GraphDataValueType[] valueTypes = referenceInfo.GlobalRanges.GetValueTypes();
             IEnumerable<GraphDataValueType> notSupportedValueTypes = GetNotSupportedTensorTypes(false);
             // Besides the types returned by GetNotSupportedTensorTypes, TemperatureToTime is
             // always removed from the combo box choices. Except also drops duplicate value types,
