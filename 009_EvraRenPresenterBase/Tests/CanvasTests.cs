@@ -229,6 +229,8 @@ namespace EvraRen.Presenter.Base.Tests
             Assert.That(saved, Is.EqualTo((frames + 1) / 2));
             string path = Path.Combine(NewFolder(), "video.avi");
             dialog.ModalData = new SaveVideoInfo(path, 0, frames - 1, dialog.Fps, 2, false, false, SaveVideoFormat.MotionJpeg);
+            // An older file of that name, whose overwrite the user confirmed in the file dialog, is replaced.
+            File.WriteAllText(path, "an older file");
 
             // The canvas asks for the dialog and saves the video of the frames it shows.
             ((ViewFactory)App.ViewFactory).Windows.Add(dialog);
@@ -246,36 +248,6 @@ namespace EvraRen.Presenter.Base.Tests
             {
                 Assert.That(video.FrameCount, Is.EqualTo(saved));
                 Assert.That((video.Width, video.Height), Is.EqualTo((Width, Height)));
-            }
-        }
-
-        [Test]
-        public void SavingAVideoOverAnExistingFileReplacesIt()
-        {
-            StartUi(10, SaveImages(Speckle(), Speckle(1), Speckle(2)));
-            ProjectUiServices project = OpenProject();
-            DomainTestManager tests = App.ProjectManager.DomainProject.TestManager;
-            WaitFor(project.TestManager, DomainTestState.TestInitialized, () => tests.StartLiveTest(false, false));
-            Thread.Sleep(1000);
-            WaitFor(project.TestManager, DomainTestState.TestStopped, () => tests.StopLiveTest(false, false));
-            project.TestManager.WaitForLiveData();
-            project.TestManager.SaveBufferedFramesIfAny();
-            int frames = project.ProjectStorage.FrameStorage.Count;
-            string path = Path.Combine(NewFolder(), "video.avi");
-            File.WriteAllText(path, "an older file, whose overwrite the user confirmed");
-
-            var canvas = new Canvas { Id = SceneId() };
-            Presenter<MergedGLCanvasMonoPresenter>(canvas);
-            using (var stopped = new ManualResetEventSlim())
-            {
-                project.TestManager.WorkflowStateChanging += state => { if (state == UiTestManager.WorkflowState.SaveVideoStopped) stopped.Set(); };
-                project.TestManager.SaveVideoSequence(new SaveVideoInfo(path, 0, frames - 1, 10, 1, false, false, SaveVideoFormat.MotionJpeg), canvas);
-                Assert.That(stopped.Wait(30000));
-            }
-            Assert.That(App.MessageReporter.Warnings, Is.Empty);
-            using (var video = new VideoReader(path))
-            {
-                Assert.That(video.FrameCount, Is.EqualTo(frames));
             }
         }
     }
