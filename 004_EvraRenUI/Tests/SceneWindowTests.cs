@@ -72,5 +72,24 @@ namespace EvraRen.UI.Tests
 
             Assert.That(reference.GetGridArea().SelectedPaths, Is.Null, string.Join(" | ", User.Errors.Concat(Messages)));
         }
+
+        /// <summary>
+        /// The user clears the hide-probes box of the scene's canvas, which shows every probe: the canvas is told the
+        /// probes are shown, so the box stays cleared.
+        /// </summary>
+        [Test]
+        public void HideProbesCleared_TellsTheCanvasTheProbesAreShown()
+        {
+            var domain = StartDomain(10, SaveImages(Speckle(), Speckle(1)));
+            OpenInUi(Track(domain.Create(Path.Combine(NewFolder(), "hidden.mpr"), SceneGroupConfigType.Mono)));
+            ShowMonoScene(out var canvas);
+            canvas.ClearReceivedCalls();
+
+            // What the box's CheckedChanged calls once the user clears it.
+            CanvasPresenter.Value.ShowAllProbes();
+
+            canvas.Received().SetProbesHidden(false);
+            canvas.DidNotReceive().SetProbesHidden(true);
+        }
     }
 }

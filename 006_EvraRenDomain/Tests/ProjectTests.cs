@@ -4,6 +4,8 @@ using System.Linq;
 using EvraRen.Domain.DataTypes;
 using EvraRen.Domain.DataTypes.Geometry;
 using EvraRen.Domain.DataTypes.Primitives;
+using EvraRen.Domain.DataTypes.Settings;
+using EvraRen.Domain.Repository.Import;
 using EvraRen.Domain.Repository;
 using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Utilities;
@@ -64,6 +66,12 @@ namespace EvraRen.Domain.Tests
             Assert.That(openedProbe.Name, Is.EqualTo("P1"));
             Assert.That(openedProbe.Position, Is.EqualTo(new DoublePoint(40, 30)));
             Assert.Throws<System.InvalidOperationException>(() => domain.Projects.OpenProject(path));
+            // An import refused while this project is open leaves its names taken.
+            var imported = new SceneGroupConfig(SceneGroupConfigType.Mono);
+            imported.AddImportedCamera(string.Join(System.Environment.NewLine, Directory.GetFiles(images)));
+            Assert.Throws<System.InvalidOperationException>(() => domain.Projects.CreateImportedProject(Path.Combine(folder, "imported.mpr"),
+                new PresentationSettings(), new ComputationSettings(), new SceneSetup(new[] { imported }), new FpsTimestampProvider(25), false, false));
+            Assert.That(UniqueNameRegister.Instance.IsUnique("P1"), Is.False);
 
             // Copied as CopyProject does for an empty copy: other paths, the data cleared.
             string copyPath = Path.Combine(folder, "copy.mpr");

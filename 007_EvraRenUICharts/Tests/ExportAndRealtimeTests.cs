@@ -83,6 +83,10 @@ namespace EvraRen.UI.Charts.Tests
             // A point above the auto-scale bound frees the axis.
             Assert.That(chart.AxisY.Minimum, Is.EqualTo(0));
             Assert.That(chart.AxisY.Maximum, Is.NaN);
+            // A second series keeps its own history beside the full first one.
+            service.PushPointToHistory("strain", 1, 1);
+            service.Invalidate();
+            Assert.That(chart.GetTotalPoints(), Is.EqualTo(4));
         }
     }
 }

@@ -25,8 +25,8 @@ namespace EvraRen.UI.Controls
         }
 
         /// <summary>
-        /// Gets or sets whether an up-down numeric control will hide trailing zeroes and display only as many decimal places
-        /// as needed.
+        /// Gets or sets whether an up-down numeric control shows all its DecimalPlaces; when false it hides trailing zeroes
+        /// and displays only as many decimal places as needed.
         /// </summary>
         [DefaultValue(true)]
         public bool UseExactDecimalPlaces

@@ -98,14 +98,14 @@ namespace EvraRen.UI.Controls
             // Title and icon are re-read from the form on every paint of the layout panel.
             this._customTitle.Text = ((Form)this.Parent.Parent).Text;
 
-            if (this._iconPictureBox.Image == null)
-            {
-                this._iconPictureBox.Width = 0;
-            }
-
             if (((Form)this.Parent.Parent).Icon != null)
             {
                 this.SetIcon(((Form)this.Parent.Parent).Icon);
+            }
+
+            if (this._iconPictureBox.Image == null)
+            {
+                this._iconPictureBox.Width = 0;
             }
 
         }

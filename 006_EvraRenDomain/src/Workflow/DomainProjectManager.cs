@@ -67,17 +67,17 @@ namespace EvraRen.Domain.Workflow
     {
       lock (_thisLock)
       {
-        // Id counters and the name register are reset before the open-project check, so they are
-        // cleared even if this call then throws.
-        UniqueIdService.Instance.ProjectIdProvider.ResetUniqueIdTypeCounter();
-        UniqueNameRegister.Instance.Reset();
-
         if (timestampProvider == null)
           throw new ArgumentNullException(nameof(timestampProvider));
         if (ProjectDomainServicesOrNull != null)
         {
           throw new InvalidOperationException("Project must be closed before creating a new one from an import.");
         }
+
+        // Id counters and the name register are reset only once no project is open, so a refused
+        // import leaves the open project's ids and names as they were.
+        UniqueIdService.Instance.ProjectIdProvider.ResetUniqueIdTypeCounter();
+        UniqueNameRegister.Instance.Reset();
 
         var importer = new DataImporter(timestampProvider);
         importer.ProgressChanged += LongOperation_ProgressChanged;

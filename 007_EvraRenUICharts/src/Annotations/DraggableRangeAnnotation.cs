@@ -217,8 +217,8 @@ namespace EvraRen.UI.Charts.Annotations
 
         /// <summary>
         /// For each series it finds the point coordinate nearest to the value, then keeps the
-        /// smallest of these per-series results, not the overall nearest. With no data point series
-        /// it returns double.MaxValue.
+        /// nearest of these per-series results. With no data point series it returns
+        /// double.MaxValue.
         /// </summary>
         private double SnapToNearest(double value, Func<DataPoint, double> selectValue)
         {
@@ -228,7 +228,7 @@ namespace EvraRen.UI.Charts.Annotations
             {
                 var pointValues = dataPointSeries.Points.Select(selectValue).ToList();
                 var nearestIndex = FindNearestIndex(pointValues, value);
-                if (selectValue(dataPointSeries.Points[nearestIndex]) < snappedValue)
+                if (Math.Abs(selectValue(dataPointSeries.Points[nearestIndex]) - value) < Math.Abs(snappedValue - value))
                 {
                     snappedValue = selectValue(dataPointSeries.Points[nearestIndex]);
                 }

@@ -66,9 +66,8 @@ namespace EvraRen.UI.Charts.Services
             Queue<DataPoint> queue = GetSeriesHistory(seriesName);
 
             lock (_lockObject) {
-                // The limit is compared with the chart's total defined point count across all
-                // series, not with the length of this queue.
-                if (Chart.GetTotalPoints() >= _historySize) {
+                // The limit holds for each series' own queue; an empty queue has nothing to drop.
+                if (queue.Count > 0 && queue.Count >= _historySize) {
                     queue.Dequeue();
                 }
 

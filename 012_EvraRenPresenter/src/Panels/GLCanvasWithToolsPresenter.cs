@@ -818,9 +818,9 @@ namespace EvraRen.Presenter.Panels
                     break;
 
                 case DataChangeReason.AllShown:
-                    // For these two reasons the flag passed is the reverse of the reason name, so
-                    // any change to either side must keep them paired.
-                    Views.ForEach(view => view.SetProbesHidden(true));
+                    // Every probe is shown, so the hide-probes box is cleared; a single hidden
+                    // probe below leaves the box as it is.
+                    Views.ForEach(view => view.SetProbesHidden(false));
 
                     break;
 

@@ -378,16 +378,12 @@ namespace EvraRen.Presenter.Panels
                                             _stitchedMonoStorage.CoordinateSystemsForSelectedPlane[i].CameraCalibration != null);
                                     }
 
-                                    // The frames are drawn inside the using block, but this
-                                    // callback may run after it has been left, by which time the
-                                    // shown frames may already be disposed.
+                                    // RunOnUiThread runs the callback blocking, so the frames
+                                    // are drawn inside the using block.
                                     view.RunOnUiThread(() =>
                                     {
-                                        // The lambda captures the loop variable i, which C# scopes
-                                        // to the whole for loop, so a callback that runs after the
-                                        // loop has finished sees i equal to Views.Count and
-                                        // indexes past the end of disposables and the motion
-                                        // arrays.
+                                        // The callback runs before the loop goes on, so the
+                                        // captured loop variable i is still this view's index.
                                         view.DisplaySceneImage(disposables[i].GetValueOrNull(), ShownFrameMotionMatrices[i],
                                             ShownFrameMotionSystems[i]);
                                         view.RefreshCanvas();

@@ -139,9 +139,10 @@ internal class StorageDataComputer : IDisposable
     /// </summary>
     public void RequestReset()
     {
-        // With no computers there is nothing running to cancel or wait for, and only the flags are
-        // cleared.
-        if (_computers != null)
+        // With no computers and no queued task there is nothing running to cancel or wait for,
+        // and only the flags are cleared. A queued first task is waited for, as it creates the
+        // computers that are disposed below.
+        if (_computers != null || _computationTasks.Size > 0)
         {
             RequestCancel();
             Wait();

@@ -97,9 +97,9 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             set
             {
                 var pr = GetCurrentAcquisitionParameters();
-                // Seconds are stored as whole microseconds, so 0.0025 s becomes 2500; fractions
-                // below a microsecond are cut off, and the cast only fits values up to the stated
-                // maximum of 4294.967295 s.
+                // Milliseconds are stored as whole nanoseconds, so 0.0025 ms becomes 2500; fractions
+                // below a nanosecond are cut off, and the cast only fits values up to the stated
+                // maximum of 4294.967295 ms.
                 pr.Exposure = (uint)(value.Value * 1000000);
                 PhCon.PhSetCineParams(_cameraNumber, 0, ref pr).CheckError();
                 FirePropertyChanged(LiveCameraPropertyName.ShutterMs);

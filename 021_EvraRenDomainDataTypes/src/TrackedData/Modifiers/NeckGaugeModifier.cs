@@ -162,12 +162,13 @@ namespace EvraRen.Domain.DataTypes.TrackedData.Modifiers
             {
                 var line = neckGauge.Line;
                 // The edited index is passed to MakeCrossSectionsSameLength, unlike the other
-                // callers, which pass null. This may move the main line, so the anchor points are
-                // recomputed.
+                // callers, which pass null. This may move the main line.
                 _neckGaugeInitializer.MakeCrossSectionsSameLength(neckGauge.WidthLines, ref line, neckGauge.Rectangle, widthLineIndex, _pointConverter, neckGauge.EnforcedWidth, neckGauge.WidthLinesValidities);
                 neckGauge.Move(new[] { line.StartPoint, line.EndPoint });
-                RefreshAnchorPoints(neckGauge);
             }
+            // The moved width line meets the main line elsewhere, so the anchor points are
+            // recomputed.
+            RefreshAnchorPoints(neckGauge);
 
             ReferenceData.RaiseDataChanged(new ReferenceTrackedDataChangedEventArgs(DataChangeReason.NeckGaugeSectionsChanged, PrimitiveType.None, -1, -1));
         }
