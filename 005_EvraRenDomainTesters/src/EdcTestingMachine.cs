@@ -368,7 +368,7 @@ namespace EvraRen.Domain.Testers
         /// </summary>
         public void LockRmc()
         {
-            // The same mask is given as both arguments, so these keys are enabled.
+            // Keys of the mask (second argument) that the first argument leaves out are disabled.
             long keyCode = GetKeyCode(DoPE.KEY.KEY_UP) |
                            GetKeyCode(DoPE.KEY.KEY_DOWN) |
                            GetKeyCode(DoPE.KEY.KEY_RIGHT) |
@@ -378,8 +378,8 @@ namespace EvraRen.Domain.Testers
                            GetKeyCode(DoPE.KEY.KEY_V) |
                            GetKeyCode(DoPE.KEY.KEY_T);
 
-            // - enable the specified keys
-            IsEdcOk(_edc.Rmc.Enable(keyCode, keyCode));
+            // - disable the specified keys
+            IsEdcOk(_edc.Rmc.Enable(0, keyCode));
         }
 
         /// <summary>

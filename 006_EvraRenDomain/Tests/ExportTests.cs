@@ -85,6 +85,15 @@ namespace EvraRen.Domain.Tests
             Assert.That(rows.Skip(1).Select(r => double.Parse(r[0], System.Globalization.CultureInfo.InvariantCulture)), Is.EqualTo(new[] { 0, 0.5, 1.0 }).Within(1e-6));
             Assert.That(rows.Skip(1).Select(r => double.Parse(r[1], System.Globalization.CultureInfo.InvariantCulture)), Is.EqualTo(strains).Within(0.002));
 
+            // An export that fails puts the process's decimal separator back.
+            string separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            string unwritable = Path.Combine(folder, "missing", "graph.csv");
+            Assert.Catch<IOException>(() => new CsvDataExporter(storage).ExportGraphDataToCsv(new[] { time }, unwritable,
+                new GraphDataCsvExportParameters { DecimalSeparator = DecimalSeparator.Comma }));
+            Assert.Catch<IOException>(() => new CsvDataExporter(storage).ExportAreaSectionsDataToCsv(new string[0], unwritable,
+                new AreaSectionsCsvExportParameters { DecimalSeparator = DecimalSeparator.Comma }));
+            Assert.That(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, Is.EqualTo(separator));
+
             string h5 = Path.Combine(folder, "graph.h5");
             new Hdf5DataExporter(storage).ExportGraphDataToHdf5(new[] { time, strain }, h5, new Hdf5ExportParameters { IncludeFrameInfo = false });
             Assert.That(ReadHdf5(h5, "/" + time.Trim().Replace('/', '\\').Replace('.', ','), 3), Is.EqualTo(new[] { 0, 0.5, 1.0 }).Within(1e-9));

@@ -24,6 +24,8 @@ namespace EvraRen.UI.Charts.Tests
                 for (int i = 0; i <= 10; i++) chart.AddPoint("a", i, i);
                 // A second series far from the dragged edge: the edge snaps to the nearest point of either.
                 chart.AddPoint("b", 0.5, 1);
+                // A series with no points yet is passed over.
+                ChartHost.View(chart).Model.Series.Add(new OxyPlot.Series.LineSeries());
                 var line = new DraggableVAnnotationLine();
                 var range = new DraggableRangeAnnotation { Snap = true };
                 chart.AddChartAnnotation(line);

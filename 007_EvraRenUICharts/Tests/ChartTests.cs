@@ -64,6 +64,33 @@ namespace EvraRen.UI.Charts.Tests
             }
         }
 
+        [Test]
+        public void LineChartPansAlongTheAxesWhosePanIsOn()
+        {
+            var chart = new TestLineChart { IsEnabledVPan = false };
+            using (Form form = ChartHost.Show(chart))
+            {
+                for (int i = 0; i <= 10; i++) chart.AddPoint("a", i, i);
+                chart.EnableInteractivity(true);
+                chart.InvalidateChart();
+                ChartHost.Picture(chart).Dispose();
+                Axis x = chart.Model.Axes.First(axis => axis.IsHorizontal());
+                Axis y = chart.Model.Axes.First(axis => axis.IsVertical());
+                double xMinimum = x.ActualMinimum, yMinimum = y.ActualMinimum;
+
+                // Drag the plot with the left button, down and to the right.
+                var view = ChartHost.View(chart);
+                ScreenPoint from = chart.Model.Series.OfType<LineSeries>().Single().Transform(new DataPoint(5, 5));
+                var to = new ScreenPoint(from.X + 40, from.Y + 40);
+                view.ActualController.HandleMouseDown(view, new OxyMouseDownEventArgs { ChangedButton = OxyMouseButton.Left, Position = from, ClickCount = 1 });
+                view.ActualController.HandleMouseMove(view, new OxyMouseEventArgs { Position = to });
+                view.ActualController.HandleMouseUp(view, new OxyMouseEventArgs { Position = to });
+
+                Assert.That(x.ActualMinimum, Is.LessThan(xMinimum));
+                Assert.That(y.ActualMinimum, Is.EqualTo(yMinimum));
+            }
+        }
+
         /// <summary>The number of different colours near the middle of the series' line.</summary>
         private static int ColoursAlongTheLine(TestLineChart chart)
         {

@@ -419,11 +419,14 @@ namespace EvraRen.UI.Charts
         public virtual void EnableInteractivity(bool enabled)
         {
             IsInteractivityEnabled = enabled;
-            // X interactivity follows the horizontal zoom flag and Y follows the vertical one.
+            // X zoom follows the horizontal zoom flag and Y zoom the vertical one.
             XAxis.EnableInteractivity(enabled && IsEnabledHZoom);
             YAxis.EnableInteractivity(enabled && IsEnabledVZoom);
+            // Panning of each axis then follows its own pan flag.
+            XAxis.AssociatedAxis.IsPanEnabled = enabled && IsEnabledHPan;
+            YAxis.AssociatedAxis.IsPanEnabled = enabled && IsEnabledVPan;
             // Pan and zoom bindings depend only on the enabled flag. The IsEnabled pan and zoom
-            // properties act only through the axis wrappers above.
+            // properties act only through the axes above.
             if (enabled)
             {
                 PlotView.Controller.BindMouseEnter(_hoverTrack);

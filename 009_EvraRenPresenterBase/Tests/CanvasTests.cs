@@ -13,6 +13,7 @@ using EvraRen.Domain.DataTypes.GraphData;
 using EvraRen.Domain.DataTypes.Primitives;
 using EvraRen.Domain.DataTypes.TrackedData;
 using EvraRen.Domain.Repository;
+using EvraRen.Domain.Repository.Scenes;
 using EvraRen.Domain.Workflow;
 using EvraRen.Presenter.Base.DataTypes;
 using EvraRen.Presenter.Base.Dialogs;
@@ -77,7 +78,7 @@ namespace EvraRen.Presenter.Base.Tests
 
             public void InitMeasuringData(ReferenceTrackedData measuringDataPx) { }
 
-            public void SetCoordinateSystem2D(int index, CoordinateSystem2D coordSystem, bool mappingChanged, bool refreshCanvas) { }
+            public void SetCoordinateSystem2D(int index, CoordinateSystem2D coordSystem, bool mappingChanged, bool refreshCanvas) => Calls.Add("CoordinateSystem " + index);
 
             public void ResetScaleRange() { }
 
@@ -190,6 +191,18 @@ namespace EvraRen.Presenter.Base.Tests
             // The camera frames reach the canvas through the shown frames.
             Assert.That(SpinWait.SpinUntil(() => canvas.Frames?.FirstOrDefault() != null, 10000));
             Assert.That(canvas.Frames[0].Width, Is.EqualTo(Width));
+
+            // After a change of plane the canvas follows the new plane's coordinate system once, and the old plane's no more.
+            var mono = (IMonoStorage)project.ProjectStorage.SceneStorages[0];
+            var plane = (CoordinateSystem2DPlane)mono.CoordinateSystemPlanes[0].Clone();
+            plane.PlaneOffset = 1;
+            mono.CoordinateSystemPlanes = mono.CoordinateSystemPlanes.Concat(new[] { plane }).ToArray();
+            mono.CoordinateSystemSelectedPlane = 1;
+            canvas.Calls.Clear();
+            plane.CoordinateSystems[0].PositionLocked = true;
+            Assert.That(canvas.Calls.Count(call => call.StartsWith("CoordinateSystem ")), Is.EqualTo(1));
+            mono.CoordinateSystemSelectedPlane = 0;
+            Assert.DoesNotThrow(() => plane.CoordinateSystems[0].PositionLocked = false);
         }
 
         [Test]

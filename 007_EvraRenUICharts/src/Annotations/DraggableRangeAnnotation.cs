@@ -217,8 +217,8 @@ namespace EvraRen.UI.Charts.Annotations
 
         /// <summary>
         /// For each series it finds the point coordinate nearest to the value, then keeps the
-        /// nearest of these per-series results. With no data point series it returns
-        /// double.MaxValue.
+        /// nearest of these per-series results. Series without points are passed over; with no
+        /// points at all it returns double.MaxValue.
         /// </summary>
         private double SnapToNearest(double value, Func<DataPoint, double> selectValue)
         {
@@ -227,6 +227,8 @@ namespace EvraRen.UI.Charts.Annotations
             foreach (var dataPointSeries in _annotation.PlotModel.Series.OfType<DataPointSeries>())
             {
                 var pointValues = dataPointSeries.Points.Select(selectValue).ToList();
+                if (pointValues.Count == 0)
+                    continue;
                 var nearestIndex = FindNearestIndex(pointValues, value);
                 if (Math.Abs(selectValue(dataPointSeries.Points[nearestIndex]) - value) < Math.Abs(snappedValue - value))
                 {

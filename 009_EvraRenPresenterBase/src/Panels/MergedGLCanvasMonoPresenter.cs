@@ -54,6 +54,9 @@ namespace EvraRen.Presenter.Base.Panels
             for (int i = 0; i < _monoStorage.CoordinateSystemsForSelectedPlane.Length; i++)
             {
                 CoordinateSystem2D coordinateSystem = _monoStorage.CoordinateSystemsForSelectedPlane[i];
+                // The plane change has subscribed it already, so it is taken off first and keeps
+                // one subscription.
+                coordinateSystem.PropertyChanged -= CoordinateSystem_PropertyChanged;
                 coordinateSystem.PropertyChanged += CoordinateSystem_PropertyChanged;
                 MasterView.SetCoordinateSystem2D(i, coordinateSystem, true, false);
 

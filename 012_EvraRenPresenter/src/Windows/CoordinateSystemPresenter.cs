@@ -193,7 +193,7 @@ namespace EvraRen.Presenter.Windows
             // held, or the held frame differs in size from the AOI, the frame is taken to be
             // full-sensor, so the AOI location is added to move the points into frame pixels. When
             // the sizes match, the points are already in frame pixels.
-            if (referenceFrame.Value == null || referenceFrame.Value.Size != coordinateSystem.CurrentAoi.Size)
+            if (referenceFrame?.Value == null || referenceFrame.Value.Size != coordinateSystem.CurrentAoi.Size)
             {
                 pointCoordinatesPx = pointCoordinatesPx
                     .Select(item => item + coordinateSystem.CurrentAoi.Location)

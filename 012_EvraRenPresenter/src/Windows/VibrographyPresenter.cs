@@ -749,17 +749,20 @@ namespace EvraRen.Presenter.Windows {
             MessageReporter.RunBlockingWithReporting(() => {
                 try {
                     CsvFormatter formatter = new CsvFormatter();
-                    // The decimal separator is switched for this export and restored afterwards;
-                    // if export throws, the restore is skipped.
+                    // The decimal separator is switched for this export and restored afterwards,
+                    // also when the export throws.
                     formatter.SetDecimalSeparator(DecimalSeparator.Specification);
                     formatter.ApplyDecimalSeparator();
-                    using (CsvStreamExporter exporter = new CsvStreamExporter(filePath, formatter)) {
-                        exporter.Export(FftSubsetResults.ExtractCsvHeaders(dataUnit.PhysicalUnit));
-                        for (int i = 0; i < _fftSubsetResults.SubsetResults.Count; i++) {
-                            exporter.Export(_fftSubsetResults.ExtractCsvValues(i));
+                    try {
+                        using (CsvStreamExporter exporter = new CsvStreamExporter(filePath, formatter)) {
+                            exporter.Export(FftSubsetResults.ExtractCsvHeaders(dataUnit.PhysicalUnit));
+                            for (int i = 0; i < _fftSubsetResults.SubsetResults.Count; i++) {
+                                exporter.Export(_fftSubsetResults.ExtractCsvValues(i));
+                            }
                         }
+                    } finally {
+                        formatter.RestoreDecimalSeparator();
                     }
-                    formatter.RestoreDecimalSeparator();
                     string description = PresenterBaseStrings.ResourceManager.GetString(nameof(PresenterBaseStrings.dataExportedInfo),
                                                                                         CultureInfo.InvariantCulture);
                     MessageReporter.ReportInfoSilent(PresenterBaseStrings.dataExportedInfo, description);

@@ -44,60 +44,63 @@ namespace EvraRen.Domain.Repository.Export
             csv.SetFieldSeparator(parameters.FieldSeparator);
             csv.SetDecimalSeparator(parameters.DecimalSeparator);
             // Applies the chosen decimal separator for number formatting while exporting; the
-            // matching restore runs only after the stream is closed and is skipped if an exception
-            // is thrown.
+            // matching restore runs in the finally block, also when an exception is thrown.
             csv.ApplyDecimalSeparator();
-
-            // Reference data in mm (not scaled):
-            GraphFrameData refDataMm = _projectStorage.GetReferenceGraphData(ExternalDataBackstopType.None);
-
-            // We want the output to contain series in the order specified by `selectedSeries`. The array
-            // below contains indices of the desired series in the order of their appearance in the output.
-            int[] selectedSeriesIndices = selectedSeries.Select(item => refDataMm.GetGraphDataIndex(true, item)).ToArray();
-
-            string decimalFormat = GetDecimalFormat(parameters.DecimalPlaces);
-
-            using (var csvExporter = new CsvStreamExporter(filePath, csv))
+            try
             {
-                bool first = true;
-                for (int i = from; i <= to; ++i)
+                // Reference data in mm (not scaled):
+                GraphFrameData refDataMm = _projectStorage.GetReferenceGraphData(ExternalDataBackstopType.None);
+
+                // We want the output to contain series in the order specified by `selectedSeries`. The array
+                // below contains indices of the desired series in the order of their appearance in the output.
+                int[] selectedSeriesIndices = selectedSeries.Select(item => refDataMm.GetGraphDataIndex(true, item)).ToArray();
+
+                string decimalFormat = GetDecimalFormat(parameters.DecimalPlaces);
+
+                using (var csvExporter = new CsvStreamExporter(filePath, csv))
                 {
-                    GraphDataUnitBase[] data = _projectStorage.GetGraphData(i, ExternalDataBackstopType.None).GetGraphDataUnitsByIndices(selectedSeriesIndices);
-                    // The header is written while handling the first frame in the range because
-                    // the series names come from that frame's data units; an empty range writes no
-                    // header at all.
-                    if (first)
+                    bool first = true;
+                    for (int i = from; i <= to; ++i)
                     {
-                        var headerValues = new List<string>();
+                        GraphDataUnitBase[] data = _projectStorage.GetGraphData(i, ExternalDataBackstopType.None).GetGraphDataUnitsByIndices(selectedSeriesIndices);
+                        // The header is written while handling the first frame in the range because
+                        // the series names come from that frame's data units; an empty range writes no
+                        // header at all.
+                        if (first)
+                        {
+                            var headerValues = new List<string>();
+                            if (parameters.IncludeFrameInfo)
+                            {
+                                // Frame info headers are always taken from frame 0, assuming every
+                                // frame yields the same header columns as the values extracted per
+                                // frame below.
+                                IEnumerable<string> values = _projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders();
+                                headerValues.AddRange(values);
+                            }
+                            // A null unit keeps its column with an empty header, so header and value
+                            // columns stay aligned.
+                            IEnumerable<string> seriesNames = data.Select(item => item?.SeriesName.Trim() ?? string.Empty);
+                            csvExporter.Export(headerValues.Concat(seriesNames));
+                            first = false;
+                        }
+
+                        var frameValues = new List<string>();
                         if (parameters.IncludeFrameInfo)
                         {
-                            // Frame info headers are always taken from frame 0, assuming every
-                            // frame yields the same header columns as the values extracted per
-                            // frame below.
-                            IEnumerable<string> values = _projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders();
-                            headerValues.AddRange(values);
+                            IEnumerable<string> values = _projectStorage.FrameStorage.GetMeasuredData(i).ExtractCsvValues(decimalFormat);
+                            frameValues.AddRange(values);
                         }
-                        // A null unit keeps its column with an empty header, so header and value
-                        // columns stay aligned.
-                        IEnumerable<string> seriesNames = data.Select(item => item?.SeriesName.Trim() ?? string.Empty);
-                        csvExporter.Export(headerValues.Concat(seriesNames));
-                        first = false;
+                        // A null unit or a null value becomes an empty cell rather than being omitted,
+                        // keeping columns aligned with the header.
+                        IEnumerable<string> seriesValues = data.Select(item => item?.DataValue?.ToString(decimalFormat) ?? string.Empty);
+                        csvExporter.Export(frameValues.Concat(seriesValues));
                     }
-
-                    var frameValues = new List<string>();
-                    if (parameters.IncludeFrameInfo)
-                    {
-                        IEnumerable<string> values = _projectStorage.FrameStorage.GetMeasuredData(i).ExtractCsvValues(decimalFormat);
-                        frameValues.AddRange(values);
-                    }
-                    // A null unit or a null value becomes an empty cell rather than being omitted,
-                    // keeping columns aligned with the header.
-                    IEnumerable<string> seriesValues = data.Select(item => item?.DataValue?.ToString(decimalFormat) ?? string.Empty);
-                    csvExporter.Export(frameValues.Concat(seriesValues));
                 }
             }
-
-            csv.RestoreDecimalSeparator();
+            finally
+            {
+                csv.RestoreDecimalSeparator();
+            }
         }
 
         public void ExportAreaSectionsDataToCsv(IReadOnlyList<string> selectedSectionNames, string filePath,
@@ -138,153 +141,157 @@ namespace EvraRen.Domain.Repository.Export
             csv.SetFieldSeparator(parameters.FieldSeparator);
             csv.SetDecimalSeparator(parameters.DecimalSeparator);
             csv.ApplyDecimalSeparator();
-
-            string decimalFormat = GetDecimalFormat(parameters.DecimalPlaces);
-
-            // Sections come out in scene order and then path order, not in the order of
-            // selectedSectionNames; that order fixes both the column groups and the row order
-            // within a frame.
-            List<SectionDescriptor> allSections = CollectSectionDescriptors(selectedSectionNames);
-
-            // Section+valueType pairs that have at least one valid (non-null) value in the range
-            var activeValueTypes = new Dictionary<SectionDescriptor, List<GraphDataValueType>>(
-                ReferenceEqualityComparer<SectionDescriptor>.Default);
-
-            // The position column is written for all rows if any selected section has at least one
-            // position anywhere in the range; otherwise it is left out of header and rows alike.
-            bool hasPosition = false;
-            foreach (SectionDescriptor section in allSections)
+            try
             {
-                // This scans every frame in the range per value type, so a value type whose values
-                // are all null across the range gets no column at all.
-                foreach (GraphDataValueType valueType in section.GridInfo.SelectedValueTypes)
-                    if (AreaSectionsHasAnyNonNull(section, valueType, from, to))
-                    {
-                        if (!activeValueTypes.TryGetValue(section, out List<GraphDataValueType> list))
+                string decimalFormat = GetDecimalFormat(parameters.DecimalPlaces);
+
+                // Sections come out in scene order and then path order, not in the order of
+                // selectedSectionNames; that order fixes both the column groups and the row order
+                // within a frame.
+                List<SectionDescriptor> allSections = CollectSectionDescriptors(selectedSectionNames);
+
+                // Section+valueType pairs that have at least one valid (non-null) value in the range
+                var activeValueTypes = new Dictionary<SectionDescriptor, List<GraphDataValueType>>(
+                    ReferenceEqualityComparer<SectionDescriptor>.Default);
+
+                // The position column is written for all rows if any selected section has at least one
+                // position anywhere in the range; otherwise it is left out of header and rows alike.
+                bool hasPosition = false;
+                foreach (SectionDescriptor section in allSections)
+                {
+                    // This scans every frame in the range per value type, so a value type whose values
+                    // are all null across the range gets no column at all.
+                    foreach (GraphDataValueType valueType in section.GridInfo.SelectedValueTypes)
+                        if (AreaSectionsHasAnyNonNull(section, valueType, from, to))
                         {
-                            list = new List<GraphDataValueType>();
-                            activeValueTypes.Add(section, list);
-                        }
-
-                        list.Add(valueType);
-                    }
-
-                if (AreaSectionsHasAnyNonNullPosition(section, from, to))
-                    hasPosition = true;
-            }
-
-            // Column groups in display order: (section, valueType) pairs with ≥1 valid value each
-            var allGroups = new List<(SectionDescriptor section, GraphDataValueType valueType)>();
-            foreach (SectionDescriptor section in allSections)
-            {
-                if (activeValueTypes.TryGetValue(section, out List<GraphDataValueType> valueTypes))
-                    foreach (GraphDataValueType valueType in valueTypes)
-                        allGroups.Add((section, valueType));
-            }
-
-            // Only keep sections that have at least one group with valid data.
-            List<SectionDescriptor> sectionDescriptors = allSections
-                .Where(s => activeValueTypes.ContainsKey(s))
-                .ToList();
-
-            // Section names are prefixed to column headers only when more than one section
-            // remains, e.g. "Name: Description [unit]".
-            bool hasMultipleSections = sectionDescriptors.Count > 1;
-
-            using (var csvExporter = new CsvStreamExporter(filePath, csv))
-            {
-                // Write the CSV header
-                var values = new List<string>();
-
-                if (parameters.IncludeFrameInfo)
-                {
-                    values.Add("Frame Index");
-                    // As in the graph export, frame info headers come from frame 0.
-                    values.AddRange(_projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders());
-                }
-
-                values.Add("Scene Index");
-                values.Add("Section");
-                values.Add("Path Point Index");
-                if (hasPosition)
-                    values.Add("Position [mm]");
-
-                foreach ((SectionDescriptor section, GraphDataValueType valueType) in allGroups)
-                {
-                    string baseHeader = $"{valueType.GetDescription()} [{valueType.GetValueQuantityDescription()}]";
-                    values.Add(hasMultipleSections ? $"{section.Name}: {baseHeader}" : baseHeader);
-                }
-
-                csvExporter.Export(values);
-
-                // Write the CSV data
-                for (int i = from; i <= to; ++i)
-                {
-                    foreach (SectionDescriptor section in sectionDescriptors)
-                    {
-                        List<GraphDataValueType> selectedValueTypes = activeValueTypes[section];
-                        // A frame without computed data gives a null grid, which makes positions
-                        // and every value array null, so such frames produce no rows for this
-                        // section.
-                        DeformedGridArea gridData = section.SceneStorage.ComputedData[i]?.GetGridArea();
-                        List<double?> positions = gridData != null ? section.Path.GetPathPointsPositions(gridData) : null;
-                        Dictionary<GraphDataValueType, double?[]> allValues =
-                            selectedValueTypes.ToDictionary(
-                                vt => vt, vt => gridData?.GetValues(section.Path, vt));
-
-                        for (int j = 0; j < section.PointCount; ++j)
-                        {
-                            var vals = new string[allGroups.Count];
-                            bool anyGroupExported = false;
-
-                            for (int g = 0; g < allGroups.Count; ++g)
+                            if (!activeValueTypes.TryGetValue(section, out List<GraphDataValueType> list))
                             {
-                                (SectionDescriptor groupSection, GraphDataValueType groupValueType) = allGroups[g];
-                                // Cells for groups owned by other sections stay empty, so each row
-                                // fills only its own section's columns while keeping a fixed
-                                // column count across all sections.
-                                if (!ReferenceEquals(groupSection, section)) { vals[g] = string.Empty; continue; }
-                                double?[] arr = allValues[groupValueType];
-                                // The values array may be shorter than the path's point count or
-                                // missing entirely; either case yields an empty cell instead of an
-                                // index error.
-                                double? val = arr != null && j < arr.Length ? arr[j] : null;
-                                if (val == null) { vals[g] = string.Empty; continue; }
-                                anyGroupExported = true;
-                                vals[g] = val.Value.ToString(decimalFormat);
+                                list = new List<GraphDataValueType>();
+                                activeValueTypes.Add(section, list);
                             }
 
-                            // Rows where every value of this section is null are skipped entirely,
-                            // so a point without any data produces no line even though the
-                            // section's columns exist.
-                            if (anyGroupExported)
+                            list.Add(valueType);
+                        }
+
+                    if (AreaSectionsHasAnyNonNullPosition(section, from, to))
+                        hasPosition = true;
+                }
+
+                // Column groups in display order: (section, valueType) pairs with ≥1 valid value each
+                var allGroups = new List<(SectionDescriptor section, GraphDataValueType valueType)>();
+                foreach (SectionDescriptor section in allSections)
+                {
+                    if (activeValueTypes.TryGetValue(section, out List<GraphDataValueType> valueTypes))
+                        foreach (GraphDataValueType valueType in valueTypes)
+                            allGroups.Add((section, valueType));
+                }
+
+                // Only keep sections that have at least one group with valid data.
+                List<SectionDescriptor> sectionDescriptors = allSections
+                    .Where(s => activeValueTypes.ContainsKey(s))
+                    .ToList();
+
+                // Section names are prefixed to column headers only when more than one section
+                // remains, e.g. "Name: Description [unit]".
+                bool hasMultipleSections = sectionDescriptors.Count > 1;
+
+                using (var csvExporter = new CsvStreamExporter(filePath, csv))
+                {
+                    // Write the CSV header
+                    var values = new List<string>();
+
+                    if (parameters.IncludeFrameInfo)
+                    {
+                        values.Add("Frame Index");
+                        // As in the graph export, frame info headers come from frame 0.
+                        values.AddRange(_projectStorage.FrameStorage.GetMeasuredData(0).ExtractCsvHeaders());
+                    }
+
+                    values.Add("Scene Index");
+                    values.Add("Section");
+                    values.Add("Path Point Index");
+                    if (hasPosition)
+                        values.Add("Position [mm]");
+
+                    foreach ((SectionDescriptor section, GraphDataValueType valueType) in allGroups)
+                    {
+                        string baseHeader = $"{valueType.GetDescription()} [{valueType.GetValueQuantityDescription()}]";
+                        values.Add(hasMultipleSections ? $"{section.Name}: {baseHeader}" : baseHeader);
+                    }
+
+                    csvExporter.Export(values);
+
+                    // Write the CSV data
+                    for (int i = from; i <= to; ++i)
+                    {
+                        foreach (SectionDescriptor section in sectionDescriptors)
+                        {
+                            List<GraphDataValueType> selectedValueTypes = activeValueTypes[section];
+                            // A frame without computed data gives a null grid, which makes positions
+                            // and every value array null, so such frames produce no rows for this
+                            // section.
+                            DeformedGridArea gridData = section.SceneStorage.ComputedData[i]?.GetGridArea();
+                            List<double?> positions = gridData != null ? section.Path.GetPathPointsPositions(gridData) : null;
+                            Dictionary<GraphDataValueType, double?[]> allValues =
+                                selectedValueTypes.ToDictionary(
+                                    vt => vt, vt => gridData?.GetValues(section.Path, vt));
+
+                            for (int j = 0; j < section.PointCount; ++j)
                             {
-                                var row = new List<string>();
-                                if (parameters.IncludeFrameInfo)
+                                var vals = new string[allGroups.Count];
+                                bool anyGroupExported = false;
+
+                                for (int g = 0; g < allGroups.Count; ++g)
                                 {
-                                    // Frame index is written one-based, so the first frame appears
-                                    // as 1.
-                                    row.Add((i + 1).ToString());
-                                    row.AddRange(_projectStorage.FrameStorage.GetMeasuredData(i).ExtractCsvValues(decimalFormat));
+                                    (SectionDescriptor groupSection, GraphDataValueType groupValueType) = allGroups[g];
+                                    // Cells for groups owned by other sections stay empty, so each row
+                                    // fills only its own section's columns while keeping a fixed
+                                    // column count across all sections.
+                                    if (!ReferenceEquals(groupSection, section)) { vals[g] = string.Empty; continue; }
+                                    double?[] arr = allValues[groupValueType];
+                                    // The values array may be shorter than the path's point count or
+                                    // missing entirely; either case yields an empty cell instead of an
+                                    // index error.
+                                    double? val = arr != null && j < arr.Length ? arr[j] : null;
+                                    if (val == null) { vals[g] = string.Empty; continue; }
+                                    anyGroupExported = true;
+                                    vals[g] = val.Value.ToString(decimalFormat);
                                 }
-                                row.Add(section.SceneIndex.ToString());
-                                row.Add(section.Name);
-                                // Path point index stays zero-based, unlike the frame index.
-                                row.Add(j.ToString());
-                                if (hasPosition)
+
+                                // Rows where every value of this section is null are skipped entirely,
+                                // so a point without any data produces no line even though the
+                                // section's columns exist.
+                                if (anyGroupExported)
                                 {
-                                    var pos = positions?[j];
-                                    row.Add(pos?.ToString(decimalFormat) ?? string.Empty);
+                                    var row = new List<string>();
+                                    if (parameters.IncludeFrameInfo)
+                                    {
+                                        // Frame index is written one-based, so the first frame appears
+                                        // as 1.
+                                        row.Add((i + 1).ToString());
+                                        row.AddRange(_projectStorage.FrameStorage.GetMeasuredData(i).ExtractCsvValues(decimalFormat));
+                                    }
+                                    row.Add(section.SceneIndex.ToString());
+                                    row.Add(section.Name);
+                                    // Path point index stays zero-based, unlike the frame index.
+                                    row.Add(j.ToString());
+                                    if (hasPosition)
+                                    {
+                                        var pos = positions?[j];
+                                        row.Add(pos?.ToString(decimalFormat) ?? string.Empty);
+                                    }
+                                    row.AddRange(vals);
+                                    csvExporter.Export(row);
                                 }
-                                row.AddRange(vals);
-                                csvExporter.Export(row);
                             }
                         }
                     }
                 }
             }
-
-            csv.RestoreDecimalSeparator();
+            finally
+            {
+                csv.RestoreDecimalSeparator();
+            }
         }
 		
         /// <summary>

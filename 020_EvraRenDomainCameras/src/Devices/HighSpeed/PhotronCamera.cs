@@ -771,7 +771,7 @@ namespace EvraRen.Domain.Cameras.Devices.HighSpeed
             else if (preTriggerLength == sequenceLength)
             {
                 //end trigger
-                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.EndNFrames : PdcTriggerMode.Start;
+                triggerMode = sequenceLength == maxLength ? PdcTriggerMode.EndNFrames : PdcTriggerMode.End;
                 postTriggerLength++;
             }
             else
